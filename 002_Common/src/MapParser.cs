@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public class MapParser : ConfigParserBase
+    {
+        public static Dictionary<string, MapDef> Infos = new Dictionary<string, MapDef>();
+
+        /// <summary>
+        /// Returns a random position, or null when the map is unknown or has no points.
+        /// </summary>
+        static public MapPos GetMapPos(string MapName)
+        {
+            if (!Infos.ContainsKey(MapName))
+                return null;
+
+            MapDef mapDef = Infos[MapName];
+            if (mapDef.PosLIst.Count == 0)
+                return null;
+
+            int index = GlobalDefine.rand.Next(0, mapDef.PosLIst.Count);
+            return mapDef.PosLIst[index];
+        }
+
+        public override void ReadOneLine()
+        {
+            MapDef info = new MapDef();
+            // The key comes from the config file name with its first 5 and last 4 characters
+            // trimmed.
+            string szFileName = szFileName = this.szFileName.Substring(5, this.szFileName.Length - 9);
+
+            string v = base.ReadString();
+
+            // Values come in groups of x, y and z; an incomplete trailing group is dropped.
+            string[] value = v.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+
+            MapPos temp = null;
+
+            int index = 0;
+            foreach (string curValue in value)
+            {
+                switch (index)
+                {
+                    case 0:
+                        {
+                            temp = new MapPos();
+                            temp.PosX = float.Parse(curValue);
+                            index++;
+                            break;
+                        }
+                    case 1:
+                        {
+                            temp.PosY = float.Parse(curValue);
+                            index++;
+                            break;
+                        }
+                    case 2:
+                        {
+                            temp.PosZ = float.Parse(curValue);
+                            info.PosLIst.Add(temp);
+                            index = 0;
+                            break;
+                        }
+                }
+            }
+
+            // Only the first line of each map file is kept.
+            if (Infos.ContainsKey(szFileName))
+                return;
+
+            Infos[szFileName] = info;
+        }
+
+        public override void OnReset()
+        { }
+    }
+}

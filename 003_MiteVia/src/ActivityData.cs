@@ -1,0 +1,22 @@
+using System;
+using Common;
+using Common;
+#if UNITY
+using UnityEngine;
+#else
+using UnityCore;
+#endif
+
+namespace MiteVia
+{
+	[Serializable]
+	public class ActivityData:IData
+	{
+        public void ToLocalTime()
+        {
+
+        }
+	}
+
+
+}

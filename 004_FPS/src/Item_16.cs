@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// Host-only aura: every 0.4 seconds, players within 3 meters get Item_4 or lose their shield, and
+/// "Item_4" is broadcast.
+/// </summary>
+public class Item_16 : Item_Base
+{
+    float time = 0.4f;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        if (!WebSocketClient.IsMaster)
+            return;
+        
+        time -= Time.deltaTime;
+        if (time <= 0)
+        {
+            // Reset first so the period stays 0.4 seconds regardless of early returns.
+            time = 0.4f;
+
+            //3米取所有碰撞体
+            Collider[] cd = Physics.OverlapSphere(transform.position, 3);
+            if (cd.Length == 0)
+                return;
+            foreach (Collider col in cd)
+            {
+                // AB is null for colliders with no ActorBase, and the player cases read its
+                // ActorID.
+                ActorBase AB = col.GetComponent<ActorBase>();
+                switch (col.tag)
+                {
+                    case "Player":
+                        // Any target that already has a status effect stops the rest of this
+                        // tick's scan through the return.
+                        if (col.GetComponent<Item_16>() != null)
+                            return;
+                        if (col.GetComponent<Item_6>() != null)
+                            return;
+                        if (col.GetComponent<Item_4>() != null)
+                            return;
+                        if (col.GetComponent<Item_7>() != null)
+                            return;
+                        if (col.GetComponent<Item_9>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        // Shield takes the hit instead of Item_4 and is removed immediately so the
+                        // next tick sees no shield.
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_4>();
+
+                        // The event is sent whether the shield broke or Item_4 was added.
+                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
+                        data.data["Event"] = "Item_4";
+                        data.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data);
+                        break;
+                    case "OtherPlayer":
+                        if (col.GetComponent<Item_16>() != null)
+                            return;
+                        if (col.GetComponent<Item_6>() != null)
+                            return;
+                        if (col.GetComponent<Item_4>() != null)
+                            return;
+                        if (col.GetComponent<Item_7>() != null)
+                            return;
+                        if (col.GetComponent<Item_9>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_4>();
+
+                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
+                        data1.data["Event"] = "Item_4";
+                        data1.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data1);
+                        break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+
+/// <summary>
+/// Host-only aura: every 0.4 seconds, players within 3 meters get Item_FuKong or lose their shield,
+/// and "Skill_FuKong" is broadcast.
+/// </summary>
+public class Item_17 : Item_Base
+{
+    float time = 0.4f;
+    float ActorBaseId = -1;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        if (!WebSocketClient.IsMaster)
+            return;
+
+        time -= Time.deltaTime;
+        if (time <= 0)
+        {
+            // Restart the 0.4-second countdown before scanning.
+            time = 0.4f;
+
+            //3米取所有碰撞体
+            Collider[] cd = Physics.OverlapSphere(transform.position, 3);
+            if (cd.Length == 0)
+                return;
+
+            foreach (Collider col in cd)
+            {
+                ActorBase AB = col.GetComponent<ActorBase>();
+                switch (col.tag)
+                {
+                    case "Player":
+                        // Local players are checked only against Item_16 and Item_FuKong, while
+                        // remote players are checked against the full list below.
+                        if (col.GetComponent<Item_16>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        // A shield is consumed in place of the knock-up.
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_FuKong>();
+
+                        // The event name is "Skill_FuKong", not the component name, for receivers
+                        // to match.
+                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
+                        data.data["Event"] = "Skill_FuKong";
+                        data.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data);
+                        break;
+                    case "OtherPlayer":
+                        // Any existing effect ends this tick's whole scan via return.
+                        if (col.GetComponent<Item_16>() != null)
+                            return;
+                        if (col.GetComponent<Item_6>() != null)
+                            return;
+                        if (col.GetComponent<Item_4>() != null)
+                            return;
+                        if (col.GetComponent<Item_7>() != null)
+                            return;
+                        if (col.GetComponent<Item_9>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_FuKong>();
+
+                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
+                        data1.data["Event"] = "Skill_FuKong";
+                        data1.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data1);
+                        break;
+                }
+            }
+        }
+    }
+}

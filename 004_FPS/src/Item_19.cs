@@ -1,0 +1,97 @@
+using UnityEngine;
+
+/// <summary>
+/// Host-only aura: every 0.4 seconds, players within 3 meters get Item_6 or lose their shield, and
+/// "Item_6" is broadcast.
+/// </summary>
+public class Item_19 : Item_Base
+{
+    float time = 0.4f;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        if (!WebSocketClient.IsMaster)
+            return;
+
+        time -= Time.deltaTime;
+        if (time <= 0)
+        {
+            // Restart the 0.4-second countdown before scanning.
+            time = 0.4f;
+
+            //3米取所有碰撞体
+            Collider[] cd = Physics.OverlapSphere(transform.position, 3);
+            if (cd.Length == 0)
+                return;
+            foreach (Collider col in cd)
+            {
+                ActorBase AB = col.GetComponent<ActorBase>();
+                switch (col.tag)
+                {
+                    case "Player":
+                        print("1");
+                        // A return here skips every remaining collider for this tick.
+                        if (col.GetComponent<Item_19>() != null)
+                            return;
+                        if (col.GetComponent<Item_6>() != null)
+                            return;
+                        if (col.GetComponent<Item_4>() != null)
+                            return;
+                        if (col.GetComponent<Item_7>() != null)
+                            return;
+                        if (col.GetComponent<Item_9>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        // A shield absorbs the effect and is removed immediately.
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_6>();
+
+                        // The event goes out even if only the shield broke.
+                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
+                        data.data["Event"] = "Item_6";
+                        data.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data);
+                        break;
+                    case "OtherPlayer":
+                        if (col.GetComponent<Item_19>() != null)
+                            return;
+                        if (col.GetComponent<Item_6>() != null)
+                            return;
+                        if (col.GetComponent<Item_4>() != null)
+                            return;
+                        if (col.GetComponent<Item_7>() != null)
+                            return;
+                        if (col.GetComponent<Item_9>() != null)
+                            return;
+                        if (col.GetComponent<Item_FuKong>() != null)
+                            return;
+
+                        if (col.gameObject.GetComponent<Item_1>() != null)
+                        {
+                            col.GetComponent<Item_1>().Shred();
+                            DestroyImmediate(col.GetComponent<Item_1>());
+                        }
+                        else
+                            col.gameObject.AddComponent<Item_6>();
+
+                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
+                        data1.data["Event"] = "Item_6";
+                        data1.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(data1);
+                        break;
+                }
+            }
+        }
+    }
+}

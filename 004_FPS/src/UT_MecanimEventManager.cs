@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Parameterless callback with no result.
+/// </summary>
+public delegate void ConfirmFunc();
