@@ -238,6 +238,7 @@ namespace Common
     public class SkillData : IData
     {
         public int DefId = 0;//技能配置ID
+        public int Level = 0;//技能等级
     }
 
     [Serializable]

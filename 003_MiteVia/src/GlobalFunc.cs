@@ -24,7 +24,7 @@ namespace MiteVia
         /// <summary>
         /// 使用物品
         /// </summary>
-        public static bool EquipItem(PlayerData playerData, int MachineDefID, int ItemIndex,EquipPos UnEquipPos)
+        public static bool EquipItem(PlayerData playerData, int MachineDefID, int ItemIndex,EquipPos UnEquipPos = EquipPos.EquipPos_Null)
         {
             // The character must already be owned, keyed by its definition ID.
             if(!playerData.MachineDataList.ContainsKey(MachineDefID))

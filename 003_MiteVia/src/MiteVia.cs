@@ -139,6 +139,8 @@ public enum CanSeeType
 {
     Type_All = 0,//全部可见
     Type_Good = 1,//好人卡可见
+    ALL = Type_All,
+    Own = Type_Good,
 }
 /// <summary>
 /// 道具类型
@@ -153,7 +155,10 @@ public enum ItemType
     Type_5 = 5,
     Type_6 = 6,
     Type_7 = 7,
-    Type_8 = 8
+    Type_8 = 8,
+    Giveable = Waste,
+    Equipable = Equip,
+    Usable = Type_3,
 }
 
 /// <summary>
@@ -178,6 +183,14 @@ public enum EquipPos
     /// go before it.
     /// </summary>
     EquipPosMax = 8,
+    BackPack = Item_BackSlot,
+    Other = Item_BackSlot,
+    Eye = Item_EyeSlot,
+    Head = Item_HeadSlot,
+    LeftHand = Item_LeftSlot,
+    Left = Item_LeftSlot,
+    RightHand = Item_RightSlot,
+    Right = Item_RightSlot,
 }
 /// <summary>
 /// 友好类型
@@ -193,5 +206,10 @@ public enum FriendType
     Type_Attack = 2,//可抢夺
     Type_Bad = 3,//恶魔列表
     Type_Like = 4,//推荐
+    Friend = Type_Good,
+    Fans = Type_Fans,
+    Bad = Type_Bad,
+    Like = Type_Like,
+    Praise = Type_Like,
 }
 }

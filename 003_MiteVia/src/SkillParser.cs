@@ -10,6 +10,19 @@ namespace MiteVia
     {
         public static volatile Dictionary<int, SkillDef> SkillDefInfos = new Dictionary<int, SkillDef>();
 
+        /// <summary>
+        /// Scene name of the online PVE battle.
+        /// </summary>
+        public const string WJZC_MiteVia_OnLinePVE = "MiteVia_OnLinePVE";
+        /// <summary>
+        /// Skill ids are a slot base plus a skill number: base row 4000N, its per-level row 5000N
+        /// (Item_N reads the same pair).
+        /// </summary>
+        public static int WJZC_Skill_Slot1 = 40000;
+        public static int WJZC_Skill_Slot1_Level = 50000;
+        public static int WJZC_Skill_Slot1_SpeedUp_1 = 2;
+        public static int WJZC_Skill_Slot1_KillSpeed_1 = 3;
+
         public override void ReadOneLine()
         {
             SkillDef skillDef = new SkillDef();

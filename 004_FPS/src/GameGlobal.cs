@@ -384,6 +384,22 @@ public static class GameGlobal
     public static int ShopID = -1;
 
     /// <summary>
+    /// 金币/钻石商店 (the shop UI_MoneyShopItem lists)
+    /// </summary>
+    public static int CommonShopIndex = 20003;
+    /// <summary>
+    /// The row chosen in UI_MoneyShop (UI_MoneyShopItem.Buy sets UI_MoneyShop.Index)
+    /// </summary>
+    public static int ShopBuyIndex { get { return UI_MoneyShop.Index; } }
+
+    /// <summary>
+    /// 组队房间选择的地图
+    /// </summary>
+    public static int MapIndex = 0;
+
+    public static bool IsListPauseGame = false;
+
+    /// <summary>
     /// 处理一帧开始协同问题
     /// </summary>
     public static bool IsStartCoroutine = false;
@@ -551,6 +567,16 @@ public static class GameGlobal
         OpenInterface openUI = new OpenInterface();
         openUI.EventName = openStr;
         openUI.OnClick();
+    }
+
+    /// <summary>
+    ///  关闭并销毁某个UI界面。
+    /// </summary>
+    public static void CloesInterface(string closeStr)
+    {
+        OpenInterface closeUI = new OpenInterface();
+        closeUI.DestoryInterfaces.Add(closeStr);
+        closeUI.OnClick();
     }
 	
     #region 其他代码

@@ -725,10 +725,10 @@ public class GameState_PVPAI : StateMachineBase
                             // Along with the eat, an AddAttackFriend event is sent for the eaten
                             // actor.
                             WebSocketClient.Send(new FPS.PK_FPS_EatOtherPlayer_CMD() { ActorID = curActorBase.ActorID, TargetActorID = ab.ActorID });
-                            FPS.PK_FPS_Global_CMD cmd_1 = new FPS.PK_FPS_Global_CMD();
-                            cmd_1.data["Event"] = "AddAttackFriend";
-                            cmd_1.data["TargetActorID"] = ab.ActorID.ToString();
-                            WebSocketClient.Send(cmd_1);
+                            FPS.PK_FPS_Global_CMD cmd_2 = new FPS.PK_FPS_Global_CMD();
+                            cmd_2.data["Event"] = "AddAttackFriend";
+                            cmd_2.data["TargetActorID"] = ab.ActorID.ToString();
+                            WebSocketClient.Send(cmd_2);
                         }
                         break;
                     case "Ball":

@@ -689,6 +689,42 @@ public class Game_RecvState
     }
 
     /// <summary>
+    /// 获得物品相关
+    /// </summary>
+    /// <param name="packet"></param>
+    public static void ItemGive_MiteVia_CMD(Common.IPacket packet)
+    {
+        PK_ItemGive_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_ItemGive_MiteVia_CMD>(packet.JsonStr);
+
+        for (int i = 0; i < packer.ItemList.Count; i++)
+        {
+            ItemData itemData = packer.ItemList[i];
+            Hero.playerData.InventoryBag.AddItem(itemData.DefId, itemData.CurStack);
+        }
+
+        UI_Bag uiBag = GameObject.FindObjectOfType<UI_Bag>() as UI_Bag;
+        if (uiBag != null)
+        {
+            uiBag.UIBag();
+        }
+    }
+    /// <summary>
+    /// 获得机甲
+    /// </summary>
+    /// <param name="packet"></param>
+    public static void GivePlayer_MiteVia_CMD(Common.IPacket packet)
+    {
+        PK_GivePlayer_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_GivePlayer_MiteVia_CMD>(packet.JsonStr);
+
+        Hero.playerData.MachineDataList[packer.newMachineData.MachineDefID] = packer.newMachineData;
+
+        UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>() as UI_PlayerShow;
+        if (ui_playerShow != null)
+        {
+            ui_playerShow.PlayerCreate();
+        }
+    }
+    /// <summary>
     /// 失去物品相关
     /// </summary>
     /// <param name="packet"></param>
