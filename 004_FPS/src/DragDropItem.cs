@@ -48,7 +48,7 @@ public class DragDropItem : UIDragDropItem
 			// A quick-bar slot holds a grid id into the skill bag, not a skill definition id.
 			int _gridId = MiteVia.Hero.playerData.QuickSkillBag [Index];
 			
-			SkillData skillData = (MiteVia.Hero.playerData.SkillBag as BagData_Skill).items [_gridId];
+			SkillData skillData = (MiteVia.Hero.playerData.SkillBag as MiteVia.BagData_Skill).items [_gridId];
 			
 			//判断是否有该类技能
 			int skillDefId = skillData.DefId;

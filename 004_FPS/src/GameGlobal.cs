@@ -329,7 +329,7 @@ public static class GameGlobal
     /// <summary>
     /// 获取添加过的好友
     /// </summary>
-    public static Dictionary<int, FriendData> FriendList_Like = null;
+    public static Dictionary<int, MiteVia.FriendData> FriendList_Like = null;
 
 
     /// <summary>

@@ -343,7 +343,7 @@ public class UI_FriendInfo : MonoBehaviour {
         }
 
         PK_Friend_Add_MiteVia_CMD cmd = new PK_Friend_Add_MiteVia_CMD();
-        cmd.friendType = FriendType.Like;
+        cmd.friendType = MiteVia.FriendType.Like;
         cmd.AddUserID = GameGlobal.OtherPlayerData._id;
         Global.Send(cmd);
 
@@ -399,7 +399,7 @@ public class UI_FriendInfo : MonoBehaviour {
         }
 
         PK_Friend_Add_MiteVia_CMD cmd = new PK_Friend_Add_MiteVia_CMD();
-        cmd.friendType = FriendType.Friend;
+        cmd.friendType = MiteVia.FriendType.Friend;
         cmd.AddUserID = GameGlobal.OtherPlayerData._id;
         Global.Send(cmd);  
     }
@@ -407,7 +407,7 @@ public class UI_FriendInfo : MonoBehaviour {
     public void AddBad()
     {
         PK_Friend_Add_MiteVia_CMD cmd = new PK_Friend_Add_MiteVia_CMD();
-        cmd.friendType = FriendType.Bad;
+        cmd.friendType = MiteVia.FriendType.Bad;
         cmd.AddUserID = GameGlobal.OtherPlayerData._id;
         Global.Send(cmd);    
         BadCurObj.SetActive(false);

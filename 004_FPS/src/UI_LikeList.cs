@@ -22,7 +22,7 @@ public class UI_LikeList : MonoBehaviour
         }
         // Rebuild from scratch so entries removed from the like list do not linger as stale rows.
         NGUITools.DestroyChildren(Grid.transform);
-        foreach (KeyValuePair<int,FriendData> pair in GameGlobal.FriendList_Like)
+        foreach (KeyValuePair<int,MiteVia.FriendData> pair in GameGlobal.FriendList_Like)
         {
             GameObject ItemObj = NGUITools.AddChild(Grid, Item);
 

@@ -26,7 +26,7 @@ public class UI_LikeListItem : MonoBehaviour
             return;
         }
 
-        FriendData data = GameGlobal.FriendList_Like[Key];
+        MiteVia.FriendData data = GameGlobal.FriendList_Like[Key];
         string url = data.HeadPhoto;
         if (url != String.Empty)
         {
@@ -52,7 +52,7 @@ public class UI_LikeListItem : MonoBehaviour
         {
             return;
         }
-        FriendData data = GameGlobal.FriendList_Like[Key];
+        MiteVia.FriendData data = GameGlobal.FriendList_Like[Key];
         // Asks the server for that player's details. IsShow makes the reply open the player info
         // panel.
         PK_GetOtherPlayerInfo_MiteVia_CMD cmd = new PK_GetOtherPlayerInfo_MiteVia_CMD();

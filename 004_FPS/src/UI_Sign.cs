@@ -87,7 +87,7 @@ public class UI_Sign : MonoBehaviour {
         {
             if (!SignParser.SignDefInfos.ContainsKey(index * 7 + 1 + i))
                 continue;
-            SignDef sign = SignParser.SignDefInfos[index * 7 + 1 + i];          
+            MiteVia.SignDef sign = SignParser.SignDefInfos[index * 7 + 1 + i];          
         
             // RewardsType 1 and 2 are currency amounts. For type 3, RewardsNum is an item def ID,
             // not a count.
@@ -123,7 +123,7 @@ public class UI_Sign : MonoBehaviour {
         int index = Hero.playerData.signData.GetSignNum();
         if (!SignParser.SignDefInfos.ContainsKey(index))
             return;
-        SignDef sign = SignParser.SignDefInfos[index];
+        MiteVia.SignDef sign = SignParser.SignDefInfos[index];
 
         if (sign.RewardsType == 1)
         {

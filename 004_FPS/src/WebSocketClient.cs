@@ -1008,7 +1008,7 @@ public static class WebSocketClient
                                 curObj.data["Team"] = teamList.Key.ToString();
                                 PlayerData_Send curBase = new PlayerData_Send();
 
-                                BagData_Skill curBagData_Skill = new BagData_Skill();
+                                MiteVia.BagData_Skill curBagData_Skill = new MiteVia.BagData_Skill();
                                 int[] skillArray = StateMachineInfo.GetSkillBag();
                                 curBagData_Skill.AddSkill(skillArray[0]);
                                 curBagData_Skill.AddSkill(skillArray[1]);
@@ -1056,7 +1056,7 @@ public static class WebSocketClient
 
                                 PlayerData_Send curBase = new PlayerData_Send();
 
-                                BagData_Skill curBagData_Skill = new BagData_Skill();
+                                MiteVia.BagData_Skill curBagData_Skill = new MiteVia.BagData_Skill();
                                 int[] skillArray = StateMachineInfo.GetSkillBag();
                                 curBagData_Skill.AddSkill(skillArray[0]);
                                 curBagData_Skill.AddSkill(skillArray[1]);
@@ -1099,7 +1099,7 @@ public static class WebSocketClient
                             curObj.data["PlayerName"] = NameRandParser.GetNewName(1);
                             PlayerData_Send curBase = new PlayerData_Send();
 
-                            BagData_Skill curBagData_Skill = new BagData_Skill();
+                            MiteVia.BagData_Skill curBagData_Skill = new MiteVia.BagData_Skill();
                             int[] skillArray = StateMachineInfo.GetSkillBag();
                             curBagData_Skill.AddSkill(skillArray[0]);
                             curBagData_Skill.AddSkill(skillArray[1]);
