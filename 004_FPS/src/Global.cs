@@ -25,11 +25,7 @@ public static class Global
         TextAsset asset = (TextAsset)Resources.Load("ClientConfig", typeof(TextAsset));
         XmlSerializer xml = new XmlSerializer(typeof(Common.ClientConfig));
         StringReader reader = new StringReader(asset.text);
-        // The loaded config replaces the default instance, and the two lines below then overwrite
-        // the server and download addresses, so those values in ClientConfig are never used.
         Config = (Common.ClientConfig)xml.Deserialize(reader);
-        Config.ServerIp = "203.0.113.10";
-        Config.Download_IP = "203.0.113.10";
     }
 
     public static void Send(Common.IPacket packet, bool IsCreateUI = true)
