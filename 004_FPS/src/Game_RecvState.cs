@@ -723,6 +723,11 @@ public class Game_RecvState
         {
             ui_playerShow.PlayerCreate();
         }
+        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>() as UI_Shop;
+        if (ui_shop != null)
+        {
+            ui_shop.UpdateShop();
+        }
     }
     /// <summary>
     /// 失去物品相关
