@@ -1,0 +1,42 @@
+// Stands in for the Unity engine: UnityEngine.Component, a part attached to a GameObject.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+
+        public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
+
+        public override string name
+        {
+            get { return m_GameObject == null ? base.name : m_GameObject.name; }
+            set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
+        }
+
+        public string tag
+        {
+            get { return m_GameObject.tag; }
+            set { m_GameObject.tag = value; }
+        }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            m_GameObject.SendMessage(methodName, value, options);
+        }
+
+        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+    }
+}

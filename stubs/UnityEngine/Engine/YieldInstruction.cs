@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.YieldInstruction, what a coroutine may yield.
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+}
