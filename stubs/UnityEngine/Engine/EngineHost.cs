@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        internal static Action pendingScene;
         static float s_FixedTime;
 
         internal sealed class Invocation
@@ -34,7 +35,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines, invokes, LateUpdate,
-        /// trigger overlaps, then the Destroy calls that fell due.</summary>
+        /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
         public static void Step(float deltaTime)
         {
             Time.unscaledDeltaTime = deltaTime;
@@ -58,7 +59,11 @@ namespace UnityEngine
             RunInvokes();
             RunStarts();
             Broadcast("LateUpdate");
+            Physics.CheckTriggers();
             RunDestroys();
+            Action scene = pendingScene;
+            pendingScene = null;
+            if (scene != null) scene();
         }
 
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
@@ -71,6 +76,10 @@ namespace UnityEngine
             invokes.Clear();
             pendingDestroy.Clear();
             loaded.Clear();
+            pendingScene = null;
+            Physics.s_Contacts.Clear();
+            LocationService.ClearPosition();
+            Application.ResetLevel();
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;

@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.MeshCollider; with no mesh written it meets others as a unit sphere.
+namespace UnityEngine
+{
+    public class MeshCollider : Collider
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for the Unity engine: UnityEngine.RaycastHit.
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+    }
+}
