@@ -146,6 +146,7 @@ public enum CanSeeType
 public enum ItemType
 {
     NullType = 0,
+    Type_0 = 0,
     Waste = 1,//1:杂物
     Equip = 2,//2:装备
     Type_3 = 3,

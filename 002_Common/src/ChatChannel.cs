@@ -1,0 +1,9 @@
+namespace Common
+{
+    /// <summary>
+    /// Channel of a ChatItem.
+    /// </summary>
+    public enum ChatChannel
+    {
+    }
+}
