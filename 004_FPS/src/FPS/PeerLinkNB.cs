@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using System.IO;
-using System.Runtime.Remoting.Messaging;
 
 namespace FPS
 {
@@ -68,7 +67,9 @@ namespace FPS
             socketEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(e_Connected);
             socketEventArgs.RemoteEndPoint = remoteEP;
             socketEventArgs.UserToken = socket;
-            socket.ConnectAsync(socketEventArgs);
+            // A connect that completes at once raises no Completed event, so e_Connected is called here.
+            if (!socket.ConnectAsync(socketEventArgs))
+                e_Connected(socket, socketEventArgs);
 
         }
 
