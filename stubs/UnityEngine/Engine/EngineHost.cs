@@ -616,5 +616,20 @@ namespace UnityEngine
             Refresh(go);
             return go;
         }
+
+        /// <summary>Adds the named scripts (with the components they require) to an object of a scene being built,
+        /// their reference fields filled as CreateObject does; they wake now if the object is active, else when
+        /// the scene builder sets it active, once the scene's other objects and the Inspector's values are set.</summary>
+        public static void AddScripts(GameObject go, params string[] scriptNames)
+        {
+            foreach (string s in scriptNames)
+            {
+                Type t = FindScriptType(s);
+                if (t == null) Debug.LogError("No script named " + s);
+                else if (go.GetComponent(t) == null) AddWithRequired(go, t);
+            }
+            Fill(go, 0);
+            Refresh(go);
+        }
     }
 }
