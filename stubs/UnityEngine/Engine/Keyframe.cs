@@ -1,0 +1,15 @@
+// Stands in for the Unity engine: UnityEngine.Keyframe, one point of an AnimationCurve.
+namespace UnityEngine
+{
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+    }
+}
