@@ -1,0 +1,10 @@
+// Stands in for Unity IAP: the kinds of products.
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription,
+    }
+}
