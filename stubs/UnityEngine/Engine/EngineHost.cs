@@ -544,7 +544,8 @@ namespace UnityEngine
         }
 
         /// <summary>Gives each still-null serialized GameObject/Transform/component field of go's scripts a blank
-        /// child object named after the field; arrays get their null entries filled.</summary>
+        /// child object named after the field, as the Inspector wiring of a built prefab would; fields hidden from
+        /// the Inspector are not wired. Arrays get their null entries filled, lists the entries ListCounts names.</summary>
         internal static void Fill(GameObject go, int depth)
         {
             foreach (Component c in go.m_Components.ToArray())
@@ -553,7 +554,7 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
@@ -580,8 +581,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes ask.</summary>
-        public static Dictionary<string, int> ListCounts = new Dictionary<string, int>();
+        /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
+        /// ask (a list only walked up to its Count stays empty).</summary>
+        public static Dictionary<string, int> ListCounts = new Dictionary<string, int>
+        {
+            { "BallMove.list", 4 },            // BallMove.cs: list[0] .. list[3]
+            { "UI_PlayerMain.ToggleList", 4 }, // UI_PlayerMain.cs: ToggleList[0] .. [3]
+            { "UI_Shop.BuyNum", 3 },           // UI_Shop.cs: BuyNum[0] .. [2]
+            { "UI_Shop.ImgMoneyList", 3 },     // UI_Shop.cs: ImgMoneyList[0] .. [2]
+            { "UI_Sign.DayItem", 7 },          // UI_Sign.cs: one a day of the week, i < 7
+            { "UI_Sign.RewardsNum", 7 },
+            { "UI_Sign.IsSign", 7 },
+            { "UI_Sign.SignItem", 7 },
+            { "UI_Login.AtlasList", 2 },       // UI_Login.cs: AtlasList[(int)stringType], two StringInfoType values
+            { "UI_Skill.EquipSkilllist", 4 },  // UI_Skill.cs: one a QuickSkillBag slot (4)
+        };
 
         static bool Blankable(Type t)
         {
