@@ -60,6 +60,9 @@ public static class Scenes
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",
+                "UI_Message/PopupList: UILabel",
+                "UI_Message/PopupList: UILabel.text = 全部",
+                "UI_Message/Scroll: UIPanel",
             }
         },
         { "Battle_PVP_1", Battle("Battle_PVP_1", "GameCtrl: GameCtrl.IsNewPlayerTeachInfo = true") },
@@ -88,16 +91,19 @@ public static class Scenes
             "NewPlayerTeach:",
             "Camera_NewPlayer: UICamera",
             "Anchor_Center_NewPlayer: UIAnchor",
+            "InitPool: InitPool",
+            "Hero: ActorBase, HeroCtrl",
             "UI_Battle: UI_Battle",
             "UI_Battle/TimeNum: UILabel",
+            "UI_Battle/PlayerGrid: UIGrid",
             "UI_Battle/SkillList0/Item1: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList1/Item2: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
             "UI_Message: UI_Message",
-            "InitPool: InitPool",
-            "Hero: ActorBase, HeroCtrl",
-            "Hero/BodyObj/Body: HeroTrigger, SphereCollider, CharacterController",
+            "UI_Message/PopupList: UILabel",
+            "UI_Message/PopupList: UILabel.text = 全部",
+            "UI_Message/Scroll: UIPanel",
             "GameCtrl: GameCtrl",
             arena + ": " + arena,
         };
@@ -116,7 +122,17 @@ public static class Scenes
         { "NPC_HeadBar", new[] { "UILabel" } },
         { "UI_Language_Chinese", new[] { "UIButton" } },
         { "UI_Language_Japanese", new[] { "UIButton" } },
-        { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem" } },
+        { "UI_PropsMessageItem", new[] { "UILabel" } },
+        { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
+        { "Machine_1001", new[] { "HeroTrigger" } },
+        { "Machine_1002", new[] { "HeroTrigger" } },
+        { "Machine_1003", new[] { "HeroTrigger" } },
+        { "Machine_1004", new[] { "HeroTrigger" } },
+        { "Machine_1005", new[] { "HeroTrigger" } },
+        { "Machine_1006", new[] { "HeroTrigger" } },
+        { "Machine_1007", new[] { "HeroTrigger" } },
+        { "Machine_1008", new[] { "HeroTrigger" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove" } },
         { "TriggerBall", new[] { "ActorBase" } },
@@ -156,6 +172,9 @@ public static class Scenes
             EngineHost.PrefabScripts[p.Key] = p.Value;
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
+        // and up to five stage goals (eat items, players, balls; split; use a skill).
+        EngineHost.ListCounts["UI_Battle.Term"] = 5;
+        EngineHost.ListCounts["UI_Battle.TermNum"] = 5;
     }
 
     /// <summary>Builds the named scene from Table: every object first, inactive, then each root is set
