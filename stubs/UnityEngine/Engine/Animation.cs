@@ -23,12 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Play(string animation)
-        {
-            m_Playing = animation;
-            return true;
-        }
-
         public void CrossFade(string animation)
         {
             m_Playing = animation;

@@ -15,12 +15,7 @@ namespace UnityEngine
             m_PlayStart = Time.time;
         }
 
-        public void Stop()
-        {
-            m_PlayStart = -1f;
-        }
-
-        public bool isPlaying
+        bool isPlaying
         {
             get { return m_PlayStart >= 0f && clip != null && Time.time - m_PlayStart < clip.length; }
         }

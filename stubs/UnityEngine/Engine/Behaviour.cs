@@ -15,10 +15,5 @@ namespace UnityEngine
                 if (m_GameObject != null) EngineHost.Refresh(m_GameObject);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 }

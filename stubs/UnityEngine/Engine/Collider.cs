@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        public bool isTrigger { get; set; }
-
         /// <summary>Radius of the sphere this collider stands for, before the object's scale.</summary>
         internal virtual float LocalRadius { get { return 0.5f; } }
 

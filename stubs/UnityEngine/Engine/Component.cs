@@ -1,6 +1,4 @@
 // Stands in for the Unity engine: UnityEngine.Component, a part attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -24,19 +22,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_Data;
 
-        public byte[] data { get { return m_Data; } }
-
         public string text { get { return m_Data == null ? null : new UTF8Encoding(false).GetString(m_Data); } }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
         /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
         public static void Step(float deltaTime)
         {
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += deltaTime;
@@ -81,7 +80,7 @@ namespace UnityEngine
             LocationService.ClearPosition();
             Application.ResetLevel();
             PlayerPrefs.s_Values.Clear();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;

@@ -11,11 +11,5 @@ namespace UnityEngine
         {
             m_Floats[name] = value;
         }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return m_Floats.TryGetValue(name, out v) ? v : 0f;
-        }
     }
 }

@@ -12,11 +12,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)EngineHost.Call(this, methodName, null));
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             EngineHost.StopCoroutines(this, c => c.m_Routine == routine);
@@ -25,11 +20,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             EngineHost.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            EngineHost.StopCoroutines(this, c => c.m_Method == methodName);
         }
 
         public void StopAllCoroutines()
@@ -60,11 +50,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName)
         {
             return EngineHost.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.invokes.Exists(i => i.owner == (object)this);
         }
 
         public static void print(object message)

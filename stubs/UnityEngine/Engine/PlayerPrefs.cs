@@ -53,8 +53,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) { Values.Remove(key); }
 
-        public static void DeleteAll() { Values.Clear(); }
-
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
         public static string GetString(string key) { return GetString(key, ""); }

@@ -16,7 +16,5 @@ namespace UnityEngine
         {
             return max <= min ? min : s_Random.Next(min, max);
         }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
     }
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         static Object LoadNew(string path, Type type)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);

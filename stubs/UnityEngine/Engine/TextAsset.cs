@@ -14,7 +14,5 @@ namespace UnityEngine
         }
 
         public string text { get { return new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF'); } }
-
-        public byte[] bytes { get { return m_Bytes; } }
     }
 }

@@ -30,7 +30,7 @@ namespace UnityEngine
             if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color;
         }
 
-        public Color GetPixel(int x, int y)
+        Color GetPixel(int x, int y)
         {
             x = Mathf.Clamp(x, 0, width - 1);
             y = Mathf.Clamp(y, 0, height - 1);

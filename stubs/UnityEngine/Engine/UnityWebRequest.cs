@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: UnityEngine.Networking.UnityWebRequest (Unity 5 members), real HTTP
 // through .NET's HttpClient. As in Unity 5, isError means the request failed to get an answer at all;
-// an answer with an HTTP error status still fills downloadHandler.text and responseCode.
+// an answer with an HTTP error status still fills downloadHandler.text.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient s_Client = new HttpClient();
 
@@ -24,10 +24,7 @@ namespace UnityEngine.Networking
             downloadHandler = new DownloadHandler();
         }
 
-        public string url { get { return m_Url; } }
-        public string method { get { return m_Method; } }
         public DownloadHandler downloadHandler { get; set; }
-        public long responseCode { get; private set; }
         public bool isDone { get { return m_Operation != null && m_Operation.isDone; } }
         public bool isError { get { return m_Error != null; } }
         public string error { get { return m_Error; } }
@@ -51,11 +48,6 @@ namespace UnityEngine.Networking
             return r;
         }
 
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, new System.Text.UTF8Encoding(false).GetBytes(bodyData));
-        }
-
         /// <summary>Starts the request; the AsyncOperation is done when the answer (or the failure) arrived.</summary>
         public AsyncOperation Send()
         {
@@ -73,7 +65,6 @@ namespace UnityEngine.Networking
                 req.Content = m_Content;
                 using (HttpResponseMessage res = await s_Client.SendAsync(req))
                 {
-                    responseCode = (long)res.StatusCode;
                     downloadHandler.m_Data = await res.Content.ReadAsByteArrayAsync();
                 }
             }
@@ -82,10 +73,6 @@ namespace UnityEngine.Networking
                 m_Error = e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message;
             }
             m_Operation.m_Done = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
