@@ -13,10 +13,11 @@ public static class Scenes
 {
     /// <summary>
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
-    /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold,
-    /// "path:" is a plain named object. Reference fields left null get blank children from the
-    /// stand-in; a line naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code
-    /// reads on it. Objects wake in table order once all exist: plain objects come first.
+    /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
+    /// ("= none": a reference the scene leaves empty for the code to fill), "path:" is a plain
+    /// named object. Reference fields left null get blank children from the stand-in; a line
+    /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
+    /// Objects wake in table order once all exist: plain objects come first.
     /// </summary>
     public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
     {
@@ -93,6 +94,7 @@ public static class Scenes
             "Anchor_Center_NewPlayer: UIAnchor",
             "InitPool: InitPool",
             "Hero: ActorBase, HeroCtrl",
+            "Hero: ActorBase.curUI_PlayerItem = none",
             "UI_Battle: UI_Battle",
             "UI_Battle/TimeNum: UILabel",
             "UI_Battle/PlayerGrid: UIGrid",
@@ -106,6 +108,7 @@ public static class Scenes
             "UI_Message/Scroll: UIPanel",
             "GameCtrl: GameCtrl",
             arena + ": " + arena,
+            arena + ": " + arena + ".Item = none",
         };
         lines.AddRange(values);
         return lines.ToArray();
@@ -250,7 +253,13 @@ public static class Scenes
         PropertyInfo p = f == null ? c.GetType().GetProperty(member) : null;
         Type type = f != null ? f.FieldType : p.PropertyType;
         object value;
-        if (type == typeof(Vector3))
+        if (text == "none")
+        {
+            // Left empty in the scene (the code fills it at run time): no blank object, an array of empty slots.
+            object old = f != null ? f.GetValue(c) : p.GetValue(c);
+            value = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)old).Length) : null;
+        }
+        else if (type == typeof(Vector3))
         {
             string[] xyz = text.Split(',');
             value = new Vector3(Float(xyz[0]), Float(xyz[1]), Float(xyz[2]));
