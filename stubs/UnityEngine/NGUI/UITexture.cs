@@ -4,4 +4,5 @@ using UnityEngine;
 public class UITexture : UIWidget
 {
     public Texture mainTexture;
+    public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 }
