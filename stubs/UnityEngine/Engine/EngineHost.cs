@@ -38,7 +38,6 @@ namespace UnityEngine
         /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
         public static void Step(float deltaTime)
         {
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += deltaTime;
@@ -81,7 +80,7 @@ namespace UnityEngine
             LocationService.ClearPosition();
             Application.ResetLevel();
             PlayerPrefs.s_Values.Clear();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
@@ -629,6 +628,21 @@ namespace UnityEngine
             MakeLive(go);
             Refresh(go);
             return go;
+        }
+
+        /// <summary>Adds the named scripts (with the components they require) to an object of a scene being built,
+        /// their reference fields filled as CreateObject does; they wake now if the object is active, else when
+        /// the scene builder sets it active, once the scene's other objects and the Inspector's values are set.</summary>
+        public static void AddScripts(GameObject go, params string[] scriptNames)
+        {
+            foreach (string s in scriptNames)
+            {
+                Type t = FindScriptType(s);
+                if (t == null) Debug.LogError("No script named " + s);
+                else if (go.GetComponent(t) == null) AddWithRequired(go, t);
+            }
+            Fill(go, 0);
+            Refresh(go);
         }
     }
 }
