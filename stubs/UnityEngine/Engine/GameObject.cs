@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool m_KeepOnLoad;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
             EngineHost.objects.Add(this);
