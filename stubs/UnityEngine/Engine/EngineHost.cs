@@ -473,7 +473,7 @@ namespace UnityEngine
         /// <summary>A field Unity keeps in a scene or prefab: public or [SerializeField], of a type it saves.</summary>
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
             return SavedType(f.FieldType);
         }
@@ -484,7 +484,7 @@ namespace UnityEngine
             if (t.IsArray) return SavedType(t.GetElementType());
             if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && SavedType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t == typeof(object)) return false;
-            return t.IsValueType || t.IsSerializable;
+            return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object MapValue(object value, Dictionary<Object, Object> map)
