@@ -12,7 +12,7 @@ namespace UnityEngine
             {
                 if (m_Enabled == value) return;
                 m_Enabled = value;
-                if (m_GameObject != null) EngineHost.Refresh(m_GameObject);
+                if (this is MonoBehaviour && m_GameObject != null) EngineHost.Refresh((MonoBehaviour)this);
             }
         }
     }

@@ -120,27 +120,32 @@ namespace UnityEngine
         internal static void Refresh(GameObject go)
         {
             if (!IsLive(go)) return;
-            bool active = go.activeInHierarchy;
             foreach (Component c in go.m_Components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null || mb.m_Destroyed) continue;
-                if (active && !mb.m_Awoken)
-                {
-                    mb.m_Awoken = true;
-                    Call(mb, "Awake", null);
-                    if (mb.m_Destroyed || go.m_Destroyed) continue;
-                }
-                bool on = go.activeInHierarchy && mb.enabled;
-                if (on != mb.m_On)
-                {
-                    mb.m_On = on;
-                    Call(mb, on ? "OnEnable" : "OnDisable", null);
-                    if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
-                }
-            }
+                if (c is MonoBehaviour) Refresh((MonoBehaviour)c);
             foreach (Transform child in go.transform.m_Children.ToArray())
                 Refresh(child.gameObject);
+        }
+
+        /// <summary>The same for one script; a script still in its Awake gets its OnEnable after Awake returns.</summary>
+        internal static void Refresh(MonoBehaviour mb)
+        {
+            GameObject go = mb.m_GameObject;
+            if (mb.m_Destroyed || mb.m_InAwake || !IsLive(go)) return;
+            if (go.activeInHierarchy && !mb.m_Awoken)
+            {
+                mb.m_Awoken = true;
+                mb.m_InAwake = true;
+                Call(mb, "Awake", null);
+                mb.m_InAwake = false;
+                if (mb.m_Destroyed || go.m_Destroyed) return;
+            }
+            bool on = go.activeInHierarchy && mb.enabled;
+            if (on != mb.m_On)
+            {
+                mb.m_On = on;
+                Call(mb, on ? "OnEnable" : "OnDisable", null);
+                if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
+            }
         }
 
         static List<MonoBehaviour> Behaviours()

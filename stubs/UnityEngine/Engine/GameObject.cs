@@ -63,7 +63,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = AddRaw(type);
-            EngineHost.Refresh(this);
+            if (c is MonoBehaviour) EngineHost.Refresh((MonoBehaviour)c);
             return c;
         }
 

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool m_Awoken, m_Started, m_On;
+        internal bool m_Awoken, m_InAwake, m_Started, m_On;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
