@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool m_KeepOnLoad;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
             EngineHost.objects.Add(this);
@@ -67,7 +63,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = AddRaw(type);
-            EngineHost.Refresh(this);
+            if (c is MonoBehaviour) EngineHost.Refresh((MonoBehaviour)c);
             return c;
         }
 
