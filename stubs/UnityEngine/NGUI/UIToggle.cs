@@ -1,6 +1,6 @@
-// Stands in for the NGUI kit: UIToggle, a check box or radio button. A toggle with a group number
-// turns the other toggles of that group off when it turns on; every change runs onChange with
-// UIToggle.current set to the toggle that changed. A click (the OnClick message) flips it.
+// Stands in for the NGUI kit: UIToggle, a check box or radio button. Every change runs onChange with
+// UIToggle.current set to the toggle that changed; a toggle with a group number that turns on then
+// turns the other toggles of its group off. A click (the OnClick message) flips it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,16 +19,16 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (mIsActive == value) return;
-            if (value && group != 0)
-            {
-                foreach (UIToggle t in FindObjectsOfType<UIToggle>())
-                    if (t != this && t.group == group) t.value = false;
-            }
             mIsActive = value;
             UIToggle prev = current;
             current = this;
             EventDelegate.Execute(onChange);
             current = prev;
+            if (value && group != 0)
+            {
+                foreach (UIToggle t in FindObjectsOfType<UIToggle>())
+                    if (t != this && t.group == group) t.value = false;
+            }
         }
     }
 
