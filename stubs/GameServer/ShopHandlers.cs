@@ -9,6 +9,12 @@ namespace GameServer
 {
     public static class ShopHandlers
     {
+        /// <summary>
+        /// The money shop (UI_MoneyShopItem): a row that is not real money sells the gold it shows
+        /// as BuyPrice[0] for BuyPrice[1] diamonds.
+        /// </summary>
+        public const int MoneyShopIndex = 20003;
+
         public static void Reg()
         {
             HttpChannel.On<PK_Buy_MiteVia_SYN>(Buy);
@@ -20,7 +26,7 @@ namespace GameServer
         /// Charges as the client checks before sending: a timed row (TimeIndex 0-2) costs
         /// TimeItemCostMoney[TimeIndex] diamonds, or that many NeedItemDefID vouchers; any other
         /// buy costs BuyPrice[1] diamonds when set, else BuyPrice[0] gold. Real-money rows are paid
-        /// through the payment channel, never here. Then grants the skill, machine or item.
+        /// through the payment channel, never here. Then grants the gold, skill, machine or item.
         /// </summary>
         static void Buy(PK_Buy_MiteVia_SYN pk, Reply reply)
         {
@@ -85,7 +91,9 @@ namespace GameServer
                 reply.Add(new PK_ItemLose_MiteVia_CMD { ItemList = new List<ItemArrayDef> { new ItemArrayDef { ItemID = row.NeedItemDefID, ItemNum = vouchers } } });
             }
 
-            if (isSkill)
+            if (pk.ShopIndex == MoneyShopIndex)
+                GiveMoney(me, row.BuyPrice[0], 0, reply);
+            else if (isSkill)
                 me.SkillBag.AddSkill(row.DefId); // the client adds it itself on Buy_ACK
             else if (MachineParser.MachineDefInfos.ContainsKey(row.DefId))
             {
