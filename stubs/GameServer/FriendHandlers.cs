@@ -40,16 +40,16 @@ namespace GameServer
                 return;
             }
             FriendDataInfo mine = me.FriendInfo, theirs = target.FriendInfo;
-            if (pk.friendType == FriendType.Bad)
+            if (pk.friendType == MiteVia.FriendType.Bad)
             {
-                mine.FriendList_Bad[target._id] = State.AsFriend(target, FriendType.Type_Bad);
+                mine.FriendList_Bad[target._id] = State.AsFriend(target, MiteVia.FriendType.Type_Bad);
                 mine.FriendList_Good.Remove(target._id);
                 theirs.FriendList_Fans.Remove(me._id);
             }
-            else if (pk.friendType == FriendType.Like || pk.friendType == FriendType.Praise)
+            else if (pk.friendType == MiteVia.FriendType.Like || pk.friendType == MiteVia.FriendType.Praise)
             {
                 if (!theirs.FriendList_Like.ContainsKey(me._id))
-                    theirs.FriendList_Like[me._id] = State.AsFriend(me, FriendType.Type_Like);
+                    theirs.FriendList_Like[me._id] = State.AsFriend(me, MiteVia.FriendType.Type_Like);
                 theirs.FriendList_Like[me._id].Num++;
             }
             else if (mine.FriendList_Good.ContainsKey(target._id))
@@ -71,8 +71,8 @@ namespace GameServer
 
         static void Follow(PlayerData me, PlayerData target)
         {
-            me.FriendInfo.FriendList_Good[target._id] = State.AsFriend(target, FriendType.Type_Good);
-            target.FriendInfo.FriendList_Fans[me._id] = State.AsFriend(me, FriendType.Type_Fans);
+            me.FriendInfo.FriendList_Good[target._id] = State.AsFriend(target, MiteVia.FriendType.Type_Good);
+            target.FriendInfo.FriendList_Fans[me._id] = State.AsFriend(me, MiteVia.FriendType.Type_Fans);
         }
 
         /// <summary>Takes a player off the blacklist.</summary>
@@ -119,7 +119,7 @@ namespace GameServer
                     Name = player.PlayerName,
                     HeadPhoto = player.HeadPhoto,
                     Sex = player.Sex,
-                    friendType = FriendType.Type_Like,
+                    friendType = MiteVia.FriendType.Type_Like,
                     FriendList_Good_Num = player.FriendInfo.FriendList_Good.Count,
                     FriendList_Fans_Num = player.FriendInfo.FriendList_Fans.Count,
                 });

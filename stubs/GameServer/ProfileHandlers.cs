@@ -82,7 +82,7 @@ namespace GameServer
             MessageData message = FindMessage(pk.OtherUserID, pk.MessageIndex, reply);
             if (message == null)
                 return;
-            message.LikeList[reply.Me._id] = State.AsFriend(reply.Me, FriendType.Type_Like);
+            message.LikeList[reply.Me._id] = State.AsFriend(reply.Me, MiteVia.FriendType.Type_Like);
             reply.Add(new PK_Message_Like_MiteVia_CMD { OtherUserID = pk.OtherUserID, MessageIndex = pk.MessageIndex, messageData = message });
             TellOwner(pk.OtherUserID, reply);
         }

@@ -1,5 +1,6 @@
 // Stands in for the game's server: one in-process server the tests and Program start and stop.
 using Common;
+using MiteVia;
 
 namespace GameServer
 {

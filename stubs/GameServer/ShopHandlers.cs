@@ -158,7 +158,7 @@ namespace GameServer
                 reply.Error("该关卡不存在");
                 return;
             }
-            BattleData data = reply.Me.battleData;
+            MiteVia.BattleData data = reply.Me.battleData;
             BattleFinishData stars = new BattleFinishData { FinishData = new[] { 1, 1, 1 } };
             bool firstClear = data.CanAttackBattleIDList.Contains(pk.BattleID) && !data.BattleFinishList.ContainsKey(pk.BattleID);
             if (!data.BattleFinishList.ContainsKey(pk.BattleID))

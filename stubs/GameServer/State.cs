@@ -101,9 +101,9 @@ namespace GameServer
         }
 
         /// <summary>A player as an entry of someone's friends list.</summary>
-        public static FriendData AsFriend(PlayerData player, FriendType type)
+        public static MiteVia.FriendData AsFriend(PlayerData player, MiteVia.FriendType type)
         {
-            return new FriendData { UserID = player._id, HeadPhoto = player.HeadPhoto, Name = player.PlayerName, Sex = player.Sex, friendType = type };
+            return new MiteVia.FriendData { UserID = player._id, HeadPhoto = player.HeadPhoto, Name = player.PlayerName, Sex = player.Sex, friendType = type };
         }
     }
 }
