@@ -13,10 +13,11 @@ public static class Scenes
 {
     /// <summary>
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
-    /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold,
-    /// "path:" is a plain named object. Reference fields left null get blank children from the
-    /// stand-in; a line naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code
-    /// reads on it. Objects wake in table order once all exist: plain objects come first.
+    /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
+    /// ("= none": a reference the scene leaves empty for the code to fill), "path:" is a plain
+    /// named object. Reference fields left null get blank children from the stand-in; a line
+    /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
+    /// Objects wake in table order once all exist: plain objects come first.
     /// </summary>
     public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
     {
@@ -60,6 +61,9 @@ public static class Scenes
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",
+                "UI_Message/PopupList: UILabel",
+                "UI_Message/PopupList: UILabel.text = 全部",
+                "UI_Message/Scroll: UIPanel",
             }
         },
         { "Battle_PVP_1", Battle("Battle_PVP_1", "GameCtrl: GameCtrl.IsNewPlayerTeachInfo = true") },
@@ -88,18 +92,23 @@ public static class Scenes
             "NewPlayerTeach:",
             "Camera_NewPlayer: UICamera",
             "Anchor_Center_NewPlayer: UIAnchor",
+            "InitPool: InitPool",
+            "Hero: ActorBase, HeroCtrl",
+            "Hero: ActorBase.curUI_PlayerItem = none",
             "UI_Battle: UI_Battle",
             "UI_Battle/TimeNum: UILabel",
+            "UI_Battle/PlayerGrid: UIGrid",
             "UI_Battle/SkillList0/Item1: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList1/Item2: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
             "UI_Message: UI_Message",
-            "InitPool: InitPool",
-            "Hero: ActorBase, HeroCtrl",
-            "Hero/BodyObj/Body: HeroTrigger, SphereCollider, CharacterController",
+            "UI_Message/PopupList: UILabel",
+            "UI_Message/PopupList: UILabel.text = 全部",
+            "UI_Message/Scroll: UIPanel",
             "GameCtrl: GameCtrl",
             arena + ": " + arena,
+            arena + ": " + arena + ".Item = none",
         };
         lines.AddRange(values);
         return lines.ToArray();
@@ -116,7 +125,17 @@ public static class Scenes
         { "NPC_HeadBar", new[] { "UILabel" } },
         { "UI_Language_Chinese", new[] { "UIButton" } },
         { "UI_Language_Japanese", new[] { "UIButton" } },
-        { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem" } },
+        { "UI_PropsMessageItem", new[] { "UILabel" } },
+        { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
+        { "Machine_1001", new[] { "HeroTrigger" } },
+        { "Machine_1002", new[] { "HeroTrigger" } },
+        { "Machine_1003", new[] { "HeroTrigger" } },
+        { "Machine_1004", new[] { "HeroTrigger" } },
+        { "Machine_1005", new[] { "HeroTrigger" } },
+        { "Machine_1006", new[] { "HeroTrigger" } },
+        { "Machine_1007", new[] { "HeroTrigger" } },
+        { "Machine_1008", new[] { "HeroTrigger" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove" } },
         { "TriggerBall", new[] { "ActorBase" } },
@@ -156,6 +175,9 @@ public static class Scenes
             EngineHost.PrefabScripts[p.Key] = p.Value;
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
+        // and up to five stage goals (eat items, players, balls; split; use a skill).
+        EngineHost.ListCounts["UI_Battle.Term"] = 5;
+        EngineHost.ListCounts["UI_Battle.TermNum"] = 5;
     }
 
     /// <summary>Builds the named scene from Table: every object first, inactive, then each root is set
@@ -231,7 +253,13 @@ public static class Scenes
         PropertyInfo p = f == null ? c.GetType().GetProperty(member) : null;
         Type type = f != null ? f.FieldType : p.PropertyType;
         object value;
-        if (type == typeof(Vector3))
+        if (text == "none")
+        {
+            // Left empty in the scene (the code fills it at run time): no blank object, an array of empty slots.
+            object old = f != null ? f.GetValue(c) : p.GetValue(c);
+            value = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)old).Length) : null;
+        }
+        else if (type == typeof(Vector3))
         {
             string[] xyz = text.Split(',');
             value = new Vector3(Float(xyz[0]), Float(xyz[1]), Float(xyz[2]));

@@ -12,13 +12,8 @@ namespace UnityEngine
             {
                 if (m_Enabled == value) return;
                 m_Enabled = value;
-                if (m_GameObject != null) EngineHost.Refresh(m_GameObject);
+                if (this is MonoBehaviour && m_GameObject != null) EngineHost.Refresh((MonoBehaviour)this);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
         }
     }
 }

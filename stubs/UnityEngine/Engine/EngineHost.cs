@@ -38,7 +38,6 @@ namespace UnityEngine
         /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
         public static void Step(float deltaTime)
         {
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += deltaTime;
@@ -81,7 +80,7 @@ namespace UnityEngine
             LocationService.ClearPosition();
             Application.ResetLevel();
             PlayerPrefs.s_Values.Clear();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
@@ -121,27 +120,32 @@ namespace UnityEngine
         internal static void Refresh(GameObject go)
         {
             if (!IsLive(go)) return;
-            bool active = go.activeInHierarchy;
             foreach (Component c in go.m_Components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null || mb.m_Destroyed) continue;
-                if (active && !mb.m_Awoken)
-                {
-                    mb.m_Awoken = true;
-                    Call(mb, "Awake", null);
-                    if (mb.m_Destroyed || go.m_Destroyed) continue;
-                }
-                bool on = go.activeInHierarchy && mb.enabled;
-                if (on != mb.m_On)
-                {
-                    mb.m_On = on;
-                    Call(mb, on ? "OnEnable" : "OnDisable", null);
-                    if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
-                }
-            }
+                if (c is MonoBehaviour) Refresh((MonoBehaviour)c);
             foreach (Transform child in go.transform.m_Children.ToArray())
                 Refresh(child.gameObject);
+        }
+
+        /// <summary>The same for one script; a script still in its Awake gets its OnEnable after Awake returns.</summary>
+        internal static void Refresh(MonoBehaviour mb)
+        {
+            GameObject go = mb.m_GameObject;
+            if (mb.m_Destroyed || mb.m_InAwake || !IsLive(go)) return;
+            if (go.activeInHierarchy && !mb.m_Awoken)
+            {
+                mb.m_Awoken = true;
+                mb.m_InAwake = true;
+                Call(mb, "Awake", null);
+                mb.m_InAwake = false;
+                if (mb.m_Destroyed || go.m_Destroyed) return;
+            }
+            bool on = go.activeInHierarchy && mb.enabled;
+            if (on != mb.m_On)
+            {
+                mb.m_On = on;
+                Call(mb, on ? "OnEnable" : "OnDisable", null);
+                if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
+            }
         }
 
         static List<MonoBehaviour> Behaviours()
@@ -474,7 +478,7 @@ namespace UnityEngine
         /// <summary>A field Unity keeps in a scene or prefab: public or [SerializeField], of a type it saves.</summary>
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
             return SavedType(f.FieldType);
         }
@@ -485,7 +489,7 @@ namespace UnityEngine
             if (t.IsArray) return SavedType(t.GetElementType());
             if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && SavedType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t == typeof(object)) return false;
-            return t.IsValueType || t.IsSerializable;
+            return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object MapValue(object value, Dictionary<Object, Object> map)

@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool m_KeepOnLoad;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
             EngineHost.objects.Add(this);
@@ -56,8 +52,6 @@ namespace UnityEngine
             EngineHost.Refresh(this);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -69,7 +63,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = AddRaw(type);
-            EngineHost.Refresh(this);
+            if (c is MonoBehaviour) EngineHost.Refresh((MonoBehaviour)c);
             return c;
         }
 
@@ -100,14 +94,6 @@ namespace UnityEngine
             foreach (Component c in m_Components)
                 if (c.GetType().Name == type) return c;
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in m_Components)
-                if (c is T) list.Add((T)(object)c);
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -147,14 +133,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName, SendMessageOptions options)
         {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -182,11 +163,6 @@ namespace UnityEngine
         {
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
