@@ -5,8 +5,6 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
-
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     public bool isEnabled
@@ -18,9 +16,6 @@ public class UIButton : MonoBehaviour
     void OnClick()
     {
         if (!isEnabled) return;
-        UIButton prev = current;
-        current = this;
         EventDelegate.Execute(onClick);
-        current = prev;
     }
 }

@@ -5,5 +5,4 @@ public class UILabel : UIWidget
 {
     public string text = "";
     public Color effectColor = Color.black;
-    public int fontSize = 20;
 }

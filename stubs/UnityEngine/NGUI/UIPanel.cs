@@ -6,9 +6,6 @@ public class UIPanel : MonoBehaviour
     /// <summary>Width and height of the clipped area.</summary>
     public Vector2 clipSize = new Vector2(400f, 300f);
 
-    public float alpha = 1f;
-    public int depth;
-
     public Vector2 GetViewSize()
     {
         return clipSize;

@@ -8,7 +8,7 @@ public class UITable : MonoBehaviour
     public Vector2 padding = Vector2.zero;
     public bool repositionNow;
 
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)

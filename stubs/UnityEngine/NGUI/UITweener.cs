@@ -13,8 +13,6 @@ public abstract class UITweener : MonoBehaviour
 
     float mFactor;
 
-    public float tweenFactor { get { return mFactor; } }
-
     void Update()
     {
         mFactor = duration > 0f ? Mathf.Clamp01(mFactor + Time.deltaTime / duration) : 1f;

@@ -17,16 +17,8 @@ public class UIWidget : MonoBehaviour
     }
 
     public Color color = Color.white;
-    public Pivot pivot = Pivot.Center;
-    public int depth;
     public int width = 100;
     public int height = 100;
-
-    public float alpha
-    {
-        get { return color.a; }
-        set { color.a = value; }
-    }
 
     public Vector2 localSize
     {
