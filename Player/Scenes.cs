@@ -170,6 +170,8 @@ public static class Scenes
     /// prefabs carry the scripts of Prefabs.</summary>
     public static void Register()
     {
+        // Unity loads the game's scripts before the first scene; the stand-in finds them among loaded assemblies.
+        Assembly.Load("Game");
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
