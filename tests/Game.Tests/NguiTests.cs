@@ -28,6 +28,18 @@ public class NguiTests : IDisposable
         return login;
     }
 
+    // The game's fixed port: wait while another test run on this machine holds it.
+    static HttpListener Listen(string prefix)
+    {
+        for (int i = 0; ; i++)
+        {
+            HttpListener l = new HttpListener();
+            l.Prefixes.Add(prefix);
+            try { l.Start(); return l; }
+            catch (HttpListenerException) when (i < 100) { Thread.Sleep(200); }
+        }
+    }
+
     // An empty name shows the cue and sends nothing; a typed one goes to the server as the
     // registration, with the machine chosen.
     [Fact]
@@ -36,10 +48,8 @@ public class NguiTests : IDisposable
         EngineHost.CreateObject("GameCtrl", "GameCtrl");
         UI_Login login = LoginScreen();
         string body = null;
-        using (HttpListener server = new HttpListener())
+        using (HttpListener server = Listen("http://127.0.0.1:10000/WebRecv/"))
         {
-            server.Prefixes.Add("http://127.0.0.1:10000/WebRecv/");
-            server.Start();
             Task.Run(() =>
             {
                 HttpListenerContext ctx = server.GetContext();
