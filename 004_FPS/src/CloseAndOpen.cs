@@ -11,16 +11,13 @@ public class CloseAndOpen : MonoBehaviour
     void OnClick()
     {
         gameObject.SetActive(false);
-        switch (EventName)
+        if (EventName == "GoBattle")
         {
-            case "":
-                break;
-            case "GoBattle":
-                GameGlobal.LoadLevel(GameGlobal.MapName);
-                break;
-            default:
-                GameGlobal.OpenInterface(EventName);
-                break;
+            GameGlobal.LoadLevel(GameGlobal.MapName);
+        }
+        else if (EventName != string.Empty)
+        {
+            GameGlobal.OpenInterface(EventName);
         }
     }
 }

@@ -16,10 +16,10 @@ public class UI_PropsItem : MonoBehaviour
     public List<Dictionary<string, string>> PlayerInfo = new List<Dictionary<string, string>>();
     public List<UI_OtherPlayerItem> OtherPlayerItemList = new List<UI_OtherPlayerItem>();
     public UILabel ButtonLabel;
-    /// <summary> Map name label; its NGUIButtonScenes holds the map scene. </summary>
-    public GameObject MapNameLabel;
-    /// <summary> Its UIToggledObjects.ActivateList lists the map scenes in order. </summary>
-    public GameObject UICameraTarget;
+    /// <summary> Map button; LevelToLoad holds the chosen map scene. </summary>
+    public NGUIButtonScenes MapNameLabel;
+    /// <summary> Map preview; ActivateList lists the map scenes in order. </summary>
+    public UIToggledObjects UICameraTarget;
     /// <summary> Quick skill icons, one per quick slot. </summary>
     public List<GameObject> EquipSkilllist = new List<GameObject>();
 
@@ -100,13 +100,12 @@ public class UI_PropsItem : MonoBehaviour
     /// <summary> 更新地图 (MapIndex picks the map scene) </summary>
     public void UpdateMap()
     {
-        List<string> maps = UICameraTarget.GetComponent<UIToggledObjects>().ActivateList;
+        List<string> maps = UICameraTarget.ActivateList;
         if (MapIndex < 0 || MapIndex >= maps.Count)
             return;
         GameGlobal.MapName = maps[MapIndex];
         GameGlobal.MapIndex = MapIndex;
-        MapNameLabel.GetComponent<NGUIButtonScenes>().LevelToLoad = GameGlobal.MapName;
-        MapNameLabel.GetComponent<UILabel>().text = GameGlobal.MapName;
+        MapNameLabel.LevelToLoad = GameGlobal.MapName;
     }
 
     /// <summary> The master steps the map by step and tells the members. </summary>
@@ -114,7 +113,7 @@ public class UI_PropsItem : MonoBehaviour
     {
         if (!WebSocketClient.IsMaster)
             return;
-        int count = UICameraTarget.GetComponent<UIToggledObjects>().ActivateList.Count;
+        int count = UICameraTarget.ActivateList.Count;
         if (count == 0)
             return;
         MapIndex = ((MapIndex + step) % count + count) % count;

@@ -10,7 +10,7 @@ using MiteVia;
 /// </summary>
 public class UI_Ranking : MonoBehaviour
 {
-    public GameObject Grid;
+    public UIGrid Grid;
     /// <summary> Row prefab: a label. </summary>
     public UILabel Item;
 
@@ -54,10 +54,10 @@ public class UI_Ranking : MonoBehaviour
                 case 1: num = day7 ? data.FansNum_Day_7 : data.FansNum; break;
                 default: num = day7 ? data.LikeNum_Day_7 : data.LikeNum; break;
             }
-            GameObject go = NGUITools.AddChild(Grid, Item.gameObject);
+            GameObject go = NGUITools.AddChild(Grid.gameObject, Item.gameObject);
             go.GetComponent<UILabel>().text = (i + 1) + "  " + data.Name + "  " + num;
         }
-        Grid.GetComponent<UIGrid>().repositionNow = true;
+        Grid.repositionNow = true;
     }
 
     public void Toggle_Kill(UIToggle obj)

@@ -10,9 +10,9 @@ using Newtonsoft.Json;
 /// </summary>
 public class UI_Room : MonoBehaviour
 {
-    public GameObject Grid;
+    public UIGrid Grid;
     /// <summary> Row prefab: a button with a label. </summary>
-    public GameObject Item;
+    public UIButton Item;
     public UIInput Password;
 
     void Start()
@@ -29,7 +29,7 @@ public class UI_Room : MonoBehaviour
         for (int i = 0; i < GameGlobal.RoomDataList.Count; i++)
         {
             RoomData room = GameGlobal.RoomDataList[i];
-            GameObject go = NGUITools.AddChild(Grid, Item);
+            GameObject go = NGUITools.AddChild(Grid.gameObject, Item.gameObject);
             UILabel label = go.GetComponentInChildren<UILabel>();
             if (label != null)
             {
@@ -38,7 +38,7 @@ public class UI_Room : MonoBehaviour
             int index = i;
             EventDelegate.Add(go.GetComponent<UIButton>().onClick, () => JoinRoom(index));
         }
-        Grid.GetComponent<UIGrid>().repositionNow = true;
+        Grid.repositionNow = true;
     }
 
     /// <summary> 加入房间 </summary>
