@@ -15,6 +15,7 @@ public class PlayerTests
         try
         {
             Scenes.Register();
+            GameGlobal.SceneName = "Login"; // as a fresh start has it
             ServerListParser.ServerListDefInfos.Clear();
             Application.LoadLevel("Login");
             for (int i = 0; i < 600 && ServerListParser.ServerListDefInfos.Count == 0; i++)
