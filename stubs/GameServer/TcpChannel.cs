@@ -160,7 +160,7 @@ namespace GameServer
                     List<SearchFriendData_SameCity> near = new List<SearchFriendData_SameCity>();
                     foreach (KeyValuePair<int, double[]> other in gps)
                     {
-                        if (other.Key != link.UserID)
+                        if (other.Key != link.UserID && users.ContainsKey(other.Key))
                         {
                             near.Add(CityFriend(other.Key, Metres(me, other.Value)));
                         }
@@ -254,10 +254,13 @@ namespace GameServer
                 case "AddAttackFriend":
                     int target = int.Parse(d["TargetActorID"]);
                     if (room == null || !room.Objects.ContainsKey(target)) break;
-                    PlayerData victim = Server.GetPlayer(room.Get(target, "UserID"));
-                    PlayerData eater = Server.GetPlayer(link.UserID);
-                    if (victim == null || eater == null || victim == eater) break;
-                    victim.FriendInfo.FriendList_Attack[eater._id] = new MiteVia.FriendData { UserID = eater._id, Name = eater.PlayerName, HeadPhoto = eater.HeadPhoto, Sex = eater.Sex, friendType = FriendType.Type_Attack };
+                    lock (State.Lock)
+                    {
+                        PlayerData victim = State.Find(room.Get(target, "UserID"));
+                        PlayerData eater = State.Find(link.UserID);
+                        if (victim == null || eater == null || victim == eater) break;
+                        victim.FriendInfo.FriendList_Attack[eater._id] = State.AsFriend(eater, MiteVia.FriendType.Type_Attack);
+                    }
                     break;
                 case "Relive":
                     if (!inRoom) break;
@@ -523,9 +526,10 @@ namespace GameServer
             }
             ranking = ranking.OrderByDescending(r => r.Value.ShowNum).ToList();
             room.Send(new PK_FPS_RoomFinish_CMD { FinishShowInfo = JsonConvert.SerializeObject(ranking.Select(r => r.Value).ToList()) });
+            lock (State.Lock)
             foreach (TcpLink member in room.Members)
             {
-                PlayerData player = Server.GetPlayer(member.UserID);
+                PlayerData player = State.Find(member.UserID);
                 if (player == null) continue;
                 player.battleData.AddBattleSaveData(new BattleSaveData
                 {
@@ -579,20 +583,15 @@ namespace GameServer
 
         private static SearchFriendData_SameCity CityFriend(int userId, float metres)
         {
-            SearchFriendData_SameCity friend = new SearchFriendData_SameCity { UserID = userId, distance = metres };
-            PlayerData player = Server.GetPlayer(userId);
-            TcpLink link;
-            if (player != null)
+            SearchFriendData_SameCity friend = new SearchFriendData_SameCity { UserID = userId, Name = users[userId].PlayerName, distance = metres };
+            lock (State.Lock)
             {
-                friend.Name = player.PlayerName;
+                PlayerData player = State.Find(userId);
+                if (player == null) return friend;
                 friend.HeadPhoto = player.HeadPhoto;
                 friend.Sex = player.Sex;
                 friend.FriendList_Good_Num = player.FriendInfo.FriendList_Good.Count;
                 friend.FriendList_Fans_Num = player.FriendInfo.FriendList_Fans.Count;
-            }
-            else if (users.TryGetValue(userId, out link))
-            {
-                friend.Name = link.PlayerName;
             }
             return friend;
         }
