@@ -19,11 +19,13 @@ namespace GameServer
             ConfigParser.LoadAll();
             State.Reset();
             HttpChannel.Start(address);
+            TcpChannel.Start(address);
         }
 
         public static void Stop()
         {
             HttpChannel.Stop();
+            TcpChannel.Stop();
         }
     }
 }
