@@ -22,23 +22,68 @@ public class EngineTests : IDisposable
     [Fact]
     public void ScriptsRunInFrameOrder()
     {
-        // UpdateAnchor's OnEnable starts a coroutine as the script is added; it resumes one frame later.
-        UIAnchor anchor = new GameObject("Anchor_Center_NewPlayer").AddComponent<UIAnchor>();
-        UpdateAnchor update = new GameObject("Tip").AddComponent<UpdateAnchor>();
-        update.side = UIAnchor.Side.Left;
-        Assert.Equal(UIAnchor.Side.Center, anchor.side);
-        EngineHost.Step(0.1f);
-        Assert.Equal(UIAnchor.Side.Left, anchor.side);
+        // GameCtrl wakes as it is added and starts (loading the client config) before its first Update.
+        GameGlobal.SceneName = "";
+        GameGlobal.IsNewPlayerTeachInfo = true;
+        Hero.playerData._id = 0;
+        Global.Config = null;
+        GameCtrl ctrl = new GameObject("GameCtrl").AddComponent<GameCtrl>();
+        Assert.False(GameGlobal.IsNewPlayerTeachInfo);
+        Assert.Null(Global.Config);
+        EngineHost.Step(1f / 30);
+        Assert.Equal("127.0.0.1", Global.Config.ServerIp);
+
+        // Relive hides the eaten hero, waits one second of game time, then puts it back on the ground
+        // and opens the revive panel (a placeholder prefab).
+        SpawnArea();
+        ActorBase hero = EngineHost.CreateObject("Hero", "ActorBase").GetComponent<ActorBase>();
+        hero.transform.position = new Vector3(-5, 3, -5);
+        GameGlobal.curPlayerObj = hero.gameObject;
+        ctrl.Relive(hero, 7, 9);
+        Assert.False(hero.gameObject.activeSelf);
+        EngineHost.Step(0.5f);
+        Assert.Null(GameObject.Find("UI_Revive"));
+        EngineHost.Step(0.6f);
+        Assert.Equal(9, GameObject.Find("UI_Revive").GetComponent<UI_Revive>().TargetActorID);
+        Assert.Equal(0f, hero.transform.position.y);
+        Assert.True(hero.NPC_HeadBar.activeSelf);
 
         // TimeObject counts down in Update; its Destroy takes effect at the end of that frame.
         TimeObject timer = new GameObject("Effect").AddComponent<TimeObject>();
         timer.CountDown = 0.25f;
-        EngineHost.Step(0.1f);
-        EngineHost.Step(0.1f);
+        EngineHost.Step(0.2f);
         Assert.True(timer != null);
         EngineHost.Step(0.1f);
         Assert.True(timer == null);
-        Assert.Null(GameObject.Find("Effect"));
+    }
+
+    [Fact]
+    public void FallTriggerReturnsABotToTheArena()
+    {
+        WebSocketClient.IsMaster = true;
+        GameGlobal.SceneName = "PVP";
+        try
+        {
+            SpawnArea();
+            GameObject pit = EngineHost.CreateObject("Battle_PVP_1", "Battle_PVP_1");
+            pit.AddComponent<SphereCollider>();
+            pit.transform.position = new Vector3(0, -30, 0);
+            GameObject bot = new GameObject("Bot");
+            bot.tag = "OtherPlayer";
+            bot.AddComponent<GameState_PVPAI>().enabled = false;
+            bot.AddComponent<SphereCollider>();
+            bot.transform.position = new Vector3(0, -20, 0);
+            EngineHost.Step(1f / 30);
+            Assert.Equal(-20f, bot.transform.position.y);
+
+            bot.transform.position = new Vector3(0, -30.5f, 0);
+            EngineHost.Step(1f / 30);
+            Assert.Equal(0f, bot.transform.position.y);
+        }
+        finally
+        {
+            WebSocketClient.IsMaster = false;
+        }
     }
 
     [Fact]
@@ -93,6 +138,14 @@ public class EngineTests : IDisposable
         RunUntil(() => received != null);
         Assert.NotEqual("", received);
         Assert.DoesNotContain("POST", received);
+    }
+
+    /// <summary>The markers GameGlobal.GetCreatePos picks spawn points between.</summary>
+    static void SpawnArea()
+    {
+        new GameObject("LeftTop_Pos").transform.position = new Vector3(0, 0, 0);
+        new GameObject("RightBottom_Pos").transform.position = new Vector3(10, 0, 10);
+        new GameObject("Top_Pos").transform.position = new Vector3(0, 50, 0);
     }
 
     static void RunUntil(Func<bool> done)

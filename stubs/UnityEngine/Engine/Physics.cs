@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: UnityEngine.Physics. Rays hit only a flat ground at y = 0 on the
 // "Ground" layer; colliders meet as spheres from their bounds, and each new or ended contact calls
-// OnTriggerEnter / OnTriggerExit on the scripts of both objects (checked once a frame by EngineHost.Step).
+// OnTriggerEnter / OnTriggerExit on the scripts of both objects, disabled ones too as in Unity (checked once a
+// frame by EngineHost.Step).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -76,7 +77,7 @@ namespace UnityEngine
             foreach (Component c in self.gameObject.m_Components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && mb.m_On && !mb.m_Destroyed) EngineHost.Call(mb, message, other);
+                if (mb != null && !mb.m_Destroyed) EngineHost.Call(mb, message, other);
             }
         }
     }
