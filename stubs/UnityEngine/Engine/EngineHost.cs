@@ -13,7 +13,8 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball").</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -532,7 +533,12 @@ namespace UnityEngine
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
             {
-                Type t = FindScriptType(s);
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);

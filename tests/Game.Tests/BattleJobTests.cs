@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Common;
+using FPS;
+using GameServer;
+using MiteVia;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The battle jobs (issue 13), frames stepped in-process against the server stand-in. The game's
+/// statics are player "a" (signed in by SignIn, its battle link connected); a second player is a
+/// plain Peer speaking the client's packets.
+/// </summary>
+public class BattleJobTests : IDisposable
+{
+    public BattleJobTests()
+    {
+        EngineHost.Reset();
+        State.Reset();
+        TcpChannel.RoundSeconds = 300;
+        Server.Start("127.0.0.1");
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        WebSocketClient.Close();
+        Server.Stop();
+        TcpChannel.RoundSeconds = 300;
+        EngineHost.Reset();
+        GameGlobal.IsStartCoroutine = false;
+    }
+
+    /// <summary>A registered player with machine 1001 and the given skills in its quick slots,
+    /// copied into Hero.playerData as the login reply gives it, in City with the battle link up.</summary>
+    public static PlayerData SignIn(string name, params int[] skills)
+    {
+        PlayerData p;
+        lock (State.Lock)
+        {
+            p = State.CreateAccount(name);
+            p.PlayerName = name;
+            p.MachineDataList[1001] = BagHandlers.NewMachine(1001);
+            p.UseMachineDefID = 1001;
+            for (int i = 0; i < skills.Length; i++)
+            {
+                p.SkillBag.AddSkill(skills[i]);
+                p.QuickSkillBag[i] = i;
+            }
+            Hero.playerData = JsonConvert.DeserializeObject<PlayerData>(JsonConvert.SerializeObject(p));
+        }
+        GameGlobal.SceneName = "City";
+        GameGlobal.IsStartCoroutine = false;
+        Global.LoadConfig();
+        MiteVia.GlobalFunc.RegPacket();
+        Game_RecvState.RegRecvFuncs();
+        FPS.GlobalFunc.RegPacket();
+        WebSocketClient.RegRecvFuncs();
+        Object.Instantiate(Resources.Load("GameDestroy"));
+        WebSocketClient.InitWebSocket();
+        Until(() => WebSocketClient.Link.Connected && ThreadHelper.actions.Count == 0);
+        return p;
+    }
+
+    /// <summary>Steps frames of 1/30 s until done (at most 10 s of wall time).</summary>
+    public static void Until(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(10);
+        while (!done() && DateTime.Now < end)
+        {
+            EngineHost.Step(1f / 30);
+            Thread.Sleep(1);
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>Steps the given seconds of game time, a second at a time.</summary>
+    public static void Seconds(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 1)
+        {
+            EngineHost.Step(1);
+            Thread.Sleep(2);
+        }
+    }
+
+    /// <summary>Clicks an NGUI button as the UICamera does: the OnClick message.</summary>
+    public static void Click(GameObject button)
+    {
+        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>Enters the free-for-all on Battle_PVP_1 from the City button and waits until the
+    /// room answered and its objects are placed.</summary>
+    public static ActorBase EnterPVP()
+    {
+        GameObject button = new GameObject("PVPButton");
+        button.AddComponent<NGUIButtonScenes>().LevelToLoad = "Battle_PVP_1";
+        Click(button);
+        Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null
+            && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID != 0);
+        return GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+    }
+
+    /// <summary>Objects of the server's room of user 1, by prefab name.</summary>
+    public static List<SceneObjectData> ServerObjects(string prefab)
+    {
+        lock (State.Lock)
+        {
+            return ServerRoom().Objects.Values.Where(o => o.data["PrefabName"] == prefab).ToList();
+        }
+    }
+
+    public static Room ServerRoom()
+    {
+        System.Reflection.FieldInfo f = typeof(TcpChannel).GetField("rooms", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single();
+    }
+
+    /// <summary>The second player: the client's own PeerLinkNB, bound to its user.</summary>
+    public class Peer
+    {
+        public PeerLinkNB Link = new PeerLinkNB(2048000);
+        public List<IMapPacket> Got = new List<IMapPacket>();
+        public int UserID;
+
+        public Peer(int userId)
+        {
+            UserID = userId;
+            Link.OnRecv = (sender, packet) => Got.Add(packet);
+            Link.Connect("127.0.0.1", 9999);
+            Until(() => Link.Connected);
+            Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", "P" + userId));
+        }
+
+        public void Send(IMapPacket packet, byte sendOther = 0)
+        {
+            packet.userID = UserID;
+            packet.SendOther = sendOther;
+            Link.Send(packet);
+        }
+
+        /// <summary>Steps the game's frames (the first player) until this peer got a matching packet.</summary>
+        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
+        {
+            T found = default(T);
+            Until(() =>
+            {
+                Link.Poll();
+                return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null;
+            });
+            Got.Remove(found);
+            return found;
+        }
+
+        /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
+        public PK_FPS_JoinRoomRand_CMD Join()
+        {
+            PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
+            pk.roomData.RoomCreateType = "MiteVia";
+            pk.roomData.MapName = "Battle_PVP_1";
+            pk.roomData.IsItem = true;
+            pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
+            Send(pk);
+            return Take<PK_FPS_JoinRoomRand_CMD>();
+        }
+    }
+
+    public static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
+    {
+        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
+        p.data["Event"] = name;
+        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
+        return p;
+    }
+
+    // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
+    // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
+    // the master; the round clock ends in the ranking.
+    [Fact]
+    public void OnlinePVPRoundFromButtonToRanking()
+    {
+        TcpChannel.RoundSeconds = 70;
+        GameGlobal.IsItem = true;
+        SignIn("a");
+        ActorBase hero = EnterPVP();
+        Assert.Equal("PVP", GameGlobal.SceneName);
+        Assert.True(WebSocketClient.IsMaster);
+        Until(() => GameObject.FindGameObjectsWithTag("Ball").Length == 1200 && GameObject.FindGameObjectsWithTag("Item").Length == 100);
+        Assert.Equal(1300, ServerObjects("TriggerBall").Count + ServerObjects("Item").Count);
+
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Assert.Equal("False", joined.data["IsMaster"]);
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        Assert.Equal("OtherPlayer", GameGlobal.OtherPlayerList[joined.ActorID].tag);
+
+        Seconds(61);
+        Until(() => ServerObjects("Skill_Hudun").Count == 1 && GameObject.FindGameObjectsWithTag("Skill_Hudun").Length == 1);
+        Assert.True(GameGlobal.OneRoundTime < 10);
+
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        Assert.Equal(new[] { "a", "P2" }.OrderBy(n => n), GameGlobal.PlayerDataList.Select(p => p.PlayerName).OrderBy(n => n));
+        Assert.Equal(1, State.Find(1).battleData.BattleSaveDataList.Count);
+    }
+}
