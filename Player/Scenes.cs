@@ -14,7 +14,8 @@ public static class Scenes
     /// <summary>
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
     /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
-    /// ("= none": a reference the scene leaves empty for the code to fill), "path:" is a plain
+    /// ("= none": a reference the scene leaves empty for the code to fill; an asset member takes a
+    /// Resources path, its placeholder named after the field), "path:" is a plain
     /// named object. Reference fields left null get blank children from the stand-in; a line
     /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
     /// Objects wake in table order once all exist: plain objects come first.
@@ -61,6 +62,7 @@ public static class Scenes
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",
+                "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
                 "UI_Message/PopupList: UILabel",
                 "UI_Message/PopupList: UILabel.text = 全部",
                 "UI_Message/Scroll: UIPanel",
@@ -103,6 +105,7 @@ public static class Scenes
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
             "UI_Message: UI_Message",
+            "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
             "UI_Message/PopupList: UILabel",
             "UI_Message/PopupList: UILabel.text = 全部",
             "UI_Message/Scroll: UIPanel",
@@ -261,6 +264,8 @@ public static class Scenes
             object old = f != null ? f.GetValue(c) : p.GetValue(c);
             value = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)old).Length) : null;
         }
+        else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+            value = Resources.Load(text, type); // an asset the scene names, e.g. a sound
         else if (type == typeof(Vector3))
         {
             string[] xyz = text.Split(',');
