@@ -15,7 +15,8 @@ public static class Scenes
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
     /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
     /// ("= none": a reference the scene leaves empty for the code to fill; an asset member takes a
-    /// Resources path, its placeholder named after the field), "path:" is a plain
+    /// Resources path, its placeholder named after the field; "= @path" another object of the scene,
+    /// "= @path Script.method" a handler on it, as the Inspector wires them), "path:" is a plain
     /// named object. Reference fields left null get blank children from the stand-in; a line
     /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
     /// Objects wake in table order once all exist: plain objects come first.
@@ -95,8 +96,17 @@ public static class Scenes
             "Camera_NewPlayer: UICamera",
             "Anchor_Center_NewPlayer: UIAnchor",
             "InitPool: InitPool",
-            "Hero: ActorBase, HeroCtrl",
+            "Hero: ActorBase, HeroCtrl, CharacterController",
             "Hero: ActorBase.curUI_PlayerItem = none",
+            "Hero: Transform.tag = Player",
+            "Hero: HeroCtrl.IsRealHero = true",
+            // The stick moves the hero and tells HeroCtrl (EasyTouch's Inspector events).
+            "Hero: ActorBase.curJoystick = @Joystick",
+            "Joystick: ETCJoystick.directTransform = @Hero",
+            "Joystick: ETCJoystick.onMoveStart = @Hero HeroCtrl.MoveBegin",
+            "Joystick: ETCJoystick.onMove = @Hero HeroCtrl.OnMove",
+            "Joystick: ETCJoystick.onMoveSpeed = @Hero HeroCtrl.OnMoveSpeed",
+            "Joystick: ETCJoystick.onMoveEnd = @Hero HeroCtrl.MoveEnd",
             "UI_Battle: UI_Battle",
             "UI_Battle/TimeNum: UILabel",
             "UI_Battle/PlayerGrid: UIGrid",
@@ -119,7 +129,7 @@ public static class Scenes
 
     /// <summary>
     /// Prefab (last path part) -> the scripts it carries beside the one of its own name, where the
-    /// code reaches them on the instance.
+    /// code reaches them on the instance; its collider and its tag ("tag=Ball") where the code reads them.
     /// </summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
@@ -131,28 +141,28 @@ public static class Scenes
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
         // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
-        { "Machine_1001", new[] { "HeroTrigger" } },
-        { "Machine_1002", new[] { "HeroTrigger" } },
-        { "Machine_1003", new[] { "HeroTrigger" } },
-        { "Machine_1004", new[] { "HeroTrigger" } },
-        { "Machine_1005", new[] { "HeroTrigger" } },
-        { "Machine_1006", new[] { "HeroTrigger" } },
-        { "Machine_1007", new[] { "HeroTrigger" } },
-        { "Machine_1008", new[] { "HeroTrigger" } },
+        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
-        { "AddBall", new[] { "ActorBase", "BallMove" } },
-        { "TriggerBall", new[] { "ActorBase" } },
-        { "Item", new[] { "ActorBase" } },
-        { "Item_Team", new[] { "ActorBase" } },
-        { "Out_Item_3", new[] { "ActorBase" } },
-        { "Map_TriggerBall", new[] { "ActorBase" } },
-        { "Map_Item", new[] { "ActorBase" } },
-        { "Skill_Hudun", new[] { "ActorBase" } },
-        { "Skill_Speed", new[] { "ActorBase" } },
-        { "Skill_NoReduction", new[] { "ActorBase" } },
-        { "Skill_ImmuneSkill", new[] { "ActorBase" } },
-        { "OtherPlayer", new[] { "ActorBase", "Lerp" } },
-        { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI" } },
+        { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
+        { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
+        { "Item", new[] { "ActorBase", "SphereCollider", "tag=Item" } },
+        { "Item_Team", new[] { "ActorBase", "SphereCollider", "tag=Item_Team" } },
+        { "Out_Item_3", new[] { "ActorBase", "SphereCollider", "tag=Out_Item_3" } },
+        { "Map_TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Map_TriggerBall" } },
+        { "Map_Item", new[] { "ActorBase", "SphereCollider", "tag=Map_Item" } },
+        { "Skill_Hudun", new[] { "ActorBase", "SphereCollider", "tag=Skill_Hudun" } },
+        { "Skill_Speed", new[] { "ActorBase", "SphereCollider", "tag=Skill_Speed" } },
+        { "Skill_NoReduction", new[] { "ActorBase", "SphereCollider", "tag=Skill_NoReduction" } },
+        { "Skill_ImmuneSkill", new[] { "ActorBase", "SphereCollider", "tag=Skill_ImmuneSkill" } },
+        { "OtherPlayer", new[] { "ActorBase", "Lerp", "SphereCollider", "tag=OtherPlayer" } },
+        { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI", "SphereCollider", "tag=OtherPlayer" } },
         { "AI_PVE_Boss_1", new[] { "ActorBase", "StateMachineInfo", "GameState_Boss" } },
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
@@ -178,6 +188,8 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // A bot's or boss's prefab cannot hold the scene's battle screen.
+        EngineHost.LeftEmpty.Add("StateMachineInfo.Battle");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
         // and up to five stage goals (eat items, players, balls; split; use a skill).
@@ -221,7 +233,7 @@ public static class Scenes
             }
 
             if (what.Contains("="))
-                Set(go, what);
+                Set(go, what, roots);
             else if (what != "")
                 foreach (string name in what.Split(','))
                 {
@@ -243,7 +255,7 @@ public static class Scenes
     }
 
     /// <summary>"Type.member = value": a field or property of the object's component of that type.</summary>
-    static void Set(GameObject go, string what)
+    static void Set(GameObject go, string what, List<GameObject> roots)
     {
         int eq = what.IndexOf('=');
         string target = what.Substring(0, eq).Trim();
@@ -264,6 +276,8 @@ public static class Scenes
             object old = f != null ? f.GetValue(c) : p.GetValue(c);
             value = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)old).Length) : null;
         }
+        else if (text.StartsWith("@"))
+            value = Reference(roots, text.Substring(1), type, f != null ? f.GetValue(c) : p.GetValue(c));
         else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
             value = Resources.Load(text, type); // an asset the scene names, e.g. a sound
         else if (type == typeof(Vector3))
@@ -275,6 +289,24 @@ public static class Scenes
             value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         if (f != null) f.SetValue(c, value);
         else p.SetValue(c, value);
+    }
+
+    /// <summary>"path" or "path Script.method": the object at path (as the field's type) or that handler,
+    /// in place of the blank child the stand-in gave the field.</summary>
+    static object Reference(List<GameObject> roots, string text, Type type, object blank)
+    {
+        string[] parts = text.Split(' ');
+        string[] path = parts[0].Split('/');
+        GameObject go = roots.Find(r => r.name == path[0]);
+        if (path.Length > 1) go = go.transform.Find(string.Join("/", path, 1, path.Length - 1)).gameObject;
+        UnityEngine.Object old = blank as UnityEngine.Object;
+        if (old != null) UnityEngine.Object.DestroyImmediate(old is Component ? ((Component)old).gameObject : old);
+        if (parts.Length > 1)
+        {
+            int dot = parts[1].IndexOf('.');
+            return Delegate.CreateDelegate(type, go.GetComponent(TypeOf(parts[1].Substring(0, dot))), parts[1].Substring(dot + 1));
+        }
+        return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
     }
 
     static float Float(string s)

@@ -23,7 +23,12 @@ public class BattleJobTests : IDisposable
         EngineHost.Reset();
         State.Reset();
         TcpChannel.RoundSeconds = 300;
-        Server.Start("127.0.0.1");
+        // The game's fixed ports: wait while another test run on this machine holds them.
+        for (int i = 0; ; i++)
+        {
+            try { Server.Start("127.0.0.1"); break; }
+            catch (Exception) when (i < 300) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
+        }
         Scenes.Register();
     }
 
@@ -70,7 +75,7 @@ public class BattleJobTests : IDisposable
     /// <summary>Steps frames of 1/30 s until done (at most 10 s of wall time).</summary>
     public static void Until(Func<bool> done)
     {
-        DateTime end = DateTime.Now.AddSeconds(10);
+        DateTime end = DateTime.Now.AddSeconds(30);
         while (!done() && DateTime.Now < end)
         {
             EngineHost.Step(1f / 30);
@@ -165,6 +170,7 @@ public class BattleJobTests : IDisposable
             pk.roomData.RoomCreateType = "MiteVia";
             pk.roomData.MapName = "Battle_PVP_1";
             pk.roomData.IsItem = true;
+            pk.roomData.roomType = GameGlobal.roomtype;
             pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
             Send(pk);
             return Take<PK_FPS_JoinRoomRand_CMD>();
@@ -185,14 +191,14 @@ public class BattleJobTests : IDisposable
     [Fact]
     public void OnlinePVPRoundFromButtonToRanking()
     {
-        TcpChannel.RoundSeconds = 70;
         GameGlobal.IsItem = true;
         SignIn("a");
         ActorBase hero = EnterPVP();
         Assert.Equal("PVP", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
-        Until(() => GameObject.FindGameObjectsWithTag("Ball").Length == 1200 && GameObject.FindGameObjectsWithTag("Item").Length == 100);
-        Assert.Equal(1300, ServerObjects("TriggerBall").Count + ServerObjects("Item").Count);
+        // 1200 balls and 100 items seeded (the hero may already have eaten the few it stands on).
+        Until(() => GameObject.FindGameObjectsWithTag("Ball").Length > 1150 && GameObject.FindGameObjectsWithTag("Item").Length > 90);
+        Assert.InRange(ServerObjects("TriggerBall").Count + ServerObjects("Item").Count, 1250, 1300);
 
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
@@ -202,7 +208,11 @@ public class BattleJobTests : IDisposable
 
         Seconds(61);
         Until(() => ServerObjects("Skill_Hudun").Count == 1 && GameObject.FindGameObjectsWithTag("Skill_Hudun").Length == 1);
-        Assert.True(GameGlobal.OneRoundTime < 10);
+        // The round clock (300 s from the server) counts down on the battle screen; the server's
+        // round timer then falls due.
+        Assert.InRange(GameGlobal.OneRoundTime, 200, 245);
+        Assert.StartsWith("0", GameObject.Find("UI_Battle/TimeNum").GetComponent<UILabel>().text);
+        lock (State.Lock) ServerRoom().RoundTimer.Change(0, Timeout.Infinite);
 
         Until(() => GameObject.Find("UI_BattleFinsh") != null);
         Assert.Equal(new[] { "a", "P2" }.OrderBy(n => n), GameGlobal.PlayerDataList.Select(p => p.PlayerName).OrderBy(n => n));

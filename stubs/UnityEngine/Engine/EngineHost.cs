@@ -564,7 +564,7 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
@@ -590,6 +590,10 @@ namespace UnityEngine
                     }
             }
         }
+
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>

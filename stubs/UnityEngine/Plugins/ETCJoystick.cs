@@ -1,7 +1,7 @@
 // Stands in for the EasyTouch Controls joystick (ETCJoystick) as this game changed it. Move is the
 // finger on the stick: it keeps the stick's axis values and raises the move events the game's
 // handlers hang on; Stop lets go of it. UpdateTurnAndMove turns the controlled object towards the
-// stick and moves it forward at tmSpeed.
+// stick and moves it forward at tmSpeed; the stick does so itself every frame, as EasyTouch's does.
 using System;
 using UnityEngine;
 
@@ -40,6 +40,11 @@ public class ETCJoystick : MonoBehaviour
         if (axis == Vector2.zero) return;
         axis = Vector2.zero;
         if (onMoveEnd != null) onMoveEnd();
+    }
+
+    void Update()
+    {
+        UpdateTurnAndMove();
     }
 
     public void UpdateTurnAndMove()
