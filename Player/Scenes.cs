@@ -14,6 +14,7 @@ public static class Scenes
     /// <summary>
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
     /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
+    /// ("GameObject.active = false": an object the scene holds hidden)
     /// ("= none": a reference the scene leaves empty for the code to fill), "path:" is a plain
     /// named object. Reference fields left null get blank children from the stand-in; a line
     /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
@@ -37,6 +38,8 @@ public static class Scenes
                 "ErrorID: UILabel",
                 "GameCtrl: GameCtrl",
                 "UI_Login: UI_Login",
+                // The new-version panel waits hidden until CheckVersion hears of another version.
+                "UI_Login/VersionUI: GameObject.active = false",
                 "CheckVersion: CheckVersion",
                 "SavePassword: SavePassword",
                 "SavePassword/UsernameTxt: UILabel",
@@ -170,6 +173,8 @@ public static class Scenes
     /// prefabs carry the scripts of Prefabs.</summary>
     public static void Register()
     {
+        // Unity loads the game's scripts before the first scene; the stand-in finds them among loaded assemblies.
+        Assembly.Load("Game");
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
@@ -243,6 +248,11 @@ public static class Scenes
         int eq = what.IndexOf('=');
         string target = what.Substring(0, eq).Trim();
         string text = what.Substring(eq + 1).Trim();
+        if (target == "GameObject.active")
+        {
+            go.SetActive(bool.Parse(text));
+            return;
+        }
         int dot = target.IndexOf('.');
         Type ct = TypeOf(target.Substring(0, dot));
         Component c = ct == null ? null : go.GetComponent(ct);

@@ -19,12 +19,16 @@ namespace GameServer
 
         static HttpListener listener;
         static Thread thread;
+        /// <summary>The client version this server serves: that of its own build when it started.</summary>
+        static string version;
+
         static readonly Dictionary<short, Action<string, Reply>> handlers = new Dictionary<short, Action<string, Reply>>();
 
         public static void Start(string address)
         {
             MiteVia.GlobalFunc.RegPacket();
             RegHandlers();
+            version = GlobalDefine.Version.ToString();
 
             listener = new HttpListener();
             listener.Prefixes.Add("http://" + address + ":" + Port + "/");
@@ -125,11 +129,10 @@ namespace GameServer
             context.Response.Close(bytes, false);
         }
 
-        /// <summary>"IsSame" when the posted ClientVersion is this build's GlobalDefine.Version.</summary>
+        /// <summary>"IsSame" when the posted ClientVersion is the version this server serves.</summary>
         static string CheckVersion(string form)
         {
-            string version = System.Web.HttpUtility.ParseQueryString(form)["ClientVersion"];
-            return version == GlobalDefine.Version.ToString() ? "IsSame" : "NotSame";
+            return System.Web.HttpUtility.ParseQueryString(form)["ClientVersion"] == version ? "IsSame" : "NotSame";
         }
 
         /// <summary>
