@@ -228,7 +228,7 @@ public class LoginJobTests : IDisposable
         string name = login.Name.value;
 
         Assert.Contains(NameRandParser.NameRandInfos_2, n => name.EndsWith(n));
-        Assert.Equal("x", login.UIMachineTransform1.childCount + " " + (login.UIMachineTransform1.childCount > 0 ? login.UIMachineTransform1.GetChild(0).name : ""));
+        Assert.NotNull(login.UIMachineTransform1.Find("Machine_1001(Clone)"));
         Assert.Equal(name, Hero.playerData.PlayerName);
         Assert.Equal(1001, Hero.playerData.UseMachineDefID);
         Assert.Equal(name, OnServer(Hero.playerData._id).PlayerName);
@@ -255,6 +255,7 @@ public class LoginJobTests : IDisposable
     public void VeteranSkipsTheTutorialSteps()
     {
         UI_Login login = Register("frank");
+        Assert.True(login.UIIsMaster.activeSelf);
         login.ImMaster();
 
         Assert.Equal(200, Hero.playerData.NewPlayerTeachID);

@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines, invokes, LateUpdate,
-        /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
+        /// trigger overlaps, the Destroy calls that fell due; first the scene an earlier frame asked LoadLevelAsync for.</summary>
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -43,6 +43,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
+            // As in Unity, a scene LoadLevelAsync asked for is not in place before a later frame.
+            Action scene = pendingScene;
+            pendingScene = null;
+            if (scene != null) scene();
             RunStarts();
             float frameDelta = Time.deltaTime;
             while (Time.fixedDeltaTime > 0f && s_FixedTime + Time.fixedDeltaTime <= Time.time)
@@ -60,15 +64,14 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Physics.CheckTriggers();
             RunDestroys();
-            Action scene = pendingScene;
-            pendingScene = null;
-            if (scene != null) scene();
         }
 
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
+            GameObject[] all = objects.ToArray();
+            objects.Clear(); // first: taking a battle's many objects off the list one by one is slow
+            foreach (GameObject go in all)
                 if (go.transform.parent == null) DestroyNow(go);
             objects.Clear();
             coroutines.Clear();
