@@ -12,9 +12,7 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            foreach (GameObject go in EngineHost.objects.ToArray())
-                if (!go.m_Destroyed && go.transform.parent == null && !go.m_KeepOnLoad)
-                    EngineHost.DestroyNow(go);
+            EngineHost.DestroyRoots(go => !go.m_KeepOnLoad);
             loadedLevelName = name;
             Action<string> build = EngineHost.SceneBuilder;
             if (build != null) build(name);

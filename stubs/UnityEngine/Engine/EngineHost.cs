@@ -68,8 +68,7 @@ namespace UnityEngine
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
+            DestroyRoots(go => true);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -333,6 +332,19 @@ namespace UnityEngine
                 }
         }
 
+        static bool s_Bulk;
+
+        /// <summary>Destroys the root objects that match, and their children, at once: the lists are
+        /// swept once at the end rather than an object at a time, as a scene of many objects needs.</summary>
+        internal static void DestroyRoots(Predicate<GameObject> match)
+        {
+            s_Bulk = true;
+            foreach (GameObject go in objects.ToArray())
+                if (!go.m_Destroyed && go.transform.parent == null && match(go)) DestroyNow(go);
+            s_Bulk = false;
+            objects.RemoveAll(go => go.m_Destroyed);
+        }
+
         internal static void DestroyNow(Object o)
         {
             if (o == null) return;
@@ -344,10 +356,10 @@ namespace UnityEngine
                 for (int i = go.m_Components.Count - 1; i >= 1; i--)
                     DestroyComponent(go.m_Components[i]);
                 Transform p = go.transform.parent;
-                if (p != null) p.m_Children.Remove(go.transform);
+                if (p != null && !s_Bulk) p.m_Children.Remove(go.transform);
                 go.transform.m_Destroyed = true;
                 go.m_Destroyed = true;
-                objects.Remove(go);
+                if (!s_Bulk) objects.Remove(go);
                 return;
             }
             if (o is Transform)
