@@ -26,9 +26,10 @@ namespace GameServer
             MiteVia.GlobalFunc.RegPacket();
             RegHandlers();
 
-            listener = new HttpListener();
-            listener.Prefixes.Add("http://" + address + ":" + Port + "/");
-            listener.Start();
+            HttpListener opened = new HttpListener();
+            opened.Prefixes.Add("http://" + address + ":" + Port + "/");
+            opened.Start();
+            listener = opened;
             thread = new Thread(Listen) { IsBackground = true, Name = "GameServer.Http" };
             thread.Start();
         }

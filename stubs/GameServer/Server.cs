@@ -11,15 +11,24 @@ namespace GameServer
 
         /// <summary>
         /// Starts with fresh state: loads the config tables the client also reads, then opens the
-        /// channels. The TCP battle channel (port 9999) starts here too, beside the HTTP one.
+        /// HTTP channel (port 10000) and the TCP battle channel (port 9999). When one cannot open,
+        /// the other is closed again.
         /// </summary>
         public static void Start(string address)
         {
             Address = address;
             ConfigParser.LoadAll();
             State.Reset();
-            HttpChannel.Start(address);
-            TcpChannel.Start(address);
+            try
+            {
+                HttpChannel.Start(address);
+                TcpChannel.Start(address);
+            }
+            catch
+            {
+                Stop();
+                throw;
+            }
         }
 
         public static void Stop()
