@@ -102,7 +102,7 @@ namespace UnityEngine
                         found = t;
                 if (found != null) break;
             }
-            if (found != null) s_ScriptTypes[name] = found;
+            s_ScriptTypes[name] = found;
             return found;
         }
 
