@@ -12,12 +12,18 @@ public class LoginJobTests : IDisposable
 {
     public LoginJobTests()
     {
+        Restart();
+        Server.Start("127.0.0.1");
+    }
+
+    /// <summary>A fresh start of the client (the server keeps its state).</summary>
+    static void Restart()
+    {
         EngineHost.Reset();
         Hero.playerData = new PlayerData();
         Global.IsLogin = false;
         GameGlobal.SceneName = "Login";
         ServerListParser.ServerListDefInfos.Clear();
-        Server.Start("127.0.0.1");
         Scenes.Register();
     }
 
@@ -61,7 +67,7 @@ public class LoginJobTests : IDisposable
         lock (State.Lock) return State.Players[userId];
     }
 
-    static PlayerData SeedPlayer(string name, int teach)
+    static void SeedPlayer(string name, int teach)
     {
         lock (State.Lock)
         {
@@ -70,7 +76,6 @@ public class LoginJobTests : IDisposable
             p.UseMachineDefID = 1001;
             p.MachineDataList[1001] = BagHandlers.NewMachine(1001);
             p.NewPlayerTeachID = teach;
-            return p;
         }
     }
 
@@ -260,6 +265,12 @@ public class LoginJobTests : IDisposable
 
         Assert.Equal(200, Hero.playerData.NewPlayerTeachID);
         StepUntil(() => OnServer(Hero.playerData._id).NewPlayerTeachID == 200);
+
+        // The step is kept: the next start logs in to City, not to the tutorial battle.
+        Restart();
+        OpenLogin();
+        LogIn("frank");
+        StepUntil(() => Application.loadedLevelName == "City");
     }
 
     [Fact]
