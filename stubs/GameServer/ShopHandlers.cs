@@ -49,6 +49,12 @@ namespace GameServer
                 reply.Error("已拥有该技能");
                 return;
             }
+            bool isMachine = !isSkill && MachineParser.MachineDefInfos.ContainsKey(row.DefId);
+            if (isMachine && me.MachineDataList.ContainsKey(row.DefId))
+            {
+                reply.Error("已拥有该角色");
+                return;
+            }
 
             int gold = 0, diamonds = 0, vouchers = 0;
             if (pk.TimeIndex >= 0 && pk.TimeIndex < row.TimeItemCostMoney.Length)
@@ -95,13 +101,10 @@ namespace GameServer
                 GiveMoney(me, row.BuyPrice[0], 0, reply);
             else if (isSkill)
                 me.SkillBag.AddSkill(row.DefId); // the client adds it itself on Buy_ACK
-            else if (MachineParser.MachineDefInfos.ContainsKey(row.DefId))
+            else if (isMachine)
             {
-                if (!me.MachineDataList.ContainsKey(row.DefId))
-                {
-                    me.MachineDataList[row.DefId] = BagHandlers.NewMachine(row.DefId);
-                    reply.Add(new PK_GivePlayer_MiteVia_CMD { newMachineData = me.MachineDataList[row.DefId] });
-                }
+                me.MachineDataList[row.DefId] = BagHandlers.NewMachine(row.DefId);
+                reply.Add(new PK_GivePlayer_MiteVia_CMD { newMachineData = me.MachineDataList[row.DefId] });
             }
             else
                 GiveItem(me, row.DefId, Math.Max(row.CurStack, 1), reply);
