@@ -323,6 +323,10 @@ public class LoginJobTests : IDisposable
         settings.Out();
         ServerListParser.ServerListDefInfos.Clear();
         StepUntil(() => Application.loadedLevelName == "Login" && ServerListParser.ServerListDefInfos.Count > 0);
+        // The link is closed, not dropped: no reconnect panel.
+        EngineHost.Step(1f / 30f);
+        Assert.False(WebSocketClient.Link.Connected);
+        Assert.Null(GameObject.Find("UI_Link"));
         Assert.False(GameGlobal.Music);
         Assert.False(GameGlobal.Sound);
         Assert.True(GameGlobal.ScenesAudioSound.mute);

@@ -132,6 +132,7 @@ namespace FPS
                 return;
             }
             socket.Disconnect(false);
+            Connected = false;
         }
 
         void e_Connected(object sender, SocketAsyncEventArgs e)
