@@ -7,6 +7,7 @@ using FPS;
 using GameServer;
 using MiteVia;
 using Newtonsoft.Json;
+using UnityEngine;
 using Xunit;
 
 public class ServerTcpTests : IDisposable
@@ -96,6 +97,7 @@ public class ServerTcpTests : IDisposable
         PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + userId };
         pk.roomData.RoomCreateType = "MiteVia";
         pk.roomData.MapName = "Battle_PVP_1";
+        pk.roomData.roomType = RoomType.ROOM_TYPE_FREE1V1;
         PlayerData_Send ps = new PlayerData_Send { _id = userId };
         ps.SkillBag.AddSkill(3001);
         ps.QuickSkillBag = new List<int> { 0, -1, -1, -1 };
@@ -103,49 +105,95 @@ public class ServerTcpTests : IDisposable
         return pk;
     }
 
-    // Two players join the same random room, see each other, move, eat, talk privately, and the
-    // round's end ranks them and keeps the record.
+    // The game's own WebSocketClient (its static link and handlers, the PVP scene's join) and a
+    // second player on a PeerLinkNB share a random room: each gets the other as a created object,
+    // a move arrives, an eat grows the eater on both sides, a private talk reaches only its
+    // addressee, and the round's end brings both the ranking and saves the records.
     [Fact]
-    public void TwoPlayersShareARandomRoundToItsRanking()
+    public void GameClientAndAnotherPlayerShareARandomRound()
     {
+        EngineHost.Reset();
+        Scenes.Register();
         lock (State.Lock) { State.CreateAccount("a"); State.CreateAccount("b"); }
-        Peer a = new Peer(1), b = new Peer(2);
-        a.Send(RandomJoin(1));
-        PK_FPS_BattleCreate_ACK created = a.Take<PK_FPS_BattleCreate_ACK>();
-        Assert.True(a.Take<PK_FPS_UpdateTime_CMD>().TimeNum > 0);
-        b.Send(RandomJoin(2));
-        PK_FPS_JoinRoomRand_CMD joined = b.Take<PK_FPS_JoinRoomRand_CMD>();
-        Assert.Equal(created.MapID, joined.MapID);
-        Assert.Equal("False", joined.data["IsMaster"]);
-        Assert.Contains(Objects(b.Take<PK_FPS_CreateObj_CMD>()), o => o.data["ActorID"] == created.ActorID.ToString() && o.data["PrefabName"] == "OtherPlayer");
-        Assert.Contains(Objects(a.Take<PK_FPS_CreateObj_CMD>()), o => o.data["ActorID"] == joined.ActorID.ToString() && o.data["UserID"] == "2");
-
-        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
-        move.list.Add(new MoveData { ActorID = created.ActorID, IsMove = true, Pos_X = 4 });
-        a.Send(move, 1);
-        Assert.Equal(4, b.Take<PK_FPS_Move_BRD>().list[0].Pos_X);
-
-        a.Send(new PK_FPS_EatOtherPlayer_CMD { ActorID = created.ActorID, TargetActorID = joined.ActorID });
-        b.Take<PK_FPS_EatOtherPlayer_CMD>();
-        foreach (Peer peer in new[] { a, b })
+        Global.LoadConfig();
+        FPS.GlobalFunc.RegPacket();
+        WebSocketClient.RegRecvFuncs();
+        Hero.playerData = new PlayerData { _id = 1, PlayerName = "P1", UseMachineDefID = 1001, QuickSkillBag = new List<int> { -1, -1, -1, -1 } };
+        Hero.playerData.MachineDataList[1001] = new MachineData { _id = 1001, MachineDefID = 1001, Level = 1 };
+        GameObject helper = new GameObject("GameDestroy");
+        helper.AddComponent<ThreadHelper>();
+        UnityEngine.Object.DontDestroyOnLoad(helper);
+        Peer b = new Peer(2);
+        try
         {
-            Assert.Equal("2", peer.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == created.ActorID.ToString()).data["BodySize"]);
+            GameGlobal.Sound = false; // the settings' sound switch: the chat plays no clip
+            GameGlobal.SceneName = "City";
+            WebSocketClient.InitWebSocket();
+            Step(() =>
+            {
+                b.Send(Event("CheckOnline", "TargetUserID", "1"));
+                return b.TakeEvent("CheckOnline").data.ContainsKey("IsOnline");
+            });
+            TcpChannel.RoundSeconds = 8; // room for loading the arena
+            b.Send(RandomJoin(2));
+            int other = b.Take<PK_FPS_BattleCreate_ACK>().ActorID;
+            GameGlobal.SceneName = "PVP";
+            GameGlobal.MapName = "Battle_PVP_1";
+            helper.SetActive(false); // the join's answer waits until the arena's scripts have started
+            Application.LoadLevel("Battle_PVP_1");
+            EngineHost.Step(1f / 30f);
+            // The pooled bots' placeholders get a blank UI_Battle for their Battle field, whose Awake
+            // takes GameGlobal.UI_BattleObj from the battle screen (stand-in wiring): point it back.
+            GameGlobal.UI_BattleObj = UnityEngine.Object.FindObjectOfType<UI_Battle>();
+            helper.SetActive(true);
+            Step(() => GameGlobal.OtherPlayerList.ContainsKey(other));
+            ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+            Assert.Contains(Objects(b.Take<PK_FPS_CreateObj_CMD>()), o => o.data["ActorID"] == hero.ActorID.ToString() && o.data["UserID"] == "1");
+
+            PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+            move.list.Add(new MoveData { ActorID = other, IsMove = true, Pos_X = 4, Rot_W = 1 });
+            b.Send(move, 1);
+            Step(() => GameGlobal.OtherPlayerList[other].GetComponent<Lerp>().newPos.x == 4);
+
+            WebSocketClient.Send(new PK_FPS_EatOtherPlayer_CMD { ActorID = hero.ActorID, TargetActorID = other });
+            Step(() => hero.BodySize == 2);
+            Assert.Equal("2", b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString()).data["BodySize"]);
+
+            UI_Message chat = UnityEngine.Object.FindObjectOfType<UI_Message>();
+            b.Send(Event("ServerTalk", "UserID", "2", "Name", "P2", "MessageStr", "hi", "Type", "Personal", "TriggerUserID", "1"));
+            Step(() => chat.PersonalList.Count == 1);
+            b.Sync();
+            Assert.DoesNotContain(b.Got, p => p is PK_FPS_Global_CMD && ((PK_FPS_Global_CMD)p).data["Event"] == "ServerTalk");
+
+            Step(() => GameGlobal.PlayerDataList.Count == 2, 12);
+            List<PlayerData_Finish> ranking = JsonConvert.DeserializeObject<List<PlayerData_Finish>>(b.Take<PK_FPS_RoomFinish_CMD>().FinishShowInfo);
+            foreach (List<PlayerData_Finish> seen in new[] { ranking, GameGlobal.PlayerDataList })
+            {
+                Assert.Equal(new[] { 1, 2 }, seen.Select(r => r._id));
+                Assert.Equal(2, seen[0].ShowNum);
+            }
+            BattleSaveData record = State.Find(1).battleData.BattleSaveDataList.Single();
+            Assert.Equal(new[] { 1, 1 }, new[] { record.RankNum, record.KillNum });
+            Assert.Equal(2, State.Find(2).battleData.BattleSaveDataList.Single().RankNum);
         }
-
-        a.Send(Event("ServerTalk", "UserID", "1", "Name", "P1", "MessageStr", "hi", "Type", "Personal", "TriggerUserID", "2"));
-        Assert.Equal("hi", b.TakeEvent("ServerTalk").data["MessageStr"]);
-        a.Sync();
-        Assert.DoesNotContain(a.Got, p => p is PK_FPS_Global_CMD && ((PK_FPS_Global_CMD)p).data["Event"] == "ServerTalk");
-
-        foreach (Peer peer in new[] { a, b })
+        finally
         {
-            List<PlayerData_Finish> ranking = JsonConvert.DeserializeObject<List<PlayerData_Finish>>(peer.Take<PK_FPS_RoomFinish_CMD>().FinishShowInfo);
-            Assert.Equal(new[] { 1, 2 }, ranking.Select(r => r._id));
-            Assert.Equal(2, ranking[0].ShowNum);
+            WebSocketClient.Close();
+            WebSocketClient.Link.HaveBreak();
+            b.Link.Disconnect();
+            EngineHost.Reset();
         }
-        BattleSaveData record = State.Find(1).battleData.BattleSaveDataList.Single();
-        Assert.Equal(1, record.RankNum);
-        Assert.Equal(1, record.KillNum);
+    }
+
+    static void Step(Func<bool> done, int seconds = 5)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (!done() && DateTime.Now < end)
+        {
+            EngineHost.Step(1f / 30f);
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
     }
 
     // The team lobby: an invitation carries the inviter's room, an unknown room is an error, the
