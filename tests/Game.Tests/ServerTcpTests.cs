@@ -127,6 +127,7 @@ public class ServerTcpTests : IDisposable
         try
         {
             GameGlobal.Sound = false; // the settings' sound switch: the chat plays no clip
+            GameGlobal.PlayerDataList.Clear();
             GameGlobal.SceneName = "City";
             WebSocketClient.InitWebSocket();
             Step(() =>
@@ -178,6 +179,7 @@ public class ServerTcpTests : IDisposable
         }
         finally
         {
+            GameGlobal.Sound = true;
             WebSocketClient.Close();
             WebSocketClient.Link.HaveBreak();
             b.Link.Disconnect();
