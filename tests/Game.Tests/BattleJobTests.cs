@@ -218,4 +218,71 @@ public class BattleJobTests : IDisposable
         Assert.Equal(new[] { "a", "P2" }.OrderBy(n => n), GameGlobal.PlayerDataList.Select(p => p.PlayerName).OrderBy(n => n));
         Assert.Equal(1, State.Find(1).battleData.BattleSaveDataList.Count);
     }
+
+    /// <summary>Objects the other player places (as an arena's master does) at a spot.</summary>
+    static PK_FPS_CreateObj_CMD Place(string prefab, Vector3 at)
+    {
+        SceneObjectData o = new SceneObjectData();
+        o.data["PrefabName"] = prefab;
+        o.data["Pos_X"] = at.x.ToString();
+        o.data["Pos_Y"] = at.y.ToString();
+        o.data["Pos_Z"] = at.z.ToString();
+        return new PK_FPS_CreateObj_CMD { ObjectListStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new List<SceneObjectData> { o }))) };
+    }
+
+    public static List<SceneObjectData> Objects(PK_FPS_CreateObj_CMD p)
+    {
+        return JsonConvert.DeserializeObject<List<SceneObjectData>>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>(p.ObjectListStr)));
+    }
+
+    static int ServerSize(int actorId)
+    {
+        lock (State.Lock) return ServerRoom().Get(actorId, "BodySize");
+    }
+
+    // Job 10: the stick moves the hero and the other player sees it; the other's moves move its
+    // ball here; eating a big ball grows the hero on both sides, then it shrinks as the code says;
+    // splitting and spitting make the server's pieces appear.
+    [Fact]
+    public void MoveEatShrinkSplitAndSpit()
+    {
+        GameGlobal.IsItem = false;
+        SignIn("a");
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+
+        ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
+        float x = hero.transform.position.x;
+        stick.Move(new Vector2(1, 0));
+        Seconds(1);
+        stick.Stop();
+        Assert.InRange(hero.transform.position.x - x, 3f, 6f);
+        float moved = hero.transform.position.x;
+        Assert.Contains(b.Take<PK_FPS_Move_BRD>(m => m.list.Any(d => d.ActorID == hero.ActorID && Math.Abs(d.Pos_X - moved) < 0.01f)).list, d => d.ActorID == hero.ActorID);
+
+        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+        move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = 20, Pos_Z = 20, Rot_W = 1 });
+        b.Send(move, 1);
+        GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
+        Until(() => Vector3.Distance(other.transform.position, new Vector3(20, 0, 20)) < 0.5f);
+
+        int size = hero.BodySize;
+        b.Send(Place("Map_TriggerBall", hero.transform.position));
+        Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
+        Assert.Equal((size + 300).ToString(), b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString()).data["BodySize"]);
+        // Every 3 s the size is kept; a gain of at most 10 since the last one loses 1% or more.
+        Seconds(7);
+        int shrunk = hero.BodySize;
+        Assert.InRange(shrunk, size + 290, size + 298);
+        b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == shrunk.ToString());
+
+        GameGlobal.GameCtrlObj.Split();
+        Until(() => Object.FindObjectsOfType<SubMove>().Length == 1 && hero.BodySize == shrunk / 2);
+        Assert.Equal((shrunk - shrunk / 2).ToString(), Objects(b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data.ContainsKey("BaseActorID")))[0].data["BodySize"]);
+        GameGlobal.GameCtrlObj.AddBall();
+        Until(() => hero.BodySize == shrunk / 2 - 10 && ServerObjects("AddBall").Count == 1);
+        b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data["PrefabName"] == "AddBall");
+    }
 }
