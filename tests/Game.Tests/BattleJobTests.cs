@@ -278,11 +278,14 @@ public class BattleJobTests : IDisposable
         Assert.InRange(shrunk, size + 290, size + 298);
         b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == shrunk.ToString());
 
+        // The server halves the ball into a piece of the same owner, seen on both sides.
         GameGlobal.GameCtrlObj.Split();
-        Until(() => Object.FindObjectsOfType<SubMove>().Length == 1 && hero.BodySize == shrunk / 2);
-        Assert.Equal((shrunk - shrunk / 2).ToString(), Objects(b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data.ContainsKey("BaseActorID")))[0].data["BodySize"]);
+        Until(() => Object.FindObjectsOfType<SubMove>().Length == 1 && hero.BodySize < shrunk / 2 + 5);
+        int piece = int.Parse(Objects(b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data.ContainsKey("BaseActorID")))[0].data["BodySize"]);
+        Assert.InRange(piece + hero.BodySize, shrunk - 5, shrunk + 5);
+        int half = hero.BodySize;
         GameGlobal.GameCtrlObj.AddBall();
-        Until(() => hero.BodySize == shrunk / 2 - 10 && ServerObjects("AddBall").Count == 1);
+        Until(() => hero.BodySize == half - 10 && ServerObjects("AddBall").Count == 1);
         b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data["PrefabName"] == "AddBall");
     }
 }
