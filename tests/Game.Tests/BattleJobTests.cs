@@ -288,4 +288,38 @@ public class BattleJobTests : IDisposable
         Until(() => hero.BodySize == half - 10 && ServerObjects("AddBall").Count == 1);
         b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data["PrefabName"] == "AddBall");
     }
+
+    // Job 12: eaten by the other player, the hero hides, UI_Revive counts down and sends Relive;
+    // the hero comes back where it was put, protected for 3 s, at size 1 as the server keeps it.
+    [Fact]
+    public void EatenHeroRevivesProtected()
+    {
+        GameGlobal.IsItem = false;
+        SignIn("a");
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        Seconds(4);
+        Assert.Null(hero.GetComponent<Item_12>());
+
+        b.Send(new PK_FPS_EatOtherPlayer_CMD { ActorID = joined.ActorID, TargetActorID = hero.ActorID });
+        Until(() => !hero.gameObject.activeSelf);
+        Until(() => GameObject.Find("UI_Revive") != null);
+        UI_Revive revive = GameObject.Find("UI_Revive").GetComponent<UI_Revive>();
+        Assert.Equal(hero.ActorID, revive.TargetActorID);
+        Seconds(2);
+        Assert.InRange(int.Parse(revive.TimeLabel.text), 2, 3);
+
+        Seconds(3);
+        Until(() => hero.gameObject.activeSelf);
+        Assert.True(revive == null);
+        Assert.NotNull(hero.GetComponent<Item_12>());
+        Assert.Equal(1, hero.BodySize);
+        PK_FPS_Global_CMD relive = b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "Relive");
+        Assert.Equal(hero.transform.position.x.ToString(), relive.data["PosX"]);
+        lock (State.Lock) Assert.Equal(relive.data["PosX"], ServerRoom().Objects[hero.ActorID].data["Pos_X"]);
+        Seconds(4);
+        Assert.Null(hero.GetComponent<Item_12>());
+    }
 }
