@@ -170,6 +170,15 @@ public static class Scenes
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
         { "Skill_Dici", new[] { "ActorBase", "BossItem_3" } },
+        // The results screen: a ranking row a player, and the next-game confirm button.
+        { "UI_BattleFinsh", new[]
+            {
+                "ItemList0: UI_BattleFinshItem", "ItemList1: UI_BattleFinshItem", "ItemList2: UI_BattleFinshItem",
+                "ItemList3: UI_BattleFinshItem", "ItemList4: UI_BattleFinshItem", "ItemList5: UI_BattleFinshItem",
+                "ItemList6: UI_BattleFinshItem", "ItemList7: UI_BattleFinshItem", "ItemList8: UI_BattleFinshItem",
+                "ItemList9: UI_BattleFinshItem", "PvpCheckNextGame: CloseAndOpen",
+            }
+        },
         { "Effect_go", new[] { "FollowNode" } },
         { "FlyEffect", new[] { "Fly" } },
         { "Effect_hudun", new[] { "ParticleScaler" } },
@@ -191,6 +200,8 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // The results screen lists up to ten players.
+        EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.
         EngineHost.LeftEmpty.Add("StateMachineInfo.Battle");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.

@@ -27,7 +27,7 @@ public class BattleJobTests : IDisposable
         for (int i = 0; ; i++)
         {
             try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 300) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
+            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
         }
         Scenes.Register();
     }
@@ -112,7 +112,7 @@ public class BattleJobTests : IDisposable
         return GameGlobal.curPlayerObj.GetComponent<ActorBase>();
     }
 
-    /// <summary>Objects of the server's room of user 1, by prefab name.</summary>
+    /// <summary>Objects of the server's room of user 1 (the game's player), by prefab name.</summary>
     public static List<SceneObjectData> ServerObjects(string prefab)
     {
         lock (State.Lock)
@@ -124,7 +124,7 @@ public class BattleJobTests : IDisposable
     public static Room ServerRoom()
     {
         System.Reflection.FieldInfo f = typeof(TcpChannel).GetField("rooms", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single();
+        return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single(r => r.Members.Any(m => m.UserID == 1));
     }
 
     /// <summary>The second player: the client's own PeerLinkNB, bound to its user.</summary>
@@ -321,5 +321,51 @@ public class BattleJobTests : IDisposable
         lock (State.Lock) Assert.Equal(relive.data["PosX"], ServerRoom().Objects[hero.ActorID].data["Pos_X"]);
         Seconds(4);
         Assert.Null(hero.GetComponent<Item_12>());
+    }
+
+    /// <summary>Ends the server's round now (its round timer falls due) and waits for the results screen.</summary>
+    static UI_BattleFinsh EndRound()
+    {
+        lock (State.Lock) ServerRoom().RoundTimer.Change(0, Timeout.Infinite);
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        EngineHost.Step(1f / 30);
+        return GameObject.Find("UI_BattleFinsh").GetComponent<UI_BattleFinsh>();
+    }
+
+    // Job 14: the results screen ranks the room's players; a listed player can be praised and
+    // followed; the boss panel closes; the next game enters a new round on the same map, and from
+    // its results the player returns to City, out of the room.
+    [Fact]
+    public void ResultsRankPlayersAndLeadToTheNextGameOrCity()
+    {
+        GameGlobal.IsItem = false;
+        SignIn("a");
+        lock (State.Lock) State.CreateAccount("b").PlayerName = "P2";
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+
+        UI_BattleFinsh finish = EndRound();
+        Assert.Equal(2, finish.ItemList.Count(r => r != null));
+        UI_BattleFinshItem other = finish.ItemList.Where(r => r != null).Select(r => r.GetComponent<UI_BattleFinshItem>()).Single(r => r.ID == 2);
+        Assert.Equal(new[] { "P2", "1" }, new[] { other.PlayerName.text, other.PlayerBodySize.text });
+        Assert.Equal(hero.BodySize.ToString(), finish.EatNum.text);
+        other.Like();
+        other.Fans();
+        Until(() => { lock (State.Lock) return State.Find(2).FriendInfo.FriendList_Fans.ContainsKey(1) && State.Find(2).FriendInfo.FriendList_Like.ContainsKey(1); });
+        finish.OnLinePVEBtn();
+        Assert.False(finish.OnLinePVE.activeSelf);
+
+        finish.NextGame();
+        Click(finish.PvpCheckNextGame);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID > joined.ActorID && WebSocketClient.IsMaster);
+        Assert.Equal("Battle_PVP_1", Application.loadedLevelName);
+        lock (State.Lock) Assert.DoesNotContain(ServerRoom().Members, m => m.UserID == 2);
+
+        EndRound().ReturnCity();
+        Until(() => Application.loadedLevelName == "City");
+        Assert.Equal("City", GameGlobal.SceneName);
+        lock (State.Lock) Assert.Throws<InvalidOperationException>(() => ServerRoom());
     }
 }

@@ -14,7 +14,8 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
 
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
-        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball").</summary>
+        /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
+        /// scripts on one of its children ("child: Script, ...").</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -551,10 +552,24 @@ namespace UnityEngine
                     go.tag = s.Substring(4);
                     continue;
                 }
+                if (s.Contains(":")) continue;
                 Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
+            // "child: Script, ...": scripts on one of the prefab's (blank) children.
+            foreach (string s in scripts)
+            {
+                int colon = s.IndexOf(':');
+                Transform child = colon < 0 ? null : go.transform.Find(s.Substring(0, colon).Trim());
+                if (child == null) continue;
+                foreach (string n in s.Substring(colon + 1).Split(','))
+                {
+                    Type t = FindScriptType(n.Trim());
+                    if (t != null && child.gameObject.GetComponent(t) == null) AddWithRequired(child.gameObject, t);
+                }
+                Fill(child.gameObject, 1);
+            }
             return go;
         }
 
