@@ -186,6 +186,8 @@ public static class Scenes
         // and up to five stage goals (eat items, players, balls; split; use a skill).
         EngineHost.ListCounts["UI_Battle.Term"] = 5;
         EngineHost.ListCounts["UI_Battle.TermNum"] = 5;
+        // The wait room shows a team of five, one slot a member.
+        EngineHost.ListCounts["UI_PropsItem.OtherPlayerItemList"] = 5;
     }
 
     /// <summary>Builds the named scene from Table: every object first, inactive, then each root is set
