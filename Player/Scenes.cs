@@ -170,6 +170,9 @@ public static class Scenes
         { "Effect_suolian_01", new[] { "ParticleScaler" } },
         { "Effect_skill_xiyin", new[] { "ParticleScaler" } },
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
+        // "Type.field": what a GameObject field of a prefab's script holds.
+        { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
+        { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
     };
 
     /// <summary>Hands the tables to the Unity stand-in: scene loads build through Build, placeholder
@@ -186,6 +189,7 @@ public static class Scenes
         // and up to five stage goals (eat items, players, balls; split; use a skill).
         EngineHost.ListCounts["UI_Battle.Term"] = 5;
         EngineHost.ListCounts["UI_Battle.TermNum"] = 5;
+        EngineHost.ListCounts["UI_LevelMap.Term"] = 5;
         // The wait room shows a team of five, one slot a member.
         EngineHost.ListCounts["UI_PropsItem.OtherPlayerItemList"] = 5;
     }

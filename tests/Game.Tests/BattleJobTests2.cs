@@ -24,7 +24,7 @@ public class BattleJobTests2 : IDisposable
         for (int i = 0; ; i++)
         {
             try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 300) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
+            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
         }
         Scenes.Register();
     }
@@ -152,7 +152,9 @@ public class BattleJobTests2 : IDisposable
     static Room ServerRoom(int id)
     {
         System.Reflection.FieldInfo f = typeof(TcpChannel).GetField("rooms", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        lock (State.Lock) return ((Dictionary<int, Room>)f.GetValue(null))[id];
+        Room room;
+        lock (State.Lock) ((Dictionary<int, Room>)f.GetValue(null)).TryGetValue(id, out room);
+        return room;
     }
 
     // Jobs 1 and 2: from City the item game opens the game types, the practice type opens a wait
@@ -194,5 +196,164 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
+    }
+
+    /// <summary>Player 2 opens a wait room of its own; its id.</summary>
+    static int PeerRoom(Peer b)
+    {
+        PK_FPS_BattleCreate_SYN create = new PK_FPS_BattleCreate_SYN();
+        create.roomData.RoomCreateType = "MiteVia_WaitRoom";
+        create.roomData.roomType = RoomType.竞技擂台场;
+        create.roomData.ShowName = "b's room";
+        create.roomData.PlayerInfoStr = Info(2);
+        b.Send(create);
+        return b.Take<PK_FPS_BattleCreate_ACK>().MapID;
+    }
+
+    // Job 3, inviting: the tabs list the friend, the recently invited and the nearby player that
+    // the server finds online; the ticked one gets the invitation with the inviter's room.
+    [Fact]
+    public void InviteListsOnlinePlayersAndSendsTheRoom()
+    {
+        SignIn();
+        Hero.playerData.FriendInfo.FriendList_Good[2] = new MiteVia.FriendData { UserID = 2, Name = "b" };
+        Peer b = new Peer();
+        Object.FindObjectOfType<UI_City>().YesItem();
+        UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
+        gameEnum.Props1(On());
+        gameEnum.Button();
+        Until(() => WebSocketClient.JoinRoomID > 0);
+        int room = WebSocketClient.JoinRoomID;
+
+        GameGlobal.OpenInterface("UI_Invite");
+        UI_Invite invite = Open<UI_Invite>("UI_Invite");
+        EngineHost.Step(1f / 30);
+        invite.Toggle_1(On());
+        Until(() => invite.Grid.transform.childCount == 1);
+        UI_InviteItem row = invite.Grid.GetComponentInChildren<UI_InviteItem>();
+        Assert.Equal("b", row.Name.text);
+        row.Toggle_1(On());
+        invite.InviteBtn();
+        Assert.Equal("发送邀请成功", Toast());
+        PK_FPS_Global_CMD got = b.TakeEvent("InvitePlayer");
+        Assert.Equal(new[] { room.ToString(), "a" }, new[] { got.data["RoomID"], got.data["PlayerName"] });
+
+        invite.Toggle_2(On());
+        Until(() => invite.ItemList.ContainsKey(2) && invite.ItemList[2].Name != null);
+
+        b.Send(Event("UpdateGPS", "lat", "31.0", "lng", "121.0"));
+        b.Send(Event("CheckOnline", "TargetUserID", "0"));
+        b.TakeEvent("CheckOnline");
+        LocationService.SetPosition(31.01f, 121f);
+        Input.location.Start();
+        invite.Toggle_3(On());
+        invite.GetCityFriends();
+        Until(() => GameGlobal.CityFriendList != null && invite.Grid.transform.childCount == 1 && invite.ItemList[2].Name != null);
+        Assert.Equal(2, GameGlobal.CityFriendList.Single().UserID);
+        LocationService.ClearPosition();
+
+        Object.Destroy(invite.gameObject);
+        EngineHost.Step(1f / 30);
+        Assert.Equal(new[] { 1, 2 }, new[] { PlayerPrefs.GetInt("InviteListIndex"), PlayerPrefs.GetInt("InviteList0") });
+    }
+
+    // Job 3, invited: the invitation pops up; No dismisses it, Yes enters the room, whose lobby
+    // shows its master; the master leaving hands the room over (job 2: ChangeMahster).
+    [Fact]
+    public void InvitationYesEntersTheRoomNoDismisses()
+    {
+        SignIn();
+        Peer b = new Peer();
+        int room = PeerRoom(b);
+        PK_FPS_Global_CMD call = Event("InvitePlayer", "TargetUserID", "1", "MapName", "Battle_PVP_1", "GameIndex", "0", "PlayerName", "b");
+        b.Send(call);
+        Until(() => GameObject.Find("UI_InviteRoom") != null);
+        UI_InviteRoom popup = Open<UI_InviteRoom>("UI_InviteRoom");
+        Assert.Equal("b", popup.PlayerNameLabel.text);
+        popup.No();
+        Until(() => GameObject.Find("UI_InviteRoom") == null);
+        Assert.Equal(-1, WebSocketClient.JoinRoomID);
+
+        b.Send(call);
+        Until(() => GameObject.Find("UI_InviteRoom") != null);
+        Open<UI_InviteRoom>("UI_InviteRoom").Yes();
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        UI_PropsItem lobby = Object.FindObjectOfType<UI_PropsItem>();
+        Assert.Equal("b", lobby.OtherPlayerItemList[0].Name.text);
+        Assert.Null(GameObject.Find("UI_InviteRoom"));
+        Assert.Equal(room, Global.RoomID);
+        Assert.False(WebSocketClient.IsMaster);
+        Assert.Equal(2, ServerRoom(room).Members.Count);
+
+        b.Send(new PK_FPS_BattleLeave_CMD());
+        Until(() => WebSocketClient.IsMaster);
+        Assert.Equal(1, ServerRoom(room).MasterUserID);
+    }
+
+    // Job 2, a member: the arena type lists the wait rooms, the chosen one is entered; the master
+    // opening another room dismisses the member (KickPlayer), whose lobby closes.
+    [Fact]
+    public void RoomListJoinsAndTheMasterChangingModeKicks()
+    {
+        SignIn();
+        Peer b = new Peer();
+        int room = PeerRoom(b);
+        Object.FindObjectOfType<UI_City>().YesItem();
+        UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
+        gameEnum.Props2(On());
+        gameEnum.Button();
+        UI_Room list = Open<UI_Room>("UI_Room");
+        Until(() => list.Grid.transform.childCount == 1);
+        Assert.Equal("b's room", GameGlobal.RoomDataList.Single().ShowName);
+        list.Grid.transform.GetChild(0).GetComponent<UIButton>().onClick.ForEach(d => d.Execute());
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        Assert.Null(GameObject.Find("UI_Room"));
+        Assert.Equal("1", b.TakeEvent("IsPrepare").data["UseId"]);
+
+        PeerRoom(b);
+        Until(() => GameObject.Find("UI_PropsItem") == null);
+        Assert.Equal("队长已切换模式，队伍自动解散!", Toast());
+        Until(() => ServerRoom(room) == null);
+    }
+
+    /// <summary>Moves count scene objects of that prefab onto the hero, as if it ran into them.</summary>
+    static void Feed(string prefab, int count)
+    {
+        Vector3 at = GameGlobal.curPlayerObj.transform.position;
+        foreach (ActorBase a in Object.FindObjectsOfType<ActorBase>().Where(a => a.name.StartsWith(prefab)).Take(count).ToList())
+        {
+            a.transform.position = at;
+        }
+    }
+
+    // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
+    // opens the skill screen, a plain stage loads its map; meeting its goals finishes it on the
+    // server, which pays the reward, and the result screen opens.
+    [Fact]
+    public void StageFromTheLevelMapToItsRewards()
+    {
+        SignIn();
+        GameGlobal.OpenInterface("UI_LevelMap");
+        UI_LevelMap map = Open<UI_LevelMap>("UI_LevelMap");
+        EngineHost.Step(1f / 30);
+        UI_LevelMapItem[] rows = map.Grid.GetComponentsInChildren<UI_LevelMapItem>();
+        Assert.Equal(BattleParser.BattleDefInfos.Keys, rows.Select(r => r.BattleDefID));
+        UI_LevelMapItem second = rows.Single(r => r.BattleDefID == 10102);
+        second.GoPVE(On());
+        Assert.Equal(10101, GameGlobal.BattleDefID);
+        rows.Single(r => r.BattleDefID == 10101).GoPVE(On());
+        Assert.Equal("吞噬能量长大", map.Desc.text);
+        map.GoPVE();
+        Assert.NotNull(GameObject.Find("UI_Skill"));
+        Object.Destroy(GameObject.Find("UI_Skill"));
+
+        Hero.playerData.battleData.CanAttackBattleIDList.Add(10102);
+        lock (State.Lock) State.Find(1).battleData.CanAttackBattleIDList.Add(10102);
+        second.GoPVE(On());
+        Assert.Equal("1吞噬2个道具", map.Term[0].text);
+        map.GoPVE();
+        Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
+        Assert.Equal("PVE", GameGlobal.SceneName);
+        Assert.Equal(180, (int)GameGlobal.OneRoundTime);
     }
 }

@@ -13,7 +13,8 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// keyed "Type.field", the scripts a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -576,7 +577,7 @@ namespace UnityEngine
                         object value = f.GetValue(c);
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
@@ -619,11 +620,18 @@ namespace UnityEngine
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
         }
 
-        static object Blank(GameObject parent, string name, Type type, int depth)
+        static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
         {
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            string[] scripts;
+            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
+            {
+                foreach (string s in scripts)
+                    if (FindScriptType(s) != null) AddWithRequired(child, FindScriptType(s));
+                if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            }
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = AddWithRequired(child, type);
