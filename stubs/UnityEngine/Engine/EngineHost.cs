@@ -83,6 +83,7 @@ namespace UnityEngine
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Reset();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             s_FixedTime = 0f;
