@@ -14,6 +14,7 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
 
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball");
         /// keyed "Type.field", the scripts a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
@@ -547,7 +548,12 @@ namespace UnityEngine
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
             {
-                Type t = FindScriptType(s);
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
@@ -573,7 +579,7 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
@@ -599,6 +605,10 @@ namespace UnityEngine
                     }
             }
         }
+
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
