@@ -14,7 +14,8 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
 
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
-        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball").</summary>
+        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball");
+        /// keyed "Type.field", the scripts a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -83,6 +84,7 @@ namespace UnityEngine
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Reset();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             s_FixedTime = 0f;
@@ -582,7 +584,7 @@ namespace UnityEngine
                         object value = f.GetValue(c);
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
@@ -629,11 +631,18 @@ namespace UnityEngine
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
         }
 
-        static object Blank(GameObject parent, string name, Type type, int depth)
+        static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
         {
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            string[] scripts;
+            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
+            {
+                foreach (string s in scripts)
+                    if (FindScriptType(s) != null) AddWithRequired(child, FindScriptType(s));
+                if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            }
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = AddWithRequired(child, type);
