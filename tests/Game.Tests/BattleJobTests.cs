@@ -39,6 +39,9 @@ public class BattleJobTests : IDisposable
         TcpChannel.RoundSeconds = 300;
         EngineHost.Reset();
         GameGlobal.IsStartCoroutine = false;
+        // The room a round left behind.
+        WebSocketClient.JoinRoomID = -1;
+        WebSocketClient.IsMaster = false;
     }
 
     /// <summary>A registered player with machine 1001 and the given skills in its quick slots,
