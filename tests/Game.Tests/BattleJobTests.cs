@@ -371,4 +371,36 @@ public class BattleJobTests : IDisposable
         Assert.Equal("City", GameGlobal.SceneName);
         lock (State.Lock) Assert.Throws<InvalidOperationException>(() => ServerRoom());
     }
+
+    // Job 11: with no skill point the quick slot shows the code's message; an eaten item gives a
+    // point, the speed slot spends it: Item_2 speeds the stick up on this side, shows on the other,
+    // and ends after the skill's time.
+    [Fact]
+    public void QuickSlotSkillPaysPointsAndEnds()
+    {
+        GameGlobal.IsItem = true;
+        SignIn("a", 40001, 40002);
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        UI_ItemUse slot = GameObject.Find("UI_Battle/SkillList1/Item2").GetComponent<UI_ItemUse>();
+        ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
+        Hero.playerData.SkillBag.SkillPoint = 0;
+
+        slot.UseItem();
+        Assert.Equal("技能点不够，无法使用", Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
+
+        b.Send(Place("Item", hero.transform.position));
+        Until(() => Hero.playerData.SkillBag.SkillPoint == 1);
+        float speed = stick.tmSpeed;
+        slot.UseItem();
+        Until(() => hero.GetComponent<Item_2>() != null && Hero.playerData.SkillBag.SkillPoint == 0);
+        Assert.Equal("40002", b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"]);
+        EngineHost.Step(1f / 30);
+        Assert.True(stick.tmSpeed > speed);
+        Seconds(7);
+        Assert.Null(hero.GetComponent<Item_2>());
+        Assert.Equal(speed, stick.tmSpeed, 2);
+    }
 }
