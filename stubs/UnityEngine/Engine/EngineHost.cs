@@ -419,8 +419,8 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does:
-        /// serialized fields copied, references inside the copied tree pointing at the copies.</summary>
+        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does: a root
+        /// object where the original stands, serialized fields copied, references inside the tree pointing at the copies.</summary>
         internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -431,6 +431,9 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(src, map);
             root.name = src.name + "(Clone)";
+            root.transform.localPosition = src.transform.position;
+            root.transform.localRotation = src.transform.rotation;
+            root.transform.localScale = src.transform.lossyScale;
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component && !(p.Key is Transform))
                     CopyFields((Component)p.Key, (Component)p.Value, map);
