@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines, invokes, LateUpdate,
-        /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
+        /// trigger overlaps, the Destroy calls that fell due; first the scene an earlier frame asked LoadLevelAsync for.</summary>
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -43,6 +43,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
+            // As in Unity, a scene LoadLevelAsync asked for is not in place before a later frame.
+            Action scene = pendingScene;
+            pendingScene = null;
+            if (scene != null) scene();
             RunStarts();
             float frameDelta = Time.deltaTime;
             while (Time.fixedDeltaTime > 0f && s_FixedTime + Time.fixedDeltaTime <= Time.time)
@@ -60,9 +64,6 @@ namespace UnityEngine
             Broadcast(m => m.LateUpdate);
             Physics.CheckTriggers();
             RunDestroys();
-            Action scene = pendingScene;
-            pendingScene = null;
-            if (scene != null) scene();
         }
 
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
