@@ -13,7 +13,8 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball").</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -589,7 +590,12 @@ namespace UnityEngine
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
             {
-                Type t = FindScriptType(s);
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
@@ -615,7 +621,7 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
@@ -641,6 +647,10 @@ namespace UnityEngine
                     }
             }
         }
+
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
