@@ -55,15 +55,15 @@ namespace UnityEngine
             {
                 s_FixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Broadcast(m => m.FixedUpdate);
+                Broadcast("FixedUpdate");
             }
             Time.deltaTime = frameDelta;
             RunStarts();
-            Broadcast(m => m.Update);
+            Broadcast("Update");
             RunCoroutines();
             RunInvokes();
             RunStarts();
-            Broadcast(m => m.LateUpdate);
+            Broadcast("LateUpdate");
             Physics.CheckTriggers();
             RunDestroys();
         }
@@ -75,7 +75,6 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
-            s_ToStart.Clear();
             pendingDestroy.Clear();
             loaded.Clear();
             pendingScene = null;
@@ -147,7 +146,6 @@ namespace UnityEngine
             if (on != mb.m_On)
             {
                 mb.m_On = on;
-                if (on && !mb.m_Started) s_ToStart.Add(mb);
                 Call(mb, on ? "OnEnable" : "OnDisable", null);
                 if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
             }
@@ -162,66 +160,31 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>Scripts switched on that have not started yet.</summary>
-        static List<MonoBehaviour> s_ToStart = new List<MonoBehaviour>();
-
         static void RunStarts()
         {
-            while (s_ToStart.Count > 0)
-            {
-                MonoBehaviour[] batch = s_ToStart.ToArray();
-                s_ToStart.Clear();
-                foreach (MonoBehaviour mb in batch)
-                    if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
-                    {
-                        mb.m_Started = true;
-                        IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
-                        if (routine != null) mb.StartCoroutine(routine);
-                    }
-            }
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
+                {
+                    mb.m_Started = true;
+                    IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
+                    if (routine != null) mb.StartCoroutine(routine);
+                }
         }
 
-        /// <summary>The frame messages a script class has, found once a class.</summary>
-        internal sealed class FrameMessages
-        {
-            public MethodInfo FixedUpdate, Update, LateUpdate;
-        }
-
-        static Dictionary<Type, FrameMessages> s_FrameMessages = new Dictionary<Type, FrameMessages>();
-
-        static void Broadcast(Func<FrameMessages, MethodInfo> message)
+        static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (!mb.m_On || !mb.m_Started || mb.m_Destroyed) continue;
-                if (mb.m_Messages == null && !s_FrameMessages.TryGetValue(mb.GetType(), out mb.m_Messages))
-                {
-                    Type t = mb.GetType();
-                    mb.m_Messages = new FrameMessages();
-                    mb.m_Messages.FixedUpdate = WithoutArgument(t, "FixedUpdate");
-                    mb.m_Messages.Update = WithoutArgument(t, "Update");
-                    mb.m_Messages.LateUpdate = WithoutArgument(t, "LateUpdate");
-                    s_FrameMessages[t] = mb.m_Messages;
-                }
-                MethodInfo m = message(mb.m_Messages);
-                if (m != null) Invoke(mb, m, null);
-            }
-        }
-
-        static MethodInfo WithoutArgument(Type type, string name)
-        {
-            foreach (MethodInfo m in Methods(type, name))
-                if (m.GetParameters().Length == 0) return m;
-            return null;
+                if (mb.m_On && mb.m_Started && !mb.m_Destroyed)
+                    Call(mb, message, null);
         }
 
         // ---- messages by name ----
 
-        static Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
+        static Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
         static MethodInfo[] Methods(Type type, string name)
         {
-            (Type, string) key = (type, name);
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
             MethodInfo[] found;
             if (s_Methods.TryGetValue(key, out found)) return found;
             List<MethodInfo> list = new List<MethodInfo>();
@@ -247,14 +210,10 @@ namespace UnityEngine
             MethodInfo pick = ms[0];
             foreach (MethodInfo m in ms)
                 if (m.GetParameters().Length == (arg == null ? 0 : 1)) { pick = m; break; }
-            return Invoke(mb, pick, pick.GetParameters().Length == 0 ? null : new object[] { arg });
-        }
-
-        static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
-        {
+            object[] args = pick.GetParameters().Length == 0 ? null : new object[] { arg };
             try
             {
-                return m.Invoke(mb, args);
+                return pick.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
