@@ -115,7 +115,10 @@ public class ServerTcpTests : IDisposable
         EngineHost.Reset();
         Scenes.Register();
         lock (State.Lock) { State.CreateAccount("a"); State.CreateAccount("b"); }
+        // What GameCtrl.Start does on the first start.
         Global.LoadConfig();
+        MiteVia.GlobalFunc.RegPacket();
+        Game_RecvState.RegRecvFuncs();
         FPS.GlobalFunc.RegPacket();
         WebSocketClient.RegRecvFuncs();
         Hero.playerData = new PlayerData { _id = 1, PlayerName = "P1", UseMachineDefID = 1001, QuickSkillBag = new List<int> { -1, -1, -1, -1 } };
@@ -173,7 +176,9 @@ public class ServerTcpTests : IDisposable
                 Assert.Equal(new[] { 1, 2 }, seen.Select(r => r._id));
                 Assert.Equal(2, seen[0].ShowNum);
             }
-            BattleSaveData record = State.Find(1).battleData.BattleSaveDataList.Single();
+            // The result screen asks the HTTP side for the player's data: it holds the saved record.
+            Step(() => Hero.playerData.battleData.BattleSaveDataList.Count == 1);
+            BattleSaveData record = Hero.playerData.battleData.BattleSaveDataList[0];
             Assert.Equal(new[] { 1, 1 }, new[] { record.RankNum, record.KillNum });
             Assert.Equal(2, State.Find(2).battleData.BattleSaveDataList.Single().RankNum);
         }
