@@ -183,6 +183,7 @@ public static class Scenes
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
+        { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
     };
 
     /// <summary>Hands the tables to the Unity stand-in: scene loads build through Build, placeholder

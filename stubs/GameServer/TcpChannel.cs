@@ -538,6 +538,14 @@ namespace GameServer
                     KillNum = room.Kills.ContainsKey(member.UserID) ? room.Kills[member.UserID] : 0,
                     LiveTime = (int)(DateTime.Now - member.JoinTime).TotalSeconds,
                 });
+                // The world boss pays every member one of its reward item, shown on the result screen.
+                if (room.Data.RoomCreateType == "MiteVia_OnLinePVE_Chinese" && ItemParser.ItemDefInfos.ContainsKey(20000))
+                {
+                    player.InventoryBag.AddItem(20000, 1);
+                    PK_FPS_Global_CMD show = Event("ShowItem", "ItemDefID", "20000");
+                    show.data["ItemNum"] = "1";
+                    member.Send(show);
+                }
             }
         }
 

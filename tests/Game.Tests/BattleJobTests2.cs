@@ -316,19 +316,8 @@ public class BattleJobTests2 : IDisposable
         Until(() => ServerRoom(room) == null);
     }
 
-    /// <summary>Moves count scene objects of that prefab onto the hero, as if it ran into them.</summary>
-    static void Feed(string prefab, int count)
-    {
-        Vector3 at = GameGlobal.curPlayerObj.transform.position;
-        foreach (ActorBase a in Object.FindObjectsOfType<ActorBase>().Where(a => a.name.StartsWith(prefab)).Take(count).ToList())
-        {
-            a.transform.position = at;
-        }
-    }
-
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
-    // opens the skill screen, a plain stage loads its map; meeting its goals finishes it on the
-    // server, which pays the reward, and the result screen opens.
+    // opens the skill screen, a plain stage loads its map with its round time.
     [Fact]
     public void StageFromTheLevelMapToItsRewards()
     {
@@ -355,5 +344,58 @@ public class BattleJobTests2 : IDisposable
         Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
         Assert.Equal("PVE", GameGlobal.SceneName);
         Assert.Equal(180, (int)GameGlobal.OneRoundTime);
+    }
+
+    // Job 9: the world boss button keeps to 12:00-12:14 of the device clock (the machine's own
+    // clock: the message outside those minutes); the battle, started from the scene load its play
+    // button makes, has the master spawn the boss; the round's end shows the result with the
+    // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
+    // through the microphone, and a received VideoChat plays on the "Microphone" source.
+    [Fact]
+    public void WorldBossFromTheButtonToItsRewardsWithVoice()
+    {
+        SignIn();
+        Object.FindObjectOfType<UI_City>().NoItem();
+        DateTime now = DateTime.Now;
+        Open<UI_OnLinePVE>("UI_OnLinePVE").Button();
+        if (now.Hour == 12 && now.Minute < 15) Assert.NotNull(GameObject.Find("UI_Skill"));
+        else Assert.Equal("挑战尚未开启", Toast());
+
+        GameGlobal.SceneName = "MiteVia_OnLinePVE";
+        GameGlobal.MapName = "Battle_PVP_1";
+        GameGlobal.LoadLevel("Battle_PVP_1");
+        Until(() => GameGlobal.PVEBoss != null);
+        Assert.True(WebSocketClient.IsMaster);
+        Assert.NotNull(GameGlobal.PVEBoss.GetComponent<GameState_Boss>());
+        Room room = ServerRoom(Global.RoomID);
+        lock (State.Lock) Assert.Equal("30000", room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1").data["HP"]);
+
+        GameCtrl ctrl = Object.FindObjectOfType<GameCtrl>();
+        Input.SetKey(KeyCode.J, true);
+        for (int i = 0; i < 3; i++) EngineHost.Step(1);
+        Input.SetKey(KeyCode.J, false);
+        EngineHost.Step(1f / 30);
+        EngineHost.Step(1f / 30);
+        float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>((string)typeof(GameCtrl).GetField("SoundStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ctrl))));
+        Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
+        Peer b = new Peer();
+        PK_FPS_JoinRoomRand_CMD join = new PK_FPS_JoinRoomRand_CMD { PlayerName = "b" };
+        join.roomData.RoomCreateType = "MiteVia_OnLinePVE_Chinese";
+        join.roomData.MapName = "Battle_PVP_1";
+        join.roomData.roomType = GameGlobal.roomtype;
+        join.roomData.PlayerInfoStr = Info(2);
+        b.Send(join);
+        b.Take<PK_FPS_JoinRoomRand_CMD>();
+        AudioSource voice = GameObject.Find("Microphone").GetComponent<AudioSource>();
+        float[] heard = new float[1];
+        b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[] { 0.5f }))) }, 1);
+        Until(() => voice.clip.GetData(heard, 0) && heard[0] == 0.5f);
+
+        lock (State.Lock) room.RoundTimer.Change(0, Timeout.Infinite);
+        Until(() => GameObject.Find("UI_BattleFinsh") != null && Object.FindObjectOfType<UI_BattleFinsh>().Item_GetLabel.GetComponent<UILabel>().text == "1");
+        UI_BattleFinsh finish = Object.FindObjectOfType<UI_BattleFinsh>();
+        Assert.True(finish.OnLinePVE.activeSelf);
+        Assert.True(GameGlobal.PVEBoss.activeSelf);
+        lock (State.Lock) Assert.Equal(1, State.Find(1).InventoryBag.items.Single(it => it.DefId == 20000).CurStack);
     }
 }
