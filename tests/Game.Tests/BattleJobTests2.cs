@@ -319,7 +319,7 @@ public class BattleJobTests2 : IDisposable
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
     // opens the skill screen, a plain stage loads its map with its round time.
     [Fact]
-    public void StageFromTheLevelMapToItsRewards()
+    public void StageFromTheLevelMapToItsScene()
     {
         SignIn();
         GameGlobal.OpenInterface("UI_LevelMap");
