@@ -20,7 +20,7 @@ public class BattleJobTests : IDisposable
 {
     public BattleJobTests()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         State.Reset();
         TcpChannel.RoundSeconds = 300;
         // The game's fixed ports: wait while another test run on this machine holds them.

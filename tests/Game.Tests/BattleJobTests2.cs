@@ -19,7 +19,7 @@ public class BattleJobTests2 : IDisposable
 {
     public BattleJobTests2()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         State.Reset();
         for (int i = 0; ; i++)
         {

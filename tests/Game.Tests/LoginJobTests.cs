@@ -12,6 +12,7 @@ public class LoginJobTests : IDisposable
 {
     public LoginJobTests()
     {
+        GameReset.Run();
         Restart();
         Server.Start("127.0.0.1");
     }

@@ -10,7 +10,7 @@ public class PlayerTests
     [Fact]
     public void LoginSceneChecksTheVersionAndGetsTheServerList()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         GameServer.Server.Start("127.0.0.1");
         try
         {

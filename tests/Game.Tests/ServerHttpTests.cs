@@ -15,6 +15,7 @@ public class ServerHttpTests : IDisposable
 
     public ServerHttpTests()
     {
+        GameReset.Run();
         Console.SetOut(log);
         Global.LoadConfig();
         Server.Start(Global.Config.ServerIp);

@@ -14,6 +14,7 @@ public class ServerTcpTests : IDisposable
 {
     public ServerTcpTests()
     {
+        GameReset.Run();
         TcpChannel.RoundSeconds = 2;
         Server.Start("127.0.0.1");
     }
