@@ -56,15 +56,15 @@ namespace UnityEngine
             {
                 s_FixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Broadcast("FixedUpdate");
+                Broadcast(m => m.FixedUpdate);
             }
             Time.deltaTime = frameDelta;
             RunStarts();
-            Broadcast("Update");
+            Broadcast(m => m.Update);
             RunCoroutines();
             RunInvokes();
             RunStarts();
-            Broadcast("LateUpdate");
+            Broadcast(m => m.LateUpdate);
             Physics.CheckTriggers();
             RunDestroys();
         }
@@ -76,6 +76,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
+            s_ToStart.Clear();
             pendingDestroy.Clear();
             loaded.Clear();
             pendingScene = null;
@@ -147,6 +148,7 @@ namespace UnityEngine
             if (on != mb.m_On)
             {
                 mb.m_On = on;
+                if (on && !mb.m_Started) s_ToStart.Add(mb);
                 Call(mb, on ? "OnEnable" : "OnDisable", null);
                 if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
             }
@@ -161,31 +163,66 @@ namespace UnityEngine
             return list;
         }
 
+        /// <summary>Scripts switched on that have not started yet.</summary>
+        static List<MonoBehaviour> s_ToStart = new List<MonoBehaviour>();
+
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
-                {
-                    mb.m_Started = true;
-                    IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
-                    if (routine != null) mb.StartCoroutine(routine);
-                }
+            while (s_ToStart.Count > 0)
+            {
+                MonoBehaviour[] batch = s_ToStart.ToArray();
+                s_ToStart.Clear();
+                foreach (MonoBehaviour mb in batch)
+                    if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
+                    {
+                        mb.m_Started = true;
+                        IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
+                        if (routine != null) mb.StartCoroutine(routine);
+                    }
+            }
         }
 
-        static void Broadcast(string message)
+        /// <summary>The frame messages a script class has, found once a class.</summary>
+        internal sealed class FrameMessages
+        {
+            public MethodInfo FixedUpdate, Update, LateUpdate;
+        }
+
+        static Dictionary<Type, FrameMessages> s_FrameMessages = new Dictionary<Type, FrameMessages>();
+
+        static void Broadcast(Func<FrameMessages, MethodInfo> message)
         {
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_On && mb.m_Started && !mb.m_Destroyed)
-                    Call(mb, message, null);
+            {
+                if (!mb.m_On || !mb.m_Started || mb.m_Destroyed) continue;
+                if (mb.m_Messages == null && !s_FrameMessages.TryGetValue(mb.GetType(), out mb.m_Messages))
+                {
+                    Type t = mb.GetType();
+                    mb.m_Messages = new FrameMessages();
+                    mb.m_Messages.FixedUpdate = WithoutArgument(t, "FixedUpdate");
+                    mb.m_Messages.Update = WithoutArgument(t, "Update");
+                    mb.m_Messages.LateUpdate = WithoutArgument(t, "LateUpdate");
+                    s_FrameMessages[t] = mb.m_Messages;
+                }
+                MethodInfo m = message(mb.m_Messages);
+                if (m != null) Invoke(mb, m, null);
+            }
+        }
+
+        static MethodInfo WithoutArgument(Type type, string name)
+        {
+            foreach (MethodInfo m in Methods(type, name))
+                if (m.GetParameters().Length == 0) return m;
+            return null;
         }
 
         // ---- messages by name ----
 
-        static Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+        static Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
 
         static MethodInfo[] Methods(Type type, string name)
         {
-            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+            (Type, string) key = (type, name);
             MethodInfo[] found;
             if (s_Methods.TryGetValue(key, out found)) return found;
             List<MethodInfo> list = new List<MethodInfo>();
@@ -211,10 +248,14 @@ namespace UnityEngine
             MethodInfo pick = ms[0];
             foreach (MethodInfo m in ms)
                 if (m.GetParameters().Length == (arg == null ? 0 : 1)) { pick = m; break; }
-            object[] args = pick.GetParameters().Length == 0 ? null : new object[] { arg };
+            return Invoke(mb, pick, pick.GetParameters().Length == 0 ? null : new object[] { arg });
+        }
+
+        static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+        {
             try
             {
-                return pick.Invoke(mb, args);
+                return m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {

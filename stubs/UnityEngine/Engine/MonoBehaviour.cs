@@ -6,6 +6,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Awoken, m_InAwake, m_Started, m_On;
+        internal EngineHost.FrameMessages m_Messages;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        internal static HashSet<KeyValuePair<Collider, Collider>> s_Contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+        internal static HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -49,26 +49,36 @@ namespace UnityEngine
         internal static void CheckTriggers()
         {
             List<Collider> live = Live();
-            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-            for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+            int n = live.Count;
+            float[] x = new float[n], y = new float[n], z = new float[n], radii = new float[n];
+            for (int i = 0; i < n; i++)
+            {
+                Vector3 c = live[i].Center;
+                x[i] = c.x;
+                y[i] = c.y;
+                z[i] = c.z;
+                radii[i] = live[i].Radius;
+            }
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
+                    float r = radii[i] + radii[j], dx = x[i] - x[j], dy = y[i] - y[j], dz = z[i] - z[j];
+                    if (dx * dx + dy * dy + dz * dz > r * r) continue;
                     Collider a = live[i], b = live[j];
-                    if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
-                    if (Vector3.Distance(a.Center, b.Center) <= a.Radius + b.Radius)
-                        now.Add(new KeyValuePair<Collider, Collider>(a, b));
+                    if (!a.transform.IsChildOf(b.transform) && !b.transform.IsChildOf(a.transform)) now.Add((a, b));
                 }
-            foreach (KeyValuePair<Collider, Collider> p in now)
+            foreach ((Collider, Collider) p in now)
                 if (!s_Contacts.Contains(p)) Tell(p, "OnTriggerEnter");
-            foreach (KeyValuePair<Collider, Collider> p in s_Contacts)
-                if (!now.Contains(p) && p.Key != null && p.Value != null) Tell(p, "OnTriggerExit");
+            foreach ((Collider, Collider) p in s_Contacts)
+                if (!now.Contains(p) && p.Item1 != null && p.Item2 != null) Tell(p, "OnTriggerExit");
             s_Contacts = now;
         }
 
-        static void Tell(KeyValuePair<Collider, Collider> p, string message)
+        static void Tell((Collider, Collider) p, string message)
         {
-            Send(p.Key, p.Value, message);
-            Send(p.Value, p.Key, message);
+            Send(p.Item1, p.Item2, message);
+            Send(p.Item2, p.Item1, message);
         }
 
         static void Send(Collider self, Collider other, string message)
