@@ -82,7 +82,7 @@ public class BattleJobTests : IDisposable
         while (!done() && DateTime.Now < end)
         {
             EngineHost.Step(1f / 30);
-            Thread.Sleep(1);
+            Thread.Sleep(33); // game time no faster than the server's real-time clock
         }
         Assert.True(done());
     }

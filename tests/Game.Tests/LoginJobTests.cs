@@ -39,7 +39,7 @@ public class LoginJobTests : IDisposable
         for (int i = 0; i < 300 && !done(); i++)
         {
             EngineHost.Step(1f / 30f);
-            Thread.Sleep(5);
+            Thread.Sleep(33); // game time no faster than the server's real-time clock
         }
         Assert.True(done());
     }

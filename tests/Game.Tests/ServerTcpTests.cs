@@ -199,7 +199,7 @@ public class ServerTcpTests : IDisposable
         while (!done() && DateTime.Now < end)
         {
             EngineHost.Step(1f / 30f);
-            Thread.Sleep(5);
+            Thread.Sleep(33); // game time no faster than the server's real-time clock
         }
         Assert.True(done());
     }
