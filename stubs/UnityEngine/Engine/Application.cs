@@ -12,9 +12,12 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
+            EngineHost.s_BulkDestroy = true;
             foreach (GameObject go in EngineHost.objects.ToArray())
                 if (!go.m_Destroyed && go.transform.parent == null && !go.m_KeepOnLoad)
                     EngineHost.DestroyNow(go);
+            EngineHost.s_BulkDestroy = false;
+            EngineHost.objects.RemoveAll(go => go.m_Destroyed);
             loadedLevelName = name;
             Action<string> build = EngineHost.SceneBuilder;
             if (build != null) build(name);

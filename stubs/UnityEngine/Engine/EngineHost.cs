@@ -25,6 +25,8 @@ namespace UnityEngine
         internal static List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         internal static Action pendingScene;
+        /// <summary>Set while a scene change destroys many objects at once: they leave the list in one pass after.</summary>
+        internal static bool s_BulkDestroy;
         static float s_FixedTime;
 
         internal sealed class Invocation
@@ -68,8 +70,10 @@ namespace UnityEngine
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
         public static void Reset()
         {
+            s_BulkDestroy = true;
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null) DestroyNow(go);
+            s_BulkDestroy = false;
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -347,7 +351,7 @@ namespace UnityEngine
                 if (p != null) p.m_Children.Remove(go.transform);
                 go.transform.m_Destroyed = true;
                 go.m_Destroyed = true;
-                objects.Remove(go);
+                if (!s_BulkDestroy) objects.Remove(go);
                 return;
             }
             if (o is Transform)
