@@ -57,7 +57,8 @@ public static class Scenes
                 "GameCtrl: GameCtrl",
                 "UI_City: UI_City",
                 "UI_City/HeadPhoto: UITexture",
-                "UI_PlayerShow: UI_PlayerShow",
+                // MovePos copies the swipe curve from the carousel's own TweenPosition.
+                "UI_PlayerShow: UI_PlayerShow, TweenPosition",
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",

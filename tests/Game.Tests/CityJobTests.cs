@@ -1,0 +1,150 @@
+using System;
+using System.Threading;
+using Common;
+using MiteVia;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>The City jobs, for a player registered through the Login scene, against the server
+/// stand-in in this process.</summary>
+public class CityJobTests : IDisposable
+{
+    readonly ITestOutputHelper output;
+
+    public CityJobTests(ITestOutputHelper output)
+    {
+        this.output = output;
+        EngineHost.Reset();
+        Scenes.Register();
+        GameServer.Server.Start("127.0.0.1");
+        Hero.playerData = new PlayerData();
+        Global.IsLogin = false;
+        GameGlobal.IsStartCoroutine = false;
+        GameGlobal.SceneName = "Login";
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        GameServer.Server.Stop();
+    }
+
+    /// <summary>Frames at 30 a second until done() holds (at most 10 s).</summary>
+    static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
+        {
+            EngineHost.Step(1f / 30f);
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+
+    static void LogIn(string name)
+    {
+        Application.LoadLevel("Login");
+        StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0 && GameObject.Find("CheckVersion") == null);
+        GameObject.Find("ServerName").GetComponent<UILabel>().text = "127.0.0.1";
+        GameObject.Find("SavePassword/UsernameTxt").GetComponent<UILabel>().text = name;
+        GameObject.Find("LoginEnter").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+    }
+
+    /// <summary>Registers a new name on the Login scene and takes the veteran way past the
+    /// tutorial; then onServer changes the server's copy of the player (the input a test makes),
+    /// and the player starts the game again and logs in, which leads to City.</summary>
+    static void EnterCity(string name, Action<PlayerData> onServer = null)
+    {
+        LogIn(name);
+        StepUntil(() => Hero.playerData._id != 0);
+        UI_Login login = Find<UI_Login>();
+        login.Name.value = name;
+        login.Register();
+        StepUntil(() => Hero.playerData.PlayerName == name);
+        // The registration reply shows the newbie-or-veteran panel as the tutorial battle loads.
+        login.ImMaster();
+        StepUntil(() => ServerCopy().NewPlayerTeachID == 200);
+        if (onServer != null)
+            lock (GameServer.State.Lock) onServer(ServerCopy());
+
+        EngineHost.Reset();
+        Hero.playerData = new PlayerData();
+        LogIn(name);
+        StepUntil(() => Find<UI_City>() != null);
+        EngineHost.Step(1f / 30f);
+    }
+
+    static readonly int Today = DateTime.Now.Day - 1;
+
+    static void SignedToday(PlayerData p)
+    {
+        p.signData.SignList[Today] = 1;
+    }
+
+    static PlayerData ServerCopy()
+    {
+        lock (GameServer.State.Lock) return GameServer.State.Find(Hero.playerData._id == 0 ? 1 : Hero.playerData._id);
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    // City opens the sign-in on an unsigned day once the tutorial is over; signing gets today's
+    // slot and the table's first reward (100 gold), shown by UI_ItemGive.
+    [Fact]
+    public void SignInGetsTodaysReward()
+    {
+        EnterCity("Signer");
+        UI_Sign sign = Find<UI_Sign>();
+        Assert.NotNull(sign);
+
+        sign.GoSign();
+        StepUntil(() => Find<UI_ItemGive>() != null);
+
+        Assert.Equal("金钱X100", Find<UI_ItemGive>().Name.text);
+        Assert.Null(Find<UI_Sign>());
+        Assert.Equal(1, Hero.playerData.signData.SignList[Today]);
+        Assert.Equal(1, ServerCopy().signData.SignList[Today]);
+        StepUntil(() => Hero.playerData.Money[0] == 1100);
+        Assert.Equal("1100", Find<UI_City>().Money_0.text);
+        Assert.Equal(1100, ServerCopy().Money[0]);
+
+        // A second sign-in the same day is refused by the server: nothing changes.
+        Find<UI_ItemGive>().OnClickBtn();
+        GameGlobal.OpenInterface("UI_Sign");
+        EngineHost.Step(1f / 30f);
+        Find<UI_Sign>().GoSign();
+        for (int i = 0; i < 30; i++) { EngineHost.Step(1f / 30f); Thread.Sleep(10); }
+        Assert.Null(Find<UI_ItemGive>());
+        Assert.Equal(1100, Hero.playerData.Money[0]);
+        Assert.Equal(1, ServerCopy().signData.GetSignNum());
+    }
+
+    // City shows the money, name and head photo; a left swipe on UI_PlayerShow brings the next owned
+    // machine to the centre, which becomes the used machine on both sides.
+    [Fact]
+    public void SwipingToAnOwnedMachineUsesIt()
+    {
+        EnterCity("Chooser", p =>
+        {
+            SignedToday(p);
+            p.HeadPhoto = "###head_3";
+            p.MachineDataList[1001] = GameServer.BagHandlers.NewMachine(1001);
+        });
+        UI_City city = Find<UI_City>();
+        Assert.Equal("Chooser", city.Name.text);
+        Assert.Equal("1000", city.Money_0.text);
+        Assert.Equal("100", city.Money_1.text);
+        Assert.Equal("head_3", city.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal(1002, UI_PlayerShow.NowMachineID);
+
+        FingerGestures.DragMove(new Vector2(900, 300), new Vector2(-40, 0));
+        FingerGestures.DragEnd(new Vector2(860, 300));
+        StepUntil(() => Hero.playerData.UseMachineDefID == 1001);
+        Assert.Equal(1001, UI_PlayerShow.NowMachineID);
+        Assert.Equal(1001, Find<UI_PlayerShow>().Player[3].Id);
+        Assert.Equal(1001, ServerCopy().UseMachineDefID);
+    }
+}
