@@ -147,4 +147,53 @@ public class CityJobTests : IDisposable
         Assert.Equal(1001, Find<UI_PlayerShow>().Player[3].Id);
         Assert.Equal(1001, ServerCopy().UseMachineDefID);
     }
+
+    static void Wait()
+    {
+        for (int i = 0; i < 20; i++) { EngineHost.Step(1f / 30f); Thread.Sleep(10); }
+    }
+
+    static string Toast()
+    {
+        UI_BuySucceed toast = Find<UI_BuySucceed>();
+        return toast == null ? null : toast.CurLabel.text;
+    }
+
+    // UI_PlayerShow.OpenLeveUp opens UI_LvUp on the centre machine; LvUp raises its level and the
+    // table's cost (100 gold) leaves the money on both sides.
+    [Fact]
+    public void LevelUpRaisesTheMachineForItsCost()
+    {
+        EnterCity("Leveler", SignedToday);
+        Find<UI_PlayerShow>().OpenLeveUp();
+        EngineHost.Step(1f / 30f);
+        UI_MachineItem card = UI_LvUp.LvUpMachineItem.GetComponent<UI_MachineItem>();
+        Assert.Equal("Lv.1", card.Level.text);
+        Assert.Equal("100", card.Money.text);
+
+        Find<UI_LvUp>().LvUp();
+        StepUntil(() => Toast() == "升级成功");
+        Assert.Equal("Lv.2", card.Level.text);
+        Assert.Equal("200", card.Money.text);
+        Assert.Equal("900", Find<UI_City>().Money_0.text);
+        Assert.Equal(2, Hero.playerData.MachineDataList[1002].Level);
+        Assert.Equal(2, ServerCopy().MachineDataList[1002].Level);
+        Assert.Equal(900, ServerCopy().Money[0]);
+    }
+
+    // Without the gold the server refuses: no level, no money taken.
+    [Fact]
+    public void LevelUpWithoutTheGoldChangesNothing()
+    {
+        EnterCity("Poor", p => { SignedToday(p); p.Money[0] = 50; });
+        Find<UI_PlayerShow>().OpenLeveUp();
+        EngineHost.Step(1f / 30f);
+        Find<UI_LvUp>().LvUp();
+        Wait();
+        Assert.Null(Toast());
+        Assert.Equal("Lv.1", UI_LvUp.LvUpMachineItem.GetComponent<UI_MachineItem>().Level.text);
+        Assert.Equal("50", Find<UI_City>().Money_0.text);
+        Assert.Equal(1, ServerCopy().MachineDataList[1002].Level);
+        Assert.Equal(50, ServerCopy().Money[0]);
+    }
 }

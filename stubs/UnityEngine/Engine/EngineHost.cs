@@ -13,7 +13,8 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part; keyed
+        /// "Type.field", what the blank objects made for that field carry.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -534,13 +535,19 @@ namespace UnityEngine
             scripts.Add(name);
             string[] extra;
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
-            foreach (string s in scripts)
-            {
-                Type t = FindScriptType(s);
-                if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
-            }
+            AddNamed(go, scripts);
             Fill(go, 0);
             return go;
+        }
+
+        /// <summary>Adds the named scripts, or UnityEngine components (e.g. BoxCollider), that go lacks.</summary>
+        static void AddNamed(GameObject go, IEnumerable<string> names)
+        {
+            foreach (string s in names)
+            {
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
+                if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
+            }
         }
 
         static Component AddWithRequired(GameObject go, Type type)
@@ -565,25 +572,32 @@ namespace UnityEngine
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
+                        string key = t.Name + "." + f.Name;
+                        int need;
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Own(go, ft) ?? Blank(go, key, f.Name, ft, depth));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
                             Array a = (Array)value;
+                            if (ListCounts.TryGetValue(key, out need) && a.Length < need)
+                            {
+                                Array grown = Array.CreateInstance(ft.GetElementType(), need);
+                                a.CopyTo(grown, 0);
+                                f.SetValue(c, a = grown);
+                            }
                             for (int i = 0; i < a.Length; i++)
-                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth), i);
+                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, key, f.Name + i, ft.GetElementType(), depth), i);
                         }
                         else if (ft.IsGenericType && Blankable(ft.GetGenericArguments()[0]))
                         {
-                            int need;
-                            if (!ListCounts.TryGetValue(t.Name + "." + f.Name, out need)) continue;
+                            if (!ListCounts.TryGetValue(key, out need)) continue;
                             IList list = (IList)value;
                             if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(ft));
                             for (int i = 0; i < list.Count; i++)
-                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth);
-                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth));
+                                if ((Object)list[i] == null) list[i] = Blank(go, key, f.Name + i, ft.GetGenericArguments()[0], depth);
+                            while (list.Count < need) list.Add(Blank(go, key, f.Name + list.Count, ft.GetGenericArguments()[0], depth));
                         }
                     }
             }
@@ -608,6 +622,32 @@ namespace UnityEngine
         static bool Blankable(Type t)
         {
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
+        }
+
+        /// <summary>A game script the object or one above it in the same prefab carries: a reference field of
+        /// that type points there (a panel's part wired back to its panel), not to a second copy.</summary>
+        static Component Own(GameObject go, Type type)
+        {
+            if (type.Assembly == typeof(Component).Assembly) return null;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        /// <summary>A blank object for the field key ("Type.field"), carrying what PrefabScripts names under
+        /// that key (the script of the prefab the field holds, a grid, an icon's texture).</summary>
+        static object Blank(GameObject parent, string key, string name, Type type, int depth)
+        {
+            object made = Blank(parent, name, type, depth);
+            string[] extra;
+            if (!PrefabScripts.TryGetValue(key, out extra)) return made;
+            GameObject child = made is GameObject ? (GameObject)made : ((Component)made).gameObject;
+            AddNamed(child, extra);
+            if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            return made;
         }
 
         static object Blank(GameObject parent, string name, Type type, int depth)
