@@ -165,6 +165,12 @@ public static class Scenes
         { "Effect_suolian_01", new[] { "ParticleScaler" } },
         { "Effect_skill_xiyin", new[] { "ParticleScaler" } },
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
+        // "Type.field": what the object an Inspector field of a City screen holds carries (the row
+        // prefab a list is built from, a grid, an icon's texture).
+        { "UI_Shop.Grid", new[] { "UIGrid" } },
+        { "UI_Shop.ShopItemPrefab", new[] { "UI_ShopItem" } },
+        { "UI_ShopItem.ImgItem", new[] { "UITexture" } },
+        { "UI_ShopItem.ImgMoney", new[] { "UITexture" } },
     };
 
     /// <summary>Hands the tables to the Unity stand-in: scene loads build through Build, placeholder

@@ -15,6 +15,9 @@ namespace GameServer
         /// </summary>
         public const int MoneyShopIndex = 20003;
 
+        /// <summary>Days a rental lasts by TimeIndex, as the shop table's TimeLabel reads (0: always).</summary>
+        static readonly int[] RentDays = { 7, 30, 0 };
+
         public static void Reg()
         {
             HttpChannel.On<PK_Buy_MiteVia_SYN>(Buy);
@@ -100,6 +103,8 @@ namespace GameServer
                 if (!me.MachineDataList.ContainsKey(row.DefId))
                 {
                     me.MachineDataList[row.DefId] = BagHandlers.NewMachine(row.DefId);
+                    if (pk.TimeIndex >= 0 && pk.TimeIndex < RentDays.Length && RentDays[pk.TimeIndex] > 0)
+                        me.MachineDataList[row.DefId].UseTimer = DateTime.Now.AddDays(RentDays[pk.TimeIndex]);
                     reply.Add(new PK_GivePlayer_MiteVia_CMD { newMachineData = me.MachineDataList[row.DefId] });
                 }
             }

@@ -196,4 +196,71 @@ public class CityJobTests : IDisposable
         Assert.Equal(1, ServerCopy().MachineDataList[1002].Level);
         Assert.Equal(50, ServerCopy().Money[0]);
     }
+
+    static UIToggle On()
+    {
+        UIToggle toggle = new GameObject("Toggle").AddComponent<UIToggle>();
+        toggle.value = true;
+        return toggle;
+    }
+
+    static T Row<T>(GameObject grid, int i) where T : Component
+    {
+        return grid.GetComponent<UIGrid>().GetChildList()[i].GetComponent<T>();
+    }
+
+    // The machine tab lists shop 20002; renting machine 1001 for 7 days costs 10 diamonds, and
+    // the machine arrives and shows as owned with its time left.
+    [Fact]
+    public void ShopRentsAMachineWithDiamonds()
+    {
+        EnterCity("Shopper", SignedToday);
+        GameGlobal.OpenInterface("UI_Shop");
+        EngineHost.Step(1f / 30f);
+        UI_Shop shop = Find<UI_Shop>();
+        shop.Btn_1(On());
+        Assert.Equal(7, shop.Grid.GetComponent<UIGrid>().GetChildList().Count);
+        Assert.Equal("已拥有", Row<UI_ShopItem>(shop.Grid, 1).IsUse.text);
+
+        Row<UI_ShopItem>(shop.Grid, 0).Buy();
+        Assert.True(shop.IsBuy.activeSelf);
+        Assert.Equal("阿布", shop.Name.text);
+        Assert.Equal("10", shop.BuyNum[0].text);
+        shop.BuyDay_1(On());
+        shop.Buy();
+        StepUntil(() => Toast() == "购买成功");
+        EngineHost.Step(1f / 30f);
+
+        Assert.Equal(90, Hero.playerData.Money[1]);
+        Assert.Equal("90", shop.Money2.text);
+        Assert.Equal("90", Find<UI_City>().Money_1.text);
+        Assert.True(Hero.playerData.MachineDataList.ContainsKey(1001));
+        UI_ShopItem row = Row<UI_ShopItem>(shop.Grid, 0);
+        Assert.Equal("已拥有", row.IsUse.text);
+        Assert.StartsWith("6天", row.LastTime.text);
+        Assert.Equal(90, ServerCopy().Money[1]);
+        Assert.True(ServerCopy().MachineDataList.ContainsKey(1001));
+    }
+
+    // Renting for more diamonds than held shows the code's message, opens the money shop and
+    // sends nothing.
+    [Fact]
+    public void ShopWithTooFewDiamondsOpensTheMoneyShop()
+    {
+        EnterCity("ShortOfDiamonds", p => { SignedToday(p); p.Money[1] = 5; });
+        GameGlobal.OpenInterface("UI_Shop");
+        EngineHost.Step(1f / 30f);
+        UI_Shop shop = Find<UI_Shop>();
+        shop.Btn_1(On());
+        Row<UI_ShopItem>(shop.Grid, 0).Buy();
+        shop.BuyDay_1(On());
+        shop.Buy();
+        Assert.Equal("钻石不足，请购买!", Toast());
+        EngineHost.Step(1f / 30f);
+        Assert.NotNull(Find<UI_MoneyShop>());
+        Wait();
+        Assert.False(Hero.playerData.MachineDataList.ContainsKey(1001));
+        Assert.Equal(5, ServerCopy().Money[1]);
+        Assert.False(ServerCopy().MachineDataList.ContainsKey(1001));
+    }
 }
