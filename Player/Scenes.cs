@@ -14,7 +14,9 @@ public static class Scenes
     /// <summary>
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
     /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
-    /// ("= none": a reference the scene leaves empty for the code to fill), "path:" is a plain
+    /// ("= none": a reference the scene leaves empty for the code to fill; an asset member takes a
+    /// Resources path, its placeholder named after the field; "GameObject.active = false": an
+    /// object the scene holds hidden), "path:" is a plain
     /// named object. Reference fields left null get blank children from the stand-in; a line
     /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
     /// Objects wake in table order once all exist: plain objects come first.
@@ -37,6 +39,8 @@ public static class Scenes
                 "ErrorID: UILabel",
                 "GameCtrl: GameCtrl",
                 "UI_Login: UI_Login",
+                // The new-version panel waits hidden until CheckVersion hears of another version.
+                "UI_Login/VersionUI: GameObject.active = false",
                 "CheckVersion: CheckVersion",
                 "SavePassword: SavePassword",
                 "SavePassword/UsernameTxt: UILabel",
@@ -62,6 +66,7 @@ public static class Scenes
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",
+                "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
                 "UI_Message/PopupList: UILabel",
                 "UI_Message/PopupList: UILabel.text = 全部",
                 "UI_Message/Scroll: UIPanel",
@@ -104,6 +109,7 @@ public static class Scenes
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
             "UI_Message: UI_Message",
+            "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
             "UI_Message/PopupList: UILabel",
             "UI_Message/PopupList: UILabel.text = 全部",
             "UI_Message/Scroll: UIPanel",
@@ -177,6 +183,8 @@ public static class Scenes
     /// prefabs carry the scripts of Prefabs.</summary>
     public static void Register()
     {
+        // Unity loads the game's scripts before the first scene; the stand-in finds them among loaded assemblies.
+        Assembly.Load("Game");
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
@@ -250,6 +258,11 @@ public static class Scenes
         int eq = what.IndexOf('=');
         string target = what.Substring(0, eq).Trim();
         string text = what.Substring(eq + 1).Trim();
+        if (target == "GameObject.active")
+        {
+            go.SetActive(bool.Parse(text));
+            return;
+        }
         int dot = target.IndexOf('.');
         Type ct = TypeOf(target.Substring(0, dot));
         Component c = ct == null ? null : go.GetComponent(ct);
@@ -266,6 +279,8 @@ public static class Scenes
             object old = f != null ? f.GetValue(c) : p.GetValue(c);
             value = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)old).Length) : null;
         }
+        else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+            value = Resources.Load(text, type); // an asset the scene names, e.g. a sound
         else if (type == typeof(Vector3))
         {
             string[] xyz = text.Split(',');

@@ -4,30 +4,21 @@ using Common;
 using MiteVia;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>The City jobs, for a player registered through the Login scene, against the server
 /// stand-in in this process.</summary>
 public class CityJobTests : IDisposable
 {
-    readonly ITestOutputHelper output;
-
-    public CityJobTests(ITestOutputHelper output)
+    public CityJobTests()
     {
-        this.output = output;
-        EngineHost.Reset();
-        Scenes.Register();
+        LoginJobTests.Restart();
         GameServer.Server.Start("127.0.0.1");
-        Hero.playerData = new PlayerData();
-        Global.IsLogin = false;
-        GameGlobal.IsStartCoroutine = false;
-        GameGlobal.SceneName = "Login";
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
         GameServer.Server.Stop();
+        EngineHost.Reset();
     }
 
     /// <summary>Frames at 30 a second until done() holds (at most 10 s).</summary>
@@ -41,35 +32,19 @@ public class CityJobTests : IDisposable
         Assert.True(done());
     }
 
-    static void LogIn(string name)
-    {
-        Application.LoadLevel("Login");
-        StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0 && GameObject.Find("CheckVersion") == null);
-        GameObject.Find("ServerName").GetComponent<UILabel>().text = "127.0.0.1";
-        GameObject.Find("SavePassword/UsernameTxt").GetComponent<UILabel>().text = name;
-        GameObject.Find("LoginEnter").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-    }
-
-    /// <summary>Registers a new name on the Login scene and takes the veteran way past the
+    /// <summary>Registers a boy (machine 1001) on the Login scene and takes the veteran way past the
     /// tutorial; then onServer changes the server's copy of the player (the input a test makes),
     /// and the player starts the game again and logs in, which leads to City.</summary>
-    static void EnterCity(string name, Action<PlayerData> onServer = null)
+    static void EnterCity(Action<PlayerData> onServer = null)
     {
-        LogIn(name);
-        StepUntil(() => Hero.playerData._id != 0);
-        UI_Login login = Find<UI_Login>();
-        login.Name.value = name;
-        login.Register();
-        StepUntil(() => Hero.playerData.PlayerName == name);
-        // The registration reply shows the newbie-or-veteran panel as the tutorial battle loads.
-        login.ImMaster();
+        LoginJobTests.Register("city").ImMaster();
         StepUntil(() => ServerCopy().NewPlayerTeachID == 200);
         if (onServer != null)
             lock (GameServer.State.Lock) onServer(ServerCopy());
 
-        EngineHost.Reset();
-        Hero.playerData = new PlayerData();
-        LogIn(name);
+        LoginJobTests.Restart();
+        LoginJobTests.OpenLogin();
+        LoginJobTests.LogIn("city");
         StepUntil(() => Find<UI_City>() != null);
         EngineHost.Step(1f / 30f);
     }
@@ -83,7 +58,8 @@ public class CityJobTests : IDisposable
 
     static PlayerData ServerCopy()
     {
-        lock (GameServer.State.Lock) return GameServer.State.Find(Hero.playerData._id == 0 ? 1 : Hero.playerData._id);
+        // One account a test: the server's first user.
+        lock (GameServer.State.Lock) return GameServer.State.Find(1);
     }
 
     static T Find<T>() where T : UnityEngine.Object
@@ -96,7 +72,7 @@ public class CityJobTests : IDisposable
     [Fact]
     public void SignInGetsTodaysReward()
     {
-        EnterCity("Signer");
+        EnterCity();
         UI_Sign sign = Find<UI_Sign>();
         Assert.NotNull(sign);
 
@@ -127,25 +103,25 @@ public class CityJobTests : IDisposable
     [Fact]
     public void SwipingToAnOwnedMachineUsesIt()
     {
-        EnterCity("Chooser", p =>
+        EnterCity(p =>
         {
             SignedToday(p);
             p.HeadPhoto = "###head_3";
-            p.MachineDataList[1001] = GameServer.BagHandlers.NewMachine(1001);
+            p.MachineDataList[1002] = GameServer.BagHandlers.NewMachine(1002);
         });
         UI_City city = Find<UI_City>();
-        Assert.Equal("Chooser", city.Name.text);
+        Assert.Equal(Hero.playerData.PlayerName, city.Name.text);
         Assert.Equal("1000", city.Money_0.text);
         Assert.Equal("100", city.Money_1.text);
         Assert.Equal("head_3", city.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
-        Assert.Equal(1002, UI_PlayerShow.NowMachineID);
+        Assert.Equal(1001, UI_PlayerShow.NowMachineID);
 
         FingerGestures.DragMove(new Vector2(900, 300), new Vector2(-40, 0));
         FingerGestures.DragEnd(new Vector2(860, 300));
-        StepUntil(() => Hero.playerData.UseMachineDefID == 1001);
-        Assert.Equal(1001, UI_PlayerShow.NowMachineID);
-        Assert.Equal(1001, Find<UI_PlayerShow>().Player[3].Id);
-        Assert.Equal(1001, ServerCopy().UseMachineDefID);
+        StepUntil(() => Hero.playerData.UseMachineDefID == 1002);
+        Assert.Equal(1002, UI_PlayerShow.NowMachineID);
+        Assert.Equal(1002, Find<UI_PlayerShow>().Player[3].Id);
+        Assert.Equal(1002, ServerCopy().UseMachineDefID);
     }
 
     static void Wait()
@@ -164,7 +140,7 @@ public class CityJobTests : IDisposable
     [Fact]
     public void LevelUpRaisesTheMachineForItsCost()
     {
-        EnterCity("Leveler", SignedToday);
+        EnterCity(SignedToday);
         Find<UI_PlayerShow>().OpenLeveUp();
         EngineHost.Step(1f / 30f);
         UI_MachineItem card = UI_LvUp.LvUpMachineItem.GetComponent<UI_MachineItem>();
@@ -176,8 +152,8 @@ public class CityJobTests : IDisposable
         Assert.Equal("Lv.2", card.Level.text);
         Assert.Equal("200", card.Money.text);
         Assert.Equal("900", Find<UI_City>().Money_0.text);
-        Assert.Equal(2, Hero.playerData.MachineDataList[1002].Level);
-        Assert.Equal(2, ServerCopy().MachineDataList[1002].Level);
+        Assert.Equal(2, Hero.playerData.MachineDataList[1001].Level);
+        Assert.Equal(2, ServerCopy().MachineDataList[1001].Level);
         Assert.Equal(900, ServerCopy().Money[0]);
     }
 
@@ -185,7 +161,7 @@ public class CityJobTests : IDisposable
     [Fact]
     public void LevelUpWithoutTheGoldChangesNothing()
     {
-        EnterCity("Poor", p => { SignedToday(p); p.Money[0] = 50; });
+        EnterCity(p => { SignedToday(p); p.Money[0] = 50; });
         Find<UI_PlayerShow>().OpenLeveUp();
         EngineHost.Step(1f / 30f);
         Find<UI_LvUp>().LvUp();
@@ -193,7 +169,7 @@ public class CityJobTests : IDisposable
         Assert.Null(Toast());
         Assert.Equal("Lv.1", UI_LvUp.LvUpMachineItem.GetComponent<UI_MachineItem>().Level.text);
         Assert.Equal("50", Find<UI_City>().Money_0.text);
-        Assert.Equal(1, ServerCopy().MachineDataList[1002].Level);
+        Assert.Equal(1, ServerCopy().MachineDataList[1001].Level);
         Assert.Equal(50, ServerCopy().Money[0]);
     }
 
@@ -209,22 +185,22 @@ public class CityJobTests : IDisposable
         return grid.GetComponent<UIGrid>().GetChildList()[i].GetComponent<T>();
     }
 
-    // The machine tab lists shop 20002; renting machine 1001 for 7 days costs 10 diamonds, and
+    // The machine tab lists shop 20002; renting machine 1002 for 7 days costs 10 diamonds, and
     // the machine arrives and shows as owned with its time left.
     [Fact]
     public void ShopRentsAMachineWithDiamonds()
     {
-        EnterCity("Shopper", SignedToday);
+        EnterCity(SignedToday);
         GameGlobal.OpenInterface("UI_Shop");
         EngineHost.Step(1f / 30f);
         UI_Shop shop = Find<UI_Shop>();
         shop.Btn_1(On());
         Assert.Equal(7, shop.Grid.GetComponent<UIGrid>().GetChildList().Count);
-        Assert.Equal("已拥有", Row<UI_ShopItem>(shop.Grid, 1).IsUse.text);
+        Assert.Equal("已拥有", Row<UI_ShopItem>(shop.Grid, 0).IsUse.text);
 
-        Row<UI_ShopItem>(shop.Grid, 0).Buy();
+        Row<UI_ShopItem>(shop.Grid, 1).Buy();
         Assert.True(shop.IsBuy.activeSelf);
-        Assert.Equal("阿布", shop.Name.text);
+        Assert.Equal("莉莉", shop.Name.text);
         Assert.Equal("10", shop.BuyNum[0].text);
         shop.BuyDay_1(On());
         shop.Buy();
@@ -234,12 +210,12 @@ public class CityJobTests : IDisposable
         Assert.Equal(90, Hero.playerData.Money[1]);
         Assert.Equal("90", shop.Money2.text);
         Assert.Equal("90", Find<UI_City>().Money_1.text);
-        Assert.True(Hero.playerData.MachineDataList.ContainsKey(1001));
-        UI_ShopItem row = Row<UI_ShopItem>(shop.Grid, 0);
+        Assert.True(Hero.playerData.MachineDataList.ContainsKey(1002));
+        UI_ShopItem row = Row<UI_ShopItem>(shop.Grid, 1);
         Assert.Equal("已拥有", row.IsUse.text);
         Assert.StartsWith("6天", row.LastTime.text);
         Assert.Equal(90, ServerCopy().Money[1]);
-        Assert.True(ServerCopy().MachineDataList.ContainsKey(1001));
+        Assert.True(ServerCopy().MachineDataList.ContainsKey(1002));
     }
 
     // Renting for more diamonds than held shows the code's message, opens the money shop and
@@ -247,20 +223,20 @@ public class CityJobTests : IDisposable
     [Fact]
     public void ShopWithTooFewDiamondsOpensTheMoneyShop()
     {
-        EnterCity("ShortOfDiamonds", p => { SignedToday(p); p.Money[1] = 5; });
+        EnterCity(p => { SignedToday(p); p.Money[1] = 5; });
         GameGlobal.OpenInterface("UI_Shop");
         EngineHost.Step(1f / 30f);
         UI_Shop shop = Find<UI_Shop>();
         shop.Btn_1(On());
-        Row<UI_ShopItem>(shop.Grid, 0).Buy();
+        Row<UI_ShopItem>(shop.Grid, 1).Buy();
         shop.BuyDay_1(On());
         shop.Buy();
         Assert.Equal("钻石不足，请购买!", Toast());
         EngineHost.Step(1f / 30f);
         Assert.NotNull(Find<UI_MoneyShop>());
         Wait();
-        Assert.False(Hero.playerData.MachineDataList.ContainsKey(1001));
+        Assert.False(Hero.playerData.MachineDataList.ContainsKey(1002));
         Assert.Equal(5, ServerCopy().Money[1]);
-        Assert.False(ServerCopy().MachineDataList.ContainsKey(1001));
+        Assert.False(ServerCopy().MachineDataList.ContainsKey(1002));
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
         internal static List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         internal static Action pendingScene;
-        /// <summary>Set while a scene change destroys many objects at once: they leave the list in one pass after.</summary>
-        internal static bool s_BulkDestroy;
         static float s_FixedTime;
 
         internal sealed class Invocation
@@ -38,7 +36,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines, invokes, LateUpdate,
-        /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
+        /// trigger overlaps, the Destroy calls that fell due; first the scene an earlier frame asked LoadLevelAsync for.</summary>
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -46,6 +44,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
+            // As in Unity, a scene LoadLevelAsync asked for is not in place before a later frame.
+            Action scene = pendingScene;
+            pendingScene = null;
+            if (scene != null) scene();
             RunStarts();
             float frameDelta = Time.deltaTime;
             while (Time.fixedDeltaTime > 0f && s_FixedTime + Time.fixedDeltaTime <= Time.time)
@@ -63,18 +65,12 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Physics.CheckTriggers();
             RunDestroys();
-            Action scene = pendingScene;
-            pendingScene = null;
-            if (scene != null) scene();
         }
 
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
         public static void Reset()
         {
-            s_BulkDestroy = true;
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
-            s_BulkDestroy = false;
+            DestroyRoots(go => true);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -107,7 +103,7 @@ namespace UnityEngine
                         found = t;
                 if (found != null) break;
             }
-            if (found != null) s_ScriptTypes[name] = found;
+            s_ScriptTypes[name] = found;
             return found;
         }
 
@@ -338,6 +334,19 @@ namespace UnityEngine
                 }
         }
 
+        static bool s_Bulk;
+
+        /// <summary>Destroys the root objects that match, and their children, at once: the lists are
+        /// swept once at the end rather than an object at a time, as a scene of many objects needs.</summary>
+        internal static void DestroyRoots(Predicate<GameObject> match)
+        {
+            s_Bulk = true;
+            foreach (GameObject go in objects.ToArray())
+                if (!go.m_Destroyed && go.transform.parent == null && match(go)) DestroyNow(go);
+            s_Bulk = false;
+            objects.RemoveAll(go => go.m_Destroyed);
+        }
+
         internal static void DestroyNow(Object o)
         {
             if (o == null) return;
@@ -349,10 +358,10 @@ namespace UnityEngine
                 for (int i = go.m_Components.Count - 1; i >= 1; i--)
                     DestroyComponent(go.m_Components[i]);
                 Transform p = go.transform.parent;
-                if (p != null) p.m_Children.Remove(go.transform);
+                if (p != null && !s_Bulk) p.m_Children.Remove(go.transform);
                 go.transform.m_Destroyed = true;
                 go.m_Destroyed = true;
-                if (!s_BulkDestroy) objects.Remove(go);
+                if (!s_Bulk) objects.Remove(go);
                 return;
             }
             if (o is Transform)
