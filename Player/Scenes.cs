@@ -177,6 +177,23 @@ public static class Scenes
         { "UI_Shop.ShopItemPrefab", new[] { "UI_ShopItem" } },
         { "UI_ShopItem.ImgItem", new[] { "UITexture" } },
         { "UI_ShopItem.ImgMoney", new[] { "UITexture" } },
+        { "UI_MoneyShop.Grid", new[] { "UIGrid" } },
+        { "UI_MoneyShop.MonetShopItem", new[] { "UI_MoneyShopItem" } },
+        // The top-up screen: AnySDK's pay button and the App Store purchase.
+        { "UI_Czfs", new[] { "UI_Pay", "BoxCollider", "MyStoreClass" } },
+        { "UI_Bag.Bag", new[] { "UI_BagItem" } },
+        { "UI_Bag.Grid", new[] { "UIGrid", "UIScrollView" } },
+        { "UI_Bag.Item_BackSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_EyeSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_HeadSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_LeftSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_RightSlot", new[] { "UITexture" } },
+        { "UI_Skill.SkillItem", new[] { "UI_SkillItem" } },
+        { "UI_Skill.Cloase", new[] { "UIButton", "OpenInterface" } },
+        { "UI_Skill.EquipSkilllist", new[] { "UITexture" } },
+        { "UI_Skill.IsBuyLabel", new[] { "UILabel" } },
+        { "UI_SkillItem.Desc", new[] { "UILabel" } },
+        { "UI_SkillItem.SkillName", new[] { "UILabel" } },
     };
 
     /// <summary>Hands the tables to the Unity stand-in: scene loads build through Build, placeholder
@@ -193,6 +210,8 @@ public static class Scenes
         // and up to five stage goals (eat items, players, balls; split; use a skill).
         EngineHost.ListCounts["UI_Battle.Term"] = 5;
         EngineHost.ListCounts["UI_Battle.TermNum"] = 5;
+        // The bag's machine viewer has the carousel's seven places (its code indexes them by slot key).
+        EngineHost.ListCounts["UI_BagShow.Pos"] = 7;
     }
 
     /// <summary>Builds the named scene from Table: every object first, inactive, then each root is set

@@ -131,8 +131,8 @@ public class CityJobTests : IDisposable
 
     static string Toast()
     {
-        UI_BuySucceed toast = Find<UI_BuySucceed>();
-        return toast == null ? null : toast.CurLabel.text;
+        UI_BuySucceed[] toasts = UnityEngine.Object.FindObjectsOfType<UI_BuySucceed>();
+        return toasts.Length == 0 ? null : toasts[toasts.Length - 1].CurLabel.text;
     }
 
     // UI_PlayerShow.OpenLeveUp opens UI_LvUp on the centre machine; LvUp raises its level and the
@@ -238,5 +238,219 @@ public class CityJobTests : IDisposable
         Assert.False(Hero.playerData.MachineDataList.ContainsKey(1002));
         Assert.Equal(5, ServerCopy().Money[1]);
         Assert.False(ServerCopy().MachineDataList.ContainsKey(1002));
+    }
+
+    static int Count(GameObject grid)
+    {
+        return grid.GetComponent<UIGrid>().GetChildList().Count;
+    }
+
+    // The gold tab lists shop 20003's diamond-priced rows: 45 diamonds buy 5000 gold through the
+    // server; with 5 diamonds left, the 10-diamond row shows the code's message and sends nothing.
+    [Fact]
+    public void MoneyShopTurnsDiamondsIntoGold()
+    {
+        EnterCity(p => { SignedToday(p); p.Money[1] = 50; });
+        Find<UI_City>().IsMoney();
+        GameGlobal.OpenInterface("UI_MoneyShop");
+        EngineHost.Step(1f / 30f);
+        UI_MoneyShop shop = Find<UI_MoneyShop>();
+        Assert.Equal("购买金币", shop.ShopName.text);
+        Assert.Equal(2, Count(shop.Grid));
+        Assert.Equal("45", Row<UI_MoneyShopItem>(shop.Grid, 1).Rmb.text);
+
+        Row<UI_MoneyShopItem>(shop.Grid, 1).Buy();
+        Assert.True(shop.CurBuyObj.activeSelf);
+        shop.Buy();
+        StepUntil(() => Toast() == "购买成功");
+        StepUntil(() => Hero.playerData.Money[0] == 6000);
+        Assert.Equal(5, Hero.playerData.Money[1]);
+        Assert.Equal("6000", Find<UI_City>().Money_0.text);
+        Assert.Equal(6000, ServerCopy().Money[0]);
+        Assert.Equal(5, ServerCopy().Money[1]);
+
+        Row<UI_MoneyShopItem>(shop.Grid, 0).Buy();
+        shop.Buy();
+        Assert.Equal("钻石不足，请购买!", Toast());
+        Wait();
+        Assert.Equal(6000, ServerCopy().Money[0]);
+        Assert.Equal(5, Hero.playerData.Money[1]);
+    }
+
+    // The diamond tab lists the real-money rows; one goes to the top-up screen, whose billing
+    // (AnySDK, Unity IAP) answers unpaid. A product the test marks paid takes the code's success
+    // path, which completes the purchase and credits nothing, as the code never tells the server.
+    [Fact]
+    public void RealMoneyRowGoesToUnpaidBilling()
+    {
+        EnterCity(SignedToday);
+        Find<UI_City>().NoMoney();
+        GameGlobal.OpenInterface("UI_MoneyShop");
+        EngineHost.Step(1f / 30f);
+        UI_MoneyShop shop = Find<UI_MoneyShop>();
+        Assert.Equal("购买钻石", shop.ShopName.text);
+        Assert.Equal(2, Count(shop.Grid));
+        Assert.Equal("6", Row<UI_MoneyShopItem>(shop.Grid, 0).Rmb.text);
+        Row<UI_MoneyShopItem>(shop.Grid, 0).Buy();
+        shop.Buy();
+        EngineHost.Step(1f / 30f);
+        Assert.Equal(6, GameGlobal.GamePayData.Price);
+
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Find<UI_Pay>().OnClick();
+            Find<MyStoreClass>().PurchaseCurrency();
+            UnityEngine.Purchasing.UnityPurchasing.MarkPaid("3");
+            Find<MyStoreClass>().PurchaseCurrency();
+            Wait();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("AnySDK pay 20001: kPayFail", log.ToString());
+        Assert.Contains("Purchase of 3 failed", log.ToString());
+        Assert.Contains("Purchased 3 coins", log.ToString());
+        Assert.Equal(100, Hero.playerData.Money[1]);
+        Assert.Equal(100, ServerCopy().Money[1]);
+    }
+
+    static UI_BagItem Cell(UI_Bag bag, int itemDefId)
+    {
+        foreach (Transform t in bag.Grid.transform)
+        {
+            UI_BagItem cell = t.GetComponent<UI_BagItem>();
+            if (itemDefId == 0 ? cell.BagItemIndex == -1
+                : cell.BagItemIndex != -1 && Hero.playerData.InventoryBag.items[cell.BagItemIndex].DefId == itemDefId)
+                return cell;
+        }
+        return null;
+    }
+
+    // UI_Bag builds a cell an item; sunglasses go on the used machine's eye slot and come off
+    // again, a gold bag is used up one at a time by the server, a ball skin is picked.
+    [Fact]
+    public void BagEquipsUsesAndPicksASkin()
+    {
+        EnterCity(p =>
+        {
+            SignedToday(p);
+            p.InventoryBag.AddItem(10002, 1);
+            p.InventoryBag.AddItem(20000, 3);
+            p.InventoryBag.AddItem(30001, 1);
+        });
+        GameGlobal.OpenInterface("UI_Bag");
+        for (int i = 0; i < 15; i++) EngineHost.Step(1f / 30f); // its viewer shows the machines after 0.4 s
+        UI_Bag bag = Find<UI_Bag>();
+        Assert.Equal(3 + 15, bag.Grid.transform.childCount);
+
+        Cell(bag, 10002).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Assert.Equal("墨镜", bag.Name.text);
+        bag.UseItem();
+        Assert.Equal("Item_10002", bag.Item_EyeSlot.GetComponent<UITexture>().mainTexture.name);
+        Assert.False(Hero.playerData.InventoryBag.IsHave(10002));
+        StepUntil(() => ServerCopy().MachineDataList[1001].EquipBag.items[1] != null);
+        Assert.Equal(10002, Hero.playerData.MachineDataList[1001].EquipBag.items[1].DefId);
+
+        bag.EyeSlot();
+        Assert.Null(bag.Item_EyeSlot.GetComponent<UITexture>().mainTexture);
+        StepUntil(() => ServerCopy().MachineDataList[1001].EquipBag.items[1] == null);
+        Assert.True(Hero.playerData.InventoryBag.IsHave(10002));
+
+        Cell(bag, 20000).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        bag.UseItem();
+        StepUntil(() => Hero.playerData.InventoryBag.GetItemNum(20000) == 2);
+        Assert.Equal("2", Cell(bag, 20000).CurStack.text);
+        Assert.Equal(2, ServerCopy().InventoryBag.GetItemNum(20000));
+
+        Cell(bag, 30001).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        bag.UseItem();
+        Assert.Equal("Apple", PlayerPrefs.GetString("UseAddBallId" + Hero.playerData._id));
+        Assert.Equal("已装备", Cell(bag, 30001).UseAddBall.text);
+
+        // An empty cell, then an empty slot: nothing is used, nothing taken off.
+        Cell(bag, 0).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        bag.UseItem();
+        bag.EyeSlot();
+        Wait();
+        Assert.Equal(2, ServerCopy().InventoryBag.GetItemNum(20000));
+        Assert.Equal(3, Hero.playerData.InventoryBag.items.Count);
+
+        bag.Close();
+        EngineHost.Step(1f / 30f);
+        Assert.Null(Find<UI_Bag>());
+    }
+
+    // The bag's machine viewer swipes to the other owned machine and chooses it; its buy dialog
+    // shows the machine's price, and buying one already owned is refused by the server.
+    [Fact]
+    public void BagViewerChoosesAMachine()
+    {
+        EnterCity(p => { SignedToday(p); p.MachineDataList[1002] = GameServer.BagHandlers.NewMachine(1002); });
+        GameGlobal.OpenInterface("UI_Bag");
+        for (int i = 0; i < 15; i++) EngineHost.Step(1f / 30f);
+        UI_BagShow show = Find<UI_Bag>().BagShow;
+        Assert.Equal(2, show.PlayerList.Count);
+
+        show.NewPos(true);
+        show.EditMachine();
+        StepUntil(() => Hero.playerData.UseMachineDefID == 1002);
+        Assert.Equal(1002, ServerCopy().UseMachineDefID);
+        Assert.Equal("永久", show.LastTime.text);
+        Assert.False(show.Button.activeSelf);
+
+        show.UIIsBuy();
+        Assert.Equal("莉莉", show.MachineName.text);
+        Assert.Equal("500", show.MachineMoney.text);
+        show.Buy();
+        Wait();
+        Assert.False(show.IsBuyUI.activeSelf);
+        Assert.Null(Toast());
+        Assert.Equal(1000, ServerCopy().Money[0]);
+    }
+
+    // UI_Skill lists the skills of shop 20001; buying 护盾 costs 100 gold, putting it in a quick
+    // slot and clearing the slot are confirmed by the server; a skill priced beyond the diamonds
+    // held shows the code's message and opens the money shop.
+    [Fact]
+    public void SkillsAreBoughtAndSlotted()
+    {
+        EnterCity(SignedToday);
+        GameGlobal.OpenInterface("UI_Skill");
+        EngineHost.Step(1f / 30f);
+        UI_Skill skills = Find<UI_Skill>();
+        Assert.Equal(9, skills.SkillGrid.transform.childCount);
+        UI_SkillItem shield = skills.SkillGrid.transform.Find("40001").GetComponent<UI_SkillItem>();
+
+        shield.IsBuy();
+        Assert.Equal("是否要用100金币购买", skills.IsBuyLabel.GetComponent<UILabel>().text);
+        skills.Buy();
+        StepUntil(() => Toast() == "购买成功");
+        StepUntil(() => Hero.playerData.Money[0] == 900);
+        Assert.True(Hero.playerData.SkillBag.IsHave(40001));
+        Assert.True(shield.EquipSkillButton.activeSelf);
+        Assert.True(ServerCopy().SkillBag.IsHave(40001));
+        Assert.Equal(900, ServerCopy().Money[0]);
+
+        shield.EditSkill();
+        StepUntil(() => Hero.playerData.QuickSkillBag[0] == 0);
+        Assert.Equal("Skill_40001", skills.EquipSkilllist[0].GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal(0, ServerCopy().QuickSkillBag[0]);
+        skills.DeleteQuickSkill_0();
+        StepUntil(() => Hero.playerData.QuickSkillBag[0] == -1);
+        Assert.Null(skills.EquipSkilllist[0].GetComponent<UITexture>().mainTexture);
+        Assert.Equal(-1, ServerCopy().QuickSkillBag[0]);
+
+        skills.SkillGrid.transform.Find("40009").GetComponent<UI_SkillItem>().IsBuy();
+        skills.Buy();
+        Assert.Equal("钻石不足，请购买!", Toast());
+        EngineHost.Step(1f / 30f);
+        Assert.NotNull(Find<UI_MoneyShop>());
+        Wait();
+        Assert.False(ServerCopy().SkillBag.IsHave(40009));
+        Assert.Equal(100, Hero.playerData.Money[1]);
     }
 }
