@@ -453,4 +453,24 @@ public class CityJobTests : IDisposable
         Assert.False(ServerCopy().SkillBag.IsHave(40009));
         Assert.Equal(100, Hero.playerData.Money[1]);
     }
+
+    // Entering City links to the TCP channel (heartbeats from ThreadHelper keep it); the online
+    // state goes out over HTTP every 60 s; a dropped link opens UI_Link, which reconnects.
+    [Fact]
+    public void CityKeepsTheLinkAndPresence()
+    {
+        EnterCity(SignedToday);
+        StepUntil(() => WebSocketClient.Link.Connected);
+        DateTime seen;
+        lock (GameServer.State.Lock) seen = GameServer.State.LastSeen[1];
+        Thread.Sleep(20);
+        for (int i = 0; i < 61 * 30; i++) EngineHost.Step(1f / 30f);
+        StepUntil(() => { lock (GameServer.State.Lock) return GameServer.State.LastSeen[1] > seen; });
+
+        GameServer.TcpChannel.Stop();
+        StepUntil(() => GameObject.Find("UI_Link") != null);
+        GameServer.TcpChannel.Start("127.0.0.1");
+        StepUntil(() => GameObject.Find("UI_Link") == null);
+        Assert.True(WebSocketClient.Link.Connected);
+    }
 }
