@@ -13,8 +13,10 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part; keyed
-        /// "Type.field", what the blank objects made for that field carry.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
+        /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts a blank
+        /// GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -83,6 +85,7 @@ namespace UnityEngine
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Reset();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             s_FixedTime = 0f;
@@ -433,8 +436,8 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does:
-        /// serialized fields copied, references inside the copied tree pointing at the copies.</summary>
+        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does: a root
+        /// object where the original stands, serialized fields copied, references inside the tree pointing at the copies.</summary>
         internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -445,6 +448,9 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(src, map);
             root.name = src.name + "(Clone)";
+            root.transform.localPosition = src.transform.position;
+            root.transform.localRotation = src.transform.rotation;
+            root.transform.localScale = src.transform.lossyScale;
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component && !(p.Key is Transform))
                     CopyFields((Component)p.Key, (Component)p.Value, map);
@@ -544,19 +550,32 @@ namespace UnityEngine
             scripts.Add(name);
             string[] extra;
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
-            AddNamed(go, scripts);
-            Fill(go, 0);
-            return go;
-        }
-
-        /// <summary>Adds the named scripts, or UnityEngine components (e.g. BoxCollider), that go lacks.</summary>
-        static void AddNamed(GameObject go, IEnumerable<string> names)
-        {
-            foreach (string s in names)
+            foreach (string s in scripts)
             {
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                if (s.Contains(":")) continue;
                 Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
+            Fill(go, 0);
+            // "child: Script, ...": scripts on one of the prefab's (blank) children.
+            foreach (string s in scripts)
+            {
+                int colon = s.IndexOf(':');
+                Transform child = colon < 0 ? null : go.transform.Find(s.Substring(0, colon).Trim());
+                if (child == null) continue;
+                foreach (string n in s.Substring(colon + 1).Split(','))
+                {
+                    Type t = FindScriptType(n.Trim());
+                    if (t != null && child.gameObject.GetComponent(t) == null) AddWithRequired(child.gameObject, t);
+                }
+                Fill(child.gameObject, 1);
+            }
+            return go;
         }
 
         static Component AddWithRequired(GameObject go, Type type)
@@ -578,14 +597,14 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         string key = t.Name + "." + f.Name;
                         int need;
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Own(go, ft) ?? Blank(go, key, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Own(go, ft) ?? Blank(go, f.Name, ft, depth, key));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
@@ -597,7 +616,7 @@ namespace UnityEngine
                                 f.SetValue(c, a = grown);
                             }
                             for (int i = 0; i < a.Length; i++)
-                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, key, f.Name + i, ft.GetElementType(), depth), i);
+                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth, key), i);
                         }
                         else if (ft.IsGenericType && Blankable(ft.GetGenericArguments()[0]))
                         {
@@ -605,12 +624,16 @@ namespace UnityEngine
                             IList list = (IList)value;
                             if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(ft));
                             for (int i = 0; i < list.Count; i++)
-                                if ((Object)list[i] == null) list[i] = Blank(go, key, f.Name + i, ft.GetGenericArguments()[0], depth);
-                            while (list.Count < need) list.Add(Blank(go, key, f.Name + list.Count, ft.GetGenericArguments()[0], depth));
+                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth, key);
+                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth, key));
                         }
                     }
             }
         }
+
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
@@ -646,24 +669,18 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A blank object for the field key ("Type.field"), carrying what PrefabScripts names under
-        /// that key (the script of the prefab the field holds, a grid, an icon's texture).</summary>
-        static object Blank(GameObject parent, string key, string name, Type type, int depth)
-        {
-            object made = Blank(parent, name, type, depth);
-            string[] extra;
-            if (!PrefabScripts.TryGetValue(key, out extra)) return made;
-            GameObject child = made is GameObject ? (GameObject)made : ((Component)made).gameObject;
-            AddNamed(child, extra);
-            if (depth + 1 < FillDepth) Fill(child, depth + 1);
-            return made;
-        }
-
-        static object Blank(GameObject parent, string name, Type type, int depth)
+        static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
         {
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            string[] scripts;
+            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
+            {
+                foreach (string s in scripts)
+                    if (FindScriptType(s) != null) AddWithRequired(child, FindScriptType(s));
+                if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            }
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = AddWithRequired(child, type);
