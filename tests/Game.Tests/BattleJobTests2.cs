@@ -157,7 +157,7 @@ public class BattleJobTests2 : IDisposable
         return room;
     }
 
-    // Jobs 1 and 2: from City the item game opens the game types, the practice type opens a wait
+    // Jobs 1, 2 and 8: from City the item game opens the game types, the practice type opens a wait
     // room on the server; a second player joins, gets the map, readies, and the master starts the
     // team battle, which calls the member in.
     [Fact]
@@ -196,6 +196,11 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
+
+        // Job 8: in the team battle the hero takes its team's machine.
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        Assert.Equal(1, hero.Team);
+        Assert.Equal(GameGlobal.TeamMachine[1], hero.MachineDefID);
     }
 
     /// <summary>Player 2 opens a wait room of its own; its id.</summary>
