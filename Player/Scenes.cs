@@ -118,6 +118,15 @@ public static class Scenes
             "UI_Battle/SkillList1/Item2: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
+            // Each slot uses the quick-skill entry of its place.
+            "UI_Battle/SkillList0/Item1: UI_ItemUse.Index = 0",
+            "UI_Battle/SkillList1/Item2: UI_ItemUse.Index = 1",
+            "UI_Battle/SkillList2/Item3: UI_ItemUse.Index = 2",
+            "UI_Battle/SkillList3/Item4: UI_ItemUse.Index = 3",
+            "UI_Battle/SkillList0/Item1: DragDropItem.Index = 0",
+            "UI_Battle/SkillList1/Item2: DragDropItem.Index = 1",
+            "UI_Battle/SkillList2/Item3: DragDropItem.Index = 2",
+            "UI_Battle/SkillList3/Item4: DragDropItem.Index = 3",
             "UI_Message: UI_Message",
             "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
             "UI_Message/PopupList: UILabel",
@@ -193,6 +202,7 @@ public static class Scenes
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
+        { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_Shop.Grid", new[] { "UIGrid" } },
         { "UI_Shop.ShopItemPrefab", new[] { "UI_ShopItem" } },
         { "UI_ShopItem.ImgItem", new[] { "UITexture" } },
