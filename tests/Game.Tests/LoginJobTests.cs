@@ -18,7 +18,7 @@ public class LoginJobTests : IDisposable
     }
 
     /// <summary>A fresh start of the client (the server keeps its state).</summary>
-    static void Restart()
+    internal static void Restart()
     {
         EngineHost.Reset();
         Hero.playerData = new PlayerData();
@@ -45,7 +45,7 @@ public class LoginJobTests : IDisposable
     }
 
     /// <summary>The Player's start: the Login scene, up to the server list the version check asks for.</summary>
-    static void OpenLogin()
+    internal static void OpenLogin()
     {
         ServerListParser.ServerListDefInfos.Clear();
         Application.LoadLevel("Login");
@@ -81,7 +81,7 @@ public class LoginJobTests : IDisposable
     }
 
     /// <summary>Chooses the first row of the server list and logs in with that name.</summary>
-    static void LogIn(string name)
+    internal static void LogIn(string name)
     {
         Click(GameObject.Find("ServerList/ServerListGrid").GetComponentInChildren<UI_ServerItem>().gameObject);
         Label("UsernameTxt").text = name;
@@ -90,7 +90,7 @@ public class LoginJobTests : IDisposable
     }
 
     /// <summary>A new name: login leads to the register panel; register as a boy with a random name.</summary>
-    static UI_Login Register(string account)
+    internal static UI_Login Register(string account)
     {
         OpenLogin();
         LogIn(account);

@@ -641,25 +641,32 @@ namespace UnityEngine
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
+                        string key = t.Name + "." + f.Name;
+                        int need;
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
+                            if ((Object)value == null) f.SetValue(c, Own(go, ft) ?? Blank(go, f.Name, ft, depth, key));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
                             Array a = (Array)value;
+                            if (ListCounts.TryGetValue(key, out need) && a.Length < need)
+                            {
+                                Array grown = Array.CreateInstance(ft.GetElementType(), need);
+                                a.CopyTo(grown, 0);
+                                f.SetValue(c, a = grown);
+                            }
                             for (int i = 0; i < a.Length; i++)
-                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth), i);
+                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth, key), i);
                         }
                         else if (ft.IsGenericType && Blankable(ft.GetGenericArguments()[0]))
                         {
-                            int need;
-                            if (!ListCounts.TryGetValue(t.Name + "." + f.Name, out need)) continue;
+                            if (!ListCounts.TryGetValue(key, out need)) continue;
                             IList list = (IList)value;
                             if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(ft));
                             for (int i = 0; i < list.Count; i++)
-                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth);
-                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth));
+                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth, key);
+                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth, key));
                         }
                     }
             }
@@ -688,6 +695,19 @@ namespace UnityEngine
         static bool Blankable(Type t)
         {
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
+        }
+
+        /// <summary>A game script the object or one above it in the same prefab carries: a reference field of
+        /// that type points there (a panel's part wired back to its panel), not to a second copy.</summary>
+        static Component Own(GameObject go, Type type)
+        {
+            if (type.Assembly == typeof(Component).Assembly) return null;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
         }
 
         static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
