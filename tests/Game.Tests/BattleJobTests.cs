@@ -274,7 +274,8 @@ public class BattleJobTests : IDisposable
         int size = hero.BodySize;
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
-        Assert.Equal((size + 300).ToString(), b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString()).data["BodySize"]);
+        // The other player gets the grown size (updates of earlier small eats may come first).
+        b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == (size + 300).ToString());
         // Every 3 s the size is kept; a gain of at most 10 since the last one loses 1% or more.
         Seconds(7);
         int shrunk = hero.BodySize;
