@@ -23,12 +23,7 @@ public class BattleJobTests : IDisposable
         GameReset.Run();
         State.Reset();
         TcpChannel.RoundSeconds = 300;
-        // The game's fixed ports: wait while another test run on this machine holds them.
-        for (int i = 0; ; i++)
-        {
-            try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
-        }
+        GameReset.StartServer();
         Scenes.Register();
     }
 

@@ -21,11 +21,7 @@ public class BattleJobTests2 : IDisposable
     {
         GameReset.Run();
         State.Reset();
-        for (int i = 0; ; i++)
-        {
-            try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
-        }
+        GameReset.StartServer();
         Scenes.Register();
     }
 

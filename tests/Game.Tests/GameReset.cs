@@ -21,4 +21,15 @@ static class GameReset
         ServerListParser.ServerListDefInfos.Clear();
         lock (ThreadHelper.actions) ThreadHelper.actions.Clear();
     }
+
+    /// <summary>Starts the server stand-in on the game's fixed ports, waiting while another test run
+    /// on this machine holds them.</summary>
+    public static void StartServer()
+    {
+        for (int i = 0; ; i++)
+        {
+            try { GameServer.Server.Start("127.0.0.1"); break; }
+            catch (Exception) when (i < 900) { try { GameServer.Server.Stop(); } catch (Exception) { } System.Threading.Thread.Sleep(200); }
+        }
+    }
 }
