@@ -153,15 +153,16 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
-        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider" } },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up;
+        // its Animation plays the eat and move clips (ActorBase.ani).
+        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
         { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
@@ -235,6 +236,12 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // The tutorial steps (a tap ends one) and the screen guides (a tap shows the next part).
+        foreach (int id in new[] { 1, 2, 3, 7, 8, 11, 14, 15, 19, 21, 28 })
+            EngineHost.PrefabScripts["Teach_" + id] = new[] { "JackarooClick", "TeachStep" };
+        foreach (string screen in new[] { "UI_Bag", "UI_Friend", "UI_PlayerMain", "UI_Ranking" })
+            EngineHost.PrefabScripts[screen + "_1"] = new[] { "JackarooClick" };
+        EngineHost.ListedOnly.Add(GameGlobal.GameNewPlayerTeachPath);
         // The results screen lists up to ten players.
         EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.

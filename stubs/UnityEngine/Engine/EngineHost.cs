@@ -19,6 +19,10 @@ namespace UnityEngine
         /// GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
+        /// <summary>Resources folders ("Prefab/Teach/") whose prefabs exist only as PrefabScripts lists them:
+        /// Resources.Load gives null for the others.</summary>
+        public static HashSet<string> ListedOnly = new HashSet<string>();
+
         /// <summary>Folder that Resources.Load reads.</summary>
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 

@@ -37,6 +37,8 @@ namespace UnityEngine
                 t.name = name;
                 return t;
             }
+            if (EngineHost.ListedOnly.Contains(path.Substring(0, path.Length - name.Length)) && !EngineHost.PrefabScripts.ContainsKey(name))
+                return null;
             return EngineHost.Placeholder(name);
         }
 
