@@ -236,7 +236,8 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
-        // The tutorial steps (a tap ends one) and the screen guides (a tap shows the next part).
+        // The tutorial steps (a tap ends one) and the screen guides: one part each, whose tap asks for
+        // the next part; with none there the guide is done.
         foreach (int id in new[] { 1, 2, 3, 7, 8, 11, 14, 15, 19, 21, 28 })
             EngineHost.PrefabScripts["Teach_" + id] = new[] { "JackarooClick", "TeachStep" };
         foreach (string screen in new[] { "UI_Bag", "UI_Friend", "UI_PlayerMain", "UI_Ranking" })

@@ -96,8 +96,15 @@ namespace GameServer
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                        context.Response.Close();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        return; // the answer was cut off by Stop
+                    }
                 }
             }
         }

@@ -43,14 +43,16 @@ public class TutorialTests : IDisposable
         return name;
     }
 
-    /// <summary>Steers the stick at the nearest ball, frame by frame, until done.</summary>
+    /// <summary>Steers the stick at the nearest ball, frame by frame, until done. Balls the hero
+    /// touched while the last step held the game (triggers off) are passed over.</summary>
     static void EatUntil(ETCJoystick stick, Func<bool> done)
     {
+        Transform hero = GameGlobal.curPlayerObj.transform;
+        GameObject[] touched = GameObject.FindGameObjectsWithTag("Ball").Where(b => Vector3.Distance(b.transform.position, hero.position) < 3).ToArray();
         BattleJobTests.Until(() =>
         {
-            Vector3 at = GameGlobal.curPlayerObj.transform.position;
-            Vector3 ball = GameObject.FindGameObjectsWithTag("Ball").Select(b => b.transform.position).OrderBy(b => Vector3.Distance(b, at)).First();
-            stick.Move(new Vector2(ball.x - at.x, ball.z - at.z));
+            Vector3 ball = GameObject.FindGameObjectsWithTag("Ball").Except(touched).Select(b => b.transform.position).OrderBy(b => Vector3.Distance(b, hero.position)).First();
+            stick.Move(new Vector2(ball.x - hero.position.x, ball.z - hero.position.z));
             return done();
         });
     }
