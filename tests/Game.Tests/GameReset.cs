@@ -1,4 +1,5 @@
 using System;
+using System.Reflection.Emit;
 using Common;
 using FPS;
 using MiteVia;
@@ -13,9 +14,15 @@ static class GameReset
     {
         WebSocketClient.Close();
         EngineHost.Reset();
-        // Runs the static initialisers again: every field back to its declared value.
+        // Runs the static initialisers again: every field back to its declared value. (A reflection
+        // Invoke of an initialiser that already ran does nothing; a direct call from IL runs it.)
         foreach (Type t in new[] { typeof(GameGlobal), typeof(WebSocketClient), typeof(Hero) })
-            t.TypeInitializer.Invoke(null, null);
+        {
+            DynamicMethod init = new DynamicMethod("Init", null, Type.EmptyTypes, t.Module, true);
+            init.GetILGenerator().Emit(OpCodes.Call, t.TypeInitializer);
+            init.GetILGenerator().Emit(OpCodes.Ret);
+            init.Invoke(null, null);
+        }
         Global.IsLogin = false;
         Global.RoomID = 0;
         ServerListParser.ServerListDefInfos.Clear();
