@@ -155,7 +155,7 @@ public class BattleJobTests2 : IDisposable
 
     // Jobs 1, 2 and 8: from City the item game opens the game types, the practice type opens a wait
     // room on the server; a second player joins, gets the map, readies, and the master starts the
-    // team battle, which calls the member in.
+    // team battle, which calls the member in (job 8: one team, a team pickup and skill, the ranking).
     [Fact]
     public void GameChoiceOpensAWaitRoomThatStartsTheTeamBattle()
     {
@@ -193,10 +193,53 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
 
-        // Job 8: in the team battle the hero takes its team's machine.
+        // Job 8: in the team battle the hero takes its team's machine; the member, called in,
+        // leaves the lobby as the client's TeamJoin does and enters by the room id: each sees the
+        // other in team 1 with that machine.
         ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
         Assert.Equal(1, hero.Team);
         Assert.Equal(GameGlobal.TeamMachine[1], hero.MachineDefID);
+        b.Send(new PK_FPS_BattleLeave_CMD());
+        b.Link.Poll();
+        b.Got.Clear();
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        PK_FPS_JoinRoomRand_CMD joined = b.Take<PK_FPS_JoinRoomRand_CMD>();
+        Assert.Equal("1", joined.data["Team"]);
+        SceneObjectData seen = BattleJobTests.Objects(b.Take<PK_FPS_CreateObj_CMD>()).Single(o => o.data["PrefabName"] == "OtherPlayer");
+        Assert.Equal(new[] { hero.ActorID.ToString(), "a", "1" }, new[] { seen.data["ActorID"], seen.data["PlayerName"], seen.data["Team"] });
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        ActorBase mate = GameGlobal.OtherPlayerList[joined.ActorID].GetComponent<ActorBase>();
+        Assert.Equal(new object[] { "b", 1, GameGlobal.TeamMachine[1] }, new object[] { mate.PlayerName, mate.Team, mate.MachineDefID });
+        Assert.Contains(mate.gameObject, GameGlobal.TeamList[1]);
+        Assert.Equal("1队", GameGlobal.UI_BattleObj.TeamList[1].PlayerName.text);
+
+        // A team pickup the master seeded: the hero takes it, it is gone on both sides.
+        GameObject pickup = GameGlobal.OtherPlayerList.Values.First(o => o.tag == "Item_Team");
+        int pickupId = pickup.GetComponent<ActorBase>().ActorID;
+        hero.transform.position = pickup.transform.position;
+        Until(() => !GameGlobal.OtherPlayerList.ContainsKey(pickupId));
+        b.Take<PK_FPS_RemoveObj_CMD>(r => r.TargetActorID == pickupId);
+        lock (State.Lock) Assert.False(ServerRoom(room).Objects.ContainsKey(pickupId));
+
+        // The team-mate's speed skill reaches the hero: faster for the skill's time, then back.
+        ETCJoystick stick = GameGlobal.Joystick.GetComponent<ETCJoystick>();
+        float speed = stick.tmSpeed;
+        b.Send(Event("TeamSkill", "SkillIndex", "2", "TargetActorID", hero.ActorID.ToString()), 1);
+        Until(() => hero.GetComponent<Item_Team_1>() != null);
+        EngineHost.Step(1f / 30);
+        Assert.True(stick.tmSpeed > speed);
+        for (int i = 0; i < 6; i++) EngineHost.Step(1);
+        Assert.Null(hero.GetComponent<Item_Team_1>());
+        Assert.Equal(speed, stick.tmSpeed, 2);
+
+        // The round's end: both are ranked on the result screen and the server keeps each one's record.
+        lock (State.Lock) ServerRoom(room).RoundTimer.Change(0, Timeout.Infinite);
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        EngineHost.Step(1f / 30);
+        UI_BattleFinsh finish = Object.FindObjectOfType<UI_BattleFinsh>();
+        Assert.True(finish.PVP.activeSelf);
+        Assert.Equal(new[] { "a", "b" }, finish.ItemList.Where(r => r != null).Select(r => r.GetComponent<UI_BattleFinshItem>().PlayerName.text).OrderBy(n => n));
+        lock (State.Lock) Assert.All(new[] { 1, 2 }, id => Assert.Single(State.Find(id).battleData.BattleSaveDataList));
     }
 
     /// <summary>Player 2 opens a wait room of its own; its id.</summary>
