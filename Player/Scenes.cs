@@ -239,6 +239,8 @@ public static class Scenes
         EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.
         EngineHost.LeftEmpty.Add("StateMachineInfo.Battle");
+        // nor can a ranking row hold a player: the code hands it its actor (a team row has none).
+        EngineHost.LeftEmpty.Add("UI_PlayerItem.curActorBase");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
         // and up to five stage goals (eat items, players, balls; split; use a skill).

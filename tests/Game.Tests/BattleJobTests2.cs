@@ -205,12 +205,16 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         PK_FPS_JoinRoomRand_CMD joined = b.Take<PK_FPS_JoinRoomRand_CMD>();
         Assert.Equal("1", joined.data["Team"]);
-        SceneObjectData seen = BattleJobTests.Objects(b.Take<PK_FPS_CreateObj_CMD>()).Single(o => o.data["PrefabName"] == "OtherPlayer");
+        SceneObjectData seen = BattleJobTests.Objects(b.Take<PK_FPS_CreateObj_CMD>(c => BattleJobTests.Objects(c).Any(o => o.data["PrefabName"] == "OtherPlayer")))
+            .Single(o => o.data["PrefabName"] == "OtherPlayer");
         Assert.Equal(new[] { hero.ActorID.ToString(), "a", "1" }, new[] { seen.data["ActorID"], seen.data["PlayerName"], seen.data["Team"] });
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         ActorBase mate = GameGlobal.OtherPlayerList[joined.ActorID].GetComponent<ActorBase>();
         Assert.Equal(new object[] { "b", 1, GameGlobal.TeamMachine[1] }, new object[] { mate.PlayerName, mate.Team, mate.MachineDefID });
         Assert.Contains(mate.gameObject, GameGlobal.TeamList[1]);
+        // The battle screen's row is the team's, and stays so when the hero's size changes.
+        b.Send(Event("UpdateDateInfo", "ActorID", hero.ActorID.ToString(), "BodySize", "50"));
+        Until(() => hero.BodySize == 50);
         Assert.Equal("1队", GameGlobal.UI_BattleObj.TeamList[1].PlayerName.text);
 
         // A team pickup the master seeded: the hero takes it, it is gone on both sides.
