@@ -152,6 +152,9 @@ namespace GameServer
                         link.Send(Event("CheckDropLine", "DropLinePlayerData", JsonConvert.SerializeObject(drop)));
                     }
                     break;
+                case "Heart":
+                    link.LastHeart = DateTime.Now;
+                    break;
                 case "UpdateGPS":
                     gps[link.UserID] = new double[] { Number(d["lat"]), Number(d["lng"]) };
                     break;

@@ -19,6 +19,8 @@ namespace GameServer
         /// <summary>The member's own ball in Room.</summary>
         public int ActorID;
         public DateTime JoinTime;
+        /// <summary>When the client's last Heart event came.</summary>
+        public DateTime LastHeart;
 
         private readonly IPacketFactory factory = new PacketFactory();
 

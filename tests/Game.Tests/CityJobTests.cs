@@ -41,7 +41,11 @@ public class CityJobTests : IDisposable
         StepUntil(() => ServerCopy().NewPlayerTeachID == 200);
         if (onServer != null)
             lock (GameServer.State.Lock) onServer(ServerCopy());
+        LogInAgain();
+    }
 
+    static void LogInAgain()
+    {
         LoginJobTests.Restart();
         LoginJobTests.OpenLogin();
         LoginJobTests.LogIn("city");
@@ -460,7 +464,11 @@ public class CityJobTests : IDisposable
     public void CityKeepsTheLinkAndPresence()
     {
         EnterCity(SignedToday);
-        StepUntil(() => WebSocketClient.Link.Connected);
+        StepUntil(() => WebSocketClient.Link.Connected && Bound() != null);
+        Assert.Equal(Hero.playerData.PlayerName, Bound().PlayerName);
+        DateTime beat = Bound().LastHeart;
+        Thread.Sleep(20);
+        StepUntil(() => Bound().LastHeart > beat);
         DateTime seen;
         lock (GameServer.State.Lock) seen = GameServer.State.LastSeen[1];
         Thread.Sleep(20);
@@ -472,5 +480,53 @@ public class CityJobTests : IDisposable
         GameServer.TcpChannel.Start("127.0.0.1");
         StepUntil(() => GameObject.Find("UI_Link") == null);
         Assert.True(WebSocketClient.Link.Connected);
+    }
+
+    /// <summary>The server's link bound to the player by its SetUserID.</summary>
+    static GameServer.TcpLink Bound()
+    {
+        System.Reflection.FieldInfo f = typeof(GameServer.TcpChannel).GetField("users", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        GameServer.TcpLink link;
+        ((System.Collections.Generic.Dictionary<int, GameServer.TcpLink>)f.GetValue(null)).TryGetValue(1, out link);
+        return link;
+    }
+
+    /// <summary>The game closed while its round went on (the link drops with it); the player
+    /// starts it again and logs in to City.</summary>
+    static UI_Confirm Resume()
+    {
+        GameReset.Run();
+        LogInAgain();
+        StepUntil(() => Find<UI_Confirm>() != null);
+        return Find<UI_Confirm>();
+    }
+
+    // A player whose game closed mid-round while another stayed on is asked back on entering
+    // City (CheckDropLine after SetUserID); no stays in City, yes goes back as the code does:
+    // to the online PVE on Battle_PVP_1.
+    [Fact]
+    public void LeftRunningRoundIsOfferedOnEnteringCity()
+    {
+        EnterCity(SignedToday);
+        BattleJobTests.EnterPVP();
+        BattleJobTests.Peer other = new BattleJobTests.Peer(2);
+        other.Join();
+        UI_Confirm ask = Resume();
+        Assert.Equal("你所进行游戏并没有结束,是否继续游戏?", ask.ConfirmTxt.text);
+        Assert.Equal("继续", ask.YesButton.text);
+        Assert.Equal("退出", ask.NoButton.text);
+        Assert.Equal(Hero.playerData.PlayerName, Bound().PlayerName);
+
+        ask.OnClickCancel();
+        Wait();
+        Assert.Null(Find<UI_Confirm>());
+        Assert.Equal("City", Application.loadedLevelName);
+
+        BattleJobTests.EnterPVP();
+        Resume().OnClickOK();
+        StepUntil(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
+        Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
+        lock (GameServer.State.Lock) Assert.Equal("MiteVia_OnLinePVE_Chinese", BattleJobTests.ServerRoom().Data.RoomCreateType);
+        GC.KeepAlive(other);
     }
 }
