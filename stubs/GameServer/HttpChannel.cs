@@ -96,8 +96,8 @@ namespace GameServer
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
+                    try { context.Response.StatusCode = 500; context.Response.Close(); }
+                    catch (ObjectDisposedException) { } // already closed (by Stop or a failed send): else the thread's throw ends the process
                 }
             }
         }
