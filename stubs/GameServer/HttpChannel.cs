@@ -96,15 +96,8 @@ namespace GameServer
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
-                    try
-                    {
-                        context.Response.StatusCode = 500;
-                        context.Response.Close();
-                    }
-                    catch (ObjectDisposedException)
-                    {
-                        return; // the answer was cut off by Stop
-                    }
+                    try { context.Response.StatusCode = 500; context.Response.Close(); }
+                    catch (ObjectDisposedException) { } // already closed (by Stop or a failed send): else the thread's throw ends the process
                 }
             }
         }
