@@ -13,7 +13,8 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part; keyed
+        /// "Prefab/field" (a path), those a blank child made for a field carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -623,6 +624,19 @@ namespace UnityEngine
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            // What the prefab's child carries beside the field's own type, keyed by its path ("UI_X/Grid").
+            string path = name;
+            for (Transform t = parent.transform; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
+            string[] extra;
+            if (PrefabScripts.TryGetValue(path, out extra))
+            {
+                foreach (string s in extra)
+                {
+                    Type t = FindScriptType(s) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + s);
+                    if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
+                }
+                if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            }
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = AddWithRequired(child, type);
