@@ -67,6 +67,7 @@ public static class Scenes
                 "UI_Message/PopupList: UILabel",
                 "UI_Message/PopupList: UILabel.text = 全部",
                 "UI_Message/Scroll: UIPanel",
+                "UI_Message/StrText: UIInput, UILabel",
             }
         },
         { "Battle_PVP_1", Battle("Battle_PVP_1", "GameCtrl: GameCtrl.IsNewPlayerTeachInfo = true") },

@@ -157,7 +157,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Nine lists: id % 3 picks kills, fans or likes. The state lives only as long as the
+        /// Nine lists: id / 3 picks kills, fans or likes (UI_Ranking asks kind * 3 + period). The state lives only as long as the
         /// server runs, so the seven-day counts are the totals. Ids outside 0-8 (-1, -2) give list 0.
         /// </summary>
         static void Ranking_Select(PK_Ranking_Select_MiteVia_CMD pk, Reply reply)
@@ -186,7 +186,7 @@ namespace GameServer
                     LikeNum_Day_7 = likeNum,
                 });
             }
-            Func<RankingPlayerData, int> key = id % 3 == 0 ? (Func<RankingPlayerData, int>)(row => row.KillNum) : id % 3 == 1 ? row => row.FansNum : row => row.LikeNum;
+            Func<RankingPlayerData, int> key = id / 3 == 0 ? (Func<RankingPlayerData, int>)(row => row.KillNum) : id / 3 == 1 ? row => row.FansNum : row => row.LikeNum;
             reply.Add(new PK_Ranking_Select_MiteVia_CMD { RankingSelectID = id, RankingDataList = rows.OrderByDescending(key).Take(ListSize).ToList() });
         }
     }

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Common;
+using FPS;
 using GameServer;
 using MiteVia;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -28,21 +32,18 @@ public class SocialJobTests : IDisposable
     /// <summary>Frames at 30 a second until done() holds (at most 10 s).</summary>
     static void StepUntil(Func<bool> done)
     {
-        var sw = System.Diagnostics.Stopwatch.StartNew(); int n = 0;
         for (int i = 0; i < 1000 && !done(); i++)
         {
             EngineHost.Step(1f / 30f);
-            Thread.Sleep(5); n++;
+            Thread.Sleep(5);
         }
-        Console.WriteLine("TIMING " + n + " frames " + sw.ElapsedMilliseconds + " ms");
         Assert.True(done());
     }
 
-    /// <summary>Frames until the server has answered all that was sent so far.</summary>
+    /// <summary>Frames enough for an answer to arrive, where the check is that nothing changed.</summary>
     static void Settle()
     {
-        int before = Hero.playerData._id;
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < 30; i++)
         {
             EngineHost.Step(1f / 30f);
             Thread.Sleep(10);
@@ -53,11 +54,20 @@ public class SocialJobTests : IDisposable
     /// veteran way. Ends in City with the player's data.</summary>
     static int EnterCity(string name)
     {
-        Global.IsLogin = false;
-        GameGlobal.SceneName = "Login";
-        Hero.playerData = new PlayerData();
         ServerListParser.ServerListDefInfos.Clear();
-        Application.LoadLevel("Login");
+        if (Application.loadedLevelName == "City")
+        {
+            // Log out through the settings screen: back to Login, the TCP link closed.
+            Open<UI_Settings>("UI_Settings").Out();
+            StepUntil(() => Application.loadedLevelName == "Login" && !WebSocketClient.Link.Connected);
+        }
+        else
+        {
+            Global.IsLogin = false;
+            GameGlobal.SceneName = "Login";
+            Application.LoadLevel("Login");
+        }
+        Hero.playerData = new PlayerData();
         StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0 && GameObject.Find("CheckVersion") == null);
         GameObject.Find("ServerName").GetComponent<UILabel>().text = "127.0.0.1";
         GameObject.Find("UsernameTxt").GetComponent<UILabel>().text = name;
@@ -318,5 +328,338 @@ public class SocialJobTests : IDisposable
         Assert.Equal("1", row.RankNum.text);
         Assert.Equal("3", row.KillNum.text);
         Assert.True(main.ToggleList[2].activeSelf);
+    }
+
+    /// <summary>Another player's own end of the TCP channel, as the client's PeerLinkNB opens it.</summary>
+    sealed class Peer : IDisposable
+    {
+        readonly PeerLinkNB link = new PeerLinkNB(2048000);
+        readonly int userId;
+        public readonly List<PK_FPS_Global_CMD> Got = new List<PK_FPS_Global_CMD>();
+
+        public Peer(int userId, string name)
+        {
+            this.userId = userId;
+            link.OnRecv = (sender, packet) => { if (packet is PK_FPS_Global_CMD) Got.Add((PK_FPS_Global_CMD)packet); };
+            link.Connect("127.0.0.1", 9999);
+            StepUntil(() => link.Connected);
+            Send("SetUserID", "UserID", userId.ToString(), "PlayerName", name);
+        }
+
+        public void Send(string eventName, params string[] pairs)
+        {
+            PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
+            p.data["Event"] = eventName;
+            for (int i = 0; i < pairs.Length; i += 2) p.data[pairs[i]] = pairs[i + 1];
+            p.userID = userId;
+            link.Send(p);
+        }
+
+        public bool Has(string eventName, string key, string value)
+        {
+            if (link.Connected) link.Poll();
+            return Got.Any(p => p.data["Event"] == eventName && p.data.ContainsKey(key) && p.data[key] == value);
+        }
+
+        public void Dispose()
+        {
+            link.Disconnect();
+        }
+    }
+
+    /// <summary>The profile of another player through an entry's own method, waiting for UI_FriendInfo.</summary>
+    static UI_FriendInfo OpenProfile(Action entry, int userId)
+    {
+        entry();
+        StepUntil(() => UnityEngine.Object.FindObjectOfType<UI_FriendInfo>() != null && GameGlobal.OtherPlayerData._id == userId);
+        EngineHost.Step(1f / 30f);
+        return UnityEngine.Object.FindObjectOfType<UI_FriendInfo>();
+    }
+
+    static UI_FriendInfo OpenProfile(int userId)
+    {
+        UI_OtherPlayerItem slot = new GameObject("Slot").AddComponent<UI_OtherPlayerItem>();
+        slot.UseID = userId;
+        return OpenProfile(slot.OpenInfo, userId);
+    }
+
+    static void Follow(string name, int userId)
+    {
+        UI_Friend friends = Open<UI_Friend>("UI_Friend");
+        friends.FinFriend.value = name;
+        friends.AddFriend();
+        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(userId));
+        friends.Close();
+        EngineHost.Step(1f / 30f);
+    }
+
+    [Fact]
+    public void LikeListShowsWhoLikedAndOpensThem()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        UI_BattleFinshItem result = new GameObject("Row").AddComponent<UI_BattleFinshItem>();
+        result.ID = bob;
+        result.Like();
+        StepUntil(() => OnServer(bob).FriendInfo.FriendList_Like.ContainsKey(ann));
+        EnterCity("Bob");
+        UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
+        Assert.Equal("1", main.LikeNum.text);
+        main.OpenLikeList();
+        EngineHost.Step(1f / 30f);
+
+        UI_LikeListItem row = Assert.Single(UnityEngine.Object.FindObjectOfType<UI_LikeList>().Grid.GetComponentsInChildren<UI_LikeListItem>());
+        Assert.Equal("Ann", row.Name.text);
+        Assert.Equal("1", row.Num.text);
+        Assert.Equal("Ann", OpenProfile(row.Button, ann).Name.text);
+    }
+
+    [Fact]
+    public void FriendListShowsEachTabWithOnlineStateAndLastBattle()
+    {
+        int bob = EnterCity("Bob");
+        lock (State.Lock)
+            OnServer(bob).battleData.AddBattleSaveData(new BattleSaveData { RankNum = 1, SaveTime = DateTime.Now.AddHours(-3) });
+        int ann = EnterCity("Ann");
+        lock (State.Lock)
+            OnServer(ann).FriendInfo.FriendList_Attack[bob] = State.AsFriend(OnServer(bob), MiteVia.FriendType.Type_Attack);
+        Follow("Bob", bob);
+        UI_Friend friends = Open<UI_Friend>("UI_Friend");
+        friends.Btn_1(On());
+        UI_FriendItem row = Assert.Single(friends.ItemList.Values);
+        Assert.Equal("Bob", row.Name.text);
+        StepUntil(() => row.IsState.text == "在线" && row.LastGame.text != "");
+        Assert.Equal("3小时前获得第2名", row.LastGame.text);
+        Assert.Equal("1/1", friends.FriendNum.text);
+        friends.Btn_3(On());
+        Assert.Equal("Bob", Assert.Single(friends.ItemList.Values).Name.text);
+        PlayerData before = Hero.playerData;
+        for (int i = 0; i < 160; i++) EngineHost.Step(1f / 30f);
+        StepUntil(() => !ReferenceEquals(before, Hero.playerData));
+        Assert.Equal(1, friends.UIFriendGrid.transform.childCount);
+
+        EnterCity("Bob");
+        friends = Open<UI_Friend>("UI_Friend");
+        friends.Btn_2(On());
+        row = Assert.Single(friends.ItemList.Values);
+        Assert.Equal("Ann", row.Name.text);
+        StepUntil(() => row.IsState.text == "在线");
+        friends.Btn_1(On());
+        Assert.Empty(friends.ItemList);
+    }
+
+    [Fact]
+    public void BlacklistedPlayerIsTakenOff()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        UI_FriendInfo info = OpenProfile(bob);
+        info.BadCur();
+        info.AddBad();
+        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Bad.ContainsKey(bob));
+        GameGlobal.CloesInterface("UI_FriendInfo");
+        EngineHost.Step(1f / 30f);
+        UI_Friend friends = Open<UI_Friend>("UI_Friend");
+        friends.Btn_4(On());
+        UI_FriendItem row = Assert.Single(friends.ItemList.Values);
+        Assert.True(row.IsBad.activeSelf);
+
+        row.DesBad();
+        Assert.True(friends.DelBad.activeSelf);
+        friends.DesBad();
+        StepUntil(() => friends.ItemList.Count == 0);
+        Assert.False(friends.DelBad.activeSelf);
+        Assert.Empty(OnServer(ann).FriendInfo.FriendList_Bad);
+        Assert.Empty(Hero.playerData.FriendInfo.FriendList_Bad);
+    }
+
+    [Fact]
+    public void SearchByNameFollowsThatPlayer()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        UI_Friend friends = Open<UI_Friend>("UI_Friend");
+        friends.Btn_1(On());
+        friends.FinFriend.value = "Nobody";
+        friends.AddFriend();
+        Settle();
+        Assert.Empty(Hero.playerData.FriendInfo.FriendList_Good);
+
+        friends.FinFriend.value = "Bob";
+        friends.AddFriend();
+        StepUntil(() => friends.ItemList.ContainsKey(bob));
+        Assert.True(OnServer(ann).FriendInfo.FriendList_Good.ContainsKey(bob));
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
+    }
+
+    [Fact]
+    public void FindFriendsListsNearbyAndRecommendedPlayers()
+    {
+        int bob = EnterCity("Bob");
+        LocationService.SetPosition(31.2310f, 121.4700f); // Ann's phone, whose GPS the Login scene starts
+        int ann = EnterCity("Ann");
+        using (Peer bobLink = new Peer(bob, "Bob"))
+        {
+            bobLink.Send("UpdateGPS", "lat", "31.2300", "lng", "121.4700");
+            UI_FindFriend find = Open<UI_FindFriend>("UI_FindFriend");
+            find.Toggle_1(On());
+            StepUntil(() => find.Grid.transform.childCount == 1);
+            UI_FindFriendItem near = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
+            Assert.Equal("Bob", near.NameLabel.text);
+            Assert.StartsWith("距离:11", near.Metre.text);
+
+            GameGlobal.FindFriendList = null;
+            find.Toggle_2(On());
+            StepUntil(() => GameGlobal.FindFriendList != null);
+            EngineHost.Step(1f / 30f);
+            Assert.Equal("Bob", Assert.Single(GameGlobal.FindFriendList).Name);
+            UI_FindFriendItem row = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
+            row.Good();
+            StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
+            Assert.Equal("取消关注", row.Label.text);
+            Assert.Equal("粉丝1", row.FansLabel.text);
+            Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
+            Assert.Equal("Bob", OpenProfile(row.Open, bob).Name.text);
+        }
+    }
+
+    [Fact]
+    public void OtherProfileShowsInfoPhotosRecordsPostsAndVoice()
+    {
+        int bob = EnterCity("Bob");
+        UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
+        Upload(main);
+        Post(main, "bob here", true);
+        lock (State.Lock)
+        {
+            OnServer(bob).battleData.AddBattleSaveData(new BattleSaveData { KillNum = 5, SaveTime = DateTime.Now });
+            OnServer(bob).TalkStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[16000])));
+        }
+        int ann = EnterCity("Ann");
+        UI_FriendInfo info = OpenProfile(bob);
+        Assert.Equal("Bob", info.Name.text);
+        Assert.Equal("对方很懒，什么都没留下", info.SignName.text);
+        Assert.Equal("关注", info.IsGood.text);
+        info.Btn_2(On());
+        Assert.Equal("1 / 1", info.PhotoNum.text);
+        info.Btn_3(On());
+        Assert.Equal("5", info.BattleSaveGrid.GetComponentInChildren<UI_BattleSaveItem>().KillNum.text);
+        info.Btn_4(On());
+        UI_MessageItem post = Assert.Single(info.MessageGrid.GetComponentsInChildren<UI_MessageItem>());
+        Assert.Equal("bob here", post.MessageStr.text);
+        info.PlaySound();
+        Assert.True(GameGlobal.ScenesAudioSound.mute);
+
+        // A comment's author opens too.
+        post.LookAllMessage();
+        UI_MessageSub sub = info.MessageSub.GetComponent<UI_MessageSub>();
+        sub.TalkStr.GetComponent<UIInput>().value = "hey";
+        sub.AddMessageSub();
+        StepUntil(() => OnServer(bob).MessageList[0].MessageSubList.Count == 1);
+        EnterCity("Bob");
+        StepUntil(() => Hero.playerData.MessageList[0].MessageSubList.Count == 1);
+        UI_MessageSubItem comment = new GameObject("Comment").AddComponent<UI_MessageSubItem>();
+        comment.UserID = Hero.playerData.MessageList[0].MessageSubList[0].UserID;
+        info = OpenProfile(() => comment.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver), ann);
+        Assert.Equal("Ann", info.Name.text);
+    }
+
+    [Fact]
+    public void FollowLikeAndBlacklistChangeBothPlayersLists()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        UI_FriendInfo info = OpenProfile(bob);
+        info.Good();
+        StepUntil(() => info.IsGood.text == "已关注");
+        Assert.Equal("1", info.FansNum.text);
+        info.Like();
+        StepUntil(() => info.LikeNum.text == "1");
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Like.ContainsKey(ann));
+
+        info.BadCur();
+        Assert.True(info.BadCurObj.activeSelf);
+        info.AddBad();
+        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Bad.ContainsKey(bob) && info.IsGood.text == "关注");
+        Assert.False(Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
+        Assert.False(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
+        info.Good(); // a blacklisted player cannot be followed
+        Settle();
+        Assert.False(OnServer(ann).FriendInfo.FriendList_Good.ContainsKey(bob));
+
+        // From the results screen: praise and follow.
+        EnterCity("Bob");
+        UI_BattleFinshItem result = new GameObject("Row").AddComponent<UI_BattleFinshItem>();
+        result.ID = ann;
+        result.Like();
+        result.Fans();
+        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(ann));
+        Assert.Equal(1, OnServer(ann).FriendInfo.FriendList_Like[bob].Num);
+        Assert.True(OnServer(ann).FriendInfo.FriendList_Fans.ContainsKey(bob));
+    }
+
+    [Fact]
+    public void ChatSendsWorldAndPrivateLines()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        using (Peer bobLink = new Peer(bob, "Bob"))
+        {
+            UI_Message chat = UnityEngine.Object.FindObjectOfType<UI_Message>();
+            chat.SenMessage(); // nothing typed: only the toast
+            Assert.Equal("聊天内容为空，不能发送", UnityEngine.Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
+            Type(chat, "hello all");
+            chat.SenMessage();
+            StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "hello all") && chat.WordList.Count == 1);
+            Assert.Equal("[fd816cff][世界] [91e8f6ff] Ann:hello all", chat.WordList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
+
+            bobLink.Send("ServerTalk", "UserID", bob.ToString(), "MessageStr", "hi ann", "Name", "Bob", "Type", "Personal", "TriggerUserID", ann.ToString());
+            StepUntil(() => chat.PersonalList.Count == 1);
+            Assert.Equal("[fd816cff][私聊] [91e8f6ff] Bob对你说:hi ann", chat.PersonalList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
+
+            OpenProfile(bob).Message();
+            EngineHost.Step(1f / 30f);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UI_FriendInfo>());
+            Assert.Equal("私聊", chat.PopupList.GetComponent<UILabel>().text);
+            Assert.Equal("对Bob说:", chat.StrText.GetComponent<UIInput>().text);
+            Type(chat, "对Bob说:see you");
+            chat.SenMessage();
+            StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "see you"));
+            Assert.Equal(2, chat.PersonalList.Count);
+        }
+    }
+
+    /// <summary>What typing into the chat input does: its value and the label showing it.</summary>
+    static void Type(UI_Message chat, string text)
+    {
+        chat.StrText.GetComponent<UIInput>().value = text;
+        chat.StrText.GetComponent<UILabel>().text = text;
+    }
+
+    [Fact]
+    public void RankingListsTheAskedBoard()
+    {
+        int bob = EnterCity("Bob");
+        int ann = EnterCity("Ann");
+        Follow("Bob", bob);
+        UI_Ranking ranking = Open<UI_Ranking>("UI_Ranking");
+        StepUntil(() => GameGlobal.RankingSelectID == 0 && ranking.Grid.transform.childCount == 2);
+        ranking.Toggle_Fans(On());
+        StepUntil(() => GameGlobal.RankingSelectID == 3);
+        EngineHost.Step(1f / 30f);
+        UILabel[] rows = ranking.Grid.GetComponentsInChildren<UILabel>();
+        Assert.Equal(new[] { "1  Bob  1", "2  Ann  0" }, rows.Select(r => r.text).ToArray());
+        Assert.Same(GameGlobal.CurrRankingList, GameGlobal.RankingTimeList[3]);
+        ranking.Close();
+        EngineHost.Step(1f / 30f);
+
+        GameGlobal.IsPersonal = true;
+        try
+        {
+            ranking = Open<UI_Ranking>("UI_Ranking");
+            StepUntil(() => GameGlobal.RankingSelectID == 2);
+        }
+        finally { GameGlobal.IsPersonal = false; }
     }
 }
