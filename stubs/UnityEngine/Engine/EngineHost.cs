@@ -13,8 +13,9 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part; keyed
-        /// "Prefab/field" (a path), those a blank child made for a field carries.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball");
+        /// keyed "Type.field", the scripts (or engine components) a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -36,7 +37,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines, invokes, LateUpdate,
-        /// trigger overlaps, the Destroy calls that fell due, then a scene load asked for by LoadLevelAsync.</summary>
+        /// trigger overlaps, the Destroy calls that fell due; first the scene an earlier frame asked LoadLevelAsync for.</summary>
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -44,6 +45,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
+            // As in Unity, a scene LoadLevelAsync asked for is not in place before a later frame.
+            Action scene = pendingScene;
+            pendingScene = null;
+            if (scene != null) scene();
             RunStarts();
             float frameDelta = Time.deltaTime;
             while (Time.fixedDeltaTime > 0f && s_FixedTime + Time.fixedDeltaTime <= Time.time)
@@ -61,9 +66,6 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Physics.CheckTriggers();
             RunDestroys();
-            Action scene = pendingScene;
-            pendingScene = null;
-            if (scene != null) scene();
         }
 
         /// <summary>For tests: destroys every object, resets Time and clears PlayerPrefs, invokes and coroutines.</summary>
@@ -82,6 +84,7 @@ namespace UnityEngine
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Reset();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             s_FixedTime = 0f;
@@ -102,7 +105,7 @@ namespace UnityEngine
                         found = t;
                 if (found != null) break;
             }
-            if (found != null) s_ScriptTypes[name] = found;
+            s_ScriptTypes[name] = found;
             return found;
         }
 
@@ -545,7 +548,12 @@ namespace UnityEngine
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
             {
-                Type t = FindScriptType(s);
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
@@ -571,12 +579,12 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
@@ -597,6 +605,10 @@ namespace UnityEngine
                     }
             }
         }
+
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
@@ -619,20 +631,17 @@ namespace UnityEngine
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
         }
 
-        static object Blank(GameObject parent, string name, Type type, int depth)
+        static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
         {
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
-            // What the prefab's child carries beside the field's own type, keyed by its path ("UI_X/Grid").
-            string path = name;
-            for (Transform t = parent.transform; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
-            string[] extra;
-            if (PrefabScripts.TryGetValue(path, out extra))
+            string[] scripts;
+            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
             {
-                foreach (string s in extra)
+                foreach (string s in scripts)
                 {
-                    Type t = FindScriptType(s) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + s);
+                    Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                     if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
                 }
                 if (depth + 1 < FillDepth) Fill(child, depth + 1);
