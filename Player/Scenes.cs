@@ -119,6 +119,15 @@ public static class Scenes
             "UI_Battle/SkillList1/Item2: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList2/Item3: DragDropItem, UI_ItemUse, UITexture",
             "UI_Battle/SkillList3/Item4: DragDropItem, UI_ItemUse, UITexture",
+            // Each slot uses the quick-skill entry of its place.
+            "UI_Battle/SkillList0/Item1: UI_ItemUse.Index = 0",
+            "UI_Battle/SkillList1/Item2: UI_ItemUse.Index = 1",
+            "UI_Battle/SkillList2/Item3: UI_ItemUse.Index = 2",
+            "UI_Battle/SkillList3/Item4: UI_ItemUse.Index = 3",
+            "UI_Battle/SkillList0/Item1: DragDropItem.Index = 0",
+            "UI_Battle/SkillList1/Item2: DragDropItem.Index = 1",
+            "UI_Battle/SkillList2/Item3: DragDropItem.Index = 2",
+            "UI_Battle/SkillList3/Item4: DragDropItem.Index = 3",
             "UI_Message: UI_Message",
             "UI_Message: UI_Message.audioClip = Prefab/Sound/audioClip",
             "UI_Message/PopupList: UILabel",
@@ -172,6 +181,15 @@ public static class Scenes
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
         { "Skill_Dici", new[] { "ActorBase", "BossItem_3" } },
+        // The results screen: a ranking row a player, and the next-game confirm button.
+        { "UI_BattleFinsh", new[]
+            {
+                "ItemList0: UI_BattleFinshItem", "ItemList1: UI_BattleFinshItem", "ItemList2: UI_BattleFinshItem",
+                "ItemList3: UI_BattleFinshItem", "ItemList4: UI_BattleFinshItem", "ItemList5: UI_BattleFinshItem",
+                "ItemList6: UI_BattleFinshItem", "ItemList7: UI_BattleFinshItem", "ItemList8: UI_BattleFinshItem",
+                "ItemList9: UI_BattleFinshItem", "PvpCheckNextGame: CloseAndOpen",
+            }
+        },
         { "Effect_go", new[] { "FollowNode" } },
         { "FlyEffect", new[] { "Fly" } },
         { "Effect_hudun", new[] { "ParticleScaler" } },
@@ -185,6 +203,7 @@ public static class Scenes
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
+        { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_PlayerMain.HeadPhoto", new[] { "UITexture" } },
         { "UI_PlayerMain.PhotoTextrue", new[] { "UITexture" } },
         { "UI_PlayerMain.PhotoGrid", new[] { "UIGrid" } },
@@ -240,6 +259,8 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // The results screen lists up to ten players.
+        EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.
         EngineHost.LeftEmpty.Add("StateMachineInfo.Battle");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.

@@ -14,8 +14,9 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
 
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
-        /// an entry may also name an engine component (e.g. "SphereCollider") or the prefab's tag ("tag=Ball");
-        /// keyed "Type.field", the scripts (or engine components) a blank GameObject field of that script carries.</summary>
+        /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
+        /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts (or engine
+        /// components) a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -435,8 +436,8 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does:
-        /// serialized fields copied, references inside the copied tree pointing at the copies.</summary>
+        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does: a root
+        /// object where the original stands, serialized fields copied, references inside the tree pointing at the copies.</summary>
         internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -447,6 +448,9 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(src, map);
             root.name = src.name + "(Clone)";
+            root.transform.localPosition = src.transform.position;
+            root.transform.localRotation = src.transform.rotation;
+            root.transform.localScale = src.transform.lossyScale;
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component && !(p.Key is Transform))
                     CopyFields((Component)p.Key, (Component)p.Value, map);
@@ -553,10 +557,24 @@ namespace UnityEngine
                     go.tag = s.Substring(4);
                     continue;
                 }
+                if (s.Contains(":")) continue;
                 Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
+            // "child: Script, ...": scripts on one of the prefab's (blank) children.
+            foreach (string s in scripts)
+            {
+                int colon = s.IndexOf(':');
+                Transform child = colon < 0 ? null : go.transform.Find(s.Substring(0, colon).Trim());
+                if (child == null) continue;
+                foreach (string n in s.Substring(colon + 1).Split(','))
+                {
+                    Type t = FindScriptType(n.Trim());
+                    if (t != null && child.gameObject.GetComponent(t) == null) AddWithRequired(child.gameObject, t);
+                }
+                Fill(child.gameObject, 1);
+            }
             return go;
         }
 
