@@ -62,7 +62,8 @@ public static class Scenes
                 "GameCtrl: GameCtrl",
                 "UI_City: UI_City",
                 "UI_City/HeadPhoto: UITexture",
-                "UI_PlayerShow: UI_PlayerShow",
+                // MovePos copies the swipe curve from the carousel's own TweenPosition.
+                "UI_PlayerShow: UI_PlayerShow, TweenPosition",
                 "PhotoManager: PhotoManager",
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
@@ -248,6 +249,27 @@ public static class Scenes
         { "UI_MessageItem3", new[] { "UI_MessageItem" } },
         { "UI_MessageItem4", new[] { "UI_MessageItem" } },
         { "UI_BattleSevaItem", new[] { "UI_BattleSaveItem" } },
+        { "UI_Shop.Grid", new[] { "UIGrid" } },
+        { "UI_Shop.ShopItemPrefab", new[] { "UI_ShopItem" } },
+        { "UI_ShopItem.ImgItem", new[] { "UITexture" } },
+        { "UI_ShopItem.ImgMoney", new[] { "UITexture" } },
+        { "UI_MoneyShop.Grid", new[] { "UIGrid" } },
+        { "UI_MoneyShop.MonetShopItem", new[] { "UI_MoneyShopItem" } },
+        // The top-up screen: AnySDK's pay button and the App Store purchase.
+        { "UI_Czfs", new[] { "UI_Pay", "BoxCollider", "MyStoreClass" } },
+        { "UI_Bag.Bag", new[] { "UI_BagItem" } },
+        { "UI_Bag.Grid", new[] { "UIGrid", "UIScrollView" } },
+        { "UI_Bag.Item_BackSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_EyeSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_HeadSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_LeftSlot", new[] { "UITexture" } },
+        { "UI_Bag.Item_RightSlot", new[] { "UITexture" } },
+        { "UI_Skill.SkillItem", new[] { "UI_SkillItem" } },
+        { "UI_Skill.Cloase", new[] { "UIButton", "OpenInterface" } },
+        { "UI_Skill.EquipSkilllist", new[] { "UITexture" } },
+        { "UI_Skill.IsBuyLabel", new[] { "UILabel" } },
+        { "UI_SkillItem.Desc", new[] { "UILabel" } },
+        { "UI_SkillItem.SkillName", new[] { "UILabel" } },
     };
 
     /// <summary>Hands the tables to the Unity stand-in: scene loads build through Build, placeholder
@@ -271,6 +293,8 @@ public static class Scenes
         EngineHost.ListCounts["UI_LevelMap.Term"] = 5;
         // The wait room shows a team of five, one slot a member.
         EngineHost.ListCounts["UI_PropsItem.OtherPlayerItemList"] = 5;
+        // The bag's machine viewer has the carousel's seven places (its code indexes them by slot key).
+        EngineHost.ListCounts["UI_BagShow.Pos"] = 7;
     }
 
     /// <summary>Builds the named scene from Table: every object first, inactive, then each root is set

@@ -19,13 +19,9 @@ public class BattleJobTests2 : IDisposable
 {
     public BattleJobTests2()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         State.Reset();
-        for (int i = 0; ; i++)
-        {
-            try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
-        }
+        GameReset.StartServer();
         Scenes.Register();
     }
 
@@ -71,7 +67,7 @@ public class BattleJobTests2 : IDisposable
         while (!done() && DateTime.Now < end)
         {
             EngineHost.Step(1f / 30);
-            Thread.Sleep(1);
+            Thread.Sleep(33); // game time no faster than the server's real-time clock
         }
         Assert.True(done());
     }
@@ -157,7 +153,7 @@ public class BattleJobTests2 : IDisposable
         return room;
     }
 
-    // Jobs 1 and 2: from City the item game opens the game types, the practice type opens a wait
+    // Jobs 1, 2 and 8: from City the item game opens the game types, the practice type opens a wait
     // room on the server; a second player joins, gets the map, readies, and the master starts the
     // team battle, which calls the member in.
     [Fact]
@@ -196,6 +192,11 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
+
+        // Job 8: in the team battle the hero takes its team's machine.
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        Assert.Equal(1, hero.Team);
+        Assert.Equal(GameGlobal.TeamMachine[1], hero.MachineDefID);
     }
 
     /// <summary>Player 2 opens a wait room of its own; its id.</summary>
