@@ -16,10 +16,9 @@ public class SocialJobTests : IDisposable
 {
     public SocialJobTests()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         Scenes.Register();
-        Server.Start("127.0.0.1");
-        GameGlobal.IsStartCoroutine = false;
+        GameReset.StartServer();
     }
 
     public void Dispose()
@@ -50,8 +49,8 @@ public class SocialJobTests : IDisposable
         }
     }
 
-    /// <summary>Logs in on the Login scene as that name; a new name registers as a boy and takes the
-    /// veteran way. Ends in City with the player's data.</summary>
+    /// <summary>Logs in on the Login scene as that name; a new name registers as a boy, takes the
+    /// veteran way and starts the game again (the tutorial battle loads first). Ends in City.</summary>
     static int EnterCity(string name)
     {
         ServerListParser.ServerListDefInfos.Clear();
@@ -62,31 +61,42 @@ public class SocialJobTests : IDisposable
             StepUntil(() => Application.loadedLevelName == "Login" && !WebSocketClient.Link.Connected);
         }
         else
+            Restart();
+        LogIn(name);
+        if (Hero.playerData.UseMachineDefID == 0)
         {
-            Global.IsLogin = false;
-            GameGlobal.SceneName = "Login";
-            Application.LoadLevel("Login");
+            UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+            login.Btn_1(On());
+            login.Name.value = name;
+            login.Register();
+            StepUntil(() => Hero.playerData.PlayerName == name);
+            login.ImMaster();
+            StepUntil(() => OnServer(Hero.playerData._id).NewPlayerTeachID == 200);
+            Restart();
+            LogIn(name);
         }
+        StepUntil(() => Application.loadedLevelName == "City" && UnityEngine.Object.FindObjectOfType<UI_City>() != null && WebSocketClient.Link.Connected);
+        Settle();
+        return Hero.playerData._id;
+    }
+
+    /// <summary>A fresh start of the client on the Login scene (the server keeps its state).</summary>
+    static void Restart()
+    {
+        GameReset.Run();
+        Scenes.Register();
+        GameGlobal.SceneName = "Login";
+        Application.LoadLevel("Login");
+    }
+
+    static void LogIn(string name)
+    {
         Hero.playerData = new PlayerData();
         StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0 && GameObject.Find("CheckVersion") == null);
         GameObject.Find("ServerName").GetComponent<UILabel>().text = "127.0.0.1";
         GameObject.Find("UsernameTxt").GetComponent<UILabel>().text = name;
         GameObject.Find("LoginEnter").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
         StepUntil(() => Hero.playerData._id != 0);
-        if (Hero.playerData.UseMachineDefID == 0)
-        {
-            UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
-            UIToggle boy = new GameObject("Btn_1").AddComponent<UIToggle>();
-            boy.value = true;
-            login.Btn_1(boy);
-            login.Name.value = name;
-            login.Register();
-            StepUntil(() => Hero.playerData.PlayerName == name);
-            login.ImMaster();
-        }
-        StepUntil(() => Application.loadedLevelName == "City" && UnityEngine.Object.FindObjectOfType<UI_City>() != null && WebSocketClient.Link.Connected);
-        Settle();
-        return Hero.playerData._id;
     }
 
     static PlayerData OnServer(int userId)
@@ -496,8 +506,9 @@ public class SocialJobTests : IDisposable
     public void FindFriendsListsNearbyAndRecommendedPlayers()
     {
         int bob = EnterCity("Bob");
-        LocationService.SetPosition(31.2310f, 121.4700f); // Ann's phone, whose GPS the Login scene starts
         int ann = EnterCity("Ann");
+        LocationService.SetPosition(31.2310f, 121.4700f); // Ann's phone, whose GPS the Login scene starts
+        EnterCity("Ann");
         using (Peer bobLink = new Peer(bob, "Bob"))
         {
             bobLink.Send("UpdateGPS", "lat", "31.2300", "lng", "121.4700");
