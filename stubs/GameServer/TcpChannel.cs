@@ -79,6 +79,7 @@ namespace GameServer
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { } // stopped before the first accept
         }
 
         private static void Closed(TcpLink link)

@@ -31,7 +31,8 @@ public class SocialJobTests : IDisposable
     /// <summary>Frames at 30 a second until done() holds (at most 10 s).</summary>
     static void StepUntil(Func<bool> done)
     {
-        for (int i = 0; i < 1000 && !done(); i++)
+        DateTime end = DateTime.UtcNow.AddSeconds(10);
+        while (!done() && DateTime.UtcNow < end)
         {
             EngineHost.Step(1f / 30f);
             Thread.Sleep(5);
@@ -354,6 +355,9 @@ public class SocialJobTests : IDisposable
             link.Connect("127.0.0.1", 9999);
             StepUntil(() => link.Connected);
             Send("SetUserID", "UserID", userId.ToString(), "PlayerName", name);
+            // The server answers in order: once it sees this link online, the binding is done.
+            Send("CheckOnline", "TargetUserID", userId.ToString());
+            StepUntil(() => Has("CheckOnline", "IsOnline", "1"));
         }
 
         public void Send(string eventName, params string[] pairs)
