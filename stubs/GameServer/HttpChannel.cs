@@ -93,10 +93,6 @@ namespace GameServer
                 {
                     Serve(context);
                 }
-                catch (ObjectDisposedException)
-                {
-                    // Stop closed the listener while this request was served.
-                }
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
