@@ -146,6 +146,8 @@ public class SocialJobTests : IDisposable
         Assert.Equal("hi all", Hero.playerData.SignName);
         Assert.Equal("hi all", OnServer(ann).SignName);
         Assert.Equal("", OnServer(bob).SignName);
+        EnterCity("Bob");
+        Assert.Equal("hi all", OpenProfile(ann).SignName.text);
     }
 
     [Fact]
@@ -169,6 +171,11 @@ public class SocialJobTests : IDisposable
         Assert.Equal("2", main.Audlabel.text);
         main.PlayTalkSound();
         Assert.True(GameGlobal.ScenesAudioSound.mute);
+        EnterCity("Bob");
+        UI_FriendInfo info = OpenProfile(ann);
+        Assert.False(GameGlobal.ScenesAudioSound.mute);
+        info.PlaySound();
+        Assert.True(GameGlobal.ScenesAudioSound.mute);
     }
 
     [Fact]
@@ -178,21 +185,23 @@ public class SocialJobTests : IDisposable
         int ann = EnterCity("Ann");
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         main.Btn_2(On());
-        PhotoGallery.Picture = Png;
-        try { main.BrowseImage(); } finally { PhotoGallery.Picture = null; }
-        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
-
-        Assert.Single(OnServer(ann).PhotoList);
-        UI_PhotoItem item = Assert.Single(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
-        item.Toggle();
-        Assert.Equal("1 / 1", main.PhotoNum.text);
+        Upload(main);
+        Upload(main);
+        Assert.Equal(2, OnServer(ann).PhotoList.Count);
+        main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>()[1].Toggle();
+        Assert.Equal("2 / 2", main.PhotoNum.text);
         Assert.Equal(4, main.PhotoTextrue.GetComponent<UITexture>().mainTexture.width);
 
+        string kept = OnServer(ann).PhotoList[0].PhotoStr;
         main.DelPhoto();
-        StepUntil(() => Hero.playerData.PhotoList.Count == 0);
-        Assert.Empty(OnServer(ann).PhotoList);
-        Assert.Empty(Hero.playerData.PhotoList);
-        Assert.Empty(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
+        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
+        Assert.Equal(kept, Assert.Single(OnServer(ann).PhotoList).PhotoStr);
+        Assert.Single(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
+        EnterCity("Bob");
+        UI_FriendInfo info = OpenProfile(ann);
+        info.Btn_2(On());
+        EngineHost.Step(1f / 30f);
+        Assert.Single(info.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
     }
 
     [Fact]
@@ -201,9 +210,7 @@ public class SocialJobTests : IDisposable
         EnterCity("Bob");
         int ann = EnterCity("Ann");
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
-        PhotoGallery.Picture = Png;
-        try { main.BrowseImage(); } finally { PhotoGallery.Picture = null; }
-        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
+        Upload(main);
         UI_HeadPhoto heads = Open<UI_HeadPhoto>("UI_HeadPhoto");
         UI_HeadPhotoItem photo = Assert.Single(heads.Grid.GetComponentsInChildren<UI_HeadPhotoItem>());
         photo.Btn();
@@ -222,6 +229,8 @@ public class SocialJobTests : IDisposable
         Assert.Equal("###head_2", OnServer(ann).HeadPhoto);
         Assert.Equal("###head_2", Hero.playerData.HeadPhoto);
         Assert.Equal("head_2", main.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
+        EnterCity("Bob");
+        Assert.Equal("head_2", OpenProfile(ann).HeadPhoto.GetComponent<UITexture>().mainTexture.name);
     }
 
     static void Upload(UI_PlayerMain main)
@@ -287,11 +296,7 @@ public class SocialJobTests : IDisposable
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         Post(main, "from bob", true);
         int ann = EnterCity("Ann");
-        UI_Friend friends = Open<UI_Friend>("UI_Friend");
-        friends.FinFriend.value = "Bob";
-        friends.AddFriend();
-        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
-        friends.Close();
+        Follow("Bob", bob);
         main = Open<UI_PlayerMain>("UI_PlayerMain");
         Post(main, "from ann", true);
         main.Btn_4(On());
@@ -320,7 +325,12 @@ public class SocialJobTests : IDisposable
         main.YesDel(0);
         StepUntil(() => Hero.playerData.MessageList.Count == 0);
         Assert.Empty(OnServer(ann).MessageList);
-        Assert.Single(OnServer(bob).MessageList);
+        EnterCity("Bob");
+        main = Open<UI_PlayerMain>("UI_PlayerMain");
+        main.Btn_4(On());
+        bobs = Assert.Single(Feed(main.MessageGrid));
+        Assert.Equal("Ann : nice", bobs.UI_MessageSub1.GetComponent<UI_MessageSubItem>().MessageStr.text);
+        Assert.Equal(1, bobs.LikeGrid.transform.childCount);
     }
 
     [Fact]
@@ -485,6 +495,10 @@ public class SocialJobTests : IDisposable
         Assert.False(friends.DelBad.activeSelf);
         Assert.Empty(OnServer(ann).FriendInfo.FriendList_Bad);
         Assert.Empty(Hero.playerData.FriendInfo.FriendList_Bad);
+        friends.Close();
+        EngineHost.Step(1f / 30f);
+        Follow("Bob", bob);
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
     }
 
     [Fact]
