@@ -66,7 +66,7 @@ public class SocialJobTests : IDisposable
         LogIn(name);
         if (Hero.playerData.UseMachineDefID == 0)
         {
-            UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+            UI_Login login = Find<UI_Login>();
             login.Btn_1(On());
             login.Name.value = name;
             login.Register();
@@ -76,7 +76,7 @@ public class SocialJobTests : IDisposable
             Restart();
             LogIn(name);
         }
-        StepUntil(() => Application.loadedLevelName == "City" && UnityEngine.Object.FindObjectOfType<UI_City>() != null && WebSocketClient.Link.Connected);
+        StepUntil(() => Application.loadedLevelName == "City" && Find<UI_City>() != null && WebSocketClient.Link.Connected);
         Settle();
         return Hero.playerData._id;
     }
@@ -105,11 +105,21 @@ public class SocialJobTests : IDisposable
         lock (State.Lock) return State.Players[userId];
     }
 
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static void Frame()
+    {
+        EngineHost.Step(1f / 30f);
+    }
+
     static T Open<T>(string name) where T : MonoBehaviour
     {
         GameGlobal.OpenInterface(name);
-        EngineHost.Step(1f / 30f);
-        return UnityEngine.Object.FindObjectOfType<T>();
+        Frame();
+        return Find<T>();
     }
 
     static UIToggle On()
@@ -142,7 +152,7 @@ public class SocialJobTests : IDisposable
         main.Close();
         StepUntil(() => Hero.playerData.SignName == "hi all");
 
-        Assert.Null(UnityEngine.Object.FindObjectOfType<UI_PlayerMain>());
+        Assert.Null(Find<UI_PlayerMain>());
         Assert.Equal("hi all", Hero.playerData.SignName);
         Assert.Equal("hi all", OnServer(ann).SignName);
         Assert.Equal("", OnServer(bob).SignName);
@@ -159,7 +169,7 @@ public class SocialJobTests : IDisposable
         main.OpenSetTalk();
         UI_PlayTalk talk = main.PlayTalk;
         talk.Button();
-        for (int i = 0; i < 60; i++) EngineHost.Step(1f / 30f);
+        for (int i = 0; i < 60; i++) Frame();
         talk.Button();
         Assert.NotEqual("", talk.TalkStr);
         talk.PlayBtn();
@@ -200,7 +210,7 @@ public class SocialJobTests : IDisposable
         EnterCity("Bob");
         UI_FriendInfo info = OpenProfile(ann);
         info.Btn_2(On());
-        EngineHost.Step(1f / 30f);
+        Frame();
         Assert.Single(info.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
     }
 
@@ -220,7 +230,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(picture, OnServer(ann).HeadPhoto);
         Assert.Equal(picture, Hero.playerData.HeadPhoto);
         Assert.True(heads.Grid.GetComponentInChildren<UI_HeadPhotoItem>().IsUse.activeSelf);
-        Assert.Equal(4, UnityEngine.Object.FindObjectOfType<UI_City>().HeadPhoto.GetComponent<UITexture>().mainTexture.width);
+        Assert.Equal(4, Find<UI_City>().HeadPhoto.GetComponent<UITexture>().mainTexture.width);
 
         UI_HeadPhotoItem builtIn = new GameObject("Head").AddComponent<UI_HeadPhotoItem>();
         builtIn.HeadIndex = 2;
@@ -247,8 +257,8 @@ public class SocialJobTests : IDisposable
         main.OpenAddMessage();
         UI_AddMessage add = main.AddMessage.GetComponent<UI_AddMessage>();
         add.OpnePhoto();
-        EngineHost.Step(1f / 30f);
-        UI_MessagePhoto picker = UnityEngine.Object.FindObjectOfType<UI_MessagePhoto>();
+        Frame();
+        UI_MessagePhoto picker = Find<UI_MessagePhoto>();
         UI_MessageAddPhotoItem[] cells = picker.Grid.GetComponentsInChildren<UI_MessageAddPhotoItem>();
         foreach (int i in photos)
             cells[i].Toggle(On());
@@ -262,7 +272,7 @@ public class SocialJobTests : IDisposable
 
     static UI_MessageItem[] Feed(GameObject grid)
     {
-        EngineHost.Step(1f / 30f);
+        Frame();
         return grid.GetComponentsInChildren<UI_MessageItem>();
     }
 
@@ -395,9 +405,9 @@ public class SocialJobTests : IDisposable
     static UI_FriendInfo OpenProfile(Action entry, int userId)
     {
         entry();
-        StepUntil(() => UnityEngine.Object.FindObjectOfType<UI_FriendInfo>() != null && GameGlobal.OtherPlayerData._id == userId);
-        EngineHost.Step(1f / 30f);
-        return UnityEngine.Object.FindObjectOfType<UI_FriendInfo>();
+        StepUntil(() => Find<UI_FriendInfo>() != null && GameGlobal.OtherPlayerData._id == userId);
+        Frame();
+        return Find<UI_FriendInfo>();
     }
 
     static UI_FriendInfo OpenProfile(int userId)
@@ -414,7 +424,7 @@ public class SocialJobTests : IDisposable
         friends.AddFriend();
         StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(userId));
         friends.Close();
-        EngineHost.Step(1f / 30f);
+        Frame();
     }
 
     [Fact]
@@ -430,9 +440,9 @@ public class SocialJobTests : IDisposable
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         Assert.Equal("1", main.LikeNum.text);
         main.OpenLikeList();
-        EngineHost.Step(1f / 30f);
+        Frame();
 
-        UI_LikeListItem row = Assert.Single(UnityEngine.Object.FindObjectOfType<UI_LikeList>().Grid.GetComponentsInChildren<UI_LikeListItem>());
+        UI_LikeListItem row = Assert.Single(Find<UI_LikeList>().Grid.GetComponentsInChildren<UI_LikeListItem>());
         Assert.Equal("Ann", row.Name.text);
         Assert.Equal("1", row.Num.text);
         Assert.Equal("Ann", OpenProfile(row.Button, ann).Name.text);
@@ -458,7 +468,7 @@ public class SocialJobTests : IDisposable
         friends.Btn_3(On());
         Assert.Equal("Bob", Assert.Single(friends.ItemList.Values).Name.text);
         PlayerData before = Hero.playerData;
-        for (int i = 0; i < 160; i++) EngineHost.Step(1f / 30f);
+        for (int i = 0; i < 160; i++) Frame();
         StepUntil(() => !ReferenceEquals(before, Hero.playerData));
         Assert.Equal(1, friends.UIFriendGrid.transform.childCount);
 
@@ -482,7 +492,7 @@ public class SocialJobTests : IDisposable
         info.AddBad();
         StepUntil(() => Hero.playerData.FriendInfo.FriendList_Bad.ContainsKey(bob));
         GameGlobal.CloesInterface("UI_FriendInfo");
-        EngineHost.Step(1f / 30f);
+        Frame();
         UI_Friend friends = Open<UI_Friend>("UI_Friend");
         friends.Btn_4(On());
         UI_FriendItem row = Assert.Single(friends.ItemList.Values);
@@ -496,7 +506,7 @@ public class SocialJobTests : IDisposable
         Assert.Empty(OnServer(ann).FriendInfo.FriendList_Bad);
         Assert.Empty(Hero.playerData.FriendInfo.FriendList_Bad);
         friends.Close();
-        EngineHost.Step(1f / 30f);
+        Frame();
         Follow("Bob", bob);
         Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
     }
@@ -540,7 +550,7 @@ public class SocialJobTests : IDisposable
             GameGlobal.FindFriendList = null;
             find.Toggle_2(On());
             StepUntil(() => GameGlobal.FindFriendList != null);
-            EngineHost.Step(1f / 30f);
+            Frame();
             Assert.Equal("Bob", Assert.Single(GameGlobal.FindFriendList).Name);
             UI_FindFriendItem row = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
             row.Good();
@@ -635,9 +645,9 @@ public class SocialJobTests : IDisposable
         int ann = EnterCity("Ann");
         using (Peer bobLink = new Peer(bob, "Bob"))
         {
-            UI_Message chat = UnityEngine.Object.FindObjectOfType<UI_Message>();
+            UI_Message chat = Find<UI_Message>();
             chat.SenMessage(); // nothing typed: only the toast
-            Assert.Equal("聊天内容为空，不能发送", UnityEngine.Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
+            Assert.Equal("聊天内容为空，不能发送", Find<UI_BuySucceed>().CurLabel.text);
             Type(chat, "hello all");
             chat.SenMessage();
             StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "hello all") && chat.WordList.Count == 1);
@@ -648,8 +658,8 @@ public class SocialJobTests : IDisposable
             Assert.Equal("[fd816cff][私聊] [91e8f6ff] Bob对你说:hi ann", chat.PersonalList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
 
             OpenProfile(bob).Message();
-            EngineHost.Step(1f / 30f);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<UI_FriendInfo>());
+            Frame();
+            Assert.Null(Find<UI_FriendInfo>());
             Assert.Equal("私聊", chat.PopupList.GetComponent<UILabel>().text);
             Assert.Equal("对Bob说:", chat.StrText.GetComponent<UIInput>().text);
             Type(chat, "对Bob说:see you");
@@ -676,12 +686,12 @@ public class SocialJobTests : IDisposable
         StepUntil(() => GameGlobal.RankingSelectID == 0 && ranking.Grid.transform.childCount == 2);
         ranking.Toggle_Fans(On());
         StepUntil(() => GameGlobal.RankingSelectID == 3);
-        EngineHost.Step(1f / 30f);
+        Frame();
         UILabel[] rows = ranking.Grid.GetComponentsInChildren<UILabel>();
         Assert.Equal(new[] { "1  Bob  1", "2  Ann  0" }, rows.Select(r => r.text).ToArray());
         Assert.Same(GameGlobal.CurrRankingList, GameGlobal.RankingTimeList[3]);
         ranking.Close();
-        EngineHost.Step(1f / 30f);
+        Frame();
 
         GameGlobal.IsPersonal = true;
         try
