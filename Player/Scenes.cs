@@ -153,15 +153,16 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
-        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider" } },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up; its
+        // Animation plays "Eat" and "Move".
+        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
         { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
@@ -201,6 +202,7 @@ public static class Scenes
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
+        { "UI_LevelMap.Grid", new[] { "UIGrid" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
         { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_Shop.Grid", new[] { "UIGrid" } },

@@ -318,7 +318,8 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
-    // opens the skill screen, a plain stage loads its map with its round time.
+    // opens the skill screen, a plain stage loads its map with its round time; the stick runs the
+    // hero over the goals' 20 balls and 2 items, the server pays the first clear and the result shows.
     [Fact]
     public void StageFromTheLevelMapToItsScene()
     {
@@ -345,6 +346,30 @@ public class BattleJobTests2 : IDisposable
         Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
         Assert.Equal("PVE", GameGlobal.SceneName);
         Assert.Equal(180, (int)GameGlobal.OneRoundTime);
+
+        int gold = Hero.playerData.Money[0];
+        GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball"), items = GameObject.FindGameObjectsWithTag("Item");
+        for (int i = 0; i < 22; i++)
+            (i < 20 ? balls[i] : items[i - 20]).transform.position = new Vector3(1 + i * 0.5f, 0, 0);
+        ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
+        stick.Move(new Vector2(1, 0));
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        stick.Stop();
+        Assert.True(GameGlobal.EatBallsNum >= 20 && GameGlobal.EatItemNum >= 2);
+        EngineHost.Step(1f / 30);
+        UI_BattleFinsh finish = Open<UI_BattleFinsh>("UI_BattleFinsh");
+        Assert.True(finish.Pve.activeSelf && !finish.PVP.activeSelf);
+        Assert.Equal(GameGlobal.EatBallsNum.ToString(), finish.PVEEatNum.text);
+        Until(() => Hero.playerData.Money[0] == gold + 200 && Hero.playerData.InventoryBag.GetItemNum(300) == 1);
+        PlayerData server;
+        lock (State.Lock) server = JsonConvert.DeserializeObject<PlayerData>(JsonConvert.SerializeObject(State.Find(1)));
+        foreach (PlayerData p in new[] { Hero.playerData, server })
+        {
+            Assert.Equal(new[] { 1, 1, 1 }, p.battleData.BattleFinishList[10102].FinishData);
+            Assert.Equal(new[] { 10101 }, p.battleData.CanAttackBattleIDList);
+        }
+        Assert.Equal(gold + 200, server.Money[0]);
+        Assert.Equal(1, server.InventoryBag.GetItemNum(300));
     }
 
     // Job 9: the world boss button keeps to 12:00-12:14 of the device clock (the machine's own
