@@ -93,6 +93,10 @@ namespace GameServer
                 {
                     Serve(context);
                 }
+                catch (ObjectDisposedException)
+                {
+                    return; // closed by Stop while answering
+                }
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);

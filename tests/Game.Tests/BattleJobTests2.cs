@@ -350,7 +350,7 @@ public class BattleJobTests2 : IDisposable
         int gold = Hero.playerData.Money[0];
         GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball"), items = GameObject.FindGameObjectsWithTag("Item");
         for (int i = 0; i < 22; i++)
-            (i < 20 ? balls[i] : items[i - 20]).transform.position = new Vector3(1 + i * 0.5f, 0, 0);
+            (i < 20 ? balls[i] : items[i - 20]).transform.position = new Vector3(1 + i * 0.2f, 0, 0);
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
         stick.Move(new Vector2(1, 0));
         Until(() => GameObject.Find("UI_BattleFinsh") != null);

@@ -13,9 +13,10 @@ static class GameReset
     {
         WebSocketClient.Close();
         EngineHost.Reset();
-        // Runs the static initialisers again: every field back to its declared value.
+        // Runs the static initialisers again: every field back to its declared value (called
+        // straight: reflection's Invoke skips an initialiser that has run).
         foreach (Type t in new[] { typeof(GameGlobal), typeof(WebSocketClient), typeof(Hero) })
-            t.TypeInitializer.Invoke(null, null);
+            unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
         Global.IsLogin = false;
         Global.RoomID = 0;
         ServerListParser.ServerListDefInfos.Clear();
