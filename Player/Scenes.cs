@@ -153,8 +153,8 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up; its
-        // Animation plays "Eat" and "Move".
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up;
+        // its Animation plays the eat and move clips (ActorBase.ani).
         { "Machine_1001", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1002", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1003", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
@@ -202,7 +202,6 @@ public static class Scenes
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
-        { "UI_LevelMap.Grid", new[] { "UIGrid" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
         { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_Shop.Grid", new[] { "UIGrid" } },
@@ -237,6 +236,13 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // The tutorial steps (a tap ends one) and the screen guides: one part each, whose tap asks for
+        // the next part; with none there the guide is done.
+        foreach (int id in new[] { 1, 2, 3, 7, 8, 11, 14, 15, 19, 21, 28 })
+            EngineHost.PrefabScripts["Teach_" + id] = new[] { "JackarooClick", "TeachStep" };
+        foreach (string screen in new[] { "UI_Bag", "UI_Friend", "UI_PlayerMain", "UI_Ranking" })
+            EngineHost.PrefabScripts[screen + "_1"] = new[] { "JackarooClick" };
+        EngineHost.ListedOnly.Add(GameGlobal.GameNewPlayerTeachPath);
         // The results screen lists up to ten players.
         EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.

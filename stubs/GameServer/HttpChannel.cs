@@ -95,13 +95,13 @@ namespace GameServer
                 }
                 catch (ObjectDisposedException)
                 {
-                    return; // closed by Stop while answering
+                    // Stop closed the listener while this request was served.
                 }
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
+                    try { context.Response.StatusCode = 500; context.Response.Close(); }
+                    catch (ObjectDisposedException) { } // already closed (by Stop or a failed send): else the thread's throw ends the process
                 }
             }
         }
