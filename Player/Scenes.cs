@@ -204,6 +204,7 @@ public static class Scenes
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
+        { "UI_LevelMap.Grid", new[] { "UIGrid" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
         { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_PlayerMain.HeadPhoto", new[] { "UITexture" } },
