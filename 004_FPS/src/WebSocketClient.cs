@@ -632,6 +632,8 @@ public static class WebSocketClient
                 GameGlobal.CloesInterface("UI_BagItemContent");
                 GameGlobal.CloesInterface("UI_FindFriend");
                 LeaveRoom();
+                GameGlobal.SceneName = "MiteVia_OnLinePVP_Team";
+                GameGlobal.LoadLevel(GameGlobal.MapName);
 
                 break;
             /**

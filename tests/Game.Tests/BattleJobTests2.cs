@@ -338,6 +338,31 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(1, ServerRoom(room).MasterUserID);
     }
 
+    // Job 8, a member: invited into the peer's wait room, it takes the room's map and readies;
+    // the master starting calls it in (TeamJoin): it leaves the lobby, loads that map as the team
+    // battle and enters the same room by its id, where it sees the master.
+    [Fact]
+    public void MemberCalledInByTeamJoinEntersTheTeamBattle()
+    {
+        SignIn();
+        Peer b = new Peer();
+        int room = PeerRoom(b);
+        b.Send(Event("InvitePlayer", "TargetUserID", "1", "PlayerName", "b"));
+        Until(() => GameObject.Find("UI_InviteRoom") != null);
+        Open<UI_InviteRoom>("UI_InviteRoom").Yes();
+        Until(() => GameObject.Find("UI_PropsItem") != null);
+        b.Send(Event("UpdateMap", "MapName", "Battle_PVP_2", "MapIndex", "1"), 1);
+        Until(() => GameGlobal.MapName == "Battle_PVP_2");
+        Object.FindObjectOfType<UI_PropsItem>().Button();
+        b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "IsPrepare" && p.data["Prepare"] == "1");
+
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        int master = b.Take<PK_FPS_JoinRoomRand_CMD>().ActorID;
+        Until(() => Application.loadedLevelName == "Battle_PVP_2" && GameGlobal.OtherPlayerList.ContainsKey(master));
+        Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
+        Assert.Equal(new[] { 1, 2 }, ServerRoom(room).Members.Select(m => m.UserID).OrderBy(i => i));
+    }
+
     // Job 2, a member: the arena type lists the wait rooms, the chosen one is entered; the master
     // opening another room dismisses the member (KickPlayer), whose lobby closes.
     [Fact]
