@@ -338,6 +338,31 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(1, ServerRoom(room).MasterUserID);
     }
 
+    // Job 8, a member: invited into the peer's wait room, it takes the room's map and readies;
+    // the master starting calls it in (TeamJoin): it leaves the lobby, loads that map as the team
+    // battle and enters the same room by its id, where it sees the master.
+    [Fact]
+    public void MemberCalledInByTeamJoinEntersTheTeamBattle()
+    {
+        SignIn();
+        Peer b = new Peer();
+        int room = PeerRoom(b);
+        b.Send(Event("InvitePlayer", "TargetUserID", "1", "PlayerName", "b"));
+        Until(() => GameObject.Find("UI_InviteRoom") != null);
+        Open<UI_InviteRoom>("UI_InviteRoom").Yes();
+        Until(() => GameObject.Find("UI_PropsItem") != null);
+        b.Send(Event("UpdateMap", "MapName", "Battle_PVP_2", "MapIndex", "1"), 1);
+        Until(() => GameGlobal.MapName == "Battle_PVP_2");
+        Object.FindObjectOfType<UI_PropsItem>().Button();
+        b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "IsPrepare" && p.data["Prepare"] == "1");
+
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        int master = b.Take<PK_FPS_JoinRoomRand_CMD>().ActorID;
+        Until(() => Application.loadedLevelName == "Battle_PVP_2" && GameGlobal.OtherPlayerList.ContainsKey(master));
+        Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
+        Assert.Equal(new[] { 1, 2 }, ServerRoom(room).Members.Select(m => m.UserID).OrderBy(i => i));
+    }
+
     // Job 2, a member: the arena type lists the wait rooms, the chosen one is entered; the master
     // opening another room dismisses the member (KickPlayer), whose lobby closes.
     [Fact]
@@ -365,7 +390,8 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
-    // opens the skill screen, a plain stage loads its map with its round time.
+    // opens the skill screen, a plain stage loads its map with its round time; the stick runs the
+    // hero over the goals' 20 balls and 2 items, the server pays the first clear and the result shows.
     [Fact]
     public void StageFromTheLevelMapToItsScene()
     {
@@ -392,6 +418,30 @@ public class BattleJobTests2 : IDisposable
         Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
         Assert.Equal("PVE", GameGlobal.SceneName);
         Assert.Equal(180, (int)GameGlobal.OneRoundTime);
+
+        int gold = Hero.playerData.Money[0];
+        GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball"), items = GameObject.FindGameObjectsWithTag("Item");
+        for (int i = 0; i < 22; i++)
+            (i < 20 ? balls[i] : items[i - 20]).transform.position = new Vector3(1 + i * 0.2f, 0, 0);
+        ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
+        stick.Move(new Vector2(1, 0));
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        stick.Stop();
+        Assert.True(GameGlobal.EatBallsNum >= 20 && GameGlobal.EatItemNum >= 2);
+        EngineHost.Step(1f / 30);
+        UI_BattleFinsh finish = Open<UI_BattleFinsh>("UI_BattleFinsh");
+        Assert.True(finish.Pve.activeSelf && !finish.PVP.activeSelf);
+        Assert.Equal(GameGlobal.EatBallsNum.ToString(), finish.PVEEatNum.text);
+        Until(() => Hero.playerData.Money[0] == gold + 200 && Hero.playerData.InventoryBag.GetItemNum(300) == 1);
+        PlayerData server;
+        lock (State.Lock) server = JsonConvert.DeserializeObject<PlayerData>(JsonConvert.SerializeObject(State.Find(1)));
+        foreach (PlayerData p in new[] { Hero.playerData, server })
+        {
+            Assert.Equal(new[] { 1, 1, 1 }, p.battleData.BattleFinishList[10102].FinishData);
+            Assert.Equal(new[] { 10101 }, p.battleData.CanAttackBattleIDList);
+        }
+        Assert.Equal(gold + 200, server.Money[0]);
+        Assert.Equal(1, server.InventoryBag.GetItemNum(300));
     }
 
     // Job 9: the world boss button keeps to 12:00-12:14 of the device clock (the machine's own
