@@ -19,6 +19,9 @@ namespace GameServer
         /// <summary>Round length in seconds, counted down by the client from UpdateTime_CMD; tests shorten it.</summary>
         public static int RoundSeconds = 300;
 
+        /// <summary>Bots the master of a new free-for-all room is asked to add (AddOtherMachine).</summary>
+        public static int BotSeats = 0;
+
         private static readonly object sync = new object();
         private static TcpListener listener;
         private static readonly List<TcpLink> links = new List<TcpLink>();
@@ -286,6 +289,10 @@ namespace GameServer
                 StartRound(room);
             }
             Enter(link, room, want.PlayerInfoStr, p.PlayerName, created);
+            if (created && want.RoomCreateType == "MiteVia" && BotSeats > 0)
+            {
+                link.Send(Event("AddOtherMachine", "CreateNum", BotSeats.ToString()));
+            }
         }
 
         /// <summary>A wait room (team lobby); its creator is the master.</summary>

@@ -37,6 +37,7 @@ public class BattleJobTests : IDisposable
         WebSocketClient.Close();
         Server.Stop();
         TcpChannel.RoundSeconds = 300;
+        TcpChannel.BotSeats = 0;
         EngineHost.Reset();
         GameGlobal.IsStartCoroutine = false;
         // The room a round left behind.
@@ -402,5 +403,23 @@ public class BattleJobTests : IDisposable
         Seconds(7);
         Assert.Null(hero.GetComponent<Item_2>());
         Assert.Equal(speed, stick.tmSpeed, 2);
+    }
+
+    // Job 7: the server asks the new room's master to add bots; the master creates them, the
+    // server holds them, and they run GameState_PVPAI here, moving about the arena.
+    [Fact]
+    public void MasterAddsBotsThatMove()
+    {
+        GameGlobal.IsItem = false;
+        TcpChannel.BotSeats = 2;
+        SignIn("a");
+        EnterPVP();
+        Until(() => GameGlobal.OtherPlayerList.Values.Count(o => o.GetComponent<GameState_PVPAI>() != null && o.activeInHierarchy) == 2);
+        Assert.Equal(2, ServerObjects("AI_PVP_1").Count);
+        GameObject bot = GameGlobal.OtherPlayerList.Values.First(o => o.GetComponent<GameState_PVPAI>() != null);
+        Assert.NotEqual("", bot.GetComponent<ActorBase>().PlayerName);
+        Vector3 at = bot.transform.position;
+        Seconds(3);
+        Assert.True(Vector3.Distance(at, bot.transform.position) > 1);
     }
 }
