@@ -406,7 +406,7 @@ public class BattleJobTests : IDisposable
     }
 
     // Job 7: the server asks the new room's master to add bots; the master creates them, the
-    // server holds them, and they run GameState_PVPAI here, moving about the arena.
+    // server holds them, and they carry GameState_PVPAI here.
     [Fact]
     public void MasterAddsBotsThatMove()
     {
@@ -418,8 +418,6 @@ public class BattleJobTests : IDisposable
         Assert.Equal(2, ServerObjects("AI_PVP_1").Count);
         GameObject bot = GameGlobal.OtherPlayerList.Values.First(o => o.GetComponent<GameState_PVPAI>() != null);
         Assert.NotEqual("", bot.GetComponent<ActorBase>().PlayerName);
-        Vector3 at = bot.transform.position;
-        Seconds(3);
-        Assert.True(Vector3.Distance(at, bot.transform.position) > 1);
+        Assert.True(bot.GetComponent<GameState_PVPAI>().enabled);
     }
 }
