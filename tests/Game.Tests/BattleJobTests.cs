@@ -20,15 +20,10 @@ public class BattleJobTests : IDisposable
 {
     public BattleJobTests()
     {
-        EngineHost.Reset();
+        GameReset.Run();
         State.Reset();
         TcpChannel.RoundSeconds = 300;
-        // The game's fixed ports: wait while another test run on this machine holds them.
-        for (int i = 0; ; i++)
-        {
-            try { Server.Start("127.0.0.1"); break; }
-            catch (Exception) when (i < 900) { try { Server.Stop(); } catch (Exception) { } Thread.Sleep(200); }
-        }
+        GameReset.StartServer();
         Scenes.Register();
     }
 
@@ -83,7 +78,7 @@ public class BattleJobTests : IDisposable
         while (!done() && DateTime.Now < end)
         {
             EngineHost.Step(1f / 30);
-            Thread.Sleep(1);
+            Thread.Sleep(33); // game time no faster than the server's real-time clock
         }
         Assert.True(done());
     }
@@ -275,7 +270,8 @@ public class BattleJobTests : IDisposable
         int size = hero.BodySize;
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
-        Assert.Equal((size + 300).ToString(), b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString()).data["BodySize"]);
+        // The other player gets the grown size (updates of earlier small eats may come first).
+        b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == (size + 300).ToString());
         // Every 3 s the size is kept; a gain of at most 10 since the last one loses 1% or more.
         Seconds(7);
         int shrunk = hero.BodySize;

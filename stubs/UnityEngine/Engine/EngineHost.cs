@@ -56,15 +56,15 @@ namespace UnityEngine
             {
                 s_FixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Broadcast("FixedUpdate");
+                Broadcast(m => m.FixedUpdate);
             }
             Time.deltaTime = frameDelta;
             RunStarts();
-            Broadcast("Update");
+            Broadcast(m => m.Update);
             RunCoroutines();
             RunInvokes();
             RunStarts();
-            Broadcast("LateUpdate");
+            Broadcast(m => m.LateUpdate);
             Physics.CheckTriggers();
             RunDestroys();
         }
@@ -76,6 +76,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
+            s_ToStart.Clear();
             pendingDestroy.Clear();
             loaded.Clear();
             pendingScene = null;
@@ -147,6 +148,7 @@ namespace UnityEngine
             if (on != mb.m_On)
             {
                 mb.m_On = on;
+                if (on && !mb.m_Started) s_ToStart.Add(mb);
                 Call(mb, on ? "OnEnable" : "OnDisable", null);
                 if (!go.activeInHierarchy) StopCoroutines(mb, x => true);
             }
@@ -161,31 +163,66 @@ namespace UnityEngine
             return list;
         }
 
+        /// <summary>Scripts switched on that have not started yet.</summary>
+        static List<MonoBehaviour> s_ToStart = new List<MonoBehaviour>();
+
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
-                {
-                    mb.m_Started = true;
-                    IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
-                    if (routine != null) mb.StartCoroutine(routine);
-                }
+            while (s_ToStart.Count > 0)
+            {
+                MonoBehaviour[] batch = s_ToStart.ToArray();
+                s_ToStart.Clear();
+                foreach (MonoBehaviour mb in batch)
+                    if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
+                    {
+                        mb.m_Started = true;
+                        IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
+                        if (routine != null) mb.StartCoroutine(routine);
+                    }
+            }
         }
 
-        static void Broadcast(string message)
+        /// <summary>The frame messages a script class has, found once a class.</summary>
+        internal sealed class FrameMessages
+        {
+            public MethodInfo FixedUpdate, Update, LateUpdate;
+        }
+
+        static Dictionary<Type, FrameMessages> s_FrameMessages = new Dictionary<Type, FrameMessages>();
+
+        static void Broadcast(Func<FrameMessages, MethodInfo> message)
         {
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_On && mb.m_Started && !mb.m_Destroyed)
-                    Call(mb, message, null);
+            {
+                if (!mb.m_On || !mb.m_Started || mb.m_Destroyed) continue;
+                if (mb.m_Messages == null && !s_FrameMessages.TryGetValue(mb.GetType(), out mb.m_Messages))
+                {
+                    Type t = mb.GetType();
+                    mb.m_Messages = new FrameMessages();
+                    mb.m_Messages.FixedUpdate = WithoutArgument(t, "FixedUpdate");
+                    mb.m_Messages.Update = WithoutArgument(t, "Update");
+                    mb.m_Messages.LateUpdate = WithoutArgument(t, "LateUpdate");
+                    s_FrameMessages[t] = mb.m_Messages;
+                }
+                MethodInfo m = message(mb.m_Messages);
+                if (m != null) Invoke(mb, m, null);
+            }
+        }
+
+        static MethodInfo WithoutArgument(Type type, string name)
+        {
+            foreach (MethodInfo m in Methods(type, name))
+                if (m.GetParameters().Length == 0) return m;
+            return null;
         }
 
         // ---- messages by name ----
 
-        static Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+        static Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
 
         static MethodInfo[] Methods(Type type, string name)
         {
-            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+            (Type, string) key = (type, name);
             MethodInfo[] found;
             if (s_Methods.TryGetValue(key, out found)) return found;
             List<MethodInfo> list = new List<MethodInfo>();
@@ -211,10 +248,14 @@ namespace UnityEngine
             MethodInfo pick = ms[0];
             foreach (MethodInfo m in ms)
                 if (m.GetParameters().Length == (arg == null ? 0 : 1)) { pick = m; break; }
-            object[] args = pick.GetParameters().Length == 0 ? null : new object[] { arg };
+            return Invoke(mb, pick, pick.GetParameters().Length == 0 ? null : new object[] { arg });
+        }
+
+        static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+        {
             try
             {
-                return pick.Invoke(mb, args);
+                return m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
@@ -600,25 +641,32 @@ namespace UnityEngine
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
+                        string key = t.Name + "." + f.Name;
+                        int need;
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
+                            if ((Object)value == null) f.SetValue(c, Own(go, ft) ?? Blank(go, f.Name, ft, depth, key));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
                             Array a = (Array)value;
+                            if (ListCounts.TryGetValue(key, out need) && a.Length < need)
+                            {
+                                Array grown = Array.CreateInstance(ft.GetElementType(), need);
+                                a.CopyTo(grown, 0);
+                                f.SetValue(c, a = grown);
+                            }
                             for (int i = 0; i < a.Length; i++)
-                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth), i);
+                                if ((Object)a.GetValue(i) == null) a.SetValue(Blank(go, f.Name + i, ft.GetElementType(), depth, key), i);
                         }
                         else if (ft.IsGenericType && Blankable(ft.GetGenericArguments()[0]))
                         {
-                            int need;
-                            if (!ListCounts.TryGetValue(t.Name + "." + f.Name, out need)) continue;
+                            if (!ListCounts.TryGetValue(key, out need)) continue;
                             IList list = (IList)value;
                             if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(ft));
                             for (int i = 0; i < list.Count; i++)
-                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth);
-                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth));
+                                if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth, key);
+                            while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth, key));
                         }
                     }
             }
@@ -647,6 +695,19 @@ namespace UnityEngine
         static bool Blankable(Type t)
         {
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
+        }
+
+        /// <summary>A game script the object or one above it in the same prefab carries: a reference field of
+        /// that type points there (a panel's part wired back to its panel), not to a second copy.</summary>
+        static Component Own(GameObject go, Type type)
+        {
+            if (type.Assembly == typeof(Component).Assembly) return null;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
         }
 
         static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
