@@ -153,15 +153,16 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
-        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider" } },
-        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider" } },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up;
+        // ChangeModel takes its Animation as the actor's ani.
+        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
+        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
         { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
@@ -190,6 +191,9 @@ public static class Scenes
             }
         },
         { "Effect_go", new[] { "FollowNode" } },
+        // The homing projectiles of the bomb and bubble skills.
+        { "Effect_skill_zhadan", new[] { "ZhadanFly" } },
+        { "Effect_shuiqiutuowei", new[] { "ZhadanFly" } },
         { "FlyEffect", new[] { "Fly" } },
         { "Effect_hudun", new[] { "ParticleScaler" } },
         { "Effect_jiasu", new[] { "ParticleScaler" } },

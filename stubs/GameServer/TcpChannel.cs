@@ -19,7 +19,7 @@ namespace GameServer
         /// <summary>Round length in seconds, counted down by the client from UpdateTime_CMD; tests shorten it.</summary>
         public static int RoundSeconds = 300;
 
-        /// <summary>Bots the master of a new free-for-all room is asked to add (AddOtherMachine).</summary>
+        /// <summary>Bots the master of a new room is asked to add (AddOtherMachine); none unless a test sets it.</summary>
         public static int BotSeats = 0;
 
         private static readonly object sync = new object();
@@ -289,7 +289,7 @@ namespace GameServer
                 StartRound(room);
             }
             Enter(link, room, want.PlayerInfoStr, p.PlayerName, created);
-            if (created && want.RoomCreateType == "MiteVia" && BotSeats > 0)
+            if (created && BotSeats > 0)
             {
                 link.Send(Event("AddOtherMachine", "CreateNum", BotSeats.ToString()));
             }

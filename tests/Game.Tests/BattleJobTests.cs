@@ -219,9 +219,10 @@ public class BattleJobTests : IDisposable
     }
 
     /// <summary>Objects the other player places (as an arena's master does) at a spot.</summary>
-    static PK_FPS_CreateObj_CMD Place(string prefab, Vector3 at)
+    static PK_FPS_CreateObj_CMD Place(string prefab, Vector3 at, int size = 1)
     {
         SceneObjectData o = new SceneObjectData();
+        o.data["BodySize"] = size.ToString();
         o.data["PrefabName"] = prefab;
         o.data["Pos_X"] = at.x.ToString();
         o.data["Pos_Y"] = at.y.ToString();
@@ -401,19 +402,64 @@ public class BattleJobTests : IDisposable
         Assert.Equal(speed, stick.tmSpeed, 2);
     }
 
-    // Job 7: the server asks the new room's master to add bots; the master creates them, the
-    // server holds them, and they carry GameState_PVPAI here.
+    static List<ActorBase> Bots()
+    {
+        return GameGlobal.OtherPlayerList.Values.Where(o => o.activeInHierarchy && o.GetComponent<GameState_PVPAI>() != null).Select(o => o.GetComponent<ActorBase>()).ToList();
+    }
+
+    // Job 7: the server asks the new room's master to add bots; the master creates them and the
+    // server holds them. On the master they run GameState_PVPAI: a bot walks, eats a big ball and
+    // items, chases a smaller player kept next to it, spends the items on a skill (seen by that
+    // player), eats it, and shrinks while it grows little.
     [Fact]
-    public void MasterAddsBotsThatMove()
+    public void MasterBotsMoveEatUseSkillsAndShrink()
     {
         GameGlobal.IsItem = false;
-        TcpChannel.BotSeats = 2;
+        TcpChannel.BotSeats = 1;
         SignIn("a");
         EnterPVP();
-        Until(() => GameGlobal.OtherPlayerList.Values.Count(o => o.GetComponent<GameState_PVPAI>() != null && o.activeInHierarchy) == 2);
-        Assert.Equal(2, ServerObjects("AI_PVP_1").Count);
-        GameObject bot = GameGlobal.OtherPlayerList.Values.First(o => o.GetComponent<GameState_PVPAI>() != null);
-        Assert.NotEqual("", bot.GetComponent<ActorBase>().PlayerName);
-        Assert.True(bot.GetComponent<GameState_PVPAI>().enabled);
+        Until(() => Bots().Count == 1);
+        ActorBase bot = Bots()[0];
+        Assert.Equal(bot.PlayerName, ServerObjects("AI_PVP_1").Single().data["PlayerName"]);
+        Vector3 start = bot.transform.position;
+        // It walks; its arrival protection ends before it can eat.
+        Until(() => Vector3.Distance(bot.transform.position, start) > 2 && bot.GetComponent<Item_12>() == null);
+
+        WebSocketClient.Send(Place("TriggerBall", bot.transform.position, 300));
+        for (int i = 0; i < 4; i++) WebSocketClient.Send(Place("Item", bot.transform.position));
+        Until(() => bot.BodySize > 300 && ServerSize(bot.ActorID) == bot.BodySize);
+
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Seconds(4); // its arrival protection
+        // It keeps 4 behind the bot until the bot turns on it and spends its items (the bot
+        // looks for prey once a second, its look-out timer counting only those frames).
+        Until(() =>
+        {
+            Vector3 at = bot.transform.position - bot.transform.forward * 4;
+            PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+            move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = at.x, Pos_Z = at.z, Rot_W = 1 });
+            b.Send(move, 1);
+            EngineHost.Step(0.2f);
+            b.Link.Poll();
+            return b.Got.OfType<PK_FPS_Global_CMD>().Any(p => p.data["Event"] == "UseItem" && p.data["ActorID"] == bot.ActorID.ToString());
+        });
+        string used = b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"];
+        Assert.Contains(used, ServerObjects("AI_PVP_1").Single().data["PlayerInfo"]);
+        b.Take<PK_FPS_EatOtherPlayer_CMD>(p => p.ActorID == bot.ActorID);
+        b.Take<PK_FPS_Move_BRD>(m => m.list.Any(d => d.ActorID == bot.ActorID));
+
+        // With the field's balls gone (as if eaten) it grows no more: it shrinks, and the server
+        // holds the smaller size.
+        PK_FPS_RemoveObj_CMD eaten = new PK_FPS_RemoveObj_CMD();
+        eaten.ActorID_List.AddRange(ServerObjects("TriggerBall").Select(o => int.Parse(o.data["ActorID"])));
+        WebSocketClient.Send(eaten);
+        int big = bot.BodySize;
+        Until(() =>
+        {
+            EngineHost.Step(0.2f);
+            return bot.BodySize < big;
+        });
+        Until(() => ServerSize(bot.ActorID) == bot.BodySize);
     }
 }

@@ -629,7 +629,8 @@ namespace UnityEngine
 
         /// <summary>Gives each still-null serialized GameObject/Transform/component field of go's scripts a blank
         /// child object named after the field, as the Inspector wiring of a built prefab would; fields hidden from
-        /// the Inspector are not wired. Arrays get their null entries filled, lists the entries ListCounts names.</summary>
+        /// the Inspector are not wired. Arrays get their null entries filled; lists, empty rather than null as
+        /// the serializer gives them, the entries ListCounts names.</summary>
         internal static void Fill(GameObject go, int depth)
         {
             foreach (Component c in go.m_Components.ToArray())
@@ -661,9 +662,9 @@ namespace UnityEngine
                         }
                         else if (ft.IsGenericType && Blankable(ft.GetGenericArguments()[0]))
                         {
-                            if (!ListCounts.TryGetValue(key, out need)) continue;
                             IList list = (IList)value;
                             if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(ft));
+                            if (!ListCounts.TryGetValue(key, out need)) continue;
                             for (int i = 0; i < list.Count; i++)
                                 if ((Object)list[i] == null) list[i] = Blank(go, f.Name + i, ft.GetGenericArguments()[0], depth, key);
                             while (list.Count < need) list.Add(Blank(go, f.Name + list.Count, ft.GetGenericArguments()[0], depth, key));
