@@ -64,6 +64,7 @@ public static class Scenes
                 "UI_City/HeadPhoto: UITexture",
                 // MovePos copies the swipe curve from the carousel's own TweenPosition.
                 "UI_PlayerShow: UI_PlayerShow, TweenPosition",
+                "PhotoManager: PhotoManager",
                 "UI_PlayerShow/Effect: ParticleScaler",
                 "UI_Message: UI_Message",
                 "UI_Message: UI_Message.IsCity = true",
@@ -71,6 +72,7 @@ public static class Scenes
                 "UI_Message/PopupList: UILabel",
                 "UI_Message/PopupList: UILabel.text = 全部",
                 "UI_Message/Scroll: UIPanel",
+                "UI_Message/StrText: UIInput, UILabel",
             }
         },
         { "Battle_PVP_1", Battle("Battle_PVP_1", "GameCtrl: GameCtrl.IsNewPlayerTeachInfo = true") },
@@ -154,7 +156,7 @@ public static class Scenes
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
         // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up;
-        // ChangeModel takes its Animation as the actor's ani.
+        // its Animation plays the eat and move clips (ActorBase.ani).
         { "Machine_1001", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1002", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1003", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
@@ -207,6 +209,50 @@ public static class Scenes
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
         { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
+        { "UI_PlayerMain.HeadPhoto", new[] { "UITexture" } },
+        { "UI_PlayerMain.PhotoTextrue", new[] { "UITexture" } },
+        { "UI_PlayerMain.PhotoGrid", new[] { "UIGrid" } },
+        { "UI_PlayerMain.BattleSaveGrid", new[] { "UIGrid" } },
+        { "UI_PlayerMain.BattleSaveItem", new[] { "UI_BattleSaveItem" } },
+        { "UI_PlayerMain.Panel", new[] { "SpringPanel" } },
+        { "UI_PlayerMain.MessageGrid", new[] { "UITable" } },
+        { "UI_PlayerMain.MessageSub", new[] { "UI_MessageSub" } },
+        { "UI_PlayerMain.AddMessage", new[] { "UI_AddMessage" } },
+        { "UI_MessageSub.HeadPhoto", new[] { "UITexture" } },
+        { "UI_MessageSub.Grid", new[] { "UIGrid" } },
+        { "UI_MessageSub.TalkStr", new[] { "UIInput" } },
+        { "UI_AddMessage.Grid", new[] { "UIGrid" } },
+        { "UI_AddMessage.Item", new[] { "UITexture" } },
+        { "UI_HeadPhoto.Grid", new[] { "UIGrid" } },
+        { "UI_MessagePhoto.Grid", new[] { "UIGrid" } },
+        { "UI_MessageItem.PhotoGrid", new[] { "UIGrid" } },
+        { "UI_MessageItem.LikeGrid", new[] { "UIGrid" } },
+        { "UI_MessageItem.UI_MessageSub1", new[] { "UI_MessageSubItem" } },
+        { "UI_MessageItem.UI_MessageSub2", new[] { "UI_MessageSubItem" } },
+        { "UI_FriendInfo.HeadPhoto", new[] { "UITexture" } },
+        { "UI_FriendInfo.PhotoGrid", new[] { "UIGrid" } },
+        { "UI_FriendInfo.PhotoTextrue", new[] { "UITexture" } },
+        { "UI_FriendInfo.BattleSaveGrid", new[] { "UIGrid" } },
+        { "UI_FriendInfo.Panel", new[] { "SpringPanel" } },
+        { "UI_FriendInfo.MessageGrid", new[] { "UITable" } },
+        { "UI_FriendInfo.MessageSub", new[] { "UI_MessageSub" } },
+        { "UI_Friend.UIFriendGrid", new[] { "UIGrid" } },
+        { "UI_Friend.UIFriendItem", new[] { "UI_FriendItem" } },
+        { "UI_FindFriend.Grid", new[] { "UIGrid" } },
+        { "UI_FindFriend.Item", new[] { "UI_FindFriendItem" } },
+        { "UI_LikeList.Grid", new[] { "UIGrid" } },
+        { "UI_LikeList.Item", new[] { "UI_LikeListItem" } },
+        { "UI_LikeList.Camera", new[] { "Camera", "UICamera" } },
+        // The profile screens' row prefabs.
+        { "UI_PhotoItem", new[] { "UITexture" } },
+        { "UI_HeadPhotoItem", new[] { "UITexture" } },
+        { "UI_MessageAddPhotoItem", new[] { "UITexture" } },
+        { "UI_AddMessageItem", new[] { "UITexture" } },
+        { "UI_MessageItem1", new[] { "UI_MessageItem" } },
+        { "UI_MessageItem2", new[] { "UI_MessageItem" } },
+        { "UI_MessageItem3", new[] { "UI_MessageItem" } },
+        { "UI_MessageItem4", new[] { "UI_MessageItem" } },
+        { "UI_BattleSevaItem", new[] { "UI_BattleSaveItem" } },
         { "UI_Shop.Grid", new[] { "UIGrid" } },
         { "UI_Shop.ShopItemPrefab", new[] { "UI_ShopItem" } },
         { "UI_ShopItem.ImgItem", new[] { "UITexture" } },
@@ -239,10 +285,19 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // The tutorial steps (a tap ends one) and the screen guides: one part each, whose tap asks for
+        // the next part; with none there the guide is done.
+        foreach (int id in new[] { 1, 2, 3, 7, 8, 11, 14, 15, 19, 21, 28 })
+            EngineHost.PrefabScripts["Teach_" + id] = new[] { "JackarooClick", "TeachStep" };
+        foreach (string screen in new[] { "UI_Bag", "UI_Friend", "UI_PlayerMain", "UI_Ranking" })
+            EngineHost.PrefabScripts[screen + "_1"] = new[] { "JackarooClick" };
+        EngineHost.ListedOnly.Add(GameGlobal.GameNewPlayerTeachPath);
         // The results screen lists up to ten players.
         EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.
         EngineHost.LeftEmpty.Add("StateMachineInfo.Battle");
+        // nor can a ranking row hold a player: the code hands it its actor (a team row has none).
+        EngineHost.LeftEmpty.Add("UI_PlayerItem.curActorBase");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
         // and up to five stage goals (eat items, players, balls; split; use a skill).

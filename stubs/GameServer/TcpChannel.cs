@@ -82,6 +82,7 @@ namespace GameServer
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { } // stopped before the first accept
         }
 
         private static void Closed(TcpLink link)
@@ -154,6 +155,9 @@ namespace GameServer
                         dropped.Remove(link.UserID);
                         link.Send(Event("CheckDropLine", "DropLinePlayerData", JsonConvert.SerializeObject(drop)));
                     }
+                    break;
+                case "Heart":
+                    link.LastHeart = DateTime.Now;
                     break;
                 case "UpdateGPS":
                     gps[link.UserID] = new double[] { Number(d["lat"]), Number(d["lng"]) };
