@@ -478,6 +478,7 @@ public class SocialJobTests : IDisposable
         row = Assert.Single(friends.ItemList.Values);
         Assert.Equal("Ann", row.Name.text);
         StepUntil(() => row.IsState.text == "在线");
+        Assert.Equal("Ann", OpenProfile(row.OnClick, ann).Name.text);
         friends.Btn_1(On());
         Assert.Empty(friends.ItemList);
     }
