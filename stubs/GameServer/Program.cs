@@ -1,5 +1,6 @@
 // Stands in for the game's server: starts it on the address given as the first argument or in
-// GAMESERVER_ADDRESS (127.0.0.1 when neither is set) and runs until Ctrl+C.
+// GAMESERVER_ADDRESS (127.0.0.1 when neither is set), asks the master of each new free-for-all
+// room for two bots, and runs until Ctrl+C.
 using System;
 using System.Threading;
 
@@ -13,6 +14,7 @@ namespace GameServer
             if (string.IsNullOrEmpty(address))
                 address = "127.0.0.1";
 
+            TcpChannel.BotSeats = 2;
             Server.Start(address);
             Console.WriteLine("Game server stand-in on " + address + ", HTTP port " + HttpChannel.Port + ". Ctrl+C stops it.");
 

@@ -19,7 +19,7 @@ namespace GameServer
         /// <summary>Round length in seconds, counted down by the client from UpdateTime_CMD; tests shorten it.</summary>
         public static int RoundSeconds = 300;
 
-        /// <summary>Bots the master of a new room is asked to add (AddOtherMachine); none unless a test sets it.</summary>
+        /// <summary>Bots the master of a new room is asked to add (AddOtherMachine); none unless the program or a test sets it.</summary>
         public static int BotSeats = 0;
 
         private static readonly object sync = new object();
