@@ -109,6 +109,7 @@ public class GameCtrl : MonoBehaviour
                 GameGlobal.EatBallsNum = 0;
                 GameGlobal.UseSplitNum = 0;
                 GameGlobal.UseSkillList.Clear();
+                WebSocketClient.IsEnd = true;
                 GameGlobal.ScenesAudioSound = GameGlobal.GetGameObject();
                 GameGlobal.ScenesAudioSound.mute = !GameGlobal.Music;
                 GameGlobal.SKillJoystick = GameObject.Find("Skill_Joystick").gameObject;

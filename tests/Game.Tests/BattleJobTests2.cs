@@ -391,7 +391,8 @@ public class BattleJobTests2 : IDisposable
 
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
     // opens the skill screen, a plain stage loads its map with its round time; the stick runs the
-    // hero over the goals' 20 balls and 2 items, the server pays the first clear and the result shows.
+    // hero over the goals' 20 balls and 2 items (also after an online round ended), the server pays
+    // the first clear and the result shows.
     [Fact]
     public void StageFromTheLevelMapToItsScene()
     {
@@ -412,6 +413,7 @@ public class BattleJobTests2 : IDisposable
 
         Hero.playerData.battleData.CanAttackBattleIDList.Add(10102);
         lock (State.Lock) State.Find(1).battleData.CanAttackBattleIDList.Add(10102);
+        WebSocketClient.IsEnd = false; // as an online round's end leaves it
         second.GoPVE(On());
         Assert.Equal("1吞噬2个道具", map.Term[0].text);
         map.GoPVE();
