@@ -193,6 +193,9 @@ public static class Scenes
             }
         },
         { "Effect_go", new[] { "FollowNode" } },
+        // The homing projectiles of the bomb and bubble skills.
+        { "Effect_skill_zhadan", new[] { "ZhadanFly" } },
+        { "Effect_shuiqiutuowei", new[] { "ZhadanFly" } },
         { "FlyEffect", new[] { "Fly" } },
         { "Effect_hudun", new[] { "ParticleScaler" } },
         { "Effect_jiasu", new[] { "ParticleScaler" } },
