@@ -59,8 +59,8 @@ public class TutorialTests : IDisposable
 
     // Job 5: registering loads battle 10101 with step 1 shown and the stick locked; a tap ends a
     // step, eating to size 5 shows the next, the stage's goal the next; each tap tells the server;
-    // the City then shows the step after the battle, and the next login goes to City. The bag's
-    // guide is done after its tap and is kept for this player.
+    // clearing the stage unlocks the next one; the City then shows the step after the battle, and
+    // the next login goes to City. The bag's guide is done after its tap and is kept for this player.
     [Fact]
     public void TutorialStepsThenScreenGuide()
     {
@@ -81,6 +81,9 @@ public class TutorialTests : IDisposable
         // The results screen refreshes the player's data first.
         PlayerData before = Hero.playerData;
         BattleJobTests.Until(() => Hero.playerData != before);
+        // Clearing it unlocks the next stage on both sides.
+        Assert.Contains(10102, Hero.playerData.battleData.CanAttackBattleIDList);
+        lock (State.Lock) Assert.Contains(10102, State.Find(id).battleData.CanAttackBattleIDList);
         shown.Add(Tap());
         Object.FindObjectOfType<UI_BattleFinsh>().ReturnCity();
         shown.Add(Tap());
