@@ -106,6 +106,11 @@ public static class Scenes
             "Hero: ActorBase.curUI_PlayerItem = none",
             "Hero: Transform.tag = Player",
             "Hero: HeroCtrl.IsRealHero = true",
+            // The camera looks down on the hero: a skill dragged onto the field lands where it sees.
+            "Hero/Main Camera: Camera",
+            "Hero/Main Camera: Transform.tag = MainCamera",
+            "Hero/Main Camera: Transform.localPosition = 0, 20, 0",
+            "Hero/Main Camera: Transform.localEulerAngles = 90, 0, 0",
             // The stick moves the hero and tells HeroCtrl (EasyTouch's Inspector events).
             "Hero: ActorBase.curJoystick = @Joystick",
             "Joystick: ETCJoystick.directTransform = @Hero",

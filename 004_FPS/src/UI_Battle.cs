@@ -92,7 +92,7 @@ public class UI_Battle : MonoBehaviour {
 		//  展示技能的图片
 		for( int i = 0 ; i < SkillList.Count ; i++ )
 		{
-			SkillList[i].transform.GetChild(0).gameObject.GetComponent<DragDropItem>().enabled = false;
+			SkillList[i].transform.GetChild(0).gameObject.GetComponent<DragDropItem>().enabled = true;
 			// QuickSkillBag is indexed by slot, so it needs at least as many entries as SkillList.
 			// An entry of -1 marks an empty slot.
 			int index = Hero.playerData.QuickSkillBag[i];

@@ -256,7 +256,17 @@ namespace GameServer
                     if (bagIndex < 0 || bagIndex >= sent.SkillBag.items.Count) break;
                     d["SkillDefID"] = sent.SkillBag.items[bagIndex].DefId.ToString();
                     d["SkillLevel"] = "1";
+                    room.Objects[root].data["SkillPoint"] = Math.Max(0, room.Get(root, "SkillPoint") - SkillParser.SkillDefInfos[sent.SkillBag.items[bagIndex].DefId].CostPoint).ToString();
                     room.Send(p);
+                    if (d.ContainsKey("Pos_X"))
+                    {
+                        // A mine: dropped where the player asked.
+                        SceneObjectData mine = new SceneObjectData();
+                        mine.data["PrefabName"] = "Out_Item_3";
+                        foreach (string key in new[] { "Pos_X", "Pos_Y", "Pos_Z" }) mine.data[key] = d[key];
+                        Add(room, mine);
+                        room.Send(CreateObj(new List<SceneObjectData> { mine }));
+                    }
                     break;
                 case "AddAttackFriend":
                     int target = int.Parse(d["TargetActorID"]);

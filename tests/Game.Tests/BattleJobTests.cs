@@ -370,36 +370,109 @@ public class BattleJobTests : IDisposable
         lock (State.Lock) Assert.Throws<InvalidOperationException>(() => ServerRoom());
     }
 
-    // Job 11: with no skill point the quick slot shows the code's message; an eaten item gives a
-    // point, the speed slot spends it: Item_2 speeds the stick up on this side, shows on the other,
-    // and ends after the skill's time.
+    // Job 11: with no skill point the quick slot shows the code's message. Each use is paid with
+    // the points of eaten items, here and on the server, and seen by the other player. The shield
+    // takes the blast of the mine dropped behind the hero; the speed slot speeds the stick up; the
+    // magnet pulls a ball from afar; speed and magnet end after the skill's time.
     [Fact]
-    public void QuickSlotSkillPaysPointsAndEnds()
+    public void QuickSlotSkillsPayPointsActAndEnd()
     {
         GameGlobal.IsItem = true;
-        SignIn("a", 40001, 40002);
+        SignIn("a", 40001, 40002, 40003, 40008);
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
-        UI_ItemUse slot = GameObject.Find("UI_Battle/SkillList1/Item2").GetComponent<UI_ItemUse>();
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
         Hero.playerData.SkillBag.SkillPoint = 0;
 
-        slot.UseItem();
+        Slot(1).GetComponent<UI_ItemUse>().UseItem();
         Assert.Equal("技能点不够，无法使用", Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
 
-        b.Send(Place("Item", hero.transform.position));
-        Until(() => Hero.playerData.SkillBag.SkillPoint == 1);
+        Use(b, hero, 0, false);
+        Until(() => hero.GetComponent<Item_1>() != null);
+        Use(b, hero, 2, false);
+        Until(() => GameObject.FindGameObjectsWithTag("Out_Item_3").Length == 1);
+        GameObject mine = GameObject.FindGameObjectsWithTag("Out_Item_3")[0];
+        Assert.Equal(2, Vector3.Distance(mine.transform.position, hero.transform.position), 1);
+        Assert.Single(ServerObjects("Out_Item_3"));
+        hero.transform.position = mine.transform.position;
+        Until(() => mine == null && hero.GetComponent<Item_1>() == null && ServerObjects("Out_Item_3").Count == 0);
+
         float speed = stick.tmSpeed;
-        slot.UseItem();
-        Until(() => hero.GetComponent<Item_2>() != null && Hero.playerData.SkillBag.SkillPoint == 0);
-        Assert.Equal("40002", b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"]);
+        Use(b, hero, 1, false);
+        Until(() => hero.GetComponent<Item_2>() != null);
         EngineHost.Step(1f / 30);
         Assert.True(stick.tmSpeed > speed);
+        Use(b, hero, 3, false);
+        Until(() => hero.GetComponent<Item_8>() != null);
+        b.Send(Place("TriggerBall", hero.transform.position + new Vector3(4, 0, 0), 30));
+        Until(() => hero.BodySize >= 30);
         Seconds(7);
         Assert.Null(hero.GetComponent<Item_2>());
+        Assert.Null(hero.GetComponent<Item_8>());
         Assert.Equal(speed, stick.tmSpeed, 2);
+    }
+
+    // Job 11, dragged onto the field next to the other player: the missile and the bubble fly to it
+    // and hit (the bubble traps the hero beside it), the chain and the slow are sent at it; each
+    // hits it here, is paid here and on the server, and ends after the skill's time.
+    [Fact]
+    public void DraggedSlotSkillsHitTheOtherPlayerAndEnd()
+    {
+        GameGlobal.IsItem = true;
+        SignIn("a", 40005, 40009, 40006, 40007);
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
+        // It stands 3 from the hero, inside the reach of the ground the camera sees.
+        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+        move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = hero.transform.position.x + 3, Pos_Z = hero.transform.position.z, Rot_W = 1 });
+        b.Send(move, 1);
+        Until(() => Vector3.Distance(other.transform.position, hero.transform.position) < 3.5f);
+
+        Type[] effects = { typeof(Item_5), typeof(Item_9), typeof(Item_6), typeof(Item_7) };
+        for (int i = 0; i < 4; i++)
+        {
+            Use(b, hero, i, true);
+            Until(() => other.GetComponent(effects[i]) != null);
+        }
+        Assert.NotNull(hero.GetComponent<Item_ShuiPao>());
+        Seconds(5);
+        Assert.All(effects, e => Assert.Null(other.GetComponent(e)));
+        Until(() => hero.GetComponent<Item_ShuiPao>() == null);
+    }
+
+    static GameObject Slot(int i)
+    {
+        return GameObject.Find("UI_Battle/SkillList" + i + "/Item" + (i + 1));
+    }
+
+    /// <summary>The other player drops items on the hero until it has the slot's points; the slot
+    /// is clicked or dragged; the points are paid here and on the server, and the other player
+    /// hears of the skill.</summary>
+    static void Use(Peer b, ActorBase hero, int slot, bool drag)
+    {
+        int skill = Hero.playerData.SkillBag.items[Hero.playerData.QuickSkillBag[slot]].DefId;
+        int cost = MiteVia.SkillParser.SkillDefInfos[skill].CostPoint;
+        while (Hero.playerData.SkillBag.SkillPoint < cost)
+        {
+            int had = Hero.playerData.SkillBag.SkillPoint;
+            b.Send(Place("Item", hero.transform.position));
+            Until(() => Hero.playerData.SkillBag.SkillPoint > had);
+        }
+        int before = Hero.playerData.SkillBag.SkillPoint;
+        if (drag)
+        {
+            Slot(slot).SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+            Slot(slot).SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+        }
+        else Slot(slot).GetComponent<UI_ItemUse>().UseItem();
+        Assert.Equal(skill.ToString(), b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"]);
+        Until(() => Hero.playerData.SkillBag.SkillPoint == before - cost);
+        lock (State.Lock) Assert.Equal(before - cost, ServerRoom().Get(hero.ActorID, "SkillPoint"));
     }
 
     static List<ActorBase> Bots()
