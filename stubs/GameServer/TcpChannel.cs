@@ -256,7 +256,9 @@ namespace GameServer
                     if (bagIndex < 0 || bagIndex >= sent.SkillBag.items.Count) break;
                     d["SkillDefID"] = sent.SkillBag.items[bagIndex].DefId.ToString();
                     d["SkillLevel"] = "1";
-                    room.Objects[root].data["SkillPoint"] = Math.Max(0, room.Get(root, "SkillPoint") - SkillParser.SkillDefInfos[sent.SkillBag.items[bagIndex].DefId].CostPoint).ToString();
+                    SkillDef used;
+                    if (SkillParser.SkillDefInfos.TryGetValue(sent.SkillBag.items[bagIndex].DefId, out used))
+                        room.Objects[root].data["SkillPoint"] = Math.Max(0, room.Get(root, "SkillPoint") - used.CostPoint).ToString();
                     room.Send(p);
                     if (d.ContainsKey("Pos_X"))
                     {
