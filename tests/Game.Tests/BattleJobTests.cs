@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -125,62 +126,17 @@ public class BattleJobTests : IDisposable
         return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single(r => r.Members.Any(m => m.UserID == 1));
     }
 
-    /// <summary>The second player: the client's own PeerLinkNB, bound to its user.</summary>
-    public class Peer
+    /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
+    static PK_FPS_JoinRoomRand_CMD Join(Peer b)
     {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID;
-
-        public Peer(int userId)
-        {
-            UserID = userId;
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Until(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", "P" + userId));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        /// <summary>Steps the game's frames (the first player) until this peer got a matching packet.</summary>
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Until(() =>
-            {
-                Link.Poll();
-                return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null;
-            });
-            Got.Remove(found);
-            return found;
-        }
-
-        /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
-        public PK_FPS_JoinRoomRand_CMD Join()
-        {
-            PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
-            pk.roomData.RoomCreateType = "MiteVia";
-            pk.roomData.MapName = "Battle_PVP_1";
-            pk.roomData.IsItem = true;
-            pk.roomData.roomType = GameGlobal.roomtype;
-            pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
-            Send(pk);
-            return Take<PK_FPS_JoinRoomRand_CMD>();
-        }
-    }
-
-    public static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
+        PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + b.UserID };
+        pk.roomData.RoomCreateType = "MiteVia";
+        pk.roomData.MapName = "Battle_PVP_1";
+        pk.roomData.IsItem = true;
+        pk.roomData.roomType = GameGlobal.roomtype;
+        pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = b.UserID });
+        b.Send(pk);
+        return b.Take<PK_FPS_JoinRoomRand_CMD>();
     }
 
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
@@ -199,7 +155,7 @@ public class BattleJobTests : IDisposable
         Assert.InRange(ServerObjects("TriggerBall").Count + ServerObjects("Item").Count, 1250, 1300);
 
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        PK_FPS_JoinRoomRand_CMD joined = Join(b);
         Assert.Equal("False", joined.data["IsMaster"]);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Assert.Equal("OtherPlayer", GameGlobal.OtherPlayerList[joined.ActorID].tag);
@@ -248,7 +204,7 @@ public class BattleJobTests : IDisposable
         SignIn("a");
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        PK_FPS_JoinRoomRand_CMD joined = Join(b);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
@@ -297,7 +253,7 @@ public class BattleJobTests : IDisposable
         SignIn("a");
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        PK_FPS_JoinRoomRand_CMD joined = Join(b);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Seconds(4);
         Assert.Null(hero.GetComponent<Item_12>());
@@ -342,7 +298,7 @@ public class BattleJobTests : IDisposable
         lock (State.Lock) State.CreateAccount("b").PlayerName = "P2";
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        PK_FPS_JoinRoomRand_CMD joined = Join(b);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         UI_BattleFinsh finish = EndRound();
@@ -378,7 +334,7 @@ public class BattleJobTests : IDisposable
         SignIn("a", 40001, 40002);
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        PK_FPS_JoinRoomRand_CMD joined = Join(b);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         UI_ItemUse slot = GameObject.Find("UI_Battle/SkillList1/Item2").GetComponent<UI_ItemUse>();
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();

@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -92,14 +93,6 @@ public class BattleJobTests2 : IDisposable
         return toast == null ? null : toast.CurLabel.text;
     }
 
-    static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
-    }
-
     static string Info(int userId)
     {
         PlayerData_Send ps = new PlayerData_Send { _id = userId };
@@ -107,42 +100,11 @@ public class BattleJobTests2 : IDisposable
         return JsonConvert.SerializeObject(ps);
     }
 
-    /// <summary>Player 2: the client's own PeerLinkNB, bound to its user.</summary>
-    class Peer
+    /// <summary>Player 2, "b".</summary>
+    static Peer NewPeer()
     {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID = 2;
-
-        public Peer()
-        {
-            lock (State.Lock) State.CreateAccount("b").PlayerName = "b";
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Until(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", "2", "PlayerName", "b"));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        /// <summary>Steps the game's frames until this peer got a matching packet.</summary>
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Until(() => { Link.Poll(); return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null; });
-            Got.Remove(found);
-            return found;
-        }
-
-        public PK_FPS_Global_CMD TakeEvent(string name)
-        {
-            return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
-        }
+        lock (State.Lock) State.CreateAccount("b").PlayerName = "b";
+        return new Peer(2, "b");
     }
 
     static Room ServerRoom(int id)
@@ -178,7 +140,7 @@ public class BattleJobTests2 : IDisposable
         int room = WebSocketClient.JoinRoomID;
         Assert.Equal(RoomType.竞技练习场, ServerRoom(room).Data.roomType);
 
-        Peer b = new Peer();
+        Peer b = NewPeer();
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         Assert.Equal(GameGlobal.MapName, b.TakeEvent("UpdateMap").data["MapName"]);
         Assert.Equal("b", lobby.OtherPlayerItemList[1].Name.text);
@@ -261,7 +223,7 @@ public class BattleJobTests2 : IDisposable
     {
         SignIn();
         Hero.playerData.FriendInfo.FriendList_Good[2] = new MiteVia.FriendData { UserID = 2, Name = "b" };
-        Peer b = new Peer();
+        Peer b = NewPeer();
         Object.FindObjectOfType<UI_City>().YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
         gameEnum.Props1(On());
@@ -307,7 +269,7 @@ public class BattleJobTests2 : IDisposable
     public void InvitationYesEntersTheRoomNoDismisses()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         PK_FPS_Global_CMD call = Event("InvitePlayer", "TargetUserID", "1", "MapName", "Battle_PVP_1", "GameIndex", "0", "PlayerName", "b");
         b.Send(call);
@@ -340,7 +302,7 @@ public class BattleJobTests2 : IDisposable
     public void RoomListJoinsAndTheMasterChangingModeKicks()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         Object.FindObjectOfType<UI_City>().YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
@@ -422,7 +384,7 @@ public class BattleJobTests2 : IDisposable
         EngineHost.Step(1f / 30);
         float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>((string)typeof(GameCtrl).GetField("SoundStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ctrl))));
         Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
-        Peer b = new Peer();
+        Peer b = NewPeer();
         PK_FPS_JoinRoomRand_CMD join = new PK_FPS_JoinRoomRand_CMD { PlayerName = "b" };
         join.roomData.RoomCreateType = "MiteVia_OnLinePVE_Chinese";
         join.roomData.MapName = "Battle_PVP_1";

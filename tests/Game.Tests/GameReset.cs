@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection.Emit;
 using Common;
 using FPS;
 using MiteVia;
 using UnityEngine;
+using Xunit;
 
 /// <summary>The common start of the tests that run the game: its objects gone and its statics as a
 /// fresh process has them, so no test sees what the one before left (a link's queued packets, the
@@ -38,5 +41,70 @@ static class GameReset
             try { GameServer.Server.Start("127.0.0.1"); break; }
             catch (Exception) when (i < 900) { try { GameServer.Server.Stop(); } catch (Exception) { } System.Threading.Thread.Sleep(200); }
         }
+    }
+}
+
+/// <summary>A second player: the client's own PeerLinkNB, bound to its user. Its waits step the
+/// game's frames (the first player, where a test runs one) until the answer is there.</summary>
+class Peer
+{
+    public PeerLinkNB Link = new PeerLinkNB(2048000);
+    public List<IMapPacket> Got = new List<IMapPacket>();
+    public int UserID;
+
+    public Peer(int userId, string name = null)
+    {
+        UserID = userId;
+        Link.OnRecv = (sender, packet) => Got.Add(packet);
+        Link.Connect("127.0.0.1", 9999);
+        Wait(() => Link.Connected);
+        Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", name ?? "P" + userId));
+    }
+
+    public void Send(IMapPacket packet, byte sendOther = 0)
+    {
+        packet.userID = UserID;
+        packet.SendOther = sendOther;
+        Link.Send(packet);
+    }
+
+    void Wait(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(30);
+        while (!done() && DateTime.Now < end)
+        {
+            EngineHost.Step(1f / 30);
+            System.Threading.Thread.Sleep(33); // game time no faster than the server's real-time clock
+            if (Link.Connected) Link.Poll();
+        }
+        Assert.True(done());
+    }
+
+    public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
+    {
+        T found = default(T);
+        Wait(() => (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null);
+        Got.Remove(found);
+        return found;
+    }
+
+    public PK_FPS_Global_CMD TakeEvent(string name)
+    {
+        return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
+    }
+
+    /// <summary>Waits until the server handled everything this peer sent.</summary>
+    public void Sync()
+    {
+        Send(Event("CheckOnline", "TargetUserID", "0"));
+        TakeEvent("CheckOnline");
+    }
+
+    public static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
+    {
+        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
+        p.data["Event"] = name;
+        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
+        return p;
     }
 }

@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 
 public class ServerTcpTests : IDisposable
 {
@@ -23,69 +24,6 @@ public class ServerTcpTests : IDisposable
     {
         Server.Stop();
         TcpChannel.RoundSeconds = 300;
-    }
-
-    // One player's end of the battle channel: the client's own PeerLinkNB, bound to its user.
-    class Peer
-    {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID;
-
-        public Peer(int userId)
-        {
-            UserID = userId;
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Wait(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", "P" + userId));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        public void Wait(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            while (!done() && DateTime.Now < end)
-            {
-                if (Link.Connected) Link.Poll();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
-        }
-
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Wait(() => (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null);
-            Got.Remove(found);
-            return found;
-        }
-
-        /// <summary>Waits until the server handled everything this peer sent.</summary>
-        public void Sync()
-        {
-            Send(Event("CheckOnline", "TargetUserID", "0"));
-            TakeEvent("CheckOnline");
-        }
-
-        public PK_FPS_Global_CMD TakeEvent(string name)
-        {
-            return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
-        }
-    }
-
-    static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
     }
 
     static List<SceneObjectData> Objects(PK_FPS_CreateObj_CMD p)
