@@ -126,19 +126,6 @@ public class BattleJobTests : IDisposable
         return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single(r => r.Members.Any(m => m.UserID == 1));
     }
 
-    /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
-    static PK_FPS_JoinRoomRand_CMD Join(Peer b)
-    {
-        PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + b.UserID };
-        pk.roomData.RoomCreateType = "MiteVia";
-        pk.roomData.MapName = "Battle_PVP_1";
-        pk.roomData.IsItem = true;
-        pk.roomData.roomType = GameGlobal.roomtype;
-        pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = b.UserID });
-        b.Send(pk);
-        return b.Take<PK_FPS_JoinRoomRand_CMD>();
-    }
-
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
     // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
     // the master; the round clock ends in the ranking.
@@ -155,7 +142,7 @@ public class BattleJobTests : IDisposable
         Assert.InRange(ServerObjects("TriggerBall").Count + ServerObjects("Item").Count, 1250, 1300);
 
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = Join(b);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Assert.Equal("False", joined.data["IsMaster"]);
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Assert.Equal("OtherPlayer", GameGlobal.OtherPlayerList[joined.ActorID].tag);
@@ -204,7 +191,7 @@ public class BattleJobTests : IDisposable
         SignIn("a");
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = Join(b);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
@@ -253,7 +240,7 @@ public class BattleJobTests : IDisposable
         SignIn("a");
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = Join(b);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Seconds(4);
         Assert.Null(hero.GetComponent<Item_12>());
@@ -298,7 +285,7 @@ public class BattleJobTests : IDisposable
         lock (State.Lock) State.CreateAccount("b").PlayerName = "P2";
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = Join(b);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         UI_BattleFinsh finish = EndRound();
@@ -334,7 +321,7 @@ public class BattleJobTests : IDisposable
         SignIn("a", 40001, 40002);
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = Join(b);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         UI_ItemUse slot = GameObject.Find("UI_Battle/SkillList1/Item2").GetComponent<UI_ItemUse>();
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();

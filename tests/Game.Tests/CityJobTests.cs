@@ -509,7 +509,7 @@ public class CityJobTests : IDisposable
     {
         EnterCity(SignedToday);
         BattleJobTests.EnterPVP();
-        BattleJobTests.Peer other = new BattleJobTests.Peer(2);
+        Peer other = new Peer(2);
         other.Join();
         UI_Confirm ask = Resume();
         Assert.Equal("你所进行游戏并没有结束,是否继续游戏?", ask.ConfirmTxt.text);

@@ -5,6 +5,7 @@ using System.Reflection.Emit;
 using Common;
 using FPS;
 using MiteVia;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -91,6 +92,19 @@ class Peer
     public PK_FPS_Global_CMD TakeEvent(string name)
     {
         return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
+    }
+
+    /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
+    public PK_FPS_JoinRoomRand_CMD Join()
+    {
+        PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
+        pk.roomData.RoomCreateType = "MiteVia";
+        pk.roomData.MapName = "Battle_PVP_1";
+        pk.roomData.IsItem = true;
+        pk.roomData.roomType = GameGlobal.roomtype;
+        pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
+        Send(pk);
+        return Take<PK_FPS_JoinRoomRand_CMD>();
     }
 
     /// <summary>Waits until the server handled everything this peer sent.</summary>
