@@ -15,9 +15,13 @@ namespace UnityEngine
 
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
         /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
-        /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts a blank
-        /// GameObject field of that script carries.</summary>
+        /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts (or engine
+        /// components) a blank GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
+
+        /// <summary>Resources folders ("Prefab/Teach/") whose prefabs exist only as PrefabScripts lists them:
+        /// Resources.Load gives null for the others.</summary>
+        public static HashSet<string> ListedOnly = new HashSet<string>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -719,7 +723,10 @@ namespace UnityEngine
             if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
             {
                 foreach (string s in scripts)
-                    if (FindScriptType(s) != null) AddWithRequired(child, FindScriptType(s));
+                {
+                    Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
+                    if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
+                }
                 if (depth + 1 < FillDepth) Fill(child, depth + 1);
             }
             if (type == typeof(GameObject)) return child;
