@@ -209,6 +209,8 @@ public class BattleJobTests : IDisposable
         GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
         Until(() => Vector3.Distance(other.transform.position, new Vector3(20, 0, 20)) < 0.5f);
 
+        // Off the square the balls lie in (±40), so the grown hero eats no more before it shrinks.
+        hero.transform.position = new Vector3(60, 0, 60);
         int size = hero.BodySize;
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
