@@ -193,6 +193,9 @@ public static class Scenes
             }
         },
         { "Effect_go", new[] { "FollowNode" } },
+        // The homing projectiles of the bomb and bubble skills.
+        { "Effect_skill_zhadan", new[] { "ZhadanFly" } },
+        { "Effect_shuiqiutuowei", new[] { "ZhadanFly" } },
         { "FlyEffect", new[] { "Fly" } },
         { "Effect_hudun", new[] { "ParticleScaler" } },
         { "Effect_jiasu", new[] { "ParticleScaler" } },
@@ -204,6 +207,7 @@ public static class Scenes
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
         // "Type.field": what a GameObject field of a prefab's script holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
+        { "UI_LevelMap.Grid", new[] { "UIGrid" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
         { "UI_BattleFinsh.Item_GetLabel", new[] { "UILabel" } },
         { "UI_PlayerMain.HeadPhoto", new[] { "UITexture" } },

@@ -66,7 +66,7 @@ public class SocialJobTests : IDisposable
         LogIn(name);
         if (Hero.playerData.UseMachineDefID == 0)
         {
-            UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+            UI_Login login = Find<UI_Login>();
             login.Btn_1(On());
             login.Name.value = name;
             login.Register();
@@ -76,7 +76,7 @@ public class SocialJobTests : IDisposable
             Restart();
             LogIn(name);
         }
-        StepUntil(() => Application.loadedLevelName == "City" && UnityEngine.Object.FindObjectOfType<UI_City>() != null && WebSocketClient.Link.Connected);
+        StepUntil(() => Application.loadedLevelName == "City" && Find<UI_City>() != null && WebSocketClient.Link.Connected);
         Settle();
         return Hero.playerData._id;
     }
@@ -105,11 +105,21 @@ public class SocialJobTests : IDisposable
         lock (State.Lock) return State.Players[userId];
     }
 
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static void Frame()
+    {
+        EngineHost.Step(1f / 30f);
+    }
+
     static T Open<T>(string name) where T : MonoBehaviour
     {
         GameGlobal.OpenInterface(name);
-        EngineHost.Step(1f / 30f);
-        return UnityEngine.Object.FindObjectOfType<T>();
+        Frame();
+        return Find<T>();
     }
 
     static UIToggle On()
@@ -142,10 +152,12 @@ public class SocialJobTests : IDisposable
         main.Close();
         StepUntil(() => Hero.playerData.SignName == "hi all");
 
-        Assert.Null(UnityEngine.Object.FindObjectOfType<UI_PlayerMain>());
+        Assert.Null(Find<UI_PlayerMain>());
         Assert.Equal("hi all", Hero.playerData.SignName);
         Assert.Equal("hi all", OnServer(ann).SignName);
         Assert.Equal("", OnServer(bob).SignName);
+        EnterCity("Bob");
+        Assert.Equal("hi all", OpenProfile(ann).SignName.text);
     }
 
     [Fact]
@@ -157,7 +169,7 @@ public class SocialJobTests : IDisposable
         main.OpenSetTalk();
         UI_PlayTalk talk = main.PlayTalk;
         talk.Button();
-        for (int i = 0; i < 60; i++) EngineHost.Step(1f / 30f);
+        for (int i = 0; i < 60; i++) Frame();
         talk.Button();
         Assert.NotEqual("", talk.TalkStr);
         talk.PlayBtn();
@@ -169,6 +181,11 @@ public class SocialJobTests : IDisposable
         Assert.Equal("2", main.Audlabel.text);
         main.PlayTalkSound();
         Assert.True(GameGlobal.ScenesAudioSound.mute);
+        EnterCity("Bob");
+        UI_FriendInfo info = OpenProfile(ann);
+        Assert.False(GameGlobal.ScenesAudioSound.mute);
+        info.PlaySound();
+        Assert.True(GameGlobal.ScenesAudioSound.mute);
     }
 
     [Fact]
@@ -178,21 +195,23 @@ public class SocialJobTests : IDisposable
         int ann = EnterCity("Ann");
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         main.Btn_2(On());
-        PhotoGallery.Picture = Png;
-        try { main.BrowseImage(); } finally { PhotoGallery.Picture = null; }
-        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
-
-        Assert.Single(OnServer(ann).PhotoList);
-        UI_PhotoItem item = Assert.Single(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
-        item.Toggle();
-        Assert.Equal("1 / 1", main.PhotoNum.text);
+        Upload(main);
+        Upload(main);
+        Assert.Equal(2, OnServer(ann).PhotoList.Count);
+        main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>()[1].Toggle();
+        Assert.Equal("2 / 2", main.PhotoNum.text);
         Assert.Equal(4, main.PhotoTextrue.GetComponent<UITexture>().mainTexture.width);
 
+        string kept = OnServer(ann).PhotoList[0].PhotoStr;
         main.DelPhoto();
-        StepUntil(() => Hero.playerData.PhotoList.Count == 0);
-        Assert.Empty(OnServer(ann).PhotoList);
-        Assert.Empty(Hero.playerData.PhotoList);
-        Assert.Empty(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
+        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
+        Assert.Equal(kept, Assert.Single(OnServer(ann).PhotoList).PhotoStr);
+        Assert.Single(main.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
+        EnterCity("Bob");
+        UI_FriendInfo info = OpenProfile(ann);
+        info.Btn_2(On());
+        Frame();
+        Assert.Single(info.PhotoGrid.GetComponentsInChildren<UI_PhotoItem>());
     }
 
     [Fact]
@@ -201,9 +220,7 @@ public class SocialJobTests : IDisposable
         EnterCity("Bob");
         int ann = EnterCity("Ann");
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
-        PhotoGallery.Picture = Png;
-        try { main.BrowseImage(); } finally { PhotoGallery.Picture = null; }
-        StepUntil(() => Hero.playerData.PhotoList.Count == 1);
+        Upload(main);
         UI_HeadPhoto heads = Open<UI_HeadPhoto>("UI_HeadPhoto");
         UI_HeadPhotoItem photo = Assert.Single(heads.Grid.GetComponentsInChildren<UI_HeadPhotoItem>());
         photo.Btn();
@@ -213,7 +230,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(picture, OnServer(ann).HeadPhoto);
         Assert.Equal(picture, Hero.playerData.HeadPhoto);
         Assert.True(heads.Grid.GetComponentInChildren<UI_HeadPhotoItem>().IsUse.activeSelf);
-        Assert.Equal(4, UnityEngine.Object.FindObjectOfType<UI_City>().HeadPhoto.GetComponent<UITexture>().mainTexture.width);
+        Assert.Equal(4, Find<UI_City>().HeadPhoto.GetComponent<UITexture>().mainTexture.width);
 
         UI_HeadPhotoItem builtIn = new GameObject("Head").AddComponent<UI_HeadPhotoItem>();
         builtIn.HeadIndex = 2;
@@ -222,6 +239,8 @@ public class SocialJobTests : IDisposable
         Assert.Equal("###head_2", OnServer(ann).HeadPhoto);
         Assert.Equal("###head_2", Hero.playerData.HeadPhoto);
         Assert.Equal("head_2", main.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
+        EnterCity("Bob");
+        Assert.Equal("head_2", OpenProfile(ann).HeadPhoto.GetComponent<UITexture>().mainTexture.name);
     }
 
     static void Upload(UI_PlayerMain main)
@@ -238,8 +257,8 @@ public class SocialJobTests : IDisposable
         main.OpenAddMessage();
         UI_AddMessage add = main.AddMessage.GetComponent<UI_AddMessage>();
         add.OpnePhoto();
-        EngineHost.Step(1f / 30f);
-        UI_MessagePhoto picker = UnityEngine.Object.FindObjectOfType<UI_MessagePhoto>();
+        Frame();
+        UI_MessagePhoto picker = Find<UI_MessagePhoto>();
         UI_MessageAddPhotoItem[] cells = picker.Grid.GetComponentsInChildren<UI_MessageAddPhotoItem>();
         foreach (int i in photos)
             cells[i].Toggle(On());
@@ -253,7 +272,7 @@ public class SocialJobTests : IDisposable
 
     static UI_MessageItem[] Feed(GameObject grid)
     {
-        EngineHost.Step(1f / 30f);
+        Frame();
         return grid.GetComponentsInChildren<UI_MessageItem>();
     }
 
@@ -287,11 +306,7 @@ public class SocialJobTests : IDisposable
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         Post(main, "from bob", true);
         int ann = EnterCity("Ann");
-        UI_Friend friends = Open<UI_Friend>("UI_Friend");
-        friends.FinFriend.value = "Bob";
-        friends.AddFriend();
-        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
-        friends.Close();
+        Follow("Bob", bob);
         main = Open<UI_PlayerMain>("UI_PlayerMain");
         Post(main, "from ann", true);
         main.Btn_4(On());
@@ -320,7 +335,12 @@ public class SocialJobTests : IDisposable
         main.YesDel(0);
         StepUntil(() => Hero.playerData.MessageList.Count == 0);
         Assert.Empty(OnServer(ann).MessageList);
-        Assert.Single(OnServer(bob).MessageList);
+        EnterCity("Bob");
+        main = Open<UI_PlayerMain>("UI_PlayerMain");
+        main.Btn_4(On());
+        bobs = Assert.Single(Feed(main.MessageGrid));
+        Assert.Equal("Ann : nice", bobs.UI_MessageSub1.GetComponent<UI_MessageSubItem>().MessageStr.text);
+        Assert.Equal(1, bobs.LikeGrid.transform.childCount);
     }
 
     [Fact]
@@ -385,9 +405,9 @@ public class SocialJobTests : IDisposable
     static UI_FriendInfo OpenProfile(Action entry, int userId)
     {
         entry();
-        StepUntil(() => UnityEngine.Object.FindObjectOfType<UI_FriendInfo>() != null && GameGlobal.OtherPlayerData._id == userId);
-        EngineHost.Step(1f / 30f);
-        return UnityEngine.Object.FindObjectOfType<UI_FriendInfo>();
+        StepUntil(() => Find<UI_FriendInfo>() != null && GameGlobal.OtherPlayerData._id == userId);
+        Frame();
+        return Find<UI_FriendInfo>();
     }
 
     static UI_FriendInfo OpenProfile(int userId)
@@ -404,7 +424,7 @@ public class SocialJobTests : IDisposable
         friends.AddFriend();
         StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(userId));
         friends.Close();
-        EngineHost.Step(1f / 30f);
+        Frame();
     }
 
     [Fact]
@@ -420,9 +440,9 @@ public class SocialJobTests : IDisposable
         UI_PlayerMain main = Open<UI_PlayerMain>("UI_PlayerMain");
         Assert.Equal("1", main.LikeNum.text);
         main.OpenLikeList();
-        EngineHost.Step(1f / 30f);
+        Frame();
 
-        UI_LikeListItem row = Assert.Single(UnityEngine.Object.FindObjectOfType<UI_LikeList>().Grid.GetComponentsInChildren<UI_LikeListItem>());
+        UI_LikeListItem row = Assert.Single(Find<UI_LikeList>().Grid.GetComponentsInChildren<UI_LikeListItem>());
         Assert.Equal("Ann", row.Name.text);
         Assert.Equal("1", row.Num.text);
         Assert.Equal("Ann", OpenProfile(row.Button, ann).Name.text);
@@ -448,7 +468,7 @@ public class SocialJobTests : IDisposable
         friends.Btn_3(On());
         Assert.Equal("Bob", Assert.Single(friends.ItemList.Values).Name.text);
         PlayerData before = Hero.playerData;
-        for (int i = 0; i < 160; i++) EngineHost.Step(1f / 30f);
+        for (int i = 0; i < 160; i++) Frame();
         StepUntil(() => !ReferenceEquals(before, Hero.playerData));
         Assert.Equal(1, friends.UIFriendGrid.transform.childCount);
 
@@ -472,7 +492,7 @@ public class SocialJobTests : IDisposable
         info.AddBad();
         StepUntil(() => Hero.playerData.FriendInfo.FriendList_Bad.ContainsKey(bob));
         GameGlobal.CloesInterface("UI_FriendInfo");
-        EngineHost.Step(1f / 30f);
+        Frame();
         UI_Friend friends = Open<UI_Friend>("UI_Friend");
         friends.Btn_4(On());
         UI_FriendItem row = Assert.Single(friends.ItemList.Values);
@@ -485,6 +505,10 @@ public class SocialJobTests : IDisposable
         Assert.False(friends.DelBad.activeSelf);
         Assert.Empty(OnServer(ann).FriendInfo.FriendList_Bad);
         Assert.Empty(Hero.playerData.FriendInfo.FriendList_Bad);
+        friends.Close();
+        Frame();
+        Follow("Bob", bob);
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
     }
 
     [Fact]
@@ -526,7 +550,7 @@ public class SocialJobTests : IDisposable
             GameGlobal.FindFriendList = null;
             find.Toggle_2(On());
             StepUntil(() => GameGlobal.FindFriendList != null);
-            EngineHost.Step(1f / 30f);
+            Frame();
             Assert.Equal("Bob", Assert.Single(GameGlobal.FindFriendList).Name);
             UI_FindFriendItem row = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
             row.Good();
@@ -621,9 +645,9 @@ public class SocialJobTests : IDisposable
         int ann = EnterCity("Ann");
         using (Peer bobLink = new Peer(bob, "Bob"))
         {
-            UI_Message chat = UnityEngine.Object.FindObjectOfType<UI_Message>();
+            UI_Message chat = Find<UI_Message>();
             chat.SenMessage(); // nothing typed: only the toast
-            Assert.Equal("聊天内容为空，不能发送", UnityEngine.Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
+            Assert.Equal("聊天内容为空，不能发送", Find<UI_BuySucceed>().CurLabel.text);
             Type(chat, "hello all");
             chat.SenMessage();
             StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "hello all") && chat.WordList.Count == 1);
@@ -634,8 +658,8 @@ public class SocialJobTests : IDisposable
             Assert.Equal("[fd816cff][私聊] [91e8f6ff] Bob对你说:hi ann", chat.PersonalList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
 
             OpenProfile(bob).Message();
-            EngineHost.Step(1f / 30f);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<UI_FriendInfo>());
+            Frame();
+            Assert.Null(Find<UI_FriendInfo>());
             Assert.Equal("私聊", chat.PopupList.GetComponent<UILabel>().text);
             Assert.Equal("对Bob说:", chat.StrText.GetComponent<UIInput>().text);
             Type(chat, "对Bob说:see you");
@@ -662,12 +686,12 @@ public class SocialJobTests : IDisposable
         StepUntil(() => GameGlobal.RankingSelectID == 0 && ranking.Grid.transform.childCount == 2);
         ranking.Toggle_Fans(On());
         StepUntil(() => GameGlobal.RankingSelectID == 3);
-        EngineHost.Step(1f / 30f);
+        Frame();
         UILabel[] rows = ranking.Grid.GetComponentsInChildren<UILabel>();
         Assert.Equal(new[] { "1  Bob  1", "2  Ann  0" }, rows.Select(r => r.text).ToArray());
         Assert.Same(GameGlobal.CurrRankingList, GameGlobal.RankingTimeList[3]);
         ranking.Close();
-        EngineHost.Step(1f / 30f);
+        Frame();
 
         GameGlobal.IsPersonal = true;
         try
