@@ -307,7 +307,7 @@ public class BattleJobTests2 : IDisposable
     public void MemberCalledInByTeamJoinEntersTheTeamBattle()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         b.Send(Event("InvitePlayer", "TargetUserID", "1", "PlayerName", "b"));
         Until(() => GameObject.Find("UI_InviteRoom") != null);
