@@ -179,7 +179,7 @@ public static class Scenes
         { "Skill_ImmuneSkill", new[] { "ActorBase", "SphereCollider", "tag=Skill_ImmuneSkill" } },
         { "OtherPlayer", new[] { "ActorBase", "Lerp", "CharacterController", "tag=OtherPlayer" } },
         { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI", "CharacterController", "tag=OtherPlayer" } },
-        { "AI_PVE_Boss_1", new[] { "ActorBase", "StateMachineInfo", "GameState_Boss" } },
+        { "AI_PVE_Boss_1", new[] { "ActorBase", "StateMachineInfo", "GameState_Boss", "Lerp", "tag=Boss" } },
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
         { "Skill_Dici", new[] { "ActorBase", "BossItem_3" } },
@@ -293,6 +293,9 @@ public static class Scenes
         foreach (string screen in new[] { "UI_Bag", "UI_Friend", "UI_PlayerMain", "UI_Ranking" })
             EngineHost.PrefabScripts[screen + "_1"] = new[] { "JackarooClick" };
         EngineHost.ListedOnly.Add(GameGlobal.GameNewPlayerTeachPath);
+        // The world boss's minions (GameState_Boss.NeedHelp): bots of the boss's own kind.
+        for (int i = 1; i <= 7; i++)
+            EngineHost.PrefabScripts["AI_PVE_Monster_" + i] = new[] { "ActorBase", "Lerp", "GameState_Monster", "CharacterController", "tag=Monster" };
         // The results screen lists up to ten players.
         EngineHost.ListCounts["UI_BattleFinsh.ItemList"] = 10;
         // A bot's or boss's prefab cannot hold the scene's battle screen.

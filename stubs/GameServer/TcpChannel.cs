@@ -503,14 +503,27 @@ namespace GameServer
             room.Send(info);
         }
 
-        /// <summary>A player's ball eaten: the eater grows by it; a split piece is gone, a whole ball
-        /// starts again at size 1 and counts as a kill for the eater's owner.</summary>
+        /// <summary>A player's ball eaten: the eater grows by it; a split piece or a boss's minion is
+        /// gone, a whole ball starts again at size 1 and counts as a kill for the eater's owner.</summary>
         private static void Eat(Room room, PK_FPS_EatOtherPlayer_CMD p)
         {
             if (!room.Objects.ContainsKey(p.ActorID) || !room.Objects.ContainsKey(p.TargetActorID) || p.ActorID == p.TargetActorID) return;
             room.Send(p);
             room.SetSize(p.ActorID, room.Get(p.ActorID, "BodySize") + room.Get(p.TargetActorID, "BodySize"));
             room.Send(Info(room, p.ActorID));
+            SceneObjectData boss = room.Objects.Values.FirstOrDefault(o => o.data.ContainsKey("IsBoss") && o.data["IsBoss"] == "1");
+            if (boss != null && boss != room.Objects[p.TargetActorID] && room.Objects[p.TargetActorID].data.ContainsKey("IsBoss"))
+            {
+                // A world boss's minion (IsBoss 0) is gone, and the boss loses a hit point, which
+                // all are told by UpdateDateInfo{IsBoss, HP} (the client's FPS_UpdateDateInfo_CMD).
+                room.Objects.Remove(p.TargetActorID);
+                boss.data["HP"] = (int.Parse(boss.data["HP"]) - 1).ToString();
+                PK_FPS_UpdateDateInfo_CMD hp = Info(room, int.Parse(boss.data["ActorID"]));
+                hp.data["IsBoss"] = "1";
+                hp.data["HP"] = boss.data["HP"];
+                room.Send(hp);
+                return;
+            }
             if (room.Objects[p.TargetActorID].data.ContainsKey("BaseActorID"))
             {
                 room.Objects.Remove(p.TargetActorID);

@@ -446,9 +446,10 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(1, server.InventoryBag.GetItemNum(300));
     }
 
-    // Job 9: the world boss button keeps to 12:00-12:14 of the device clock (the machine's own
-    // clock: the message outside those minutes); the battle, started from the scene load its play
-    // button makes, has the master spawn the boss; the round's end shows the result with the
+    // Job 9: the world boss button, with the device clock at 12:05, opens the skill screen to play;
+    // the code's way into the boss room (UI_Confirm.JoinRoom, as the play button's handler is not
+    // written) has the master spawn the boss, its minion wave at 25 s and its hazards at 60 s;
+    // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
     // through the microphone, and a received VideoChat plays on the "Microphone" source.
     [Fact]
@@ -456,19 +457,18 @@ public class BattleJobTests2 : IDisposable
     {
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
-        DateTime now = DateTime.Now;
-        Open<UI_OnLinePVE>("UI_OnLinePVE").Button();
-        if (now.Hour == 12 && now.Minute < 15) Assert.NotNull(GameObject.Find("UI_Skill"));
-        else Assert.Equal("挑战尚未开启", Toast());
-
-        GameGlobal.SceneName = "MiteVia_OnLinePVE";
-        GameGlobal.MapName = "Battle_PVP_1";
-        GameGlobal.LoadLevel("Battle_PVP_1");
-        Until(() => GameGlobal.PVEBoss != null);
+        At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        UI_Skill skill = Open<UI_Skill>("UI_Skill");
+        Assert.True(skill.PlayButton_1.activeSelf && !skill.PlayButton_2.activeSelf);
+        UI_Confirm.JoinRoom();
+        Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
+        Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
-        Assert.NotNull(GameGlobal.PVEBoss.GetComponent<GameState_Boss>());
+        Assert.Equal("1000/30000", GameGlobal.UI_BattleObj.BossHp.text);
         Room room = ServerRoom(Global.RoomID);
-        lock (State.Lock) Assert.Equal("30000", room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1").data["HP"]);
+        SceneObjectData boss;
+        lock (State.Lock) boss = room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1");
+        Assert.Equal("30000", boss.data["HP"]);
 
         GameCtrl ctrl = Object.FindObjectOfType<GameCtrl>();
         Input.SetKey(KeyCode.J, true);
@@ -491,11 +491,53 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[] { 0.5f }))) }, 1);
         Until(() => voice.clip.GetData(heard, 0) && heard[0] == 0.5f);
 
+        for (int i = 0; i < 40 && GameObject.FindObjectOfType<GameState_Monster>() == null; i++) EngineHost.Step(1);
+        Until(() => Object.FindObjectsOfType<GameState_Monster>().Length == 16);
+        lock (State.Lock) Assert.Equal(16, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        // The boss down to its last point (some 30000 minions on), a grown hero meets a minion.
+        lock (State.Lock) boss.data["HP"] = "1";
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        GameObject minion = Object.FindObjectOfType<GameState_Monster>().gameObject;
+        hero.BodySize = 300;
+        hero.transform.position = minion.transform.position;
+        Until(() => GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 0 && !minion.activeSelf);
+        Assert.Equal("1000/0", GameGlobal.UI_BattleObj.BossHp.text);
+        lock (State.Lock) Assert.Equal(15, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        hero.transform.position = new Vector3(38, 0, 38);
+        for (int i = 0; i < 60 && GameObject.FindObjectOfType<BossItem_1>() == null; i++) EngineHost.Step(1);
+        Until(() => Object.FindObjectsOfType<BossItem_1>().Length == 15);
+
         lock (State.Lock) room.RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null && Object.FindObjectOfType<UI_BattleFinsh>().Item_GetLabel.GetComponent<UILabel>().text == "1");
         UI_BattleFinsh finish = Object.FindObjectOfType<UI_BattleFinsh>();
         Assert.True(finish.OnLinePVE.activeSelf);
-        Assert.True(GameGlobal.PVEBoss.activeSelf);
+        Assert.False(GameGlobal.PVEBoss.activeSelf);
+        finish.OnLinePVEBtn();
+        Assert.False(finish.OnLinePVE.activeSelf);
         lock (State.Lock) Assert.Equal(1, State.Find(1).InventoryBag.items.Single(it => it.DefId == 20000).CurStack);
+    }
+
+    // Job 9's closed branch: outside 12:00-12:14 of the device clock the button shows the code's message.
+    [Fact]
+    public void WorldBossClosedOutsideItsQuarterHour()
+    {
+        SignIn();
+        Object.FindObjectOfType<UI_City>().NoItem();
+        At(12.4, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        Assert.Equal("挑战尚未开启", Toast());
+        Assert.Null(GameObject.Find("UI_Skill"));
+    }
+
+    /// <summary>Runs the call with the device clock at the hour given (TZ naming a one-zone TZif file).</summary>
+    static void At(double hour, Action call)
+    {
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boss-clock.tzif"), tz = Environment.GetEnvironmentVariable("TZ");
+        int offset = (int)(DateTime.UtcNow.Date.AddHours(hour) - DateTime.UtcNow).TotalMinutes * 60;
+        Func<int, IEnumerable<byte>> be = v => BitConverter.GetBytes(v).Reverse();
+        System.IO.File.WriteAllBytes(file, "TZif"u8.ToArray().Concat(new byte[16]).Concat(new[] { 0, 0, 0, 0, 1, 4, offset }.SelectMany(be)).Concat(new byte[] { 0, 0, 65, 84, 0, 0 }).ToArray());
+        Environment.SetEnvironmentVariable("TZ", file);
+        TimeZoneInfo.ClearCachedData();
+        try { call(); }
+        finally { Environment.SetEnvironmentVariable("TZ", tz); TimeZoneInfo.ClearCachedData(); }
     }
 }
