@@ -271,6 +271,8 @@ public static class Scenes
         { "UI_Bag.Item_RightSlot", new[] { "UITexture" } },
         { "UI_Skill.SkillItem", new[] { "UI_SkillItem" } },
         { "UI_Skill.Cloase", new[] { "UIButton", "OpenInterface" } },
+        // Its start button starts the battle of the map and mode already chosen (a stage, the next round).
+        { "UI_Skill.PlayButton_1", new[] { "CloseAndOpen", "CloseAndOpen.EventName=GoBattle" } },
         { "UI_Skill.EquipSkilllist", new[] { "UITexture" } },
         { "UI_Skill.IsBuyLabel", new[] { "UILabel" } },
         { "UI_SkillItem.Desc", new[] { "UILabel" } },

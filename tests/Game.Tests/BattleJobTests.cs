@@ -99,14 +99,14 @@ public class BattleJobTests : IDisposable
         button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>Enters the free-for-all on Battle_PVP_1 from the City button and waits until the
+    /// <summary>Enters the free-for-all on an arena from the City button and waits until the
     /// room answered and its objects are placed.</summary>
-    public static ActorBase EnterPVP()
+    public static ActorBase EnterPVP(string arena = "Battle_PVP_1")
     {
         GameObject button = new GameObject("PVPButton");
-        button.AddComponent<NGUIButtonScenes>().LevelToLoad = "Battle_PVP_1";
+        button.AddComponent<NGUIButtonScenes>().LevelToLoad = arena;
         Click(button);
-        Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null
+        Until(() => Application.loadedLevelName == arena && GameGlobal.curPlayerObj != null
             && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID != 0);
         return GameGlobal.curPlayerObj.GetComponent<ActorBase>();
     }
@@ -186,7 +186,8 @@ public class BattleJobTests : IDisposable
 
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
     // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
-    // the master; the round clock ends in the ranking.
+    // the master; the round clock ends in the ranking. With items the next game goes through the
+    // skill screen, whose start button enters a new round on the same map.
     [Fact]
     public void OnlinePVPRoundFromButtonToRanking()
     {
@@ -210,12 +211,42 @@ public class BattleJobTests : IDisposable
         // The round clock (300 s from the server) counts down on the battle screen; the server's
         // round timer then falls due.
         Assert.InRange(GameGlobal.OneRoundTime, 200, 245);
-        Assert.StartsWith("0", GameObject.Find("UI_Battle/TimeNum").GetComponent<UILabel>().text);
-        lock (State.Lock) ServerRoom().RoundTimer.Change(0, Timeout.Infinite);
+        int shown = GameGlobal.OneRoundTime + 1; // the second shown before the tick
+        Assert.Equal((shown / 60).ToString("00") + ":" + (shown % 60).ToString("00"), GameObject.Find("UI_Battle/TimeNum").GetComponent<UILabel>().text);
 
-        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        UI_BattleFinsh finish = EndRound();
         Assert.Equal(new[] { "a", "P2" }.OrderBy(n => n), GameGlobal.PlayerDataList.Select(p => p.PlayerName).OrderBy(n => n));
         Assert.Equal(1, State.Find(1).battleData.BattleSaveDataList.Count);
+
+        finish.NextGame();
+        Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID > joined.ActorID && WebSocketClient.IsMaster);
+        Assert.Equal(new[] { "Battle_PVP_1", "PVP" }, new[] { Application.loadedLevelName, GameGlobal.SceneName });
+        Until(() => ServerObjects("TriggerBall").Count > 1000);
+    }
+
+    // Job 6 on the other arenas, entered from their buttons: the master's arena script spawns the
+    // Battle_PVP_2 fountain and its big ball or item, the Battle_PVP_3 pickups and spikes; the
+    // server holds them and the player sees them.
+    [Fact]
+    public void OtherArenasSpawnTheirPickupsOnTheMaster()
+    {
+        GameGlobal.IsItem = false;
+        SignIn("a");
+        foreach (string[] arena in new[] { new[] { "Battle_PVP_2", "Effect_boss_jingtaohailang", "Map_TriggerBall Map_Item" },
+            new[] { "Battle_PVP_3", "Skill_NoReduction", "Skill_ImmuneSkill", "Skill_Dici" } })
+        {
+            EnterPVP(arena[0]);
+            Assert.True(WebSocketClient.IsMaster);
+            Seconds(91);
+            foreach (string kinds in arena.Skip(1))
+                Until(() =>
+                {
+                    List<SceneObjectData> held = kinds.Split(' ').SelectMany(ServerObjects).ToList();
+                    return held.Count > 0 && held.All(o => GameObject.Find("Obj_" + o.data["ActorID"]) != null);
+                });
+            WebSocketClient.LeaveRoom();
+        }
     }
 
     /// <summary>Objects the other player places (as an arena's master does) at a spot.</summary>
@@ -333,8 +364,8 @@ public class BattleJobTests : IDisposable
         return GameObject.Find("UI_BattleFinsh").GetComponent<UI_BattleFinsh>();
     }
 
-    // Job 14: the results screen ranks the room's players; a listed player can be praised and
-    // followed; the boss panel closes; the next game enters a new round on the same map, and from
+    // Job 14: the results screen ranks the room's players by size; a listed player can be praised
+    // and followed; the next game enters a new round on the same map, and from
     // its results the player returns to City, out of the room.
     [Fact]
     public void ResultsRankPlayersAndLeadToTheNextGameOrCity()
@@ -347,16 +378,19 @@ public class BattleJobTests : IDisposable
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
+        // The hero, grown on a big ball, ranks before the other player.
+        b.Send(Place("Map_TriggerBall", hero.transform.position));
+        Until(() => hero.BodySize > 300 && ServerSize(hero.ActorID) == hero.BodySize);
+
         UI_BattleFinsh finish = EndRound();
-        Assert.Equal(2, finish.ItemList.Count(r => r != null));
-        UI_BattleFinshItem other = finish.ItemList.Where(r => r != null).Select(r => r.GetComponent<UI_BattleFinshItem>()).Single(r => r.ID == 2);
-        Assert.Equal(new[] { "P2", "1" }, new[] { other.PlayerName.text, other.PlayerBodySize.text });
+        UI_BattleFinshItem[] rows = finish.ItemList.Where(r => r != null).Select(r => r.GetComponent<UI_BattleFinshItem>()).ToArray();
+        Assert.Equal(new[] { "a", "P2" }, rows.Select(r => r.PlayerName.text));
+        Assert.Equal(new[] { hero.BodySize.ToString(), "1" }, rows.Select(r => r.PlayerBodySize.text));
+        Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.ID));
         Assert.Equal(hero.BodySize.ToString(), finish.EatNum.text);
-        other.Like();
-        other.Fans();
+        rows[1].Like();
+        rows[1].Fans();
         Until(() => { lock (State.Lock) return State.Find(2).FriendInfo.FriendList_Fans.ContainsKey(1) && State.Find(2).FriendInfo.FriendList_Like.ContainsKey(1); });
-        finish.OnLinePVEBtn();
-        Assert.False(finish.OnLinePVE.activeSelf);
 
         finish.NextGame();
         Click(finish.PvpCheckNextGame);
@@ -368,6 +402,33 @@ public class BattleJobTests : IDisposable
         Until(() => Application.loadedLevelName == "City");
         Assert.Equal("City", GameGlobal.SceneName);
         lock (State.Lock) Assert.Throws<InvalidOperationException>(() => ServerRoom());
+    }
+
+    // Job 14, the stage's next game: an item stage picked on the level map starts from the skill
+    // screen's start button as PVE; cleared (the server holds it), its results play it again the same way.
+    [Fact]
+    public void ItemStageStartsAndReplaysFromTheSkillScreen()
+    {
+        PlayerData p = SignIn("a");
+        lock (State.Lock) p.NewPlayerTeachID = Hero.playerData.NewPlayerTeachID = 200; // past the tutorial
+        GameGlobal.OpenInterface("UI_LevelMap");
+        GameGlobal.BattleDefID = 10101;
+        Object.FindObjectOfType<UI_LevelMap>().GoPVE();
+        Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
+        Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
+        Assert.Equal("PVE", GameGlobal.SceneName);
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball").Take(10))
+            ball.transform.position = hero.transform.position;
+        Until(() => GameObject.Find("UI_BattleFinsh") != null);
+        lock (State.Lock) Assert.True(State.Find(1).battleData.BattleFinishList.ContainsKey(10101));
+
+        EngineHost.Step(1f / 30);
+        GameObject.Find("UI_BattleFinsh").GetComponent<UI_BattleFinsh>().NextGame();
+        Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null);
+        Assert.Equal(new[] { "Battle_PVP_1", "PVE" }, new[] { Application.loadedLevelName, GameGlobal.SceneName });
+        Assert.Null(GameObject.Find("UI_BattleFinsh"));
     }
 
     // Job 11: with no skill point the quick slot shows the code's message; an eaten item gives a

@@ -16,7 +16,7 @@ namespace UnityEngine
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
         /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
         /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts (or engine
-        /// components) a blank GameObject field of that script carries.</summary>
+        /// components) a blank GameObject field of that script carries, and their string values ("Script.field=value").</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Resources folders ("Prefab/Teach/") whose prefabs exist only as PrefabScripts lists them:
@@ -725,8 +725,10 @@ namespace UnityEngine
             {
                 foreach (string s in scripts)
                 {
-                    Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
-                    if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
+                    string[] kv = s.Split('.', '=');
+                    Type t = FindScriptType(kv[0]) ?? typeof(Component).Assembly.GetType("UnityEngine." + kv[0]);
+                    if (kv.Length == 3) t.GetField(kv[1]).SetValue(child.GetComponent(t), kv[2]);
+                    else if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
                 }
                 if (depth + 1 < FillDepth) Fill(child, depth + 1);
             }
