@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -92,14 +93,6 @@ public class BattleJobTests2 : IDisposable
         return toast == null ? null : toast.CurLabel.text;
     }
 
-    static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
-    }
-
     static string Info(int userId)
     {
         PlayerData_Send ps = new PlayerData_Send { _id = userId };
@@ -107,42 +100,11 @@ public class BattleJobTests2 : IDisposable
         return JsonConvert.SerializeObject(ps);
     }
 
-    /// <summary>Player 2: the client's own PeerLinkNB, bound to its user.</summary>
-    class Peer
+    /// <summary>Player 2, "b".</summary>
+    static Peer NewPeer()
     {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID = 2;
-
-        public Peer()
-        {
-            lock (State.Lock) State.CreateAccount("b").PlayerName = "b";
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Until(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", "2", "PlayerName", "b"));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        /// <summary>Steps the game's frames until this peer got a matching packet.</summary>
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Until(() => { Link.Poll(); return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null; });
-            Got.Remove(found);
-            return found;
-        }
-
-        public PK_FPS_Global_CMD TakeEvent(string name)
-        {
-            return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
-        }
+        lock (State.Lock) State.CreateAccount("b").PlayerName = "b";
+        return new Peer(2, "b");
     }
 
     static Room ServerRoom(int id)
@@ -178,7 +140,7 @@ public class BattleJobTests2 : IDisposable
         int room = WebSocketClient.JoinRoomID;
         Assert.Equal(RoomType.竞技练习场, ServerRoom(room).Data.roomType);
 
-        Peer b = new Peer();
+        Peer b = NewPeer();
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         Assert.Equal(GameGlobal.MapName, b.TakeEvent("UpdateMap").data["MapName"]);
         Assert.Equal("b", lobby.OtherPlayerItemList[1].Name.text);
@@ -265,7 +227,7 @@ public class BattleJobTests2 : IDisposable
     {
         SignIn();
         Hero.playerData.FriendInfo.FriendList_Good[2] = new MiteVia.FriendData { UserID = 2, Name = "b" };
-        Peer b = new Peer();
+        Peer b = NewPeer();
         Object.FindObjectOfType<UI_City>().YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
         gameEnum.Props1(On());
@@ -311,7 +273,7 @@ public class BattleJobTests2 : IDisposable
     public void InvitationYesEntersTheRoomNoDismisses()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         PK_FPS_Global_CMD call = Event("InvitePlayer", "TargetUserID", "1", "MapName", "Battle_PVP_1", "GameIndex", "0", "PlayerName", "b");
         b.Send(call);
@@ -345,7 +307,7 @@ public class BattleJobTests2 : IDisposable
     public void MemberCalledInByTeamJoinEntersTheTeamBattle()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         b.Send(Event("InvitePlayer", "TargetUserID", "1", "PlayerName", "b"));
         Until(() => GameObject.Find("UI_InviteRoom") != null);
@@ -369,7 +331,7 @@ public class BattleJobTests2 : IDisposable
     public void RoomListJoinsAndTheMasterChangingModeKicks()
     {
         SignIn();
-        Peer b = new Peer();
+        Peer b = NewPeer();
         int room = PeerRoom(b);
         Object.FindObjectOfType<UI_City>().YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
@@ -446,9 +408,10 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(1, server.InventoryBag.GetItemNum(300));
     }
 
-    // Job 9: the world boss button keeps to 12:00-12:14 of the device clock (the machine's own
-    // clock: the message outside those minutes); the battle, started from the scene load its play
-    // button makes, has the master spawn the boss; the round's end shows the result with the
+    // Job 9: the world boss button, with the device clock at 12:05, opens the skill screen to play;
+    // the code's way into the boss room (UI_Confirm.JoinRoom, as the play button's handler is not
+    // written) has the master spawn the boss, its minion wave at 25 s and its hazards at 60 s;
+    // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
     // through the microphone, and a received VideoChat plays on the "Microphone" source.
     [Fact]
@@ -456,19 +419,18 @@ public class BattleJobTests2 : IDisposable
     {
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
-        DateTime now = DateTime.Now;
-        Open<UI_OnLinePVE>("UI_OnLinePVE").Button();
-        if (now.Hour == 12 && now.Minute < 15) Assert.NotNull(GameObject.Find("UI_Skill"));
-        else Assert.Equal("挑战尚未开启", Toast());
-
-        GameGlobal.SceneName = "MiteVia_OnLinePVE";
-        GameGlobal.MapName = "Battle_PVP_1";
-        GameGlobal.LoadLevel("Battle_PVP_1");
-        Until(() => GameGlobal.PVEBoss != null);
+        At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        UI_Skill skill = Open<UI_Skill>("UI_Skill");
+        Assert.True(skill.PlayButton_1.activeSelf && !skill.PlayButton_2.activeSelf);
+        UI_Confirm.JoinRoom();
+        Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
+        Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
-        Assert.NotNull(GameGlobal.PVEBoss.GetComponent<GameState_Boss>());
+        Assert.Equal("1000/30000", GameGlobal.UI_BattleObj.BossHp.text);
         Room room = ServerRoom(Global.RoomID);
-        lock (State.Lock) Assert.Equal("30000", room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1").data["HP"]);
+        SceneObjectData boss;
+        lock (State.Lock) boss = room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1");
+        Assert.Equal("30000", boss.data["HP"]);
 
         GameCtrl ctrl = Object.FindObjectOfType<GameCtrl>();
         Input.SetKey(KeyCode.J, true);
@@ -478,7 +440,7 @@ public class BattleJobTests2 : IDisposable
         EngineHost.Step(1f / 30);
         float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>((string)typeof(GameCtrl).GetField("SoundStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ctrl))));
         Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
-        Peer b = new Peer();
+        Peer b = NewPeer();
         PK_FPS_JoinRoomRand_CMD join = new PK_FPS_JoinRoomRand_CMD { PlayerName = "b" };
         join.roomData.RoomCreateType = "MiteVia_OnLinePVE_Chinese";
         join.roomData.MapName = "Battle_PVP_1";
@@ -491,11 +453,53 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[] { 0.5f }))) }, 1);
         Until(() => voice.clip.GetData(heard, 0) && heard[0] == 0.5f);
 
+        for (int i = 0; i < 40 && GameObject.FindObjectOfType<GameState_Monster>() == null; i++) EngineHost.Step(1);
+        Until(() => Object.FindObjectsOfType<GameState_Monster>().Length == 16);
+        lock (State.Lock) Assert.Equal(16, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        // The boss down to its last point (some 30000 minions on), a grown hero meets a minion.
+        lock (State.Lock) boss.data["HP"] = "1";
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        GameObject minion = Object.FindObjectOfType<GameState_Monster>().gameObject;
+        hero.BodySize = 300;
+        hero.transform.position = minion.transform.position;
+        Until(() => GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 0 && !minion.activeSelf);
+        Assert.Equal("1000/0", GameGlobal.UI_BattleObj.BossHp.text);
+        lock (State.Lock) Assert.Equal(15, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        hero.transform.position = new Vector3(38, 0, 38);
+        for (int i = 0; i < 60 && GameObject.FindObjectOfType<BossItem_1>() == null; i++) EngineHost.Step(1);
+        Until(() => Object.FindObjectsOfType<BossItem_1>().Length == 15);
+
         lock (State.Lock) room.RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null && Object.FindObjectOfType<UI_BattleFinsh>().Item_GetLabel.GetComponent<UILabel>().text == "1");
         UI_BattleFinsh finish = Object.FindObjectOfType<UI_BattleFinsh>();
         Assert.True(finish.OnLinePVE.activeSelf);
-        Assert.True(GameGlobal.PVEBoss.activeSelf);
+        Assert.False(GameGlobal.PVEBoss.activeSelf);
+        finish.OnLinePVEBtn();
+        Assert.False(finish.OnLinePVE.activeSelf);
         lock (State.Lock) Assert.Equal(1, State.Find(1).InventoryBag.items.Single(it => it.DefId == 20000).CurStack);
+    }
+
+    // Job 9's closed branch: outside 12:00-12:14 of the device clock the button shows the code's message.
+    [Fact]
+    public void WorldBossClosedOutsideItsQuarterHour()
+    {
+        SignIn();
+        Object.FindObjectOfType<UI_City>().NoItem();
+        At(12.4, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        Assert.Equal("挑战尚未开启", Toast());
+        Assert.Null(GameObject.Find("UI_Skill"));
+    }
+
+    /// <summary>Runs the call with the device clock at the hour given (TZ naming a one-zone TZif file).</summary>
+    static void At(double hour, Action call)
+    {
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boss-clock.tzif"), tz = Environment.GetEnvironmentVariable("TZ");
+        int offset = (int)(DateTime.UtcNow.Date.AddHours(hour) - DateTime.UtcNow).TotalMinutes * 60;
+        Func<int, IEnumerable<byte>> be = v => BitConverter.GetBytes(v).Reverse();
+        System.IO.File.WriteAllBytes(file, "TZif"u8.ToArray().Concat(new byte[16]).Concat(new[] { 0, 0, 0, 0, 1, 4, offset }.SelectMany(be)).Concat(new byte[] { 0, 0, 65, 84, 0, 0 }).ToArray());
+        Environment.SetEnvironmentVariable("TZ", file);
+        TimeZoneInfo.ClearCachedData();
+        try { call(); }
+        finally { Environment.SetEnvironmentVariable("TZ", tz); TimeZoneInfo.ClearCachedData(); }
     }
 }
