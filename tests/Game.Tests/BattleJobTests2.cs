@@ -446,7 +446,8 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(1, server.InventoryBag.GetItemNum(300));
     }
 
-    // Job 9: the world boss button, with the device clock at 12:05, opens the skill screen to play;
+    // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
+    // 12:05 opens the skill screen to play;
     // the code's way into the boss room (UI_Confirm.JoinRoom, as the play button's handler is not
     // written) has the master spawn the boss, its minion wave at 25 s and its hazards at 60 s;
     // eating a minion takes the boss's last hit point; the round's end shows the win with the
@@ -457,7 +458,11 @@ public class BattleJobTests2 : IDisposable
     {
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
-        At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        UI_OnLinePVE pve = Open<UI_OnLinePVE>("UI_OnLinePVE");
+        At(12.4, pve.Button);
+        Assert.Equal("挑战尚未开启", Toast());
+        Assert.Null(GameObject.Find("UI_Skill"));
+        At(12.1, pve.Button);
         UI_Skill skill = Open<UI_Skill>("UI_Skill");
         Assert.True(skill.PlayButton_1.activeSelf && !skill.PlayButton_2.activeSelf);
         UI_Confirm.JoinRoom();
@@ -517,15 +522,20 @@ public class BattleJobTests2 : IDisposable
         lock (State.Lock) Assert.Equal(1, State.Find(1).InventoryBag.items.Single(it => it.DefId == 20000).CurStack);
     }
 
-    // Job 9's closed branch: outside 12:00-12:14 of the device clock the button shows the code's message.
+    // Job 9's loss: the round ends with the boss standing; it stays, stops and the controls go.
     [Fact]
-    public void WorldBossClosedOutsideItsQuarterHour()
+    public void WorldBossStandingAtTheEndIsALoss()
     {
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
-        At(12.4, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
-        Assert.Equal("挑战尚未开启", Toast());
-        Assert.Null(GameObject.Find("UI_Skill"));
+        At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
+        UI_Confirm.JoinRoom();
+        Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
+        lock (State.Lock) ServerRoom(Global.RoomID).RoundTimer.Change(0, Timeout.Infinite);
+        Until(() => GameObject.Find("UI_BattleFinsh") != null && GameObject.Find("EasyTouch") == null);
+        Assert.True(GameGlobal.PVEBoss.activeSelf);
+        Assert.False(GameGlobal.PVEBoss.GetComponent<GameState_Boss>().IsCanMove);
+        Assert.False(WebSocketClient.IsEnd);
     }
 
     /// <summary>Runs the call with the device clock at the hour given (TZ naming a one-zone TZif file).</summary>
