@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -126,64 +127,6 @@ public class BattleJobTests : IDisposable
         return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single(r => r.Members.Any(m => m.UserID == 1));
     }
 
-    /// <summary>The second player: the client's own PeerLinkNB, bound to its user.</summary>
-    public class Peer
-    {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID;
-
-        public Peer(int userId)
-        {
-            UserID = userId;
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Until(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", "P" + userId));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        /// <summary>Steps the game's frames (the first player) until this peer got a matching packet.</summary>
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Until(() =>
-            {
-                Link.Poll();
-                return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null;
-            });
-            Got.Remove(found);
-            return found;
-        }
-
-        /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
-        public PK_FPS_JoinRoomRand_CMD Join()
-        {
-            PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
-            pk.roomData.RoomCreateType = "MiteVia";
-            pk.roomData.MapName = "Battle_PVP_1";
-            pk.roomData.IsItem = true;
-            pk.roomData.roomType = GameGlobal.roomtype;
-            pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
-            Send(pk);
-            return Take<PK_FPS_JoinRoomRand_CMD>();
-        }
-    }
-
-    public static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
-    }
-
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
     // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
     // the master; the round clock ends in the ranking. With items the next game goes through the
@@ -299,6 +242,8 @@ public class BattleJobTests : IDisposable
         GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
         Until(() => Vector3.Distance(other.transform.position, new Vector3(20, 0, 20)) < 0.5f);
 
+        // Off the square the balls lie in (±40), so the grown hero eats no more before it shrinks.
+        hero.transform.position = new Vector3(60, 0, 60);
         int size = hero.BodySize;
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
