@@ -422,7 +422,8 @@ public class BattleJobTests : IDisposable
 
     // Job 11, dragged onto the field next to the other player: the missile and the bubble fly to it
     // and hit (the bubble traps the hero beside it), the chain and the slow are sent at it; each
-    // hits it here, is paid here and on the server, and ends after the skill's time.
+    // hits it here, is paid here and on the server, and ends after the skill's time. The devil,
+    // put in a slot between games, hits it in the next game.
     [Fact]
     public void DraggedSlotSkillsHitTheOtherPlayerAndEnd()
     {
@@ -430,15 +431,7 @@ public class BattleJobTests : IDisposable
         SignIn("a", 40005, 40009, 40006, 40007);
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
-        PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
-        GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
-        // It stands 3 from the hero, inside the reach of the ground the camera sees.
-        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
-        move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = hero.transform.position.x + 3, Pos_Z = hero.transform.position.z, Rot_W = 1 });
-        b.Send(move, 1);
-        Until(() => Vector3.Distance(other.transform.position, hero.transform.position) < 3.5f);
-
+        GameObject other = Meet(b, hero);
         Type[] effects = { typeof(Item_5), typeof(Item_9), typeof(Item_6), typeof(Item_7) };
         for (int i = 0; i < 4; i++)
         {
@@ -449,6 +442,33 @@ public class BattleJobTests : IDisposable
         Seconds(5);
         Assert.All(effects, e => Assert.Null(other.GetComponent(e)));
         Until(() => hero.GetComponent<Item_ShuiPao>() == null);
+
+        // The next game starts from the skill screen, the devil in the first slot.
+        EndRound().NextGame();
+        Hero.playerData.SkillBag.AddSkill(40004);
+        Hero.playerData.QuickSkillBag[0] = Hero.playerData.SkillBag.items.Count - 1;
+        Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID != 0);
+        hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        other = Meet(b, hero);
+        Use(b, hero, 0, true);
+        Until(() => other.GetComponent<Item_4>() != null);
+        Seconds(4);
+        Assert.Null(other.GetComponent<Item_4>());
+    }
+
+    /// <summary>The other player joins and stands 3 from the hero, inside the reach of the ground
+    /// the camera sees.</summary>
+    static GameObject Meet(Peer b, ActorBase hero)
+    {
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
+        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+        move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = hero.transform.position.x + 3, Pos_Z = hero.transform.position.z, Rot_W = 1 });
+        b.Send(move, 1);
+        Until(() => Vector3.Distance(other.transform.position, hero.transform.position) < 3.5f);
+        return other;
     }
 
     static GameObject Slot(int i)
