@@ -20,6 +20,9 @@ public class UI_OnLinePVE : MonoBehaviour {
                 if (System.DateTime.Now.Minute < 15)
                 {
                     //创建房间
+                    // The skill screen's start button loads MapName in this mode.
+                    GameGlobal.MapName = "Battle_PVP_1";
+                    GameGlobal.SceneName = "MiteVia_OnLinePVE";
                     GameObject.Destroy(this.gameObject);
                     GameObject gameobj = GameObject.Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_Skill") as GameObject) as GameObject;
                     // Removes the last 7 characters from the name, which is the length of

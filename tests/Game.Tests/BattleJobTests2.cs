@@ -409,9 +409,8 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
-    // 12:05 opens the skill screen to play;
-    // the code's way into the boss room (UI_Confirm.JoinRoom, as the play button's handler is not
-    // written) has the master spawn the boss, its minion wave at 25 s and its hazards at 60 s;
+    // 12:05 opens the skill screen whose start button enters the boss room: the master spawns
+    // the boss, its minion wave at 25 s and its hazards at 60 s;
     // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
     // through the microphone, and a received VideoChat plays on the "Microphone" source.
@@ -427,7 +426,7 @@ public class BattleJobTests2 : IDisposable
         At(12.1, pve.Button);
         UI_Skill skill = Open<UI_Skill>("UI_Skill");
         Assert.True(skill.PlayButton_1.activeSelf && !skill.PlayButton_2.activeSelf);
-        UI_Confirm.JoinRoom();
+        BattleJobTests.Click(skill.PlayButton_1);
         Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
         Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
@@ -491,7 +490,7 @@ public class BattleJobTests2 : IDisposable
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
         At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
-        UI_Confirm.JoinRoom();
+        BattleJobTests.Click(Open<UI_Skill>("UI_Skill").PlayButton_1);
         Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
         lock (State.Lock) ServerRoom(Global.RoomID).RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null && GameObject.Find("EasyTouch") == null);
