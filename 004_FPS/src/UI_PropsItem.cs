@@ -49,6 +49,9 @@ public class UI_PropsItem : MonoBehaviour
     /// <summary> 更新玩家 </summary>
     public void UpdatePlayer()
     {
+        // ChangeMahster refreshes with this alone: a new master's button starts.
+        if (WebSocketClient.IsMaster)
+            ButtonLabel.text = "开始";
         for (int i = 0; i < OtherPlayerItemList.Count; i++)
         {
             UI_OtherPlayerItem item = OtherPlayerItemList[i];

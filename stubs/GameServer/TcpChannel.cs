@@ -381,6 +381,12 @@ namespace GameServer
             if (room.Data.RoomCreateType == "MiteVia_WaitRoom") mine.data["Team"] = "1";
             room.SetSize(link.ActorID, 1);
 
+            List<SceneObjectData> world = room.Objects.Where(o => o.Key != link.ActorID).Select(o => o.Value).ToList();
+            PK_FPS_CreateObj_CMD all = world.Count > 0 ? CreateObj(world) : null;
+            if (all != null) all.MapID = room.Data.RoomID;
+            // A lobby member's client opens its lobby from the others' seats, then adds its own.
+            bool lobby = !room.Running && room.Data.RoomCreateType == "MiteVia_WaitRoom";
+            if (lobby && all != null) link.Send(all);
             if (created)
             {
                 link.Send(new PK_FPS_BattleCreate_ACK { MapID = room.Data.RoomID, ActorID = link.ActorID, PlayerName = link.PlayerName });
@@ -392,13 +398,7 @@ namespace GameServer
                 if (mine.data.ContainsKey("Team")) join.data["Team"] = mine.data["Team"];
                 link.Send(join);
             }
-            List<SceneObjectData> world = room.Objects.Where(o => o.Key != link.ActorID).Select(o => o.Value).ToList();
-            if (world.Count > 0)
-            {
-                PK_FPS_CreateObj_CMD all = CreateObj(world);
-                all.MapID = room.Data.RoomID;
-                link.Send(all);
-            }
+            if (!lobby && all != null) link.Send(all);
             room.Send(CreateObj(new List<SceneObjectData> { mine }), link);
             if (room.Running)
             {

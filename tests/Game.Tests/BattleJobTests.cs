@@ -219,7 +219,7 @@ public class BattleJobTests : IDisposable
     }
 
     /// <summary>Objects the other player places (as an arena's master does) at a spot.</summary>
-    static PK_FPS_CreateObj_CMD Place(string prefab, Vector3 at, int size = 1)
+    public static PK_FPS_CreateObj_CMD Place(string prefab, Vector3 at, int size = 1)
     {
         SceneObjectData o = new SceneObjectData();
         o.data["BodySize"] = size.ToString();
@@ -277,6 +277,18 @@ public class BattleJobTests : IDisposable
         Seconds(7);
         int shrunk = hero.BodySize;
         Assert.InRange(shrunk, size + 290, size + 298);
+        b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == shrunk.ToString());
+
+        // The other player (size 100), past its arrival protection, moved onto the hero is eaten:
+        // the hero grows by its size here and on the server.
+        b.Send(Event("UpdateDateInfo", "ActorID", joined.ActorID.ToString(), "BodySize", "100"));
+        Until(() => other.GetComponent<ActorBase>().BodySize == 100);
+        move.list[0].Pos_X = hero.transform.position.x;
+        move.list[0].Pos_Z = hero.transform.position.z;
+        b.Send(move, 1);
+        Assert.Equal(hero.ActorID, b.Take<PK_FPS_EatOtherPlayer_CMD>(e => e.TargetActorID == joined.ActorID).ActorID);
+        Until(() => hero.BodySize > shrunk + 90 && ServerSize(hero.ActorID) == hero.BodySize);
+        shrunk = hero.BodySize;
         b.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == hero.ActorID.ToString() && p.data["BodySize"] == shrunk.ToString());
 
         // The server halves the ball into a piece of the same owner, seen on both sides.

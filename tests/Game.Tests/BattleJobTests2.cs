@@ -164,7 +164,9 @@ public class BattleJobTests2 : IDisposable
         city.NoItem();
         Assert.NotNull(GameObject.Find("UI_OnLinePVE"));
         Assert.False(GameGlobal.IsItem);
+        Assert.Equal(RoomType.RoomType_Friend, GameGlobal.roomtype);
         city.IsItem(On());
+        Assert.True(GameGlobal.IsItem);
         city.YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
         gameEnum.Props1(On());
@@ -182,13 +184,15 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         Assert.Equal(GameGlobal.MapName, b.TakeEvent("UpdateMap").data["MapName"]);
         Assert.Equal("b", lobby.OtherPlayerItemList[1].Name.text);
+        lobby.ChangeMap(1);
+        Assert.Equal("Battle_PVP_2", b.TakeEvent("UpdateMap").data["MapName"]);
         lobby.Button();
         Assert.Equal("还有玩家没有准备", Toast());
         b.Send(Event("IsPrepare", "Prepare", "1", "UseId", "2"), 1);
         Until(() => lobby.OtherPlayerItemList[1].IsPrepare.activeSelf);
 
         lobby.Button();
-        Until(() => Application.loadedLevelName == GameGlobal.MapName && GameGlobal.curPlayerObj != null);
+        Until(() => Application.loadedLevelName == "Battle_PVP_2" && GameGlobal.curPlayerObj != null);
         Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
@@ -235,6 +239,13 @@ public class BattleJobTests2 : IDisposable
         for (int i = 0; i < 6; i++) EngineHost.Step(1);
         Assert.Null(hero.GetComponent<Item_Team_1>());
         Assert.Equal(speed, stick.tmSpeed, 2);
+        // The hero picking up a speed or shield skill sends it to its mates.
+        foreach (string skill in new[] { "Skill_Speed", "Skill_Hudun" })
+        {
+            b.Send(BattleJobTests.Place(skill, hero.transform.position));
+            PK_FPS_Global_CMD sent = b.TakeEvent("TeamSkill");
+            Assert.Equal(new[] { skill == "Skill_Speed" ? "2" : "1", hero.ActorID.ToString() }, new[] { sent.data["SkillIndex"], sent.data["TargetActorID"] });
+        }
 
         // The round's end: both are ranked on the result screen and the server keeps each one's record.
         lock (State.Lock) ServerRoom(room).RoundTimer.Change(0, Timeout.Infinite);
@@ -336,6 +347,21 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleLeave_CMD());
         Until(() => WebSocketClient.IsMaster);
         Assert.Equal(1, ServerRoom(room).MasterUserID);
+        Assert.Equal(new[] { "True", "开始" }, new[] { lobby.PlayerInfo.Single(i => i["IsHero"] == "True")["IsMaster"], lobby.ButtonLabel.text });
+
+        // The game as master: opening another room dismisses the member (KickPlayer); leaving
+        // its room hands the room to the member (ChangeMahster).
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        b.Take<PK_FPS_JoinRoomRand_CMD>();
+        Object.FindObjectOfType<UI_City>().YesItem();
+        Open<UI_GameEnum>("UI_GameEnum").Props1(On());
+        Open<UI_GameEnum>("UI_GameEnum").Button();
+        Assert.Equal("1", b.TakeEvent("KickPlayer").data["IsChange"]);
+        Until(() => WebSocketClient.JoinRoomID != room);
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = WebSocketClient.JoinRoomID, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        int seat = b.Take<PK_FPS_JoinRoomRand_CMD>().ActorID;
+        Object.FindObjectOfType<UI_PropsItem>().Close();
+        Assert.Equal("2", b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ChangeMahster" && p.data["ActorID"] == seat.ToString()).data["UserID"]);
     }
 
     // Job 8, a member: invited into the peer's wait room, it takes the room's map and readies;
