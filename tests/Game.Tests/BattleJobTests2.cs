@@ -336,7 +336,7 @@ public class BattleJobTests2 : IDisposable
         b.Send(call);
         Until(() => GameObject.Find("UI_InviteRoom") != null);
         Open<UI_InviteRoom>("UI_InviteRoom").Yes();
-        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         UI_PropsItem lobby = Object.FindObjectOfType<UI_PropsItem>();
         Assert.Equal("b", lobby.OtherPlayerItemList[0].Name.text);
         Assert.Null(GameObject.Find("UI_InviteRoom"));
@@ -405,7 +405,7 @@ public class BattleJobTests2 : IDisposable
         Until(() => list.Grid.transform.childCount == 1);
         Assert.Equal("b's room", GameGlobal.RoomDataList.Single().ShowName);
         list.Grid.transform.GetChild(0).GetComponent<UIButton>().onClick.ForEach(d => d.Execute());
-        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         Assert.Null(GameObject.Find("UI_Room"));
         Assert.Equal("1", b.TakeEvent("IsPrepare").data["UseId"]);
 
