@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -126,64 +127,6 @@ public class BattleJobTests : IDisposable
         return ((Dictionary<int, Room>)f.GetValue(null)).Values.Single(r => r.Members.Any(m => m.UserID == 1));
     }
 
-    /// <summary>The second player: the client's own PeerLinkNB, bound to its user.</summary>
-    public class Peer
-    {
-        public PeerLinkNB Link = new PeerLinkNB(2048000);
-        public List<IMapPacket> Got = new List<IMapPacket>();
-        public int UserID;
-
-        public Peer(int userId)
-        {
-            UserID = userId;
-            Link.OnRecv = (sender, packet) => Got.Add(packet);
-            Link.Connect("127.0.0.1", 9999);
-            Until(() => Link.Connected);
-            Send(Event("SetUserID", "UserID", userId.ToString(), "PlayerName", "P" + userId));
-        }
-
-        public void Send(IMapPacket packet, byte sendOther = 0)
-        {
-            packet.userID = UserID;
-            packet.SendOther = sendOther;
-            Link.Send(packet);
-        }
-
-        /// <summary>Steps the game's frames (the first player) until this peer got a matching packet.</summary>
-        public T Take<T>(Func<T, bool> match = null) where T : IMapPacket
-        {
-            T found = default(T);
-            Until(() =>
-            {
-                Link.Poll();
-                return (found = Got.OfType<T>().FirstOrDefault(p => match == null || match(p))) != null;
-            });
-            Got.Remove(found);
-            return found;
-        }
-
-        /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
-        public PK_FPS_JoinRoomRand_CMD Join()
-        {
-            PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
-            pk.roomData.RoomCreateType = "MiteVia";
-            pk.roomData.MapName = "Battle_PVP_1";
-            pk.roomData.IsItem = true;
-            pk.roomData.roomType = GameGlobal.roomtype;
-            pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
-            Send(pk);
-            return Take<PK_FPS_JoinRoomRand_CMD>();
-        }
-    }
-
-    public static PK_FPS_Global_CMD Event(string name, params string[] keyValues)
-    {
-        PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-        p.data["Event"] = name;
-        for (int i = 0; i < keyValues.Length; i += 2) p.data[keyValues[i]] = keyValues[i + 1];
-        return p;
-    }
-
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
     // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
     // the master; the round clock ends in the ranking. With items the next game goes through the
@@ -299,6 +242,8 @@ public class BattleJobTests : IDisposable
         GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
         Until(() => Vector3.Distance(other.transform.position, new Vector3(20, 0, 20)) < 0.5f);
 
+        // Off the square the balls lie in (±40), so the grown hero eats no more before it shrinks.
+        hero.transform.position = new Vector3(60, 0, 60);
         int size = hero.BodySize;
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize == size + 300 && ServerSize(hero.ActorID) == size + 300);
@@ -443,36 +388,109 @@ public class BattleJobTests : IDisposable
         Assert.Null(GameObject.Find("UI_BattleFinsh"));
     }
 
-    // Job 11: with no skill point the quick slot shows the code's message; an eaten item gives a
-    // point, the speed slot spends it: Item_2 speeds the stick up on this side, shows on the other,
-    // and ends after the skill's time.
+    // Job 11: with no skill point the quick slot shows the code's message. Each use is paid with
+    // the points of eaten items, here and on the server, and seen by the other player. The shield
+    // takes the blast of the mine dropped behind the hero; the speed slot speeds the stick up; the
+    // magnet pulls a ball from afar; speed and magnet end after the skill's time.
     [Fact]
-    public void QuickSlotSkillPaysPointsAndEnds()
+    public void QuickSlotSkillsPayPointsActAndEnd()
     {
         GameGlobal.IsItem = true;
-        SignIn("a", 40001, 40002);
+        SignIn("a", 40001, 40002, 40003, 40008);
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
-        UI_ItemUse slot = GameObject.Find("UI_Battle/SkillList1/Item2").GetComponent<UI_ItemUse>();
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
         Hero.playerData.SkillBag.SkillPoint = 0;
 
-        slot.UseItem();
+        Slot(1).GetComponent<UI_ItemUse>().UseItem();
         Assert.Equal("技能点不够，无法使用", Object.FindObjectOfType<UI_BuySucceed>().CurLabel.text);
 
-        b.Send(Place("Item", hero.transform.position));
-        Until(() => Hero.playerData.SkillBag.SkillPoint == 1);
+        Use(b, hero, 0, false);
+        Until(() => hero.GetComponent<Item_1>() != null);
+        Use(b, hero, 2, false);
+        Until(() => GameObject.FindGameObjectsWithTag("Out_Item_3").Length == 1);
+        GameObject mine = GameObject.FindGameObjectsWithTag("Out_Item_3")[0];
+        Assert.Equal(2, Vector3.Distance(mine.transform.position, hero.transform.position), 1);
+        Assert.Single(ServerObjects("Out_Item_3"));
+        hero.transform.position = mine.transform.position;
+        Until(() => mine == null && hero.GetComponent<Item_1>() == null && ServerObjects("Out_Item_3").Count == 0);
+
         float speed = stick.tmSpeed;
-        slot.UseItem();
-        Until(() => hero.GetComponent<Item_2>() != null && Hero.playerData.SkillBag.SkillPoint == 0);
-        Assert.Equal("40002", b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"]);
+        Use(b, hero, 1, false);
+        Until(() => hero.GetComponent<Item_2>() != null);
         EngineHost.Step(1f / 30);
         Assert.True(stick.tmSpeed > speed);
+        Use(b, hero, 3, false);
+        Until(() => hero.GetComponent<Item_8>() != null);
+        b.Send(Place("TriggerBall", hero.transform.position + new Vector3(4, 0, 0), 30));
+        Until(() => hero.BodySize >= 30);
         Seconds(7);
         Assert.Null(hero.GetComponent<Item_2>());
+        Assert.Null(hero.GetComponent<Item_8>());
         Assert.Equal(speed, stick.tmSpeed, 2);
+    }
+
+    // Job 11, dragged onto the field next to the other player: the missile and the bubble fly to it
+    // and hit (the bubble traps the hero beside it), the chain and the slow are sent at it; each
+    // hits it here, is paid here and on the server, and ends after the skill's time.
+    [Fact]
+    public void DraggedSlotSkillsHitTheOtherPlayerAndEnd()
+    {
+        GameGlobal.IsItem = true;
+        SignIn("a", 40005, 40009, 40006, 40007);
+        ActorBase hero = EnterPVP();
+        Peer b = new Peer(2);
+        PK_FPS_JoinRoomRand_CMD joined = b.Join();
+        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
+        // It stands 3 from the hero, inside the reach of the ground the camera sees.
+        PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
+        move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = hero.transform.position.x + 3, Pos_Z = hero.transform.position.z, Rot_W = 1 });
+        b.Send(move, 1);
+        Until(() => Vector3.Distance(other.transform.position, hero.transform.position) < 3.5f);
+
+        Type[] effects = { typeof(Item_5), typeof(Item_9), typeof(Item_6), typeof(Item_7) };
+        for (int i = 0; i < 4; i++)
+        {
+            Use(b, hero, i, true);
+            Until(() => other.GetComponent(effects[i]) != null);
+        }
+        Assert.NotNull(hero.GetComponent<Item_ShuiPao>());
+        Seconds(5);
+        Assert.All(effects, e => Assert.Null(other.GetComponent(e)));
+        Until(() => hero.GetComponent<Item_ShuiPao>() == null);
+    }
+
+    static GameObject Slot(int i)
+    {
+        return GameObject.Find("UI_Battle/SkillList" + i + "/Item" + (i + 1));
+    }
+
+    /// <summary>The other player drops items on the hero until it has the slot's points; the slot
+    /// is clicked or dragged; the points are paid here and on the server, and the other player
+    /// hears of the skill.</summary>
+    static void Use(Peer b, ActorBase hero, int slot, bool drag)
+    {
+        int skill = Hero.playerData.SkillBag.items[Hero.playerData.QuickSkillBag[slot]].DefId;
+        int cost = MiteVia.SkillParser.SkillDefInfos[skill].CostPoint;
+        while (Hero.playerData.SkillBag.SkillPoint < cost)
+        {
+            int had = Hero.playerData.SkillBag.SkillPoint;
+            b.Send(Place("Item", hero.transform.position));
+            Until(() => Hero.playerData.SkillBag.SkillPoint > had);
+        }
+        int before = Hero.playerData.SkillBag.SkillPoint;
+        if (drag)
+        {
+            Slot(slot).SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+            Slot(slot).SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+        }
+        else Slot(slot).GetComponent<UI_ItemUse>().UseItem();
+        Assert.Equal(skill.ToString(), b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "UseItem").data["SkillDefID"]);
+        Until(() => Hero.playerData.SkillBag.SkillPoint == before - cost);
+        lock (State.Lock) Assert.Equal(before - cost, ServerRoom().Get(hero.ActorID, "SkillPoint"));
     }
 
     static List<ActorBase> Bots()
