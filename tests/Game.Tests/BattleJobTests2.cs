@@ -126,7 +126,9 @@ public class BattleJobTests2 : IDisposable
         city.NoItem();
         Assert.NotNull(GameObject.Find("UI_OnLinePVE"));
         Assert.False(GameGlobal.IsItem);
+        Assert.Equal(RoomType.RoomType_Friend, GameGlobal.roomtype);
         city.IsItem(On());
+        Assert.True(GameGlobal.IsItem);
         city.YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
         gameEnum.Props1(On());
@@ -144,13 +146,15 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         Assert.Equal(GameGlobal.MapName, b.TakeEvent("UpdateMap").data["MapName"]);
         Assert.Equal("b", lobby.OtherPlayerItemList[1].Name.text);
+        lobby.ChangeMap(1);
+        Assert.Equal("Battle_PVP_2", b.TakeEvent("UpdateMap").data["MapName"]);
         lobby.Button();
         Assert.Equal("还有玩家没有准备", Toast());
         b.Send(Event("IsPrepare", "Prepare", "1", "UseId", "2"), 1);
         Until(() => lobby.OtherPlayerItemList[1].IsPrepare.activeSelf);
 
         lobby.Button();
-        Until(() => Application.loadedLevelName == GameGlobal.MapName && GameGlobal.curPlayerObj != null);
+        Until(() => Application.loadedLevelName == "Battle_PVP_2" && GameGlobal.curPlayerObj != null);
         Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
         Assert.Equal(room.ToString(), b.TakeEvent("TeamJoin").data["JoinRoomID"]);
         Assert.True(ServerRoom(room).Running);
@@ -197,6 +201,13 @@ public class BattleJobTests2 : IDisposable
         for (int i = 0; i < 6; i++) EngineHost.Step(1);
         Assert.Null(hero.GetComponent<Item_Team_1>());
         Assert.Equal(speed, stick.tmSpeed, 2);
+        // The hero picking up a speed or shield skill sends it to its mates.
+        foreach (string skill in new[] { "Skill_Speed", "Skill_Hudun" })
+        {
+            b.Send(BattleJobTests.Place(skill, hero.transform.position));
+            PK_FPS_Global_CMD sent = b.TakeEvent("TeamSkill");
+            Assert.Equal(new[] { skill == "Skill_Speed" ? "2" : "1", hero.ActorID.ToString() }, new[] { sent.data["SkillIndex"], sent.data["TargetActorID"] });
+        }
 
         // The round's end: both are ranked on the result screen and the server keeps each one's record.
         lock (State.Lock) ServerRoom(room).RoundTimer.Change(0, Timeout.Infinite);
@@ -287,7 +298,7 @@ public class BattleJobTests2 : IDisposable
         b.Send(call);
         Until(() => GameObject.Find("UI_InviteRoom") != null);
         Open<UI_InviteRoom>("UI_InviteRoom").Yes();
-        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         UI_PropsItem lobby = Object.FindObjectOfType<UI_PropsItem>();
         Assert.Equal("b", lobby.OtherPlayerItemList[0].Name.text);
         Assert.Null(GameObject.Find("UI_InviteRoom"));
@@ -298,6 +309,21 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleLeave_CMD());
         Until(() => WebSocketClient.IsMaster);
         Assert.Equal(1, ServerRoom(room).MasterUserID);
+        Assert.Equal(new[] { "True", "开始" }, new[] { lobby.PlayerInfo.Single(i => i["IsHero"] == "True")["IsMaster"], lobby.ButtonLabel.text });
+
+        // The game as master: opening another room dismisses the member (KickPlayer); leaving
+        // its room hands the room to the member (ChangeMahster).
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        b.Take<PK_FPS_JoinRoomRand_CMD>();
+        Object.FindObjectOfType<UI_City>().YesItem();
+        Open<UI_GameEnum>("UI_GameEnum").Props1(On());
+        Open<UI_GameEnum>("UI_GameEnum").Button();
+        Assert.Equal("1", b.TakeEvent("KickPlayer").data["IsChange"]);
+        Until(() => WebSocketClient.JoinRoomID != room);
+        b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = WebSocketClient.JoinRoomID, roomData = new RoomData { PlayerInfoStr = Info(2) } });
+        int seat = b.Take<PK_FPS_JoinRoomRand_CMD>().ActorID;
+        Object.FindObjectOfType<UI_PropsItem>().Close();
+        Assert.Equal("2", b.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ChangeMahster" && p.data["ActorID"] == seat.ToString()).data["UserID"]);
     }
 
     // Job 8, a member: invited into the peer's wait room, it takes the room's map and readies;
@@ -341,7 +367,7 @@ public class BattleJobTests2 : IDisposable
         Until(() => list.Grid.transform.childCount == 1);
         Assert.Equal("b's room", GameGlobal.RoomDataList.Single().ShowName);
         list.Grid.transform.GetChild(0).GetComponent<UIButton>().onClick.ForEach(d => d.Execute());
-        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2);
+        Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         Assert.Null(GameObject.Find("UI_Room"));
         Assert.Equal("1", b.TakeEvent("IsPrepare").data["UseId"]);
 
@@ -409,9 +435,8 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
-    // 12:05 opens the skill screen to play;
-    // the code's way into the boss room (UI_Confirm.JoinRoom, as the play button's handler is not
-    // written) has the master spawn the boss, its minion wave at 25 s and its hazards at 60 s;
+    // 12:05 opens the skill screen whose start button enters the boss room: the master spawns
+    // the boss, its minion wave at 25 s and its hazards at 60 s;
     // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
     // through the microphone, and a received VideoChat plays on the "Microphone" source.
@@ -427,7 +452,7 @@ public class BattleJobTests2 : IDisposable
         At(12.1, pve.Button);
         UI_Skill skill = Open<UI_Skill>("UI_Skill");
         Assert.True(skill.PlayButton_1.activeSelf && !skill.PlayButton_2.activeSelf);
-        UI_Confirm.JoinRoom();
+        BattleJobTests.Click(skill.PlayButton_1);
         Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
         Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
@@ -491,7 +516,7 @@ public class BattleJobTests2 : IDisposable
         SignIn();
         Object.FindObjectOfType<UI_City>().NoItem();
         At(12.1, Open<UI_OnLinePVE>("UI_OnLinePVE").Button);
-        UI_Confirm.JoinRoom();
+        BattleJobTests.Click(Open<UI_Skill>("UI_Skill").PlayButton_1);
         Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
         lock (State.Lock) ServerRoom(Global.RoomID).RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null && GameObject.Find("EasyTouch") == null);
