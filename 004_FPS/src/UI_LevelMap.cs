@@ -40,17 +40,19 @@ public class UI_LevelMap : MonoBehaviour
         if (!MiteVia.Hero.playerData.battleData.CanAttackBattleIDList.Contains(GameGlobal.BattleDefID) &&
             !MiteVia.Hero.playerData.battleData.BattleFinishList.ContainsKey(GameGlobal.BattleDefID)) { return; }
         MiteVia.BattleDef NewBattleDef = MiteVia.BattleParser.BattleDefInfos[GameGlobal.BattleDefID];
-        // SceneName must be set before loading, because UseItem picks its local path when this
-        // is "PVE".
-        GameGlobal.SceneName = "PVE";
-        GameGlobal.MapName = NewBattleDef.MapName;
-        // Stages marked IsItem open the skill screen first, whose start button loads MapName.
+        // Stages marked IsItem open the skill screen first and do not load the map here.
         if (NewBattleDef.IsItem)
         {
+            // The skill screen's start button loads MapName in this mode.
+            GameGlobal.SceneName = "PVE";
+            GameGlobal.MapName = NewBattleDef.MapName;
             GameGlobal.OpenInterface("UI_Skill");
         }
         else
         {
+            // SceneName must be set before loading, because UseItem picks its local path when this
+            // is "PVE".
+            GameGlobal.SceneName = "PVE";
             GameGlobal.LoadLevel(NewBattleDef.MapName);
         }        
     }

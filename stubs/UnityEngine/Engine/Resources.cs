@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: UnityEngine.Resources. A file under EngineHost.ResourcesPath becomes a
-// TextAsset; the art that is not written gives blank placeholders (prefabs, sounds, textures).
+// TextAsset; the art that is not written gives blank placeholders (prefabs, sounds, textures), and
+// null in the EngineHost.ListedOnly folders for a prefab the Player's table does not name.
 using System;
 using System.IO;
 
