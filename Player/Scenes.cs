@@ -117,8 +117,11 @@ public static class Scenes
         return lines.ToArray();
     }
 
+    static readonly string[] Machine = { "HeroTrigger", "Animation", "CapsuleCollider" };
+    static readonly string[] Monster = { "ActorBase", "Lerp", "StateMachineInfo", "GameState_Monster", "CharacterController" };
+
     /// <summary>
-    /// Prefab (last path part) -> the scripts it carries beside the one of its own name, where the
+    /// Prefab (last path part) -> the scripts (and engine components) it carries beside the one of its own name, where the
     /// code reaches them on the instance.
     /// </summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
@@ -130,15 +133,16 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
-        { "Machine_1001", new[] { "HeroTrigger" } },
-        { "Machine_1002", new[] { "HeroTrigger" } },
-        { "Machine_1003", new[] { "HeroTrigger" } },
-        { "Machine_1004", new[] { "HeroTrigger" } },
-        { "Machine_1005", new[] { "HeroTrigger" } },
-        { "Machine_1006", new[] { "HeroTrigger" } },
-        { "Machine_1007", new[] { "HeroTrigger" } },
-        { "Machine_1008", new[] { "HeroTrigger" } },
+        // A machine model is bound under its actor's BindObj (ActorBase.ChangeModel): its HeroTrigger
+        // reaches the actor two up; ChangeModel takes its Animation, the shop preview drops its collider.
+        { "Machine_1001", Machine },
+        { "Machine_1002", Machine },
+        { "Machine_1003", Machine },
+        { "Machine_1004", Machine },
+        { "Machine_1005", Machine },
+        { "Machine_1006", Machine },
+        { "Machine_1007", Machine },
+        { "Machine_1008", Machine },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove" } },
         { "TriggerBall", new[] { "ActorBase" } },
@@ -151,9 +155,17 @@ public static class Scenes
         { "Skill_Speed", new[] { "ActorBase" } },
         { "Skill_NoReduction", new[] { "ActorBase" } },
         { "Skill_ImmuneSkill", new[] { "ActorBase" } },
-        { "OtherPlayer", new[] { "ActorBase", "Lerp" } },
-        { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI" } },
-        { "AI_PVE_Boss_1", new[] { "ActorBase", "StateMachineInfo", "GameState_Boss" } },
+        // Other players and the AI move through Lerp / their state machine on a CharacterController.
+        { "OtherPlayer", new[] { "ActorBase", "Lerp", "CharacterController" } },
+        { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI", "CharacterController" } },
+        { "AI_PVE_Boss_1", new[] { "ActorBase", "Lerp", "StateMachineInfo", "GameState_Boss", "CharacterController" } },
+        { "AI_PVE_Monster_1", Monster },
+        { "AI_PVE_Monster_2", Monster },
+        { "AI_PVE_Monster_3", Monster },
+        { "AI_PVE_Monster_4", Monster },
+        { "AI_PVE_Monster_5", Monster },
+        { "AI_PVE_Monster_6", Monster },
+        { "AI_PVE_Monster_7", Monster },
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
         { "Skill_Dici", new[] { "ActorBase", "BossItem_3" } },
@@ -178,6 +190,9 @@ public static class Scenes
         EngineHost.SceneBuilder = Build;
         foreach (KeyValuePair<string, string[]> p in Prefabs)
             EngineHost.PrefabScripts[p.Key] = p.Value;
+        // Prefab fields that point into the scene (StateMachineInfo.Battle, ActorBase.curJoystick) stay empty.
+        EngineHost.SceneScripts.Add("UI_Battle");
+        EngineHost.SceneScripts.Add("ETCJoystick");
         // The battle screen holds four quick-skill slots, one a QuickSkillBag entry.
         EngineHost.ListCounts["UI_Battle.SkillList"] = 4;
         // and up to five stage goals (eat items, players, balls; split; use a skill).
@@ -231,6 +246,7 @@ public static class Scenes
                     else if (go.GetComponent(t) == null) go.AddComponent(t);
                 }
         }
+        Debug.Log("Scene " + scene + ": " + roots.Count + " objects");
         foreach (GameObject root in roots)
             root.SetActive(true);
     }

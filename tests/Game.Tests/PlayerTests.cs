@@ -1,5 +1,6 @@
 using System.Threading;
 using Common;
+using MiteVia;
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +38,14 @@ public class PlayerTests
             GameServer.Server.Stop();
             EngineHost.Reset();
         }
+    }
+
+    [Fact]
+    public void EverySceneTheCodeLoadsIsInTheSceneTable()
+    {
+        ConfigParser.LoadAll();
+        Assert.Contains("City", Scenes.Table.Keys);
+        foreach (BattleDef def in BattleParser.BattleDefInfos.Values)
+            Assert.Contains(def.MapName, Scenes.Table.Keys);
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script (or engine component) type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -545,6 +545,8 @@ namespace UnityEngine
             foreach (string s in scripts)
             {
                 Type t = FindScriptType(s);
+                // The prefab table may also name engine components the prefab carries (Animation, colliders).
+                if (t == null && s != name) t = typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
@@ -571,6 +573,7 @@ namespace UnityEngine
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (go.m_IsAsset && SceneScripts.Contains(f.FieldType.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
@@ -596,6 +599,10 @@ namespace UnityEngine
                     }
             }
         }
+
+        /// <summary>Script types only scene objects carry (the start's scene table names them): a prefab's field of
+        /// such a type stays empty, as a prefab cannot point into a scene; the code sets it at run time.</summary>
+        public static HashSet<string> SceneScripts = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
