@@ -15,7 +15,8 @@ public static class Scenes
     /// Scene name -> its objects, one a line: "path: Script, Component" puts those on the object
     /// at path (root/child/...), "path: Type.member = value" sets a value the Inspector would hold
     /// ("= none": a reference the scene leaves empty for the code to fill; an asset member takes a
-    /// Resources path, its placeholder named after the field), "path:" is a plain
+    /// Resources path, its placeholder named after the field; "GameObject.active = false": an
+    /// object the scene holds hidden), "path:" is a plain
     /// named object. Reference fields left null get blank children from the stand-in; a line
     /// naming such a child (e.g. "SavePassword/UsernameTxt") adds what the code reads on it.
     /// Objects wake in table order once all exist: plain objects come first.
@@ -38,6 +39,8 @@ public static class Scenes
                 "ErrorID: UILabel",
                 "GameCtrl: GameCtrl",
                 "UI_Login: UI_Login",
+                // The new-version panel waits hidden until CheckVersion hears of another version.
+                "UI_Login/VersionUI: GameObject.active = false",
                 "CheckVersion: CheckVersion",
                 "SavePassword: SavePassword",
                 "SavePassword/UsernameTxt: UILabel",
@@ -264,6 +267,11 @@ public static class Scenes
         int eq = what.IndexOf('=');
         string target = what.Substring(0, eq).Trim();
         string text = what.Substring(eq + 1).Trim();
+        if (target == "GameObject.active")
+        {
+            go.SetActive(bool.Parse(text));
+            return;
+        }
         int dot = target.IndexOf('.');
         Type ct = TypeOf(target.Substring(0, dot));
         Component c = ct == null ? null : go.GetComponent(ct);
