@@ -13,7 +13,10 @@ namespace UnityEngine
         /// <summary>Builds the named scene; called by Application.LoadLevel/LoadLevelAsync.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Extra script (or engine component) type names a placeholder prefab carries, keyed by the prefab's last path part.</summary>
+        /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
+        /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
+        /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts a blank
+        /// GameObject field of that script carries.</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Folder that Resources.Load reads.</summary>
@@ -82,6 +85,7 @@ namespace UnityEngine
             PlayerPrefs.s_Values.Clear();
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Reset();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             s_FixedTime = 0f;
@@ -432,8 +436,8 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does:
-        /// serialized fields copied, references inside the copied tree pointing at the copies.</summary>
+        /// <summary>Copies a GameObject (or a component's whole GameObject) with its children as Unity does: a root
+        /// object where the original stands, serialized fields copied, references inside the tree pointing at the copies.</summary>
         internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -444,6 +448,9 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(src, map);
             root.name = src.name + "(Clone)";
+            root.transform.localPosition = src.transform.position;
+            root.transform.localRotation = src.transform.rotation;
+            root.transform.localScale = src.transform.lossyScale;
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component && !(p.Key is Transform))
                     CopyFields((Component)p.Key, (Component)p.Value, map);
@@ -545,12 +552,29 @@ namespace UnityEngine
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
             {
-                Type t = FindScriptType(s);
-                // The prefab table may also name engine components the prefab carries (Animation, colliders).
-                if (t == null && s != name) t = typeof(Component).Assembly.GetType("UnityEngine." + s);
+                if (s.StartsWith("tag="))
+                {
+                    go.tag = s.Substring(4);
+                    continue;
+                }
+                if (s.Contains(":")) continue;
+                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
                 if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
             }
             Fill(go, 0);
+            // "child: Script, ...": scripts on one of the prefab's (blank) children.
+            foreach (string s in scripts)
+            {
+                int colon = s.IndexOf(':');
+                Transform child = colon < 0 ? null : go.transform.Find(s.Substring(0, colon).Trim());
+                if (child == null) continue;
+                foreach (string n in s.Substring(colon + 1).Split(','))
+                {
+                    Type t = FindScriptType(n.Trim());
+                    if (t != null && child.gameObject.GetComponent(t) == null) AddWithRequired(child.gameObject, t);
+                }
+                Fill(child.gameObject, 1);
+            }
             return go;
         }
 
@@ -573,13 +597,12 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
-                        if (go.m_IsAsset && SceneScripts.Contains(f.FieldType.Name)) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         Type ft = f.FieldType;
                         object value = f.GetValue(c);
                         if (Blankable(ft))
                         {
-                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth));
+                            if ((Object)value == null) f.SetValue(c, Blank(go, f.Name, ft, depth, t.Name + "." + f.Name));
                         }
                         else if (ft.IsArray && Blankable(ft.GetElementType()) && value != null)
                         {
@@ -601,9 +624,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Script types only scene objects carry (the start's scene table names them): a prefab's field of
-        /// such a type stays empty, as a prefab cannot point into a scene; the code sets it at run time.</summary>
-        public static HashSet<string> SceneScripts = new HashSet<string>();
+        /// <summary>Reference fields ("Type.field") a prefab leaves empty (a prefab cannot hold the scene's
+        /// objects): they get no blank child.</summary>
+        public static HashSet<string> LeftEmpty = new HashSet<string>();
 
         /// <summary>Entries a List field of blank objects needs, keyed "Type.field", as the code's own indexes
         /// ask (a list only walked up to its Count stays empty).</summary>
@@ -626,11 +649,18 @@ namespace UnityEngine
             return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
         }
 
-        static object Blank(GameObject parent, string name, Type type, int depth)
+        static object Blank(GameObject parent, string name, Type type, int depth, string field = null)
         {
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            string[] scripts;
+            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
+            {
+                foreach (string s in scripts)
+                    if (FindScriptType(s) != null) AddWithRequired(child, FindScriptType(s));
+                if (depth + 1 < FillDepth) Fill(child, depth + 1);
+            }
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = AddWithRequired(child, type);
