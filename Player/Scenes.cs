@@ -139,9 +139,6 @@ public static class Scenes
         return lines.ToArray();
     }
 
-    static readonly string[] Machine = { "HeroTrigger", "SphereCollider", "Animation" };
-    static readonly string[] Monster = { "ActorBase", "Lerp", "StateMachineInfo", "GameState_Monster", "CharacterController", "tag=Monster" };
-
     /// <summary>
     /// Prefab (last path part) -> the scripts it carries beside the one of its own name, where the
     /// code reaches them on the instance; its collider and its tag ("tag=Ball") where the code reads them.
@@ -155,16 +152,15 @@ public static class Scenes
         { "UI_Language_Japanese", new[] { "UIButton" } },
         { "UI_PropsMessageItem", new[] { "UILabel" } },
         { "UI_PropsMessageCityItem", new[] { "UI_PropsMessageItem", "UILabel" } },
-        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up;
-        // ActorBase.ChangeModel takes its Animation.
-        { "Machine_1001", Machine },
-        { "Machine_1002", Machine },
-        { "Machine_1003", Machine },
-        { "Machine_1004", Machine },
-        { "Machine_1005", Machine },
-        { "Machine_1006", Machine },
-        { "Machine_1007", Machine },
-        { "Machine_1008", Machine },
+        // A machine model is bound under its actor's BindObj: its HeroTrigger reaches the actor two up.
+        { "Machine_1001", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1002", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1003", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1004", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1005", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1006", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1007", new[] { "HeroTrigger", "SphereCollider" } },
+        { "Machine_1008", new[] { "HeroTrigger", "SphereCollider" } },
         { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
         { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
         { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
@@ -179,14 +175,7 @@ public static class Scenes
         { "Skill_ImmuneSkill", new[] { "ActorBase", "SphereCollider", "tag=Skill_ImmuneSkill" } },
         { "OtherPlayer", new[] { "ActorBase", "Lerp", "CharacterController", "tag=OtherPlayer" } },
         { "AI_PVP_1", new[] { "ActorBase", "Lerp", "GameState_PVPAI", "CharacterController", "tag=OtherPlayer" } },
-        { "AI_PVE_Boss_1", new[] { "ActorBase", "Lerp", "StateMachineInfo", "GameState_Boss", "CharacterController", "tag=Boss" } },
-        { "AI_PVE_Monster_1", Monster },
-        { "AI_PVE_Monster_2", Monster },
-        { "AI_PVE_Monster_3", Monster },
-        { "AI_PVE_Monster_4", Monster },
-        { "AI_PVE_Monster_5", Monster },
-        { "AI_PVE_Monster_6", Monster },
-        { "AI_PVE_Monster_7", Monster },
+        { "AI_PVE_Boss_1", new[] { "ActorBase", "StateMachineInfo", "GameState_Boss" } },
         { "Effect_boss_yunshitianjiang", new[] { "ActorBase", "BossItem_1" } },
         { "Effect_boss_jingtaohailang", new[] { "ActorBase", "BossItem_2" } },
         { "Skill_Dici", new[] { "ActorBase", "BossItem_3" } },
