@@ -335,7 +335,8 @@ public class BattleJobTests : IDisposable
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
-        // The hero, grown on a big ball, ranks before the other player.
+        // The hero, grown on a big ball (off the balls' square: no later small eat), ranks before the other player.
+        hero.transform.position = new Vector3(60, 0, 60);
         b.Send(Place("Map_TriggerBall", hero.transform.position));
         Until(() => hero.BodySize > 300 && ServerSize(hero.ActorID) == hero.BodySize);
 
