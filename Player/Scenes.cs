@@ -367,6 +367,7 @@ public static class Scenes
                     else if (go.GetComponent(t) == null) go.AddComponent(t);
                 }
         }
+        Debug.Log("Scene " + scene + ": " + roots.Count + " objects");
         foreach (GameObject root in roots)
             root.SetActive(true);
     }
