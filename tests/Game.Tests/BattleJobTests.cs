@@ -129,14 +129,13 @@ public class BattleJobTests : IDisposable
 
     // Job 6: the City button loads Battle_PVP_1 as "PVP"; the first player becomes the master and
     // seeds balls and items; a second player sees it and is seen; the arena spawns its pickups on
-    // the master; the round clock ends in the ranking. With items the next game goes through the
-    // skill screen, whose start button enters a new round on the same map.
+    // the master; the round clock ends in the ranking.
     [Fact]
     public void OnlinePVPRoundFromButtonToRanking()
     {
         GameGlobal.IsItem = true;
         SignIn("a");
-        ActorBase hero = EnterPVP();
+        EnterPVP();
         Assert.Equal("PVP", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
         // 1200 balls and 100 items seeded (the hero may already have eaten the few it stands on).
@@ -157,15 +156,9 @@ public class BattleJobTests : IDisposable
         int shown = GameGlobal.OneRoundTime + 1; // the second shown before the tick
         Assert.Equal((shown / 60).ToString("00") + ":" + (shown % 60).ToString("00"), GameObject.Find("UI_Battle/TimeNum").GetComponent<UILabel>().text);
 
-        UI_BattleFinsh finish = EndRound();
+        EndRound();
         Assert.Equal(new[] { "a", "P2" }.OrderBy(n => n), GameGlobal.PlayerDataList.Select(p => p.PlayerName).OrderBy(n => n));
         Assert.Equal(1, State.Find(1).battleData.BattleSaveDataList.Count);
-
-        finish.NextGame();
-        Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
-        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID > joined.ActorID && WebSocketClient.IsMaster);
-        Assert.Equal(new[] { "Battle_PVP_1", "PVP" }, new[] { Application.loadedLevelName, GameGlobal.SceneName });
-        Until(() => ServerObjects("TriggerBall").Count > 1000);
     }
 
     // Job 6 on the other arenas, entered from their buttons: the master's arena script spawns the
@@ -435,7 +428,8 @@ public class BattleJobTests : IDisposable
     // Job 11, dragged onto the field next to the other player: the missile and the bubble fly to it
     // and hit (the bubble traps the hero beside it), the chain and the slow are sent at it; each
     // hits it here, is paid here and on the server, and ends after the skill's time. The devil,
-    // put in a slot between games, hits it in the next game.
+    // put in a slot between games, hits it in the next game, which the skill screen's start button
+    // enters as a new round on the same map.
     [Fact]
     public void DraggedSlotSkillsHitTheOtherPlayerAndEnd()
     {
@@ -460,7 +454,8 @@ public class BattleJobTests : IDisposable
         Hero.playerData.SkillBag.AddSkill(40004);
         Hero.playerData.QuickSkillBag[0] = Hero.playerData.SkillBag.items.Count - 1;
         Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
-        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID != 0);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null && GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID != 0 && WebSocketClient.IsMaster);
+        Assert.Equal(new[] { "Battle_PVP_1", "PVP" }, new[] { Application.loadedLevelName, GameGlobal.SceneName });
         hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
         other = Meet(b, hero);
         Use(b, hero, 0, true);

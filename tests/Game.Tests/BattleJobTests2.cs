@@ -13,7 +13,7 @@ using static Peer;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Issue 13, the lobby, stage, tutorial, team, boss and voice jobs: the game's statics are player 1
+/// Issue 13, the lobby, stage, team, boss and voice jobs: the game's statics are player 1
 /// in the City the Player builds; player 2 is a plain PeerLinkNB speaking the client's packets.
 /// </summary>
 public class BattleJobTests2 : IDisposable
@@ -435,7 +435,7 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
-    // 12:05 opens the skill screen whose start button enters the boss room: the master spawns
+    // 12:06 opens the skill screen whose start button enters the boss room: the master spawns
     // the boss, its minion wave at 25 s and its hazards at 60 s;
     // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records

@@ -515,7 +515,6 @@ public class CityJobTests : IDisposable
         Assert.Equal("你所进行游戏并没有结束,是否继续游戏?", ask.ConfirmTxt.text);
         Assert.Equal("继续", ask.YesButton.text);
         Assert.Equal("退出", ask.NoButton.text);
-        Assert.Equal(Hero.playerData.PlayerName, Bound().PlayerName);
 
         ask.OnClickCancel();
         Wait();

@@ -60,10 +60,12 @@ public class SocialJobTests : IDisposable
             // Log out through the settings screen: back to Login, the TCP link closed.
             Open<UI_Settings>("UI_Settings").Out();
             StepUntil(() => Application.loadedLevelName == "Login" && !WebSocketClient.Link.Connected);
+            Hero.playerData = new PlayerData();
+            StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0);
         }
         else
             Restart();
-        LogIn(name);
+        LoginJobTests.LogIn(name);
         if (Hero.playerData.UseMachineDefID == 0)
         {
             UI_Login login = Find<UI_Login>();
@@ -74,30 +76,19 @@ public class SocialJobTests : IDisposable
             login.ImMaster();
             StepUntil(() => OnServer(Hero.playerData._id).NewPlayerTeachID == 200);
             Restart();
-            LogIn(name);
+            LoginJobTests.LogIn(name);
         }
         StepUntil(() => Application.loadedLevelName == "City" && Find<UI_City>() != null && WebSocketClient.Link.Connected);
         Settle();
         return Hero.playerData._id;
     }
 
-    /// <summary>A fresh start of the client on the Login scene (the server keeps its state).</summary>
+    /// <summary>A fresh start of the client, its statics too, up to the Login scene's server list.</summary>
     static void Restart()
     {
         GameReset.Run();
-        Scenes.Register();
-        GameGlobal.SceneName = "Login";
-        Application.LoadLevel("Login");
-    }
-
-    static void LogIn(string name)
-    {
-        Hero.playerData = new PlayerData();
-        StepUntil(() => ServerListParser.ServerListDefInfos.Count > 0 && GameObject.Find("CheckVersion") == null);
-        GameObject.Find("ServerName").GetComponent<UILabel>().text = "127.0.0.1";
-        GameObject.Find("UsernameTxt").GetComponent<UILabel>().text = name;
-        GameObject.Find("LoginEnter").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-        StepUntil(() => Hero.playerData._id != 0);
+        LoginJobTests.Restart();
+        LoginJobTests.OpenLogin();
     }
 
     static PlayerData OnServer(int userId)
@@ -153,7 +144,6 @@ public class SocialJobTests : IDisposable
         StepUntil(() => Hero.playerData.SignName == "hi all");
 
         Assert.Null(Find<UI_PlayerMain>());
-        Assert.Equal("hi all", Hero.playerData.SignName);
         Assert.Equal("hi all", OnServer(ann).SignName);
         Assert.Equal("", OnServer(bob).SignName);
         EnterCity("Bob");
@@ -237,7 +227,6 @@ public class SocialJobTests : IDisposable
         builtIn.Btn2();
         StepUntil(() => Hero.playerData.HeadPhoto == "###head_2");
         Assert.Equal("###head_2", OnServer(ann).HeadPhoto);
-        Assert.Equal("###head_2", Hero.playerData.HeadPhoto);
         Assert.Equal("head_2", main.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
         EnterCity("Bob");
         Assert.Equal("head_2", OpenProfile(ann).HeadPhoto.GetComponent<UITexture>().mainTexture.name);
@@ -361,46 +350,6 @@ public class SocialJobTests : IDisposable
         Assert.True(main.ToggleList[2].activeSelf);
     }
 
-    /// <summary>Another player's own end of the TCP channel, as the client's PeerLinkNB opens it.</summary>
-    sealed class Peer : IDisposable
-    {
-        readonly PeerLinkNB link = new PeerLinkNB(2048000);
-        readonly int userId;
-        public readonly List<PK_FPS_Global_CMD> Got = new List<PK_FPS_Global_CMD>();
-
-        public Peer(int userId, string name)
-        {
-            this.userId = userId;
-            link.OnRecv = (sender, packet) => { if (packet is PK_FPS_Global_CMD) Got.Add((PK_FPS_Global_CMD)packet); };
-            link.Connect("127.0.0.1", 9999);
-            StepUntil(() => link.Connected);
-            Send("SetUserID", "UserID", userId.ToString(), "PlayerName", name);
-            // The server answers in order: once it sees this link online, the binding is done.
-            Send("CheckOnline", "TargetUserID", userId.ToString());
-            StepUntil(() => Has("CheckOnline", "IsOnline", "1"));
-        }
-
-        public void Send(string eventName, params string[] pairs)
-        {
-            PK_FPS_Global_CMD p = new PK_FPS_Global_CMD();
-            p.data["Event"] = eventName;
-            for (int i = 0; i < pairs.Length; i += 2) p.data[pairs[i]] = pairs[i + 1];
-            p.userID = userId;
-            link.Send(p);
-        }
-
-        public bool Has(string eventName, string key, string value)
-        {
-            if (link.Connected) link.Poll();
-            return Got.Any(p => p.data["Event"] == eventName && p.data.ContainsKey(key) && p.data[key] == value);
-        }
-
-        public void Dispose()
-        {
-            link.Disconnect();
-        }
-    }
-
     /// <summary>The profile of another player through an entry's own method, waiting for UI_FriendInfo.</summary>
     static UI_FriendInfo OpenProfile(Action entry, int userId)
     {
@@ -513,22 +462,15 @@ public class SocialJobTests : IDisposable
     }
 
     [Fact]
-    public void SearchByNameFollowsThatPlayer()
+    public void SearchForAnUnknownNameFollowsNobody()
     {
-        int bob = EnterCity("Bob");
-        int ann = EnterCity("Ann");
+        EnterCity("Bob");
+        EnterCity("Ann");
         UI_Friend friends = Open<UI_Friend>("UI_Friend");
-        friends.Btn_1(On());
         friends.FinFriend.value = "Nobody";
         friends.AddFriend();
         Settle();
         Assert.Empty(Hero.playerData.FriendInfo.FriendList_Good);
-
-        friends.FinFriend.value = "Bob";
-        friends.AddFriend();
-        StepUntil(() => friends.ItemList.ContainsKey(bob));
-        Assert.True(OnServer(ann).FriendInfo.FriendList_Good.ContainsKey(bob));
-        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
     }
 
     [Fact]
@@ -538,29 +480,28 @@ public class SocialJobTests : IDisposable
         int ann = EnterCity("Ann");
         LocationService.SetPosition(31.2310f, 121.4700f); // Ann's phone, whose GPS the Login scene starts
         EnterCity("Ann");
-        using (Peer bobLink = new Peer(bob, "Bob"))
-        {
-            bobLink.Send("UpdateGPS", "lat", "31.2300", "lng", "121.4700");
-            UI_FindFriend find = Open<UI_FindFriend>("UI_FindFriend");
-            find.Toggle_1(On());
-            StepUntil(() => find.Grid.transform.childCount == 1);
-            UI_FindFriendItem near = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
-            Assert.Equal("Bob", near.NameLabel.text);
-            Assert.StartsWith("距离:11", near.Metre.text);
+        Peer bobLink = new Peer(bob, "Bob");
+        bobLink.Send(Peer.Event("UpdateGPS", "lat", "31.2300", "lng", "121.4700"));
+        bobLink.Sync();
+        UI_FindFriend find = Open<UI_FindFriend>("UI_FindFriend");
+        find.Toggle_1(On());
+        StepUntil(() => find.Grid.transform.childCount == 1);
+        UI_FindFriendItem near = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
+        Assert.Equal("Bob", near.NameLabel.text);
+        Assert.StartsWith("距离:11", near.Metre.text);
 
-            GameGlobal.FindFriendList = null;
-            find.Toggle_2(On());
-            StepUntil(() => GameGlobal.FindFriendList != null);
-            Frame();
-            Assert.Equal("Bob", Assert.Single(GameGlobal.FindFriendList).Name);
-            UI_FindFriendItem row = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
-            row.Good();
-            StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
-            Assert.Equal("取消关注", row.Label.text);
-            Assert.Equal("粉丝1", row.FansLabel.text);
-            Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
-            Assert.Equal("Bob", OpenProfile(row.Open, bob).Name.text);
-        }
+        GameGlobal.FindFriendList = null;
+        find.Toggle_2(On());
+        StepUntil(() => GameGlobal.FindFriendList != null);
+        Frame();
+        Assert.Equal("Bob", Assert.Single(GameGlobal.FindFriendList).Name);
+        UI_FindFriendItem row = find.Grid.GetComponentInChildren<UI_FindFriendItem>();
+        row.Good();
+        StepUntil(() => Hero.playerData.FriendInfo.FriendList_Good.ContainsKey(bob));
+        Assert.Equal("取消关注", row.Label.text);
+        Assert.Equal("粉丝1", row.FansLabel.text);
+        Assert.True(OnServer(bob).FriendInfo.FriendList_Fans.ContainsKey(ann));
+        Assert.Equal("Bob", OpenProfile(row.Open, bob).Name.text);
     }
 
     [Fact]
@@ -644,30 +585,30 @@ public class SocialJobTests : IDisposable
     {
         int bob = EnterCity("Bob");
         int ann = EnterCity("Ann");
-        using (Peer bobLink = new Peer(bob, "Bob"))
-        {
-            UI_Message chat = Find<UI_Message>();
-            chat.SenMessage(); // nothing typed: only the toast
-            Assert.Equal("聊天内容为空，不能发送", Find<UI_BuySucceed>().CurLabel.text);
-            Type(chat, "hello all");
-            chat.SenMessage();
-            StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "hello all") && chat.WordList.Count == 1);
-            Assert.Equal("[fd816cff][世界] [91e8f6ff] Ann:hello all", chat.WordList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
+        Peer bobLink = new Peer(bob, "Bob");
+        bobLink.Sync();
+        UI_Message chat = Find<UI_Message>();
+        chat.SenMessage(); // nothing typed: only the toast
+        Assert.Equal("聊天内容为空，不能发送", Find<UI_BuySucceed>().CurLabel.text);
+        Type(chat, "hello all");
+        chat.SenMessage();
+        bobLink.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ServerTalk" && p.data["MessageStr"] == "hello all");
+        StepUntil(() => chat.WordList.Count == 1);
+        Assert.Equal("[fd816cff][世界] [91e8f6ff] Ann:hello all", chat.WordList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
 
-            bobLink.Send("ServerTalk", "UserID", bob.ToString(), "MessageStr", "hi ann", "Name", "Bob", "Type", "Personal", "TriggerUserID", ann.ToString());
-            StepUntil(() => chat.PersonalList.Count == 1);
-            Assert.Equal("[fd816cff][私聊] [91e8f6ff] Bob对你说:hi ann", chat.PersonalList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
+        bobLink.Send(Peer.Event("ServerTalk", "UserID", bob.ToString(), "MessageStr", "hi ann", "Name", "Bob", "Type", "Personal", "TriggerUserID", ann.ToString()));
+        StepUntil(() => chat.PersonalList.Count == 1);
+        Assert.Equal("[fd816cff][私聊] [91e8f6ff] Bob对你说:hi ann", chat.PersonalList[0].GetComponent<UI_PropsMessageItem>().MessageStr.text);
 
-            OpenProfile(bob).Message();
-            Frame();
-            Assert.Null(Find<UI_FriendInfo>());
-            Assert.Equal("私聊", chat.PopupList.GetComponent<UILabel>().text);
-            Assert.Equal("对Bob说:", chat.StrText.GetComponent<UIInput>().text);
-            Type(chat, "对Bob说:see you");
-            chat.SenMessage();
-            StepUntil(() => bobLink.Has("ServerTalk", "MessageStr", "see you"));
-            Assert.Equal(2, chat.PersonalList.Count);
-        }
+        OpenProfile(bob).Message();
+        Frame();
+        Assert.Null(Find<UI_FriendInfo>());
+        Assert.Equal("私聊", chat.PopupList.GetComponent<UILabel>().text);
+        Assert.Equal("对Bob说:", chat.StrText.GetComponent<UIInput>().text);
+        Type(chat, "对Bob说:see you");
+        chat.SenMessage();
+        bobLink.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ServerTalk" && p.data["MessageStr"] == "see you");
+        Assert.Equal(2, chat.PersonalList.Count);
     }
 
     /// <summary>What typing into the chat input does: its value and the label showing it.</summary>

@@ -93,7 +93,7 @@ public class TutorialTests : IDisposable
             rows.Add("Teach_" + step + "(Clone)");
         Assert.Equal(rows, shown);
         Assert.Equal("City", Application.loadedLevelName);
-        BattleJobTests.Until(() => State.Find(id).NewPlayerTeachID == 11);
+        BattleJobTests.Until(() => { lock (State.Lock) return State.Find(id).NewPlayerTeachID == 11; });
 
         GameGlobal.OpenInterface("UI_Bag");
         Assert.Equal("UI_Bag_1(Clone)", Tap());
