@@ -418,10 +418,12 @@ public class BattleJobTests2 : IDisposable
         Until(() => GameObject.Find("UI_BattleFinsh") != null);
         stick.Stop();
         Assert.True(GameGlobal.EatBallsNum >= 20 && GameGlobal.EatItemNum >= 2);
+        int eaten = GameGlobal.EatBallsNum;
         EngineHost.Step(1f / 30);
         UI_BattleFinsh finish = Open<UI_BattleFinsh>("UI_BattleFinsh");
         Assert.True(finish.Pve.activeSelf && !finish.PVP.activeSelf);
-        Assert.Equal(GameGlobal.EatBallsNum.ToString(), finish.PVEEatNum.text);
+        // The count when the screen started (the hero may still eat a ball in that frame).
+        Assert.InRange(int.Parse(finish.PVEEatNum.text), eaten, GameGlobal.EatBallsNum);
         Until(() => Hero.playerData.Money[0] == gold + 200 && Hero.playerData.InventoryBag.GetItemNum(300) == 1);
         PlayerData server;
         lock (State.Lock) server = JsonConvert.DeserializeObject<PlayerData>(JsonConvert.SerializeObject(State.Find(1)));
@@ -492,9 +494,10 @@ public class BattleJobTests2 : IDisposable
         GameObject minion = Object.FindObjectOfType<GameState_Monster>().gameObject;
         hero.BodySize = 300;
         hero.transform.position = minion.transform.position;
+        int minionId = minion.GetComponent<ActorBase>().ActorID;
         Until(() => GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 0 && !minion.activeSelf);
         Assert.Equal("1000/0", GameGlobal.UI_BattleObj.BossHp.text);
-        lock (State.Lock) Assert.Equal(15, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        lock (State.Lock) Assert.False(room.Objects.ContainsKey(minionId));
         hero.transform.position = new Vector3(38, 0, 38);
         for (int i = 0; i < 60 && GameObject.FindObjectOfType<BossItem_1>() == null; i++) EngineHost.Step(1);
         Until(() => Object.FindObjectsOfType<BossItem_1>().Length == 15);

@@ -50,13 +50,18 @@ public class NguiTests : IDisposable
         string body = null;
         using (HttpListener server = Listen("http://127.0.0.1:10000/WebRecv/"))
         {
+            // Only the registration counts (a request an earlier test left may still arrive).
             Task.Run(() =>
             {
-                HttpListenerContext ctx = server.GetContext();
-                MemoryStream data = new MemoryStream();
-                ctx.Request.InputStream.CopyTo(data);
-                body = CompressHelper.DecompressString(data.ToArray());
-                ctx.Response.Close();
+                while (body == null)
+                {
+                    HttpListenerContext ctx = server.GetContext();
+                    MemoryStream data = new MemoryStream();
+                    ctx.Request.InputStream.CopyTo(data);
+                    string got = CompressHelper.DecompressString(data.ToArray());
+                    if (got.Contains("\"type\":" + (int)PacketType.PT_Reg_MiteVia_SYN)) body = got;
+                    ctx.Response.Close();
+                }
             });
 
             login.Name.value = "";
