@@ -76,8 +76,10 @@ public class TutorialTests : IDisposable
         EatUntil(stick, () => Shown() != null);
         shown.Add(Tap());
         Assert.InRange(GameGlobal.curPlayerObj.GetComponent<ActorBase>().BodySize, 5, 9);
-        EatUntil(stick, () => GameObject.Find("UI_BattleFinsh") != null);
-        Assert.Equal(10, GameGlobal.EatBallsNum);
+        // The stage's goal, 10 balls, ends it (the hero stops there while the server answers).
+        EatUntil(stick, () => GameGlobal.EatBallsNum >= 10);
+        stick.Stop();
+        BattleJobTests.Until(() => GameObject.Find("UI_BattleFinsh") != null);
         // The results screen refreshes the player's data first.
         PlayerData before = Hero.playerData;
         BattleJobTests.Until(() => Hero.playerData != before);
