@@ -145,6 +145,8 @@ namespace GameServer
                 case "SetUserID":
                     link.UserID = int.Parse(d["UserID"]);
                     link.PlayerName = d["PlayerName"];
+                    // A new link of the player's: the old one has dropped, even if its close is not read yet.
+                    if (users.TryGetValue(link.UserID, out to) && to != link) Leave(to);
                     users[link.UserID] = link;
                     break;
                 case "CheckDropLine":
