@@ -145,7 +145,6 @@ public class BattleJobTests : IDisposable
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
         Assert.Equal("False", joined.data["IsMaster"]);
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Assert.Equal("OtherPlayer", GameGlobal.OtherPlayerList[joined.ActorID].tag);
 
         Seconds(61);
@@ -218,7 +217,6 @@ public class BattleJobTests : IDisposable
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
         float x = hero.transform.position.x;
@@ -281,7 +279,6 @@ public class BattleJobTests : IDisposable
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         Seconds(4);
         Assert.Null(hero.GetComponent<Item_12>());
 
@@ -326,7 +323,6 @@ public class BattleJobTests : IDisposable
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
 
         // The hero, grown on a big ball (off the balls' square: no later small eat), ranks before the other player.
         hero.transform.position = new Vector3(60, 0, 60);
@@ -394,7 +390,6 @@ public class BattleJobTests : IDisposable
         ActorBase hero = EnterPVP();
         Peer b = new Peer(2);
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         ETCJoystick stick = GameObject.Find("Joystick").GetComponent<ETCJoystick>();
         Hero.playerData.SkillBag.SkillPoint = 0;
 
@@ -470,7 +465,6 @@ public class BattleJobTests : IDisposable
     static GameObject Meet(Peer b, ActorBase hero)
     {
         PK_FPS_JoinRoomRand_CMD joined = b.Join();
-        Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
         GameObject other = GameGlobal.OtherPlayerList[joined.ActorID];
         PK_FPS_Move_BRD move = new PK_FPS_Move_BRD();
         move.list.Add(new MoveData { ActorID = joined.ActorID, Pos_X = hero.transform.position.x + 3, Pos_Z = hero.transform.position.z, Rot_W = 1 });

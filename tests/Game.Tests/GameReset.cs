@@ -94,7 +94,8 @@ class Peer
         return Take<PK_FPS_Global_CMD>(p => p.data["Event"] == name);
     }
 
-    /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it.</summary>
+    /// <summary>Joins the random free-for-all on Battle_PVP_1 as GameCtrl.Awake asks for it, and
+    /// waits until the game client in that room has its ball.</summary>
     public PK_FPS_JoinRoomRand_CMD Join()
     {
         PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
@@ -104,7 +105,9 @@ class Peer
         pk.roomData.roomType = GameGlobal.roomtype;
         pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
         Send(pk);
-        return Take<PK_FPS_JoinRoomRand_CMD>();
+        PK_FPS_JoinRoomRand_CMD joined = Take<PK_FPS_JoinRoomRand_CMD>();
+        BattleJobTests.Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        return joined;
     }
 
     /// <summary>Waits until the server handled everything this peer sent.</summary>
