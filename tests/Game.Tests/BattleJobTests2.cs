@@ -418,12 +418,12 @@ public class BattleJobTests2 : IDisposable
         Until(() => GameObject.Find("UI_BattleFinsh") != null);
         stick.Stop();
         Assert.True(GameGlobal.EatBallsNum >= 20 && GameGlobal.EatItemNum >= 2);
-        int eaten = GameGlobal.EatBallsNum;
         EngineHost.Step(1f / 30);
         UI_BattleFinsh finish = Open<UI_BattleFinsh>("UI_BattleFinsh");
         Assert.True(finish.Pve.activeSelf && !finish.PVP.activeSelf);
-        // The count when the screen started (the hero may still eat a ball in that frame).
-        Assert.InRange(int.Parse(finish.PVEEatNum.text), eaten, GameGlobal.EatBallsNum);
+        // The count when the screen started: the goal's 20 at least (the hero may eat on while the
+        // server answers and in the frame the screen starts).
+        Assert.InRange(int.Parse(finish.PVEEatNum.text), 20, GameGlobal.EatBallsNum);
         Until(() => Hero.playerData.Money[0] == gold + 200 && Hero.playerData.InventoryBag.GetItemNum(300) == 1);
         PlayerData server;
         lock (State.Lock) server = JsonConvert.DeserializeObject<PlayerData>(JsonConvert.SerializeObject(State.Find(1)));
