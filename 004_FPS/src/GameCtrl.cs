@@ -455,7 +455,7 @@ public class GameCtrl : MonoBehaviour
                 }
                 if (Input.GetKeyUp(KeyCode.J))
                 {
-                    OnRecording(false, 2);
+                    SendVideoChat(OnRecording(false, 2));
                 }
                 if (Input.GetKeyDown(KeyCode.P))
                 {
@@ -477,7 +477,7 @@ public class GameCtrl : MonoBehaviour
                 }
                 if (Input.GetKeyUp(KeyCode.J))
                 {
-                    OnRecording(false, 2);
+                    SendVideoChat(OnRecording(false, 2));
                 }
                 if (Input.GetKeyDown(KeyCode.P))
                 {
@@ -499,7 +499,7 @@ public class GameCtrl : MonoBehaviour
                 }
                 if (Input.GetKeyUp(KeyCode.J))
                 {
-                    OnRecording(false, 2);
+                    SendVideoChat(OnRecording(false, 2));
                 }
                 if (Input.GetKeyDown(KeyCode.P))
                 {
@@ -521,7 +521,7 @@ public class GameCtrl : MonoBehaviour
                 }
                 if (Input.GetKeyUp(KeyCode.J))
                 {
-                    OnRecording(false, 2);
+                    SendVideoChat(OnRecording(false, 2));
                 }
                 if (Input.GetKeyDown(KeyCode.P))
                 {
@@ -661,6 +661,20 @@ public class GameCtrl : MonoBehaviour
         yield return 0;
 
 
+    }
+
+    /// <summary>
+    /// 把录好的语音发给房间里的其他玩家
+    /// </summary>
+    void SendVideoChat(string CompressStr)
+    {
+        if (CompressStr == string.Empty)
+        {
+            return;
+        }
+        PK_FPS_VideoChat_CMD p = new PK_FPS_VideoChat_CMD();
+        p.CompressStr = CompressStr;
+        WebSocketClient.SendByte(p);
     }
 
 

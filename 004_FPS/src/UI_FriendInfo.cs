@@ -436,8 +436,7 @@ public class UI_FriendInfo : MonoBehaviour {
         float[] buffer = JsonConvert.DeserializeObject<float[]>(str);
 
         AudioClip audioclip = AudioClip.Create("a", buffer.Length, 1, 8000, false);
-
-        GameGlobal.PlayClipAtPoint(audioclip, 1);
+        audioclip.SetData(buffer, 0);
 
         AudioSource t_Source = GameGlobal.PlayClipAtPoint(audioclip,1);
         GameGlobal.ScenesAudioSound.mute = true;

@@ -41,9 +41,7 @@ public class UI_MessageSub : MonoBehaviour {
                 return;
             }
             Message = GameGlobal.MessageDateList[PlayerDataListIndex].MessageList[Index];
-            // The name and photo come from Hero.playerData, while the post comes from
-            // MessageDateList, unlike UI_MessageItem.
-            string strHeadPhoto = Hero.playerData.HeadPhoto;
+            string strHeadPhoto = GameGlobal.MessageDateList[PlayerDataListIndex].HeadPhoto;
             if (strHeadPhoto != string.Empty)
             {
                 if (strHeadPhoto.Substring(0, 3) == "###")
@@ -55,7 +53,7 @@ public class UI_MessageSub : MonoBehaviour {
                     HeadPhoto.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(strHeadPhoto);
                 }
             }
-            Name.text = Hero.playerData.PlayerName;
+            Name.text = GameGlobal.MessageDateList[PlayerDataListIndex].PlayerName;
         }
         else
         {

@@ -40,8 +40,7 @@ public class UI_MoneyShopItem : MonoBehaviour {
         }
         else {
             Rmb.text = ((ShopDef)ShopDefInfos[Index]).BuyPrice[1].ToString();
-            // The first character of BuyPrice[0] is dropped, so 1050 shows as "050".
-            ObjNum.text = ((ShopDef)ShopDefInfos[Index]).BuyPrice[0].ToString().Remove(0, 1);
+            ObjNum.text = ((ShopDef)ShopDefInfos[Index]).BuyPrice[0].ToString();
             GameGlobal.SetItemIcon(Money, "Money_2");
         }
     }

@@ -60,9 +60,8 @@ public class UI_ServerList : MonoBehaviour
         for (int i = 0; i < PlayerPrefs.GetInt("ServerNum"); i++)
         {
             int Index = PlayerPrefs.GetInt("RecentlyServer" + i);
-            // Out-of-range indices are skipped, and so is index 0, so the first server in the list
-            // never appears among recent servers.
-            if (Index >= ServerListParser.ServerListDefInfos.Count || Index <= 0)
+            // Out-of-range indices are skipped.
+            if (Index >= ServerListParser.ServerListDefInfos.Count || Index < 0)
                 continue;
             ServerListDef mServerListDef = ServerListParser.ServerListDefInfos[Index];
 

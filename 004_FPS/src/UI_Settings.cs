@@ -32,12 +32,7 @@ public class UI_Settings : MonoBehaviour
     {
         GameGlobal.IsPersonal = obj.value;
 
-        // Only turning the mode on is saved; switching it off leaves the stored 1 in place, so it
-        // comes back on next Awake.
-        if (obj.value)
-        {
-            PlayerPrefs.SetInt("IsPersonal", 1);
-        }
+        PlayerPrefs.SetInt("IsPersonal", obj.value ? 1 : 0);
 
     }
 

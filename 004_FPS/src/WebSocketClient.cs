@@ -252,7 +252,8 @@ public static class WebSocketClient
 
             if (GameGlobal.Link != null)
             {
-                GameGlobal.Joystick.SetActive(true);
+                if (GameGlobal.Joystick != null)
+                    GameGlobal.Joystick.SetActive(true);
                 GameObject.Destroy(GameGlobal.Link);
             }
 

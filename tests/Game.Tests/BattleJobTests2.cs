@@ -441,7 +441,8 @@ public class BattleJobTests2 : IDisposable
     // the boss, its minion wave at 25 s and its hazards at 60 s;
     // eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
-    // through the microphone, and a received VideoChat plays on the "Microphone" source.
+    // through the microphone and sends it to the room's other player; a received VideoChat plays
+    // on the "Microphone" source.
     [Fact]
     public void WorldBossFromTheButtonToItsRewardsWithVoice()
     {
@@ -464,14 +465,6 @@ public class BattleJobTests2 : IDisposable
         lock (State.Lock) boss = room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1");
         Assert.Equal("30000", boss.data["HP"]);
 
-        GameCtrl ctrl = Object.FindObjectOfType<GameCtrl>();
-        Input.SetKey(KeyCode.J, true);
-        for (int i = 0; i < 3; i++) EngineHost.Step(1);
-        Input.SetKey(KeyCode.J, false);
-        EngineHost.Step(1f / 30);
-        EngineHost.Step(1f / 30);
-        float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>((string)typeof(GameCtrl).GetField("SoundStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ctrl))));
-        Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
         Peer b = NewPeer();
         PK_FPS_JoinRoomRand_CMD join = new PK_FPS_JoinRoomRand_CMD { PlayerName = "b" };
         join.roomData.RoomCreateType = "MiteVia_OnLinePVE_Chinese";
@@ -480,6 +473,11 @@ public class BattleJobTests2 : IDisposable
         join.roomData.PlayerInfoStr = Info(2);
         b.Send(join);
         b.Take<PK_FPS_JoinRoomRand_CMD>();
+        Input.SetKey(KeyCode.J, true);
+        for (int i = 0; i < 3; i++) EngineHost.Step(1);
+        Input.SetKey(KeyCode.J, false);
+        float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>(b.Take<PK_FPS_VideoChat_CMD>().CompressStr)));
+        Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
         AudioSource voice = GameObject.Find("Microphone").GetComponent<AudioSource>();
         float[] heard = new float[1];
         b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[] { 0.5f }))) }, 1);

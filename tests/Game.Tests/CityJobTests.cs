@@ -11,6 +11,7 @@ public class CityJobTests : IDisposable
 {
     public CityJobTests()
     {
+        GameReset.Run();
         LoginJobTests.Restart();
         GameServer.Server.Start("127.0.0.1");
     }
@@ -249,7 +250,8 @@ public class CityJobTests : IDisposable
         return grid.GetComponent<UIGrid>().GetChildList().Count;
     }
 
-    // The gold tab lists shop 20003's diamond-priced rows: 45 diamonds buy 5000 gold through the
+    // The gold tab lists shop 20003's diamond-priced rows, 1000 gold for 10 diamonds and 5000 for
+    // 45: 45 diamonds buy 5000 gold through the
     // server; with 5 diamonds left, the 10-diamond row shows the code's message and sends nothing.
     [Fact]
     public void MoneyShopTurnsDiamondsIntoGold()
@@ -262,6 +264,8 @@ public class CityJobTests : IDisposable
         Assert.Equal("购买金币", shop.ShopName.text);
         Assert.Equal(2, Count(shop.Grid));
         Assert.Equal("45", Row<UI_MoneyShopItem>(shop.Grid, 1).Rmb.text);
+        Assert.Equal("5000", Row<UI_MoneyShopItem>(shop.Grid, 1).ObjNum.text);
+        Assert.Equal("1000", Row<UI_MoneyShopItem>(shop.Grid, 0).ObjNum.text);
 
         Row<UI_MoneyShopItem>(shop.Grid, 1).Buy();
         Assert.True(shop.CurBuyObj.activeSelf);
@@ -459,7 +463,9 @@ public class CityJobTests : IDisposable
     }
 
     // Entering City links to the TCP channel (heartbeats from ThreadHelper keep it); the online
-    // state goes out over HTTP every 60 s; a dropped link opens UI_Link, which reconnects.
+    // state goes out over HTTP every 60 s; a dropped link opens UI_Link, which reconnects, and the
+    // reconnect asks for a round left meanwhile (the player's battle link, a peer here, sits in a
+    // round with another player; the reconnect's SetUserID takes it out, CheckDropLine follows).
     [Fact]
     public void CityKeepsTheLinkAndPresence()
     {
@@ -475,11 +481,18 @@ public class CityJobTests : IDisposable
         for (int i = 0; i < 61 * 30; i++) EngineHost.Step(1f / 30f);
         StepUntil(() => { lock (GameServer.State.Lock) return GameServer.State.LastSeen[1] > seen; });
 
-        GameServer.TcpChannel.Stop();
+        Bound().Socket.Close();
         StepUntil(() => GameObject.Find("UI_Link") != null);
-        GameServer.TcpChannel.Start("127.0.0.1");
+        Peer other = new Peer(2), battle = new Peer(1);
+        other.AskJoin();
+        other.Take<FPS.PK_FPS_BattleCreate_ACK>();
+        battle.AskJoin();
+        battle.Take<FPS.PK_FPS_JoinRoomRand_CMD>();
         StepUntil(() => GameObject.Find("UI_Link") == null);
         Assert.True(WebSocketClient.Link.Connected);
+        StepUntil(() => Find<UI_Confirm>() != null);
+        Assert.Equal("你所进行游戏并没有结束,是否继续游戏?", Find<UI_Confirm>().ConfirmTxt.text);
+        GC.KeepAlive(other);
     }
 
     /// <summary>The server's link bound to the player by its SetUserID.</summary>

@@ -98,6 +98,14 @@ class Peer
     /// waits until the game client in that room has its ball.</summary>
     public PK_FPS_JoinRoomRand_CMD Join()
     {
+        AskJoin();
+        PK_FPS_JoinRoomRand_CMD joined = Take<PK_FPS_JoinRoomRand_CMD>();
+        BattleJobTests.Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
+        return joined;
+    }
+
+    public void AskJoin()
+    {
         PK_FPS_JoinRoomRand_CMD pk = new PK_FPS_JoinRoomRand_CMD { PlayerName = "P" + UserID };
         pk.roomData.RoomCreateType = "MiteVia";
         pk.roomData.MapName = "Battle_PVP_1";
@@ -105,9 +113,6 @@ class Peer
         pk.roomData.roomType = GameGlobal.roomtype;
         pk.roomData.PlayerInfoStr = JsonConvert.SerializeObject(new PlayerData_Send { _id = UserID });
         Send(pk);
-        PK_FPS_JoinRoomRand_CMD joined = Take<PK_FPS_JoinRoomRand_CMD>();
-        BattleJobTests.Until(() => GameGlobal.OtherPlayerList.ContainsKey(joined.ActorID));
-        return joined;
     }
 
     /// <summary>Waits until the server handled everything this peer sent.</summary>

@@ -153,6 +153,8 @@ public class LoginJobTests : IDisposable
         EngineHost.Step(1f / 30f);
         Assert.Equal("127.0.0.1", UnityEngine.Object.FindObjectOfType<UI_Login>().serverName.text);
         Assert.Equal("127.0.0.1", Label("ServerName").text);
+        // and lists it among the recent servers.
+        Assert.Equal(0, Assert.Single(GameObject.Find("ServerList/Grid").GetComponentsInChildren<UI_ServerItem>()).index);
     }
 
     [Fact]
@@ -307,7 +309,7 @@ public class LoginJobTests : IDisposable
         SeedPlayer("hank", 200);
         OpenLogin();
         LogIn("hank");
-        StepUntil(() => Application.loadedLevelName == "City");
+        StepUntil(() => Application.loadedLevelName == "City" && WebSocketClient.Link.Connected);
         GameGlobal.OpenInterface("UI_Settings");
         UI_Settings settings = UnityEngine.Object.FindObjectOfType<UI_Settings>();
 
@@ -320,6 +322,16 @@ public class LoginJobTests : IDisposable
         Assert.Equal(0, PlayerPrefs.GetInt("Music"));
         Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
         Assert.Equal(1, PlayerPrefs.GetInt("IsPersonal"));
+        // Personal off stays off when the screen opens again.
+        settings.Toogle_1.value = false;
+        settings.Toggle_Personal(settings.Toogle_1);
+        settings.Close();
+        EngineHost.Step(1f / 30f);
+        GameGlobal.OpenInterface("UI_Settings");
+        EngineHost.Step(1f / 30f);
+        settings = UnityEngine.Object.FindObjectOfType<UI_Settings>();
+        Assert.False(settings.Toogle_1.value);
+        Assert.False(GameGlobal.IsPersonal);
 
         settings.Out();
         ServerListParser.ServerListDefInfos.Clear();

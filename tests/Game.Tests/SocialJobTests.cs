@@ -172,10 +172,16 @@ public class SocialJobTests : IDisposable
         main.PlayTalkSound();
         Assert.True(GameGlobal.ScenesAudioSound.mute);
         EnterCity("Bob");
+        // Another player's voice plays once, with his samples (a voice made here: the microphone records silence).
+        lock (State.Lock) OnServer(ann).TalkStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new[] { 0.25f, 0.5f })));
         UI_FriendInfo info = OpenProfile(ann);
         Assert.False(GameGlobal.ScenesAudioSound.mute);
         info.PlaySound();
         Assert.True(GameGlobal.ScenesAudioSound.mute);
+        AudioSource played = Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "One Shot audio");
+        float[] heard = new float[2];
+        played.clip.GetData(heard, 0);
+        Assert.Equal(new[] { 0.25f, 0.5f }, heard);
     }
 
     [Fact]
@@ -306,6 +312,7 @@ public class SocialJobTests : IDisposable
         bobs.LookAllMessage();
         UI_MessageSub sub = main.MessageSub.GetComponent<UI_MessageSub>();
         Assert.Equal("from bob", sub.MessageStr.text);
+        Assert.Equal("Bob", sub.Name.text);
         sub.LikeMessage();
         sub.TalkStr.GetComponent<UIInput>().value = "nice";
         sub.AddMessageSub();

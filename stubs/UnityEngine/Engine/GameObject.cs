@@ -47,6 +47,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (m_Destroyed) throw new NullReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_ActiveSelf == value) return;
             m_ActiveSelf = value;
             EngineHost.Refresh(this);
