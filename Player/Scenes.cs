@@ -73,6 +73,8 @@ public static class Scenes
                 "UI_Message/PopupList: UILabel.text = 全部",
                 "UI_Message/Scroll: UIPanel",
                 "UI_Message/StrText: UIInput, UILabel",
+                // The input shows what is typed on the label beside it.
+                "UI_Message/StrText: UIInput.label = @UI_Message/StrText",
             }
         },
         { "Battle_PVP_1", Battle("Battle_PVP_1", "GameCtrl: GameCtrl.IsNewPlayerTeachInfo = true") },
@@ -149,7 +151,8 @@ public static class Scenes
 
     /// <summary>
     /// Prefab (last path part) -> the scripts it carries beside the one of its own name, where the
-    /// code reaches them on the instance; its collider and its tag ("tag=Ball") where the code reads them.
+    /// code reaches them on the instance; its collider and its tag ("tag=Ball") where the code reads them,
+    /// values it holds ("Script.field=value") and objects it holds hidden ("active=false").
     /// </summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
@@ -170,7 +173,8 @@ public static class Scenes
         { "Machine_1006", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1007", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
         { "Machine_1008", new[] { "HeroTrigger", "SphereCollider", "Animation" } },
-        { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove" } },
+        // The hero's own split piece: its pieces merge back as the "Player" it is (HeroCtrl's trigger).
+        { "HeroSub", new[] { "ActorBase", "SubMove", "BallMove", "tag=Player" } },
         { "AddBall", new[] { "ActorBase", "BallMove", "SphereCollider", "tag=Ball" } },
         { "TriggerBall", new[] { "ActorBase", "SphereCollider", "tag=Ball" } },
         { "Item", new[] { "ActorBase", "SphereCollider", "tag=Item" } },
@@ -210,7 +214,7 @@ public static class Scenes
         { "Effect_suolian_01", new[] { "ParticleScaler" } },
         { "Effect_skill_xiyin", new[] { "ParticleScaler" } },
         { "Effect_Player09_skill", new[] { "ParticleScaler" } },
-        // "Type.field": what a GameObject field of a prefab's script holds.
+        // "Type.field": what the object of a prefab script's field holds.
         { "UI_LevelMap.ItemObj", new[] { "UI_LevelMapItem" } },
         { "UI_LevelMap.Grid", new[] { "UIGrid" } },
         { "UI_LevelMapItem.EnterBtn", new[] { "UIButton", "UIToggle" } },
@@ -230,6 +234,15 @@ public static class Scenes
         { "UI_AddMessage.Grid", new[] { "UIGrid" } },
         { "UI_AddMessage.Item", new[] { "UITexture" } },
         { "UI_HeadPhoto.Grid", new[] { "UIGrid" } },
+        // The built-in heads beside the photos; a row's in-use mark waits hidden.
+        { "UI_HeadPhoto", new[]
+            {
+                "HeadPhotoList0: UI_HeadPhotoItem.HeadIndex=0, UI_HeadPhotoItem.HeadStr=###head_0",
+                "HeadPhotoList1: UI_HeadPhotoItem.HeadIndex=1, UI_HeadPhotoItem.HeadStr=###head_1",
+                "HeadPhotoList2: UI_HeadPhotoItem.HeadIndex=2, UI_HeadPhotoItem.HeadStr=###head_2",
+            }
+        },
+        { "UI_HeadPhotoItem.IsUse", new[] { "active=false" } },
         { "UI_MessagePhoto.Grid", new[] { "UIGrid" } },
         { "UI_MessageItem.PhotoGrid", new[] { "UIGrid" } },
         { "UI_MessageItem.LikeGrid", new[] { "UIGrid" } },
@@ -275,6 +288,9 @@ public static class Scenes
         { "UI_Bag.Item_LeftSlot", new[] { "UITexture" } },
         { "UI_Bag.Item_RightSlot", new[] { "UITexture" } },
         { "UI_Skill.SkillItem", new[] { "UI_SkillItem" } },
+        // The lobby's map preview steps through the arenas; a room list row is a button with its label.
+        { "UI_PropsItem.UICameraTarget", new[] { "UIToggledObjects.ActivateList=Battle_PVP_1|Battle_PVP_2|Battle_PVP_3" } },
+        { "UI_Room.Item", new[] { "UILabel" } },
         { "UI_Skill.Cloase", new[] { "UIButton", "OpenInterface" } },
         // Its start button starts the battle of the map and mode already chosen (a stage, the next round).
         { "UI_Skill.PlayButton_1", new[] { "CloseAndOpen", "CloseAndOpen.EventName=GoBattle" } },
@@ -317,6 +333,7 @@ public static class Scenes
         EngineHost.ListCounts["UI_LevelMap.Term"] = 5;
         // The wait room shows a team of five, one slot a member.
         EngineHost.ListCounts["UI_PropsItem.OtherPlayerItemList"] = 5;
+        EngineHost.ListCounts["UI_HeadPhoto.HeadPhotoList"] = 3;
         // The bag's machine viewer has the carousel's seven places (its code indexes them by slot key).
         EngineHost.ListCounts["UI_BagShow.Pos"] = 7;
     }

@@ -219,6 +219,8 @@ namespace GameServer
                     Add(room, piece);
                     room.SetSize(id, size / 2);
                     room.Send(CreateObj(new List<SceneObjectData> { piece }));
+                    // The owner's piece (its HeroSub, a "Player") takes its size from this, as it does not read it on creation.
+                    room.Send(Info(room, int.Parse(piece.data["ActorID"])));
                     room.Send(Info(room, id));
                     break;
                 case "AddBall":

@@ -261,8 +261,11 @@ public class BattleJobTests : IDisposable
         // The server halves the ball into a piece of the same owner, seen on both sides.
         GameGlobal.GameCtrlObj.Split();
         Until(() => Object.FindObjectsOfType<SubMove>().Length == 1 && hero.BodySize < shrunk / 2 + 5);
-        int piece = int.Parse(Objects(b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data.ContainsKey("BaseActorID")))[0].data["BodySize"]);
+        SceneObjectData made = Objects(b.Take<PK_FPS_CreateObj_CMD>(c => Objects(c)[0].data.ContainsKey("BaseActorID")))[0];
+        int piece = int.Parse(made.data["BodySize"]);
         Assert.InRange(piece + hero.BodySize, shrunk - 5, shrunk + 5);
+        // The hero's own piece shows the size the server holds.
+        Until(() => GameGlobal.OtherPlayerList[int.Parse(made.data["ActorID"])].GetComponent<ActorBase>().BodySize == piece);
         int half = hero.BodySize;
         GameGlobal.GameCtrlObj.AddBall();
         Until(() => hero.BodySize == half - 10 && ServerObjects("AddBall").Count == 1);

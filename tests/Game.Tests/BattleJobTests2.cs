@@ -134,8 +134,6 @@ public class BattleJobTests2 : IDisposable
         gameEnum.Props1(On());
         gameEnum.Button();
         UI_PropsItem lobby = Open<UI_PropsItem>("UI_PropsItem");
-        // The lobby prefab's map preview lists the arenas.
-        lobby.UICameraTarget.ActivateList = new List<string> { "Battle_PVP_1", "Battle_PVP_2", "Battle_PVP_3" };
         Until(() => lobby.PlayerInfo.Count == 1);
         Assert.Equal("开始", lobby.ButtonLabel.text);
         Assert.Equal("a", lobby.OtherPlayerItemList[0].Name.text);
@@ -146,8 +144,12 @@ public class BattleJobTests2 : IDisposable
         b.Send(new PK_FPS_BattleEnter_SYN { EnterMapID = room, roomData = new RoomData { PlayerInfoStr = Info(2) } });
         Assert.Equal(GameGlobal.MapName, b.TakeEvent("UpdateMap").data["MapName"]);
         Assert.Equal("b", lobby.OtherPlayerItemList[1].Name.text);
-        lobby.ChangeMap(1);
-        Assert.Equal("Battle_PVP_2", b.TakeEvent("UpdateMap").data["MapName"]);
+        // The map arrow steps through the arenas and round again.
+        foreach (string map in new[] { "Battle_PVP_2", "Battle_PVP_3", "Battle_PVP_1", "Battle_PVP_2" })
+        {
+            lobby.ChangeMap(1);
+            Assert.Equal(map, b.TakeEvent("UpdateMap").data["MapName"]);
+        }
         lobby.Button();
         Assert.Equal("还有玩家没有准备", Toast());
         b.Send(Event("IsPrepare", "Prepare", "1", "UseId", "2"), 1);
@@ -226,6 +228,8 @@ public class BattleJobTests2 : IDisposable
         create.roomData.RoomCreateType = "MiteVia_WaitRoom";
         create.roomData.roomType = RoomType.竞技擂台场;
         create.roomData.ShowName = "b's room";
+        create.roomData.MapName = "Battle_PVP_3";
+        create.roomData.MaxPeopleNum = 5;
         create.roomData.PlayerInfoStr = Info(2);
         b.Send(create);
         return b.Take<PK_FPS_BattleCreate_ACK>().MapID;
@@ -365,7 +369,7 @@ public class BattleJobTests2 : IDisposable
         gameEnum.Button();
         UI_Room list = Open<UI_Room>("UI_Room");
         Until(() => list.Grid.transform.childCount == 1);
-        Assert.Equal("b's room", GameGlobal.RoomDataList.Single().ShowName);
+        Assert.Equal("b's room  Battle_PVP_3  1/5", list.Grid.GetComponentInChildren<UILabel>().text);
         list.Grid.transform.GetChild(0).GetComponent<UIButton>().onClick.ForEach(d => d.Execute());
         Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         Assert.Null(GameObject.Find("UI_Room"));

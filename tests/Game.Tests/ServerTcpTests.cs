@@ -213,6 +213,6 @@ public class ServerTcpTests : IDisposable
         a.Send(Event("Split", "BaseActorID", me.ToString(), "ActorID", me.ToString(), "Pos_X", "1", "Pos_Y", "0", "Pos_Z", "1", "NewPos_X", "4", "NewPos_Y", "0", "NewPos_Z", "4"));
         SceneObjectData piece = Objects(a.Take<PK_FPS_CreateObj_CMD>()).Single();
         Assert.Equal(new[] { me.ToString(), "21", "1" }, new[] { piece.data["BaseActorID"], piece.data["BodySize"], piece.data["UserID"] });
-        Assert.Equal("20", a.Take<PK_FPS_UpdateDateInfo_CMD>().data["BodySize"]);
+        Assert.Equal("20", a.Take<PK_FPS_UpdateDateInfo_CMD>(p => p.data["ActorID"] == me.ToString()).data["BodySize"]);
     }
 }

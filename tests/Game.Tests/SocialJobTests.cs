@@ -219,6 +219,7 @@ public class SocialJobTests : IDisposable
         Upload(main);
         UI_HeadPhoto heads = Open<UI_HeadPhoto>("UI_HeadPhoto");
         UI_HeadPhotoItem photo = Assert.Single(heads.Grid.GetComponentsInChildren<UI_HeadPhotoItem>());
+        Assert.False(photo.IsUse.activeSelf);
         photo.Btn();
         StepUntil(() => Hero.playerData.HeadPhoto != "");
 
@@ -228,10 +229,11 @@ public class SocialJobTests : IDisposable
         Assert.True(heads.Grid.GetComponentInChildren<UI_HeadPhotoItem>().IsUse.activeSelf);
         Assert.Equal(4, Find<UI_City>().HeadPhoto.GetComponent<UITexture>().mainTexture.width);
 
-        UI_HeadPhotoItem builtIn = new GameObject("Head").AddComponent<UI_HeadPhotoItem>();
-        builtIn.HeadIndex = 2;
-        builtIn.Btn2();
+        heads.HeadPhotoList[2].Btn2();
         StepUntil(() => Hero.playerData.HeadPhoto == "###head_2");
+        Frame();
+        Assert.Equal(new[] { false, false, true }, heads.HeadPhotoList.Select(h => h.IsUse.activeSelf));
+        Assert.False(heads.Grid.GetComponentInChildren<UI_HeadPhotoItem>().IsUse.activeSelf);
         Assert.Equal("###head_2", OnServer(ann).HeadPhoto);
         Assert.Equal("head_2", main.HeadPhoto.GetComponent<UITexture>().mainTexture.name);
         EnterCity("Bob");
@@ -592,7 +594,7 @@ public class SocialJobTests : IDisposable
     {
         int bob = EnterCity("Bob");
         int ann = EnterCity("Ann");
-        Peer bobLink = new Peer(bob, "Bob");
+        Peer bobLink = new Peer(bob, "Bob"), third = new Peer(99, "Cy");
         bobLink.Sync();
         UI_Message chat = Find<UI_Message>();
         chat.SenMessage(); // nothing typed: only the toast
@@ -616,13 +618,16 @@ public class SocialJobTests : IDisposable
         chat.SenMessage();
         bobLink.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ServerTalk" && p.data["MessageStr"] == "see you");
         Assert.Equal(2, chat.PersonalList.Count);
+        // The world line reached the third player; the private one did not.
+        third.Take<PK_FPS_Global_CMD>(p => p.data["Event"] == "ServerTalk" && p.data["MessageStr"] == "hello all");
+        third.Sync();
+        Assert.DoesNotContain(third.Got, p => p is PK_FPS_Global_CMD && ((PK_FPS_Global_CMD)p).data["Event"] == "ServerTalk");
     }
 
-    /// <summary>What typing into the chat input does: its value and the label showing it.</summary>
+    /// <summary>Typing into the chat input.</summary>
     static void Type(UI_Message chat, string text)
     {
         chat.StrText.GetComponent<UIInput>().value = text;
-        chat.StrText.GetComponent<UILabel>().text = text;
     }
 
     [Fact]

@@ -16,7 +16,8 @@ namespace UnityEngine
         /// <summary>Extra script type names a placeholder prefab carries, keyed by the prefab's last path part;
         /// an entry may also name an engine component (e.g. "SphereCollider"), the prefab's tag ("tag=Ball"), or
         /// scripts on one of its children ("child: Script, ..."); keyed "Type.field", the scripts (or engine
-        /// components) a blank GameObject field of that script carries, and their string values ("Script.field=value").</summary>
+        /// components) a blank field object of that script carries. Entries may also set a script's value
+        /// ("Script.field=value", "a|b" for a list of strings) or hold the object hidden ("active=false").</summary>
         public static Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
         /// <summary>Resources folders ("Prefab/Teach/") whose prefabs exist only as PrefabScripts lists them:
@@ -596,16 +597,7 @@ namespace UnityEngine
             string[] extra;
             if (PrefabScripts.TryGetValue(name, out extra)) scripts.AddRange(extra);
             foreach (string s in scripts)
-            {
-                if (s.StartsWith("tag="))
-                {
-                    go.tag = s.Substring(4);
-                    continue;
-                }
-                if (s.Contains(":")) continue;
-                Type t = FindScriptType(s) ?? typeof(Component).Assembly.GetType("UnityEngine." + s);
-                if (t != null && go.GetComponent(t) == null) AddWithRequired(go, t);
-            }
+                if (!s.Contains(":")) Put(go, s);
             Fill(go, 0);
             // "child: Script, ...": scripts on one of the prefab's (blank) children.
             foreach (string s in scripts)
@@ -614,13 +606,30 @@ namespace UnityEngine
                 Transform child = colon < 0 ? null : go.transform.Find(s.Substring(0, colon).Trim());
                 if (child == null) continue;
                 foreach (string n in s.Substring(colon + 1).Split(','))
-                {
-                    Type t = FindScriptType(n.Trim());
-                    if (t != null && child.gameObject.GetComponent(t) == null) AddWithRequired(child.gameObject, t);
-                }
+                    Put(child.gameObject, n.Trim());
                 Fill(child.gameObject, 1);
             }
             return go;
+        }
+
+        /// <summary>One entry of PrefabScripts on go: its tag, its active flag, a script's value, or a script
+        /// (or engine component) it carries.</summary>
+        static void Put(GameObject go, string s)
+        {
+            if (s.StartsWith("tag=")) { go.tag = s.Substring(4); return; }
+            if (s.StartsWith("active=")) { go.m_ActiveSelf = bool.Parse(s.Substring(7)); return; }
+            int eq = s.IndexOf('=');
+            string name = eq < 0 ? s : s.Substring(0, s.IndexOf('.'));
+            Type t = FindScriptType(name) ?? typeof(Component).Assembly.GetType("UnityEngine." + name);
+            if (t == null) return;
+            if (eq < 0)
+            {
+                if (go.GetComponent(t) == null) AddWithRequired(go, t);
+                return;
+            }
+            FieldInfo f = t.GetField(s.Substring(name.Length + 1, eq - name.Length - 1));
+            string text = s.Substring(eq + 1);
+            f.SetValue(go.GetComponent(t), f.FieldType == typeof(List<string>) ? new List<string>(text.Split('|')) : Convert.ChangeType(text, f.FieldType));
         }
 
         static Component AddWithRequired(GameObject go, Type type)
@@ -720,22 +729,13 @@ namespace UnityEngine
             GameObject child = new GameObject(name, parent.m_IsAsset);
             if (!parent.m_IsAsset) objects.Add(child);
             child.transform.AttachRaw(parent.transform);
+            Component c = type == typeof(GameObject) || type == typeof(Transform) ? null : AddWithRequired(child, type);
             string[] scripts;
-            if (type == typeof(GameObject) && field != null && PrefabScripts.TryGetValue(field, out scripts))
-            {
-                foreach (string s in scripts)
-                {
-                    string[] kv = s.Split('.', '=');
-                    Type t = FindScriptType(kv[0]) ?? typeof(Component).Assembly.GetType("UnityEngine." + kv[0]);
-                    if (kv.Length == 3) t.GetField(kv[1]).SetValue(child.GetComponent(t), kv[2]);
-                    else if (t != null && child.GetComponent(t) == null) AddWithRequired(child, t);
-                }
-                if (depth + 1 < FillDepth) Fill(child, depth + 1);
-            }
+            if (field != null && PrefabScripts.TryGetValue(field, out scripts))
+                foreach (string s in scripts) Put(child, s);
+            if (depth + 1 < FillDepth) Fill(child, depth + 1);
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
-            Component c = AddWithRequired(child, type);
-            if (depth + 1 < FillDepth) Fill(child, depth + 1);
             return c;
         }
 
