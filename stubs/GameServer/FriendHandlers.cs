@@ -141,7 +141,9 @@ namespace GameServer
                 return;
             }
             List<BattleSaveData> saves = other.battleData.BattleSaveDataList;
-            reply.Add(new PK_GetOtherLastBattleSaveData_MiteVia_CMD { OtherUserID = pk.OtherUserID, data = saves.Count > 0 ? saves[saves.Count - 1] : new BattleSaveData() });
+            // A player who never fought has no record to answer with.
+            if (saves.Count > 0)
+                reply.Add(new PK_GetOtherLastBattleSaveData_MiteVia_CMD { OtherUserID = pk.OtherUserID, data = saves[saves.Count - 1] });
         }
 
         /// <summary>The server's copy of a player, also of the sender, whose own copy it replaces.</summary>

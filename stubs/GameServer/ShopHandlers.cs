@@ -100,6 +100,7 @@ namespace GameServer
                 reply.Add(new PK_ItemLose_MiteVia_CMD { ItemList = new List<ItemArrayDef> { new ItemArrayDef { ItemID = row.NeedItemDefID, ItemNum = vouchers } } });
             }
 
+            int days = pk.TimeIndex >= 0 && pk.TimeIndex < RentDays.Length ? RentDays[pk.TimeIndex] : 0;
             if (pk.ShopIndex == MoneyShopIndex)
                 GiveMoney(me, row.BuyPrice[0], 0, reply);
             else if (isSkill)
@@ -107,12 +108,12 @@ namespace GameServer
             else if (isMachine)
             {
                 me.MachineDataList[row.DefId] = BagHandlers.NewMachine(row.DefId);
-                if (pk.TimeIndex >= 0 && pk.TimeIndex < RentDays.Length && RentDays[pk.TimeIndex] > 0)
-                    me.MachineDataList[row.DefId].UseTimer = DateTime.Now.AddDays(RentDays[pk.TimeIndex]);
+                if (days > 0)
+                    me.MachineDataList[row.DefId].UseTimer = DateTime.Now.AddDays(days);
                 reply.Add(new PK_GivePlayer_MiteVia_CMD { newMachineData = me.MachineDataList[row.DefId] });
             }
             else
-                GiveItem(me, row.DefId, Math.Max(row.CurStack, 1), reply);
+                GiveItem(me, row.DefId, Math.Max(row.CurStack, 1), reply, days);
 
             reply.Add(new PK_Buy_MiteVia_ACK { ShopIndex = pk.ShopIndex, BuyItemIndex = pk.BuyItemIndex });
         }
@@ -196,12 +197,20 @@ namespace GameServer
             reply.Add(new PK_MoneyChange_MiteVia_CMD { ChangeMoney = new List<int> { gold, diamonds } });
         }
 
-        static void GiveItem(PlayerData me, int itemDefId, int count, Reply reply)
+        /// <summary>A rental (days above 0) makes the items of that kind in the bag last that long from now.</summary>
+        static void GiveItem(PlayerData me, int itemDefId, int count, Reply reply, int days = 0)
         {
             if (!ItemParser.ItemDefInfos.ContainsKey(itemDefId))
                 return;
             me.InventoryBag.AddItem(itemDefId, count);
-            reply.Add(new PK_ItemGive_MiteVia_CMD { ItemList = new List<ItemData> { new ItemData { DefId = itemDefId, CurStack = count } } });
+            ItemData given = new ItemData { DefId = itemDefId, CurStack = count };
+            if (days > 0)
+            {
+                given.UseTimer = DateTime.Now.AddDays(days);
+                foreach (ItemData item in me.InventoryBag.items)
+                    if (item.DefId == itemDefId) item.UseTimer = given.UseTimer;
+            }
+            reply.Add(new PK_ItemGive_MiteVia_CMD { ItemList = new List<ItemData> { given } });
         }
     }
 }

@@ -573,7 +573,7 @@ namespace GameServer
                 if (player == null) continue;
                 player.battleData.AddBattleSaveData(new BattleSaveData
                 {
-                    RankNum = ranking.FindIndex(r => r.Key == member.ActorID) + 1,
+                    RankNum = ranking.FindIndex(r => r.Key == member.ActorID), // 0-based: the client shows it plus one
                     TheBigestBodySize = room.Biggest.ContainsKey(member.UserID) ? room.Biggest[member.UserID] : 1,
                     KillNum = room.Kills.ContainsKey(member.UserID) ? room.Kills[member.UserID] : 0,
                     LiveTime = (int)(DateTime.Now - member.JoinTime).TotalSeconds,

@@ -223,6 +223,28 @@ public class CityJobTests : IDisposable
         Assert.True(ServerCopy().MachineDataList.ContainsKey(1002));
     }
 
+    // A ball skin (shop 20004) rented for 7 days lasts that long: on the next login its row shows
+    // the time left.
+    [Fact]
+    public void ShopRentsABallSkinForSevenDays()
+    {
+        EnterCity(SignedToday);
+        GameGlobal.OpenInterface("UI_Shop");
+        EngineHost.Step(1f / 30f);
+        Find<UI_Shop>().Btn_3(On());
+        Row<UI_ShopItem>(Find<UI_Shop>().Grid, 0).Buy();
+        Find<UI_Shop>().BuyDay_1(On());
+        Find<UI_Shop>().Buy();
+        StepUntil(() => Toast() == "购买成功");
+        Assert.Equal(70, ServerCopy().Money[1]);
+
+        LogInAgain();
+        GameGlobal.OpenInterface("UI_Shop");
+        EngineHost.Step(1f / 30f);
+        Find<UI_Shop>().Btn_3(On());
+        Assert.StartsWith("6天", Row<UI_ShopItem>(Find<UI_Shop>().Grid, 0).LastTime.text);
+    }
+
     // Renting for more diamonds than held shows the code's message, opens the money shop and
     // sends nothing.
     [Fact]

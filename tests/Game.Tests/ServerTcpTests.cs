@@ -118,8 +118,16 @@ public class ServerTcpTests : IDisposable
             // The result screen asks the HTTP side for the player's data: it holds the saved record.
             Step(() => Hero.playerData.battleData.BattleSaveDataList.Count == 1);
             BattleSaveData record = Hero.playerData.battleData.BattleSaveDataList[0];
-            Assert.Equal(new[] { 1, 1 }, new[] { record.RankNum, record.KillNum });
-            Assert.Equal(2, State.Find(2).battleData.BattleSaveDataList.Single().RankNum);
+            Assert.Equal(new[] { 0, 1 }, new[] { record.RankNum, record.KillNum });
+            Assert.Equal(1, State.Find(2).battleData.BattleSaveDataList.Single().RankNum);
+            // The winner's records show first place.
+            GameGlobal.OpenInterface("UI_PlayerMain");
+            EngineHost.Step(1f / 30f);
+            UI_PlayerMain main = UnityEngine.Object.FindObjectOfType<UI_PlayerMain>();
+            UIToggle records = new GameObject("Toggle").AddComponent<UIToggle>();
+            records.value = true;
+            main.Btn_3(records);
+            Assert.Equal("1", main.BattleSaveGrid.GetComponentInChildren<UI_BattleSaveItem>().RankNum.text);
         }
         finally
         {

@@ -436,6 +436,8 @@ public class SocialJobTests : IDisposable
         row = Assert.Single(friends.ItemList.Values);
         Assert.Equal("Ann", row.Name.text);
         StepUntil(() => row.IsState.text == "在线");
+        Settle();
+        Assert.Equal("", row.LastGame.text); // Ann never fought
         Assert.Equal("Ann", OpenProfile(row.OnClick, ann).Name.text);
         friends.Btn_1(On());
         Assert.Empty(friends.ItemList);
