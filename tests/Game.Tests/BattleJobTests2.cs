@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static GameReset;
 using static Peer;
 using Object = UnityEngine.Object;
 
@@ -78,13 +79,6 @@ public class BattleJobTests2 : IDisposable
         GameObject go = GameObject.Find(name);
         Assert.NotNull(go);
         return go.GetComponent<T>();
-    }
-
-    static UIToggle On()
-    {
-        UIToggle t = new GameObject("Toggle").AddComponent<UIToggle>();
-        t.value = true;
-        return t;
     }
 
     static string Toast()

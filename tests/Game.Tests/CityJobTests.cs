@@ -4,6 +4,7 @@ using Common;
 using MiteVia;
 using UnityEngine;
 using Xunit;
+using static GameReset;
 
 /// <summary>The City jobs, for a player registered through the Login scene, against the server
 /// stand-in in this process.</summary>
@@ -178,13 +179,6 @@ public class CityJobTests : IDisposable
         Assert.Equal(50, ServerCopy().Money[0]);
     }
 
-    static UIToggle On()
-    {
-        UIToggle toggle = new GameObject("Toggle").AddComponent<UIToggle>();
-        toggle.value = true;
-        return toggle;
-    }
-
     static T Row<T>(GameObject grid, int i) where T : Component
     {
         return grid.GetComponent<UIGrid>().GetChildList()[i].GetComponent<T>();
@@ -231,18 +225,20 @@ public class CityJobTests : IDisposable
         EnterCity(SignedToday);
         GameGlobal.OpenInterface("UI_Shop");
         EngineHost.Step(1f / 30f);
-        Find<UI_Shop>().Btn_3(On());
-        Row<UI_ShopItem>(Find<UI_Shop>().Grid, 0).Buy();
-        Find<UI_Shop>().BuyDay_1(On());
-        Find<UI_Shop>().Buy();
+        UI_Shop shop = Find<UI_Shop>();
+        shop.Btn_3(On());
+        Row<UI_ShopItem>(shop.Grid, 0).Buy();
+        shop.BuyDay_1(On());
+        shop.Buy();
         StepUntil(() => Toast() == "购买成功");
         Assert.Equal(70, ServerCopy().Money[1]);
 
         LogInAgain();
         GameGlobal.OpenInterface("UI_Shop");
         EngineHost.Step(1f / 30f);
-        Find<UI_Shop>().Btn_3(On());
-        Assert.StartsWith("6天", Row<UI_ShopItem>(Find<UI_Shop>().Grid, 0).LastTime.text);
+        shop = Find<UI_Shop>();
+        shop.Btn_3(On());
+        Assert.StartsWith("6天", Row<UI_ShopItem>(shop.Grid, 0).LastTime.text);
     }
 
     // Renting for more diamonds than held shows the code's message, opens the money shop and
@@ -273,8 +269,8 @@ public class CityJobTests : IDisposable
     }
 
     // The gold tab lists shop 20003's diamond-priced rows, 1000 gold for 10 diamonds and 5000 for
-    // 45: 45 diamonds buy 5000 gold through the
-    // server; with 5 diamonds left, the 10-diamond row shows the code's message and sends nothing.
+    // 45: 45 diamonds buy 5000 gold through the server; with 5 diamonds left, the 10-diamond row
+    // shows the code's message and sends nothing.
     [Fact]
     public void MoneyShopTurnsDiamondsIntoGold()
     {

@@ -33,6 +33,14 @@ static class GameReset
         lock (ThreadHelper.actions) ThreadHelper.actions.Clear();
     }
 
+    /// <summary>A toggle switched on, as NGUI hands it to a tab's or option's handler.</summary>
+    public static UIToggle On()
+    {
+        UIToggle t = new GameObject("Toggle").AddComponent<UIToggle>();
+        t.value = true;
+        return t;
+    }
+
     /// <summary>Starts the server stand-in on the game's fixed ports, waiting while another test run
     /// on this machine holds them.</summary>
     public static void StartServer()

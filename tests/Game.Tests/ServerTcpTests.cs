@@ -124,9 +124,7 @@ public class ServerTcpTests : IDisposable
             GameGlobal.OpenInterface("UI_PlayerMain");
             EngineHost.Step(1f / 30f);
             UI_PlayerMain main = UnityEngine.Object.FindObjectOfType<UI_PlayerMain>();
-            UIToggle records = new GameObject("Toggle").AddComponent<UIToggle>();
-            records.value = true;
-            main.Btn_3(records);
+            main.Btn_3(GameReset.On());
             Assert.Equal("1", main.BattleSaveGrid.GetComponentInChildren<UI_BattleSaveItem>().RankNum.text);
         }
         finally

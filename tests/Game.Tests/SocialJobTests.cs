@@ -9,6 +9,7 @@ using MiteVia;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static GameReset;
 
 /// <summary>Issue 12: the social jobs in the City scene the Player builds, for two players registered
 /// through the Login scene, against the server stand-in in this process.</summary>
@@ -111,13 +112,6 @@ public class SocialJobTests : IDisposable
         GameGlobal.OpenInterface(name);
         Frame();
         return Find<T>();
-    }
-
-    static UIToggle On()
-    {
-        UIToggle t = new GameObject("Toggle").AddComponent<UIToggle>();
-        t.value = true;
-        return t;
     }
 
     /// <summary>The head of a 4x3 PNG file, as the gallery hands out a picture.</summary>
