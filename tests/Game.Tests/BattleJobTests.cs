@@ -68,7 +68,9 @@ public class BattleJobTests : IDisposable
         WebSocketClient.RegRecvFuncs();
         Object.Instantiate(Resources.Load("GameDestroy"));
         WebSocketClient.InitWebSocket();
-        Until(() => WebSocketClient.Link.Connected && ThreadHelper.actions.Count == 0);
+        // The link is up before its OnOpen queues SetUserID (and, outside City, a reload of the
+        // scene): wait until the server has the user, so that nothing of it runs in a later scene.
+        Until(() => WebSocketClient.Link.Connected && CityJobTests.Bound() != null && ThreadHelper.actions.Count == 0);
         return p;
     }
 

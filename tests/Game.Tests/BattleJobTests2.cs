@@ -59,7 +59,7 @@ public class BattleJobTests2 : IDisposable
         Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load("GameDestroy")));
         GameGlobal.SceneName = "City";
         Application.LoadLevel("City");
-        Until(() => WebSocketClient.Link != null && WebSocketClient.Link.Connected && ThreadHelper.actions.Count == 0);
+        Until(() => WebSocketClient.Link != null && WebSocketClient.Link.Connected && CityJobTests.Bound() != null && ThreadHelper.actions.Count == 0);
         return p;
     }
 

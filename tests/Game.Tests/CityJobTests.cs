@@ -514,7 +514,7 @@ public class CityJobTests : IDisposable
     }
 
     /// <summary>The server's link bound to the player by its SetUserID.</summary>
-    static GameServer.TcpLink Bound()
+    internal static GameServer.TcpLink Bound()
     {
         System.Reflection.FieldInfo f = typeof(GameServer.TcpChannel).GetField("users", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         GameServer.TcpLink link;
