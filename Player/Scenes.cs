@@ -141,6 +141,8 @@ public static class Scenes
             "UI_Message/PopupList: UILabel",
             "UI_Message/PopupList: UILabel.text = 全部",
             "UI_Message/Scroll: UIPanel",
+            "UI_Message/StrText: UIInput, UILabel",
+            "UI_Message/StrText: UIInput.label = @UI_Message/StrText",
             "GameCtrl: GameCtrl",
             arena + ": " + arena,
             arena + ": " + arena + ".Item = none",

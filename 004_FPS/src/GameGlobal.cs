@@ -536,8 +536,8 @@ public static class GameGlobal
             return;
 
         AudioSource abstractClip = go.GetComponent<AudioSource>();
-        // This creates a 1-sample, mono, 8 kHz placeholder clip. PlayRecordData needs a clip
-        // before it can write samples into it.
+        // This creates a 1-sample, mono, 8 kHz placeholder clip. PlayRecordData plays voice only
+        // once the source has a clip, and gives it one as long as the samples it plays.
         abstractClip.clip = AudioClip.Create("a", 1, 1, 8000, false);
     }
 
@@ -553,8 +553,8 @@ public static class GameGlobal
         AudioSource mphoneAuido = go.GetComponent<AudioSource>();
         if (mphoneAuido.clip == null)
             return;
-        // The samples are written from offset 0 into the existing clip, so a clip created by
-        // InitMicrophone must already exist.
+        // The samples get a mono, 8 kHz clip of their own length, written from offset 0.
+        mphoneAuido.clip = AudioClip.Create("a", samples.Length, 1, 8000, false);
         mphoneAuido.clip.SetData(samples, 0);
         mphoneAuido.Play();
     }

@@ -300,7 +300,10 @@ public class UI_Skill : MonoBehaviour {
 
     public void ReturnCity()
 	{
-        GameGlobal.Joystick.SetActive(false);
+        if (GameGlobal.Joystick != null)
+        {
+            GameGlobal.Joystick.SetActive(false);
+        }
         WebSocketClient.LeaveRoom();
         GameGlobal.LoadLevel("City");
     }

@@ -113,6 +113,10 @@ namespace GameServer
                     }
                     if (packet.SendOther == 1 || packet is PK_FPS_Move_BRD)
                     {
+                        // The map the master names in the lobby is the room's, as the room list shows it.
+                        PK_FPS_Global_CMD map = packet as PK_FPS_Global_CMD;
+                        if (map != null && room != null && room.MasterUserID == link.UserID && map.data["Event"] == "UpdateMap")
+                            room.Data.MapName = map.data["MapName"];
                         if (room != null) room.Send(packet, link);
                         return;
                     }
@@ -315,10 +319,12 @@ namespace GameServer
             }
         }
 
-        /// <summary>A wait room (team lobby); its creator is the master.</summary>
+        /// <summary>A wait room (team lobby) with a team's five places; its creator is the master.</summary>
         private static void Create(TcpLink link, PK_FPS_BattleCreate_SYN p)
         {
-            Enter(link, NewRoom(link, p.roomData), p.roomData.PlayerInfoStr, "", true);
+            Room room = NewRoom(link, p.roomData);
+            room.Data.MaxPeopleNum = 5;
+            Enter(link, room, p.roomData.PlayerInfoStr, "", true);
         }
 
         /// <summary>Entering by room id (an invitation, or the team battle). The master entering

@@ -205,6 +205,19 @@ public class BattleJobTests2 : IDisposable
             Assert.Equal(new[] { skill == "Skill_Speed" ? "2" : "1", hero.ActorID.ToString() }, new[] { sent.data["SkillIndex"], sent.data["TargetActorID"] });
         }
 
+        // Job 33, the team channel: an empty line is refused; the hero's line goes to the mate, the mate's shows here.
+        UI_Message chat = Object.FindObjectOfType<UI_Message>();
+        chat.PopupList.GetComponent<UILabel>().text = "队伍"; // the channel chosen from the drop-down
+        chat.SenMessage();
+        Assert.Equal("聊天内容为空，不能发送", Toast());
+        chat.StrText.GetComponent<UIInput>().value = "go left";
+        chat.SenMessage();
+        PK_FPS_Global_CMD line = b.TakeEvent("CityMessage");
+        Assert.Equal(new[] { "a", "go left" }, new[] { line.data["Name"], line.data["MessageStr"] });
+        b.Send(Event("CityMessage", "UserID", "2", "MessageStr", "ok", "Name", "b"), 1);
+        Until(() => chat.TroopsList.Count == 2);
+        Assert.Equal("[8ff078ff][队伍][91e8f6ff]b:ok", chat.TroopsList[1].GetComponent<UI_PropsMessageItem>().MessageStr.text);
+
         // The round's end: both are ranked on the result screen and the server keeps each one's record.
         lock (State.Lock) ServerRoom(room).RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null);
@@ -215,15 +228,12 @@ public class BattleJobTests2 : IDisposable
         lock (State.Lock) Assert.All(new[] { 1, 2 }, id => Assert.Single(State.Find(id).battleData.BattleSaveDataList));
     }
 
-    /// <summary>Player 2 opens a wait room of its own; its id.</summary>
+    /// <summary>Player 2 opens a wait room of its own, as UI_GameEnum.Button does; its id.</summary>
     static int PeerRoom(Peer b)
     {
         PK_FPS_BattleCreate_SYN create = new PK_FPS_BattleCreate_SYN();
         create.roomData.RoomCreateType = "MiteVia_WaitRoom";
-        create.roomData.roomType = RoomType.竞技擂台场;
-        create.roomData.ShowName = "b's room";
-        create.roomData.MapName = "Battle_PVP_3";
-        create.roomData.MaxPeopleNum = 5;
+        create.roomData.roomType = RoomType.竞技练习场;
         create.roomData.PlayerInfoStr = Info(2);
         b.Send(create);
         return b.Take<PK_FPS_BattleCreate_ACK>().MapID;
@@ -349,21 +359,25 @@ public class BattleJobTests2 : IDisposable
         Assert.Equal(new[] { 1, 2 }, ServerRoom(room).Members.Select(m => m.UserID).OrderBy(i => i));
     }
 
-    // Job 2, a member: the arena type lists the wait rooms, the chosen one is entered; the master
-    // opening another room dismisses the member (KickPlayer), whose lobby closes.
+    // Job 2, a member: the arena type lists the wait rooms with the map their master chose, the
+    // chosen one is entered; the master opening another room dismisses the member (KickPlayer),
+    // whose lobby closes.
     [Fact]
     public void RoomListJoinsAndTheMasterChangingModeKicks()
     {
         SignIn();
         Peer b = NewPeer();
         int room = PeerRoom(b);
+        // The master steps the map (UI_PropsItem.ChangeMap).
+        b.Send(Event("UpdateMap", "MapName", "Battle_PVP_3", "MapIndex", "2"), 1);
+        b.Sync();
         Object.FindObjectOfType<UI_City>().YesItem();
         UI_GameEnum gameEnum = Open<UI_GameEnum>("UI_GameEnum");
         gameEnum.Props2(On());
         gameEnum.Button();
         UI_Room list = Open<UI_Room>("UI_Room");
         Until(() => list.Grid.transform.childCount == 1);
-        Assert.Equal("b's room  Battle_PVP_3  1/5", list.Grid.GetComponentInChildren<UILabel>().text);
+        Assert.Equal("  Battle_PVP_3  1/5", list.Grid.GetComponentInChildren<UILabel>().text);
         list.Grid.transform.GetChild(0).GetComponent<UIButton>().onClick.ForEach(d => d.Execute());
         Until(() => GameObject.Find("UI_PropsItem") != null && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[0].UseID == 2 && Object.FindObjectOfType<UI_PropsItem>().OtherPlayerItemList[1].UseID == 1);
         Assert.Null(GameObject.Find("UI_Room"));
@@ -376,7 +390,7 @@ public class BattleJobTests2 : IDisposable
     }
 
     // Job 4: the level map lists the table's stages; a locked one is not picked, the item stage
-    // opens the skill screen, a plain stage loads its map with its round time; the stick runs the
+    // opens the skill screen (back to City from it), a plain stage loads its map with its round time; the stick runs the
     // hero over the goals' 20 balls and 2 items (also after an online round ended), the server pays
     // the first clear and the result shows.
     [Fact]
@@ -394,12 +408,17 @@ public class BattleJobTests2 : IDisposable
         rows.Single(r => r.BattleDefID == 10101).GoPVE(On());
         Assert.Equal("吞噬能量长大", map.Desc.text);
         map.GoPVE();
-        Assert.NotNull(GameObject.Find("UI_Skill"));
-        Object.Destroy(GameObject.Find("UI_Skill"));
+        // The item stage's skill screen goes back to City, whose timers (SceneName "City") run again.
+        Open<UI_Skill>("UI_Skill").ReturnCity();
+        Until(() => GameGlobal.SceneName == "City" && GameObject.Find("UI_Skill") == null && Object.FindObjectOfType<UI_City>() != null);
 
         Hero.playerData.battleData.CanAttackBattleIDList.Add(10102);
         lock (State.Lock) State.Find(1).battleData.CanAttackBattleIDList.Add(10102);
         WebSocketClient.IsEnd = false; // as an online round's end leaves it
+        GameGlobal.OpenInterface("UI_LevelMap");
+        map = Open<UI_LevelMap>("UI_LevelMap");
+        EngineHost.Step(1f / 30);
+        second = map.Grid.GetComponentsInChildren<UI_LevelMapItem>().Single(r => r.BattleDefID == 10102);
         second.GoPVE(On());
         Assert.Equal("1吞噬2个道具", map.Term[0].text);
         map.GoPVE();
@@ -477,9 +496,10 @@ public class BattleJobTests2 : IDisposable
         float[] said = JsonConvert.DeserializeObject<float[]>(CompressHelper.DecompressString(JsonConvert.DeserializeObject<byte[]>(b.Take<PK_FPS_VideoChat_CMD>().CompressStr)));
         Assert.Equal(2 * GameCtrl.SamplingRate, said.Length);
         AudioSource voice = GameObject.Find("Microphone").GetComponent<AudioSource>();
-        float[] heard = new float[1];
-        b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(new float[] { 0.5f }))) }, 1);
-        Until(() => voice.clip.GetData(heard, 0) && heard[0] == 0.5f);
+        // B's whole 2 s recording plays here.
+        float[] heard = new float[said.Length];
+        b.Send(new PK_FPS_VideoChat_CMD { CompressStr = JsonConvert.SerializeObject(CompressHelper.CompressString(JsonConvert.SerializeObject(Enumerable.Repeat(0.5f, said.Length)))) }, 1);
+        Until(() => voice.clip.samples == said.Length && voice.clip.GetData(heard, 0) && heard.All(v => v == 0.5f));
 
         for (int i = 0; i < 40 && GameObject.FindObjectOfType<GameState_Monster>() == null; i++) EngineHost.Step(1);
         Until(() => Object.FindObjectsOfType<GameState_Monster>().Length == 16);
