@@ -60,7 +60,7 @@ namespace FPS
                 return null;
             // Fewer than the four length bytes plus a two byte type cannot hold a packet, so the
             // stream is rejected rather than read short.
-            if (startPos + 2 >= endPos)
+            if (startPos + 6 > endPos)
                 throw new PacketExecption("Meta包解析错误！");
 
             //包长度
@@ -105,7 +105,7 @@ namespace FPS
             }
             // Too few bytes remain to hold a header, so the caller is told to wait for more data
             // instead of failing.
-            if (startPos + 2 >= endPos)
+            if (startPos + 6 > endPos)
             {
                 //需要包无结尾字符 不可处理 只可使用类型封包
                 cursor = endPos;
@@ -225,9 +225,9 @@ namespace FPS
             int i;
             if(remainder != 0)
             {
-                for(i = 0;i < remainder;i++)
+                for(i = 0;i < 4 - remainder;i++)
                     buffer[count + i] = (byte)(i * 17 + count);
-                count += remainder;
+                count += 4 - remainder;
             }
             uint sum = 0;
             int j;

@@ -53,6 +53,8 @@ namespace FPS
             {
                 try
                 {
+                    // A dropped TcpClient cannot be connected again, so it is replaced first.
+                    Disconnect();
                     Connect(m_host, m_port);
                     return true;
                 }
@@ -100,9 +102,10 @@ namespace FPS
         public void Disconnect()
         {
             m_tcpClient.Close();
-            // The new client does not get the blocking flag or the timeouts that the constructor
-            // set.
+            // The new client gets the blocking flag and the timeouts that the constructor set.
             m_tcpClient = new TcpClient();
+            m_tcpClient.Client.Blocking = true;
+            SocketTimeOutMS = GlobalFunc.SocketTimeOutMS;
         }
 
         byte[] Buffer = new byte[1024 * 10];
@@ -127,17 +130,22 @@ namespace FPS
             if (m_tcpClient == null) return;
             if (!m_tcpClient.Connected) return;
 
-            // The four byte length prefix is read first and then rewound so the reader can parse
-            // it as an int.
-            m_tcpClient.Client.Receive(Buffer, 4, SocketFlags.None);
+            // The four byte length prefix is read first, looping as the body does, and then
+            // rewound so the reader can parse it as an int.
+            int head = 0;
+            while (head < 4)
+            {
+                int count = m_tcpClient.Client.Receive(Buffer, head, 4 - head, SocketFlags.None);
+                if (count <= 0) return;
+                head += count;
+            }
             m_recvBuffer.Clear();
             m_recvBuffer.RecvBufferFunc(Buffer, 0, 4);
             m_recvBuffer.mem.Position -= 4;
             int len = m_recvBuffer.reader.ReadInt32();
-            if (len < 4) return;
-
             // With NetByteOrder set, the prefix is treated as big-endian.
             if (NetByteOrder) len = IPAddress.NetworkToHostOrder(len);
+            if (len < 4) return;
 
             // The prefix counts its own four bytes, so the rest of the packet is len minus four
             // and must fit in the ten kilobyte Buffer.

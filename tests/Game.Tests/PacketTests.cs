@@ -71,6 +71,27 @@ public class PacketTests
             int cursor = 0;
             IMapPacket back = new PacketFactory().Next(reader, count, ref cursor);
             Assert.Equal(frames[0], Frame(back));
+
+            // Three bytes of a length, and a stale byte after them: Next waits for the rest.
+            byte[] part = (byte[])frames[0].Clone();
+            part[3] = 0xFF;
+            cursor = 0;
+            Assert.Null(new PacketFactory().Next(new BinaryReader(new MemoryStream(part)), 3, ref cursor));
+            Assert.Equal(3, cursor);
+
+            // The link drops with half a frame read; connected again, it reads a new frame whole.
+            server.Send(frames[0], 0, 10, SocketFlags.None);
+            Thread.Sleep(100);
+            link.Poll();
+        }
+        link.Disconnect();
+        link.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        using (Socket server = listener.AcceptSocket())
+        {
+            PollUntil(link, () => link.Connected);
+            server.Send(frames[1]);
+            PollUntil(link, () => got.Count == 4);
+            Assert.Equal(frames[1], Frame(got[3]));
         }
         link.Disconnect();
         listener.Stop();

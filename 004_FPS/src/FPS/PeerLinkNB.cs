@@ -36,7 +36,7 @@ namespace FPS
             BufferSize = bufferSize;
         }
         /// <summary>
-        /// Buffers are recreated on every Connect. The call returns at once, and the result arrives
+        /// Buffers and the read cursor are recreated on every Connect. The call returns at once, and the result arrives
         /// through e_Connected.
         /// </summary>
         public override void Connect(string hostNameOrAddress, int port)
@@ -45,6 +45,7 @@ namespace FPS
 
             SendBuffer = new byte[BufferSize];
             RecvBuffer = new byte[BufferSize];
+            Cursor = 0;
             // Only the first address returned by DNS is tried.
             var ip = Dns.GetHostAddresses(hostNameOrAddress)[0];
             // A MemoryStream over a fixed array cannot grow, so a packet larger than BufferSize
@@ -54,7 +55,7 @@ namespace FPS
             Reader = new BinaryReader(RecvStream, Encoding.UTF8);
             Writer = new BinaryWriter(SendStream, Encoding.UTF8);
 
-            socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            socket = new Socket(ip.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
             // Disables Nagle batching so small game messages go out at once.
             socket.NoDelay = true;
 
@@ -251,8 +252,16 @@ namespace FPS
 			}
             {
                 // The zero-byte send refreshes socket.Connected so that HaveBreak can notice a
-                // drop.
-                socket.Send(SendBuffer, 0, 0);
+                // drop; before a connect there is nothing to probe, and a failed probe is a break.
+                if (socket == null) return;
+                try
+                {
+                    socket.Send(SendBuffer, 0, 0);
+                }
+                catch (SocketException)
+                {
+                    HaveBreak();
+                }
             }
         }
 
