@@ -125,7 +125,8 @@ namespace MiteVia
 			if(!ItemParser.ItemDefInfos.ContainsKey(ItemDefId))
 				return;
 			ItemDef itemDef = ItemParser.ItemDefInfos [ItemDefId];
-			int MaxStack =  itemDef.MaxStack;
+			// A MaxStack of 0 does not stack: each unit is an item of its own.
+			int MaxStack =  itemDef.MaxStack > 0 ? itemDef.MaxStack : 1;
 			int DelNum = ItemNum;
 			foreach (ItemData itemData in items) 
 			{
@@ -178,7 +179,8 @@ namespace MiteVia
 
 			ItemDef itemDef = ItemParser.ItemDefInfos [ItemDefId];
 
-			int MaxStack =  itemDef.MaxStack;
+			// A MaxStack of 0 does not stack: each unit is an item of its own.
+			int MaxStack =  itemDef.MaxStack > 0 ? itemDef.MaxStack : 1;
 			int DelNum = ItemNum;
 			foreach (ItemData itemData in items) 
 			{
@@ -208,7 +210,7 @@ namespace MiteVia
 					ItemData itemData = new ItemData ();
 					itemData._id = 0;	
 					itemData.DefId = ItemDefId;
-					itemData.CurStack = itemDef.MaxStack;
+					itemData.CurStack = MaxStack;
 					NewItems.Add (itemData);
 				} else {
 					ItemData itemData = new ItemData ();

@@ -35,6 +35,7 @@ namespace MiteVia
             name = otherMachineData.name;
             Level = otherMachineData.Level;
             SkillBag.SkillPoint = otherMachineData.SkillBag.SkillPoint;
+            SkillBag.items.Clear();
             SkillBag.items.AddRange(otherMachineData.SkillBag.items);
             EquipBag = otherMachineData.EquipBag;
         }

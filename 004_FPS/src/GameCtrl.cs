@@ -197,6 +197,7 @@ public class GameCtrl : MonoBehaviour
                     pk1.roomData.MapName = GameGlobal.MapName;
                     pk1.roomData.RoomCreateType = "MiteVia_OnLinePVP_Team";
                     pk1.data["UserID_List"] = JsonConvert.SerializeObject(IDList);
+                    WebSocketClient.Send(pk1);
                 }
                 else
                 {

@@ -226,6 +226,12 @@ public class BattleJobTests2 : IDisposable
         Assert.True(finish.PVP.activeSelf);
         Assert.Equal(new[] { "a", "b" }, finish.ItemList.Where(r => r != null).Select(r => r.GetComponent<UI_BattleFinshItem>().PlayerName.text).OrderBy(n => n));
         lock (State.Lock) Assert.All(new[] { 1, 2 }, id => Assert.Single(State.Find(id).battleData.BattleSaveDataList));
+
+        // The next team game, out of the room, asks the server for one and enters it.
+        finish.NextGame();
+        BattleJobTests.Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
+        Until(() => hero == null && GameGlobal.curPlayerObj != null);
+        Assert.Equal("MiteVia_OnLinePVP_Team", GameGlobal.SceneName);
     }
 
     /// <summary>Player 2 opens a wait room of its own, as UI_GameEnum.Button does; its id.</summary>

@@ -33,6 +33,12 @@ public class GameScriptTests
         Assert.Equal(10, Hero.playerData.InventoryBag.GetItemNum(20000));
         Assert.Equal(2, Hero.playerData.InventoryBag.items.Count);
         Assert.True(Hero.playerData.InventoryBag.IsHave(10002));
+
+        // An item whose table MaxStack is 0 does not stack: each unit is an item of its own.
+        ItemParser.ItemDefInfos[20000].MaxStack = 0;
+        Recv(EServerOrder.ItemGive_MiteVia_CMD, give);
+        Assert.Equal(15, Hero.playerData.InventoryBag.GetItemNum(20000));
+        Assert.Equal(7, Hero.playerData.InventoryBag.items.Count);
     }
 
     [Fact]
