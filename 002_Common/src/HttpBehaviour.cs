@@ -40,6 +40,7 @@ namespace Common
                     func(www.downloadHandler.text);
                 }
             }
+            www.Dispose();
         }
 
         public void Post(string url, Dictionary<string, string> data, HttpRecvFunc func)
@@ -70,6 +71,7 @@ namespace Common
                     func(www.downloadHandler.text);
                 }
             }
+            www.Dispose();
         }
     }
 }

@@ -46,19 +46,19 @@ namespace Common
                     case 0:
                         {
                             temp = new MapPos();
-                            temp.PosX = float.Parse(curValue);
+                            temp.PosX = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
                             index++;
                             break;
                         }
                     case 1:
                         {
-                            temp.PosY = float.Parse(curValue);
+                            temp.PosY = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
                             index++;
                             break;
                         }
                     case 2:
                         {
-                            temp.PosZ = float.Parse(curValue);
+                            temp.PosZ = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
                             info.PosLIst.Add(temp);
                             index = 0;
                             break;
@@ -66,7 +66,7 @@ namespace Common
                 }
             }
 
-            // Only the first line of each map file is kept.
+            // Only the first line of each map file is kept, until a reset clears them.
             if (Infos.ContainsKey(szFileName))
                 return;
 
@@ -74,6 +74,8 @@ namespace Common
         }
 
         public override void OnReset()
-        { }
+        {
+            Infos.Clear();
+        }
     }
 }

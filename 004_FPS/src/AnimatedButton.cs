@@ -15,8 +15,8 @@ public class AnimatedButton : MonoBehaviour
 	{
 		if (enabled)
 		{
-			// Zero duration switches instantly, on both press and release.
-			m_animator.CrossFade("Pressed", 0f);
+			// Zero duration switches instantly: to pressed on press, back to normal on release.
+			m_animator.CrossFade(isPressed ? "Pressed" : "Normal", 0f);
 		}
 	}
 }

@@ -138,8 +138,7 @@ public class Battle_PVP_1 : MonoBehaviour
             for (int i = 0; i < NoSameVec.Count; i++)
             {
 
-                // Only the clashing point is rerolled against, so the new spot can still land
-                // within 4 units of earlier points.
+                // A spot within 4 units of an earlier point is rerolled.
                 if (Vector3.Distance(vec2, NoSameVec[i]) < 4)
                 {
                     while (true)
@@ -152,6 +151,8 @@ public class Battle_PVP_1 : MonoBehaviour
                             break;
                         }
                     }
+                    // The new spot is checked against every point again.
+                    i = -1;
                 }
             }
             RaycastHit hit = new RaycastHit();
@@ -179,13 +180,12 @@ public class Battle_PVP_1 : MonoBehaviour
             objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["BodySize"] = 3000.ToString();
             list.Add(objdata);
-            // The command is resent after each point with the list so far, so 10 sends carry 1, 2,
-            // … 10 objects.
-            var json = JsonConvert.SerializeObject(list);
-            var compressBytes = CompressHelper.CompressString(json);
-            cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
-            WebSocketClient.Send(cmd);
         }
+        // The whole list goes out once, after its last point.
+        var json = JsonConvert.SerializeObject(list);
+        var compressBytes = CompressHelper.CompressString(json);
+        cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
+        WebSocketClient.Send(cmd);
     }
 
     void OnTriggerEnter(Collider other)

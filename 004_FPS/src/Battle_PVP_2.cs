@@ -128,8 +128,7 @@ public class Battle_PVP_2 : MonoBehaviour
             for (int i = 0; i < NoSameVec.Count; i++)
             {
 
-                // A rerolled point is checked only against the clashing point, not all earlier
-                // ones.
+                // A spot within 4 units of an earlier point is rerolled.
                 if (Vector3.Distance(vec2, NoSameVec[i]) < 4)
                 {
                     while (true)
@@ -142,6 +141,8 @@ public class Battle_PVP_2 : MonoBehaviour
                             break;
                         }
                     }
+                    // The new spot is checked against every point again.
+                    i = -1;
                 }
             }
             RaycastHit hit = new RaycastHit();
@@ -167,12 +168,12 @@ public class Battle_PVP_2 : MonoBehaviour
             objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["BodySize"] = 3000.ToString();
             list.Add(objdata);
-            // Each pass sends the growing list, so clients get 1 to 10 objects over 10 sends.
-            var json = JsonConvert.SerializeObject(list);
-            var compressBytes = CompressHelper.CompressString(json);
-            cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
-            WebSocketClient.Send(cmd);
         }
+        // The whole list goes out once, after its last point.
+        var json = JsonConvert.SerializeObject(list);
+        var compressBytes = CompressHelper.CompressString(json);
+        cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
+        WebSocketClient.Send(cmd);
     }
 
     void OnTriggerEnter(Collider other)

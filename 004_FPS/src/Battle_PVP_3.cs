@@ -132,7 +132,7 @@ public class Battle_PVP_3 : MonoBehaviour
             for (int i = 0; i < NoSameVec.Count; i++)
             {
 
-                // Only the clashing earlier point is checked against after a reroll.
+                // A spot within 4 units of an earlier point is rerolled.
                 if (Vector3.Distance(vec2, NoSameVec[i]) < 4)
                 {
                     while (true)
@@ -145,6 +145,8 @@ public class Battle_PVP_3 : MonoBehaviour
                             break;
                         }
                     }
+                    // The new spot is checked against every point again.
+                    i = -1;
                 }
             }
             RaycastHit hit = new RaycastHit();
@@ -171,12 +173,12 @@ public class Battle_PVP_3 : MonoBehaviour
             objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["BodySize"] = 3000.ToString();
             list.Add(objdata);
-            // Sent once per point with the list so far: first 1 object, then 2.
-            var json = JsonConvert.SerializeObject(list);
-            var compressBytes = CompressHelper.CompressString(json);
-            cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
-            WebSocketClient.Send(cmd);
         }
+        // The whole list goes out once, after its last point.
+        var json = JsonConvert.SerializeObject(list);
+        var compressBytes = CompressHelper.CompressString(json);
+        cmd.ObjectListStr = JsonConvert.SerializeObject(compressBytes);
+        WebSocketClient.Send(cmd);
     }
 
     void OnTriggerEnter(Collider other)

@@ -360,6 +360,7 @@ public class GameCtrl : MonoBehaviour
         {
             RecvFunc(www.downloadHandler.text, sendByte);//发送的数据，处理返回值
         }
+        www.Dispose();
     }
 
     void RecvFunc(string retString, byte[] sendByte)

@@ -558,7 +558,7 @@ public class GameState_Boss : StateMachineBase {
             if (item.tag == "Player" || item.tag == "OtherPlayer")
             {
                 ActorBase TargetBase = item.GetComponent<ActorBase>();
-                TargetBase.BodySize = 0;
+                TargetBase.BodySize = 1;
                 // The sub list and speed are rebuilt after the size change, because both depend on
                 // BodySize.
                 TargetBase.UpdateSubList();
@@ -610,8 +610,8 @@ public class GameState_Boss : StateMachineBase {
             float x = UnityEngine.Random.Range(-12, 12) + this.transform.position.x;
             float z = UnityEngine.Random.Range(-12, 12) + this.transform.position.z;
             Vector3 pos = new Vector3(x, Top_Pos.transform.position.y, z);
-            // A candidate closer than 4 units to a spot already chosen is rolled again until it is
-            // more than 4 units from that spot, so that hazards spread out.
+            // A candidate closer than 4 units to a spot already chosen is rolled again, and checked
+            // against every spot once more, so that hazards spread out.
             for (int i = 0; i < List.Count; i++)
             {
                 if (Vector3.Distance(pos, List[i]) < 4)
@@ -626,6 +626,7 @@ public class GameState_Boss : StateMachineBase {
                             break;
                         }
                     }
+                    i = -1;
                 }
             }
 
@@ -644,8 +645,7 @@ public class GameState_Boss : StateMachineBase {
                 break;
             }
         }
-        // The packet goes out inside the loop with the list built so far, so five packets are sent
-        // holding 1, 2, 3, 4 and 5 entries.
+        // The packet goes out once, after the loop, holding the five entries.
         for (int i = 0; i < List.Count; i++)
         {
             SceneObjectData data = new SceneObjectData();
@@ -654,11 +654,11 @@ public class GameState_Boss : StateMachineBase {
             data.data["Pos_Y"] = List[i].y.ToString();
             data.data["Pos_Z"] = List[i].z.ToString();
             datas.Add(data);
-            string list = JsonConvert.SerializeObject(datas);
-            byte[] buffer = CompressHelper.CompressString(list);
-            pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
-            WebSocketClient.Send(pk);
         }
+        string list = JsonConvert.SerializeObject(datas);
+        byte[] buffer = CompressHelper.CompressString(list);
+        pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
+        WebSocketClient.Send(pk);
         PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
         Cmd2.data["Event"] = "BossSkill";
         // BossSkill Index values in this class: 0 after BossSkill_Effect_1, 1 after
@@ -710,6 +710,7 @@ public class GameState_Boss : StateMachineBase {
                             break;
                         }
                     }
+                    i = -1;
                 }
             }
 
@@ -734,11 +735,11 @@ public class GameState_Boss : StateMachineBase {
             data.data["Pos_Y"] = List[i].y.ToString();
             data.data["Pos_Z"] = List[i].z.ToString();
             datas.Add(data);
-            string list = JsonConvert.SerializeObject(datas);
-            byte[] buffer = CompressHelper.CompressString(list);
-            pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
-            WebSocketClient.Send(pk);
         }
+        string list = JsonConvert.SerializeObject(datas);
+        byte[] buffer = CompressHelper.CompressString(list);
+        pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
+        WebSocketClient.Send(pk);
 
         PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
         Cmd2.data["Event"] = "BossSkill";

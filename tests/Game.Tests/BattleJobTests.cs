@@ -162,16 +162,17 @@ public class BattleJobTests : IDisposable
         Assert.Equal(1, State.Find(1).battleData.BattleSaveDataList.Count);
     }
 
-    // Job 6 on the other arenas, entered from their buttons: the master's arena script spawns the
-    // Battle_PVP_2 fountain and its big ball or item, the Battle_PVP_3 pickups and spikes; the
-    // server holds them and the player sees them.
+    // Job 6 on the arenas, entered from their buttons: the master's arena script spawns the
+    // Battle_PVP_1 meteors, the Battle_PVP_2 fountain and its big ball or item, the Battle_PVP_3
+    // pickups and spikes; the server holds them and the player sees them.
     [Fact]
     public void OtherArenasSpawnTheirPickupsOnTheMaster()
     {
         GameGlobal.IsItem = false;
         SignIn("a");
-        foreach (string[] arena in new[] { new[] { "Battle_PVP_2", "Effect_boss_jingtaohailang", "Map_TriggerBall Map_Item" },
-            new[] { "Battle_PVP_3", "Skill_NoReduction", "Skill_ImmuneSkill", "Skill_Dici" } })
+        foreach (string[] arena in new[] { new[] { "Battle_PVP_1", "Effect_boss_yunshitianjiang" },
+            new[] { "Battle_PVP_2", "Effect_boss_jingtaohailang", "Map_TriggerBall Map_Item" },
+            new[] { "Battle_PVP_3", "Skill_Dici", "Skill_NoReduction", "Skill_ImmuneSkill" } })
         {
             EnterPVP(arena[0]);
             Assert.True(WebSocketClient.IsMaster);
@@ -182,6 +183,8 @@ public class BattleJobTests : IDisposable
                     List<SceneObjectData> held = kinds.Split(' ').SelectMany(ServerObjects).ToList();
                     return held.Count > 0 && held.All(o => GameObject.Find("Obj_" + o.data["ActorID"]) != null);
                 });
+            // The wave went out once, whole: ten meteors or fountains, two spikes.
+            Assert.Equal(arena[0] == "Battle_PVP_3" ? 2 : 10, ServerObjects(arena[1]).Count);
             WebSocketClient.LeaveRoom();
         }
     }

@@ -461,8 +461,8 @@ public class BattleJobTests2 : IDisposable
 
     // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
     // 12:06 opens the skill screen whose start button enters the boss room: the master spawns
-    // the boss, its minion wave at 25 s and its hazards at 60 s;
-    // eating a minion takes the boss's last hit point; the round's end shows the win with the
+    // the boss, its minion wave at 25 s and its five hazards at 60 s; at 900 HP its first skill
+    // makes a near player small; eating a minion takes the boss's last hit point; the round's end shows the win with the
     // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
     // through the microphone and sends it to the room's other player; a received VideoChat plays
     // on the "Microphone" source.
@@ -510,9 +510,17 @@ public class BattleJobTests2 : IDisposable
         for (int i = 0; i < 40 && GameObject.FindObjectOfType<GameState_Monster>() == null; i++) EngineHost.Step(1);
         Until(() => Object.FindObjectsOfType<GameState_Monster>().Length == 16);
         lock (State.Lock) Assert.Equal(16, room.Objects.Values.Count(o => o.data["PrefabName"].StartsWith("AI_PVE_Monster_")));
+        // At 900 HP the boss's first skill makes a player within 15 units of it small: size 1, as the others are told.
+        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        lock (State.Lock) boss.data["HP"] = "901";
+        hero.BodySize = 300;
+        hero.transform.position = Object.FindObjectOfType<GameState_Monster>().transform.position;
+        Until(() => GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 900);
+        hero.transform.position = GameGlobal.PVEBoss.transform.position + new Vector3(10, 0, 0);
+        Until(() => hero.BodySize <= 1);
+        Assert.Equal(1, hero.BodySize);
         // The boss down to its last point (some 30000 minions on), a grown hero meets a minion.
         lock (State.Lock) boss.data["HP"] = "1";
-        ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
         GameObject minion = Object.FindObjectOfType<GameState_Monster>().gameObject;
         hero.BodySize = 300;
         hero.transform.position = minion.transform.position;
@@ -522,7 +530,8 @@ public class BattleJobTests2 : IDisposable
         lock (State.Lock) Assert.False(room.Objects.ContainsKey(minionId));
         hero.transform.position = new Vector3(38, 0, 38);
         for (int i = 0; i < 60 && GameObject.FindObjectOfType<BossItem_1>() == null; i++) EngineHost.Step(1);
-        Until(() => Object.FindObjectsOfType<BossItem_1>().Length == 15);
+        Until(() => Object.FindObjectsOfType<BossItem_1>().Length == 5);
+        lock (State.Lock) Assert.Equal(5, room.Objects.Values.Count(o => o.data["PrefabName"] == "Effect_boss_yunshitianjiang"));
 
         lock (State.Lock) room.RoundTimer.Change(0, Timeout.Infinite);
         Until(() => GameObject.Find("UI_BattleFinsh") != null && Object.FindObjectOfType<UI_BattleFinsh>().Item_GetLabel.GetComponent<UILabel>().text == "1");

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient();
 
@@ -73,6 +73,12 @@ namespace UnityEngine.Networking
                 m_Error = e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message;
             }
             m_Operation.m_Done = true;
+        }
+
+        /// <summary>Releases the request's body.</summary>
+        public void Dispose()
+        {
+            if (m_Content != null) m_Content.Dispose();
         }
     }
 }
