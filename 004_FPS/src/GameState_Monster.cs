@@ -93,11 +93,11 @@ public class GameState_Monster : StateMachineBase {
         UseItemTime_1 -= Time.deltaTime;
 
         UseItemTime_2 -= Time.deltaTime;
-        // Both item uses only fire while ItemNum is above zero, and UseItemTime_1 is never reset
-        // here, so once it drops below zero the request repeats every frame until ItemNum or the
-        // item components change.
+        // Both item uses only fire while ItemNum is above zero, and then wait 15 seconds, as the
+        // skill use does.
         if (UseItemTime_1 <= 0 && info.ItemNum > 0)
         {
+            UseItemTime_1 = 15;
             // The absence of Item_1 is used as the signal that item slot 0 is not yet active; the
             // actor uses the item on itself, so ActorID and TargetActorID match.
             if (GetComponent<Item_1>() == null && info.ItemNum > 0)
@@ -245,15 +245,15 @@ public class GameState_Monster : StateMachineBase {
                         // does not. A size-zero other gives threshold 0, so any positive size
                         // eats.
                         if (curActorBase.BodySize > OtherActorBase.BodySize + (int)(OtherActorBase.BodySize * 0.2f)) {
-                            GameGlobal.curPlayerObj.GetComponent<ActorBase>().ani.CrossFade("Eat");
-                            GameGlobal.curPlayerObj.GetComponent<ActorBase>().ani.PlayQueued("Move");
+                            curActorBase.ani.CrossFade("Eat");
+                            curActorBase.ani.PlayQueued("Move");
                             WebSocketClient.Send(new PK_FPS_EatOtherPlayer_CMD() { ActorID = curActorBase.ActorID, TargetActorID = OtherActorBase.ActorID });
                         }
                         break;
                     case "Player":
                         if ((curActorBase == null) || (OtherActorBase == null)) return;
                         if (curActorBase == OtherActorBase) return;
-                        if (GetComponent<Item_12>() != null)
+                        if (other.GetComponent<Item_12>() != null)
                         {
                             return;
                         }

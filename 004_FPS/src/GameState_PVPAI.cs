@@ -706,12 +706,12 @@ public class GameState_PVPAI : StateMachineBase
                         {
                             return;
                         }
-                        // In this scene the eat animation is played on the local player's object,
-                        // not on this AI, when the other body is at most 80% of this size.
+                        // The eat animation plays on this AI when the other body is at most 80% of
+                        // this size.
                         if (other.GetComponent<ActorBase>().BodySize <= GetComponent<ActorBase>().BodySize * 0.8f)
                         {
-                            GameGlobal.curPlayerObj.GetComponent<ActorBase>().ani.CrossFade("Eat");
-                            GameGlobal.curPlayerObj.GetComponent<ActorBase>().ani.PlayQueued("Move");
+                            curActorBase.ani.CrossFade("Eat");
+                            curActorBase.ani.PlayQueued("Move");
                         }
                         if (curActorBase.BodySize > ab.BodySize + (int)(ab.BodySize * 0.2f))
                         {
@@ -1137,10 +1137,9 @@ public class GameState_PVPAI : StateMachineBase
                                     continue;
                                 }
 
-                                // EattargetPlayer is a GameObject and cols[i] is a Collider, so
-                                // this comparison does not match by object identity. Each better
-                                // candidate also resets the 30-second chase budget.
-                                if (cols[i].GetComponent<ActorBase>().BodySize > num && info.EattargetPlayer != cols[i])
+                                // The player last given up on is skipped. Each better candidate
+                                // also resets the 30-second chase budget.
+                                if (cols[i].GetComponent<ActorBase>().BodySize > num && info.EattargetPlayer != cols[i].gameObject)
                                 {
                                     CanEatPlayerTime = 30;
                                     num = cols[i].GetComponent<ActorBase>().BodySize;

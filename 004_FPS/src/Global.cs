@@ -107,7 +107,7 @@ public static class Global
     public static short[] ALawCompress(float[] input, int length)
     {
         short[] output = new short[length];
-        for (int i = 0; i < input.Length; i++)
+        for (int i = 0; i < length && i < input.Length; i++)
         {
             int value = (int)(input[i] * short.MaxValue);
             short val = (short)Mathf.Clamp(value, short.MinValue, short.MaxValue);
@@ -120,7 +120,7 @@ public static class Global
     public static float[] ALawDecompress(short[] input, int length)
     {
         float[] output = new float[length];
-        for (int i = 0; i < input.Length; i++)
+        for (int i = 0; i < length && i < input.Length; i++)
         {
             short s = input[i];
             output[i] = s / (float)(short.MaxValue);
@@ -137,6 +137,8 @@ public static class Global
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call(methodName, args);
+        jo.Dispose();
+        jc.Dispose();
         Debug.Log(methodName + " Called");
     }
 

@@ -36,20 +36,20 @@ public class Item_15 : Item_Base
                 switch (col.tag)
                 {
                     case "Player":
-                        // Return, not break: one already-affected player ends the whole scan for
-                        // this tick, so later colliders are not processed.
+                        // An already-affected player, or the owner, is skipped; the scan goes on
+                        // with the later colliders.
                         if (col.GetComponent<Item_15>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         // A shield absorbs the hit: it is shattered and removed instead of adding
                         // Item_7.
@@ -72,17 +72,17 @@ public class Item_15 : Item_Base
                     // ones.
                     case "OtherPlayer":
                         if (col.GetComponent<Item_15>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         if (col.gameObject.GetComponent<Item_1>() != null)
                         {

@@ -35,20 +35,20 @@ public class Item_16 : Item_Base
                 switch (col.tag)
                 {
                     case "Player":
-                        // Any target that already has a status effect stops the rest of this
-                        // tick's scan through the return.
+                        // A target that already has a status effect, or the owner, is skipped;
+                        // the scan goes on with the later colliders.
                         if (col.GetComponent<Item_16>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         // Shield takes the hit instead of Item_4 and is removed immediately so the
                         // next tick sees no shield.
@@ -68,17 +68,17 @@ public class Item_16 : Item_Base
                         break;
                     case "OtherPlayer":
                         if (col.GetComponent<Item_16>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         if (col.gameObject.GetComponent<Item_1>() != null)
                         {

@@ -35,12 +35,12 @@ public class Item_17 : Item_Base
                 switch (col.tag)
                 {
                     case "Player":
-                        // Local players are checked only against Item_16 and Item_FuKong, while
+                        // Local players are checked only against Item_17 and Item_FuKong, while
                         // remote players are checked against the full list below.
-                        if (col.GetComponent<Item_16>() != null)
-                            return;
+                        if (col.GetComponent<Item_17>() != null)
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         // A shield is consumed in place of the knock-up.
                         if (col.gameObject.GetComponent<Item_1>() != null)
@@ -59,19 +59,19 @@ public class Item_17 : Item_Base
                         WebSocketClient.SendByte(data);
                         break;
                     case "OtherPlayer":
-                        // Any existing effect ends this tick's whole scan via return.
-                        if (col.GetComponent<Item_16>() != null)
-                            return;
+                        // A player with an existing effect, or the owner, is skipped.
+                        if (col.GetComponent<Item_17>() != null)
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         if (col.gameObject.GetComponent<Item_1>() != null)
                         {

@@ -34,19 +34,19 @@ public class Item_19 : Item_Base
                 {
                     case "Player":
                         print("1");
-                        // A return here skips every remaining collider for this tick.
+                        // An already-affected player, or the owner, is skipped.
                         if (col.GetComponent<Item_19>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         // A shield absorbs the effect and is removed immediately.
                         if (col.gameObject.GetComponent<Item_1>() != null)
@@ -65,17 +65,17 @@ public class Item_19 : Item_Base
                         break;
                     case "OtherPlayer":
                         if (col.GetComponent<Item_19>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_6>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_4>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_7>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_9>() != null)
-                            return;
+                            continue;
                         if (col.GetComponent<Item_FuKong>() != null)
-                            return;
+                            continue;
 
                         if (col.gameObject.GetComponent<Item_1>() != null)
                         {

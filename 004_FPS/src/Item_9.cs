@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Common;
 using FPS;
 using MiteVia;
@@ -19,12 +20,16 @@ public class Item_9 : Item_Base {
     /// the visuals, so each trap is reported once.
     /// </summary>
     public bool IsHost;
+    /// <summary>
+    /// Rivals whose shield this bubble took: the shield keeps them free of it.
+    /// </summary>
+    private List<GameObject> Shielded = new List<GameObject>();
 
     void Start()
     {
         SkillTime = SkillParser.SkillDefInfos[40009].SkillTime + SkillLevel * SkillParser.SkillDefInfos[50009].SkillTimeAdd;
         // This value is the trap radius passed to OverlapSphere.
-        SkillValue = SkillParser.SkillDefInfos[40009].SkillTime + SkillLevel * SkillParser.SkillDefInfos[50009].SkillValueAdd;
+        SkillValue = SkillParser.SkillDefInfos[40009].SkillValue + SkillLevel * SkillParser.SkillDefInfos[50009].SkillValueAdd;
         switch (GameGlobal.SceneName)
         {
             case "PVP":
@@ -110,14 +115,15 @@ public class Item_9 : Item_Base {
                                     if (c.GetComponent<Item_ShuiPao>() != null) break;
                                     if (c.GetComponent<Item_9>() != null) break;
                                     if (c.GetComponent<Item_ImmuneSkill>() != null) break;
-                                    // A target holding Item_1 loses it instead of being trapped.
-                                    // The event is still sent for that target.
+                                    if (Shielded.Contains(c.gameObject)) break;
+                                    // A target holding Item_1 loses it instead of being trapped,
+                                    // and is not trapped by this bubble later. The event is still
+                                    // sent for that target.
                                     if (c.GetComponent<Item_1>() != null)
                                     {
                                         c.GetComponent<Item_1>().Shred();
-                                        // DestroyImmediate removes Item_1 at once, so this frame
-                                        // and the next scan no longer see it.
                                         DestroyImmediate(c.GetComponent<Item_1>());
+                                        Shielded.Add(c.gameObject);
                                     }
                                     else
                                     {
@@ -139,10 +145,12 @@ public class Item_9 : Item_Base {
                                     if (c.GetComponent<Item_ShuiPao>() != null) break;
                                     if (c.GetComponent<Item_9>() != null) break;
                                     if (c.GetComponent<Item_ImmuneSkill>() != null) break;
+                                    if (Shielded.Contains(c.gameObject)) break;
                                     if (c.GetComponent<Item_1>() != null)
                                     {
                                         c.GetComponent<Item_1>().Shred();
                                         DestroyImmediate(c.GetComponent<Item_1>());
+                                        Shielded.Add(c.gameObject);
                                     }
                                     else
                                     {

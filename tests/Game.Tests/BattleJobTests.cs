@@ -452,6 +452,13 @@ public class BattleJobTests : IDisposable
         Seconds(5);
         Assert.All(effects, e => Assert.Null(other.GetComponent(e)));
         Until(() => hero.GetComponent<Item_ShuiPao>() == null);
+        // A shield held against the bubble is taken, and keeps the hero free of that bubble.
+        b.Send(Place("Skill_Hudun", hero.transform.position));
+        Until(() => hero.GetComponent<Item_1>() != null);
+        Use(b, hero, 1, true);
+        Until(() => other.GetComponent<Item_9>() != null && hero.GetComponent<Item_1>() == null);
+        Seconds(1);
+        Assert.Null(hero.GetComponent<Item_ShuiPao>());
 
         // The next game starts from the skill screen, the devil in the first slot.
         EndRound().NextGame();

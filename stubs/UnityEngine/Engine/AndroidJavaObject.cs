@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: UnityEngine.AndroidJavaObject. There is no Java here: calls are logged.
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         internal string m_Name;
 
@@ -21,6 +21,11 @@ namespace UnityEngine
             Debug.Log("Java field " + m_Name + "." + fieldName);
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_Name + "." + fieldName);
             return default(T);
+        }
+
+        /// <summary>Releases the Java reference; there is none here.</summary>
+        public void Dispose()
+        {
         }
     }
 }
