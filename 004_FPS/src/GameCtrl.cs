@@ -437,7 +437,7 @@ public class GameCtrl : MonoBehaviour
                 {
                     float lat = Input.location.lastData.latitude;
                     float lng = Input.location.lastData.longitude;
-                    if (lat <= 0 || lng <= 0)
+                    if (lat == 0 && lng == 0)
                     {
                         return;
                     }

@@ -243,7 +243,7 @@ public class UI_Bag : MonoBehaviour
 
     public void UseItem()
     {
-        if (BagIndex == -1)
+        if (BagIndex == -1 || BagIndex >= Hero.playerData.InventoryBag.items.Count)
         {
             SetCur();
             return;
@@ -433,12 +433,10 @@ public class UI_Bag : MonoBehaviour
             send.MachineDefID = UI_PlayerShow.NowMachineID;
             send.UnEquipPos = EquipPos.Other;
 
-            Global.Send(send);
+            // A mech that is not owned was never equipped on the server, and stays listed.
+            if (!DontHaveMachine.Contains(UI_PlayerShow.NowMachineID))
+                Global.Send(send);
         }
-
-        // Any click on a slot drops the current mech from DontHaveMachine, even when nothing was
-        // taken off.
-        DontHaveMachine.Remove(UI_PlayerShow.NowMachineID);
     }
 
 
@@ -462,10 +460,10 @@ public class UI_Bag : MonoBehaviour
             send.MachineDefID = UI_PlayerShow.NowMachineID;
             send.UnEquipPos = EquipPos.Eye;
 
-            Global.Send(send);            
+            // A mech that is not owned was never equipped on the server, and stays listed.
+            if (!DontHaveMachine.Contains(UI_PlayerShow.NowMachineID))
+                Global.Send(send);
         }
-
-        DontHaveMachine.Remove(UI_PlayerShow.NowMachineID);
     }
 
 
@@ -489,10 +487,10 @@ public class UI_Bag : MonoBehaviour
             send.MachineDefID = UI_PlayerShow.NowMachineID;
             send.UnEquipPos = EquipPos.Head;
 
-            Global.Send(send);
+            // A mech that is not owned was never equipped on the server, and stays listed.
+            if (!DontHaveMachine.Contains(UI_PlayerShow.NowMachineID))
+                Global.Send(send);
         }
-
-        DontHaveMachine.Remove(UI_PlayerShow.NowMachineID);
     }
 
 
@@ -511,10 +509,10 @@ public class UI_Bag : MonoBehaviour
             send.MachineDefID = UI_PlayerShow.NowMachineID;
             send.UnEquipPos = EquipPos.Left;
 
-            Global.Send(send);
+            // A mech that is not owned was never equipped on the server, and stays listed.
+            if (!DontHaveMachine.Contains(UI_PlayerShow.NowMachineID))
+                Global.Send(send);
         }
-
-        DontHaveMachine.Remove(UI_PlayerShow.NowMachineID);
     }
 
 
@@ -539,10 +537,10 @@ public class UI_Bag : MonoBehaviour
             PK_ItemEquip_MiteVia_CMD send = new PK_ItemEquip_MiteVia_CMD();
             send.MachineDefID = UI_PlayerShow.NowMachineID;
             send.UnEquipPos = EquipPos.Right;
-            Global.Send(send);
+            // A mech that is not owned was never equipped on the server, and stays listed.
+            if (!DontHaveMachine.Contains(UI_PlayerShow.NowMachineID))
+                Global.Send(send);
         }
-
-        DontHaveMachine.Remove(UI_PlayerShow.NowMachineID);
     }
 
     /// <summary>

@@ -59,9 +59,8 @@ public class UI_FindFriend : MonoBehaviour
         {
             float lat = Input.location.lastData.latitude;
             float lng = Input.location.lastData.longitude;
-            // Non-positive coordinates are taken as no location fix, so no request is sent; this
-            // also drops valid positions in the southern or western hemispheres.
-            if (lat <= 0f || lng <= 0f)
+            // Zero coordinates are taken as no location fix, so no request is sent.
+            if (lat == 0f && lng == 0f)
             {
                 return;
             }
@@ -81,7 +80,7 @@ public class UI_FindFriend : MonoBehaviour
         IsToggle = false;
         float lat = Input.location.lastData.latitude;
         float lng = Input.location.lastData.longitude;
-        if (lat <= 0f || lng <= 0f)
+        if (lat == 0f && lng == 0f)
         {
             return;
         }

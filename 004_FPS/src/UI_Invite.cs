@@ -43,8 +43,11 @@ public class UI_Invite : MonoBehaviour
                 return;           
             }
             pair.Value.Toggle.value = Obj.value;
-            // Unticking all still copies every item into InviteList.
-            InviteList[pair.Key] = pair.Value;
+            // Ticking all puts every item in InviteList, unticking all takes them out.
+            if (Obj.value)
+                InviteList[pair.Key] = pair.Value;
+            else
+                InviteList.Remove(pair.Key);
         }
     }
     public void UpdateFriend()
@@ -104,9 +107,8 @@ public class UI_Invite : MonoBehaviour
     {
         float lat = Input.location.lastData.latitude;
         float lng = Input.location.lastData.longitude;
-        // Zero, or negative values in the southern or western hemispheres, are treated as no
-        // location and nothing is sent.
-        if (lat <= 0 || lng <= 0)
+        // Zero coordinates are treated as no location and nothing is sent.
+        if (lat == 0 && lng == 0)
         {
             return;
         }

@@ -267,6 +267,12 @@ public class BattleJobTests2 : IDisposable
         Until(() => invite.Grid.transform.childCount == 1);
         UI_InviteItem row = invite.Grid.GetComponentInChildren<UI_InviteItem>();
         Assert.Equal("b", row.Name.text);
+        // All ticked, then all unticked: no one is to be invited.
+        UIToggle all = On();
+        invite.Toogle(all);
+        all.value = false;
+        invite.Toogle(all);
+        Assert.Empty(invite.InviteList);
         row.Toggle_1(On());
         invite.InviteBtn();
         Assert.Equal("发送邀请成功", Toast());

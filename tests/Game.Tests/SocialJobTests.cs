@@ -483,10 +483,10 @@ public class SocialJobTests : IDisposable
     {
         int bob = EnterCity("Bob");
         int ann = EnterCity("Ann");
-        LocationService.SetPosition(31.2310f, 121.4700f); // Ann's phone, whose GPS the Login scene starts
+        LocationService.SetPosition(-31.2310f, -121.4700f); // Ann's phone, whose GPS the Login scene starts
         EnterCity("Ann");
         Peer bobLink = new Peer(bob, "Bob");
-        bobLink.Send(Peer.Event("UpdateGPS", "lat", "31.2300", "lng", "121.4700"));
+        bobLink.Send(Peer.Event("UpdateGPS", "lat", "-31.2300", "lng", "-121.4700"));
         bobLink.Sync();
         UI_FindFriend find = Open<UI_FindFriend>("UI_FindFriend");
         find.Toggle_1(On());
