@@ -259,9 +259,8 @@ public class UI_Battle : MonoBehaviour {
 				{
 					int UseNum = GameGlobal.UseSkillList[ battleDef.LimitUseSkillDefID ];
 					TermNum[index].text =  UseNum  + " / " + battleDef.LimitUseSkillNum;
-					// The skill task only counts when the use count exactly equals the limit.
-					// Using the skill more times than the limit does not count.
-					Num += battleDef.LimitUseSkillNum == UseNum ? 1 : 0;
+					// The skill task counts once the use count reaches the limit, as the others do.
+					Num += UseNum >= battleDef.LimitUseSkillNum ? 1 : 0;
 				}
 					
 				index++;

@@ -498,6 +498,10 @@ public class UI_ItemUse : MonoBehaviour
                         Instantiate(Resources.Load("Out_Item_3"), new Vector3(TPos.x, Pos_Y, TPos.z), Quaternion.identity);
                     }
                     break;
+                default:
+                    // A skill aimed at another player has no use here, so it is neither counted
+                    // nor paid.
+                    return;
             }
 
             // 记录技能使用次数

@@ -304,10 +304,9 @@ public class UI_Message :MonoBehaviour {
                         newItem = NGUITools.AddChild(Item.Message.gameObject, Resources.Load(GameGlobal.GameUIPath + "UI_PropsMessageItem") as GameObject);
                     }
                     
-                    // The new item is pointed at this panel's Scroll and Message, not at the
-                    // Scroll and Message of the panel that receives it.
-                    newItem.GetComponent<UI_PropsMessageItem>().Scroll = Scroll;
-                    newItem.GetComponent<UI_PropsMessageItem>().Message = Message;
+                    // The new item is pointed at the Scroll and Message of the panel that receives it.
+                    newItem.GetComponent<UI_PropsMessageItem>().Scroll = Item.Scroll;
+                    newItem.GetComponent<UI_PropsMessageItem>().Message = Item.Message;
                     newItem.GetComponent<UI_PropsMessageItem>().MessageStr.text = "[fd816cff][私聊] [91e8f6ff] 你对" + GameGlobal.MessageName + "说:" + StrMessage;
                     Item.PersonalList.Add(newItem);
                     Item.AllList.Add(newItem);
@@ -350,8 +349,8 @@ public class UI_Message :MonoBehaviour {
                             continue;
                         }
                         GameObject newItem = NGUITools.AddChild(Item.Message.gameObject, Resources.Load(GameGlobal.GameUIPath + "UI_PropsMessageItem") as GameObject);
-                        newItem.GetComponent<UI_PropsMessageItem>().Scroll = Scroll;
-                        newItem.GetComponent<UI_PropsMessageItem>().Message = Message;
+                        newItem.GetComponent<UI_PropsMessageItem>().Scroll = Item.Scroll;
+                        newItem.GetComponent<UI_PropsMessageItem>().Message = Item.Message;
                         newItem.GetComponent<UI_PropsMessageItem>().MessageStr.text = "[8ff078ff][队伍] [91e8f6ff]" + Hero.playerData.PlayerName.ToString() + ":" + StrText.GetComponent<UILabel>().text;
                         Item.TroopsList.Add(newItem);
                         Item.AllList.Add(newItem);

@@ -123,8 +123,11 @@ public class UI_MessageItem : MonoBehaviour {
         MessageStr.text = Message.MessageStr;
 
         // Only the first two comments are previewed, in two fixed slots. Any further comments are
-        // ignored here, and a slot left over from an earlier post is not cleared when the new post
-        // has fewer comments.
+        // ignored here; the slots are cleared first, so none keeps an earlier post's comment.
+        UI_MessageSub1.GetComponent<UI_MessageSubItem>().MessageStr.text = "";
+        UI_MessageSub1.GetComponent<UI_MessageSubItem>().UserID = -1;
+        UI_MessageSub2.GetComponent<UI_MessageSubItem>().MessageStr.text = "";
+        UI_MessageSub2.GetComponent<UI_MessageSubItem>().UserID = -1;
         if (Message.MessageSubList.Count > 0)
         {
             for(int i = 0 ; i < Message.MessageSubList.Count; i++)
@@ -146,8 +149,7 @@ public class UI_MessageItem : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Adds one head-photo child per like, but does not clear LikeGrid first, so calling this again
-    /// duplicates the entries.
+    /// Clears LikeGrid, then adds one head-photo child per like.
     /// </summary>
     public  void UpdateLike()
     {
@@ -161,6 +163,7 @@ public class UI_MessageItem : MonoBehaviour {
             Message = GameGlobal.OtherPlayerData.MessageList[Index];
         }
         GameObject Temp = Resources.Load(GameGlobal.GameUIPath + "UI_MessageLikeHeadPhoto") as GameObject;
+        NGUITools.DestroyChildren(LikeGrid.transform);
         foreach (KeyValuePair<int , FriendData>  Obj in Message.LikeList)
         {
             GameObject newItem = NGUITools.AddChild(LikeGrid, Temp);

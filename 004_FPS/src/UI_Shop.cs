@@ -98,10 +98,8 @@ public class UI_Shop : MonoBehaviour
                 {
                     ShopDef_MiteVia machineItem = ShopList[i];
 
-                    // An entry with no machine definition returns from the whole method, so later
-                    // entries are not built and the empty-label and scroll steps below are
-                    // skipped.
-                    if (!MachineParser.MachineDefInfos.ContainsKey(machineItem.DefId)) return;
+                    // An entry with no machine definition is skipped; the later entries are built.
+                    if (!MachineParser.MachineDefInfos.ContainsKey(machineItem.DefId)) continue;
                     MachineDef mmMachineDef = MachineParser.MachineDefInfos[machineItem.DefId];
                     GameObject tmpGo = NGUITools.AddChild(Grid, ShopItemPrefab);
                     // ShopItemIndex is the position in ShopList, not a count of built items; Buy
@@ -395,8 +393,7 @@ public class UI_Shop : MonoBehaviour
 
                 break;
 
-            // Reached when no period toggle was chosen; checks the first price slot yet sends
-            // TimeIndex 1.
+            // Reached when no period toggle was chosen; checks and buys the first price slot.
             default:
                 if (mShopDef.NeedItemDefID == 0)
                 {
@@ -430,7 +427,7 @@ public class UI_Shop : MonoBehaviour
                 PK_Buy_MiteVia_SYN mSYN_4 = new PK_Buy_MiteVia_SYN();
                 mSYN_4.ShopIndex = GameGlobal.ShopDefID;//类型
                 mSYN_4.BuyItemIndex = ShopItemIndex;//购买第几个
-                mSYN_4.TimeIndex = 1;//购买时间天数
+                mSYN_4.TimeIndex = 0;//购买时间天数
                 Global.Send(mSYN_4, true);
                 break;
         }

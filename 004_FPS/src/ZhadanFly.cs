@@ -70,24 +70,24 @@ public class ZhadanFly : MonoBehaviour
                             {
                                 GameObject Effect_daodan_beiji = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_daodan_beiji"), gameObject.transform.position, Quaternion.identity) as GameObject;
                                 Destroy(Effect_daodan_beiji, 2f);
+                            }
 
-                                // ActorID must be a valid key of OtherPlayerList, since the entry
-                                // is read directly. Effects are added here only when that object
-                                // has GameState_PVPAI.
-                                if (GameGlobal.OtherPlayerList[ActorID].GetComponent<GameState_PVPAI>() != null)
+                            // ActorID must be a valid key of OtherPlayerList, since the entry
+                            // is read directly. Effects are added here only when that object
+                            // has GameState_PVPAI.
+                            if (GameGlobal.OtherPlayerList[ActorID].GetComponent<GameState_PVPAI>() != null)
+                            {
+                                if (target.GetComponent<Item_1>() != null)
                                 {
-                                    if (target.GetComponent<Item_1>() != null)
-                                    {
-                                        // An existing Item_1 is used up in place of a new effect.
-                                        // DestroyImmediate removes it before any later
-                                        // GetComponent this frame.
-                                        target.GetComponent<Item_1>().Shred();
-                                        DestroyImmediate(target.GetComponent<Item_1>());
-                                    }
-                                    else
-                                    {
-                                        target.AddComponent<Item_5>();
-                                    }
+                                    // An existing Item_1 is used up in place of a new effect.
+                                    // DestroyImmediate removes it before any later
+                                    // GetComponent this frame.
+                                    target.GetComponent<Item_1>().Shred();
+                                    DestroyImmediate(target.GetComponent<Item_1>());
+                                }
+                                else
+                                {
+                                    target.AddComponent<Item_5>();
                                 }
                             }
                         }
@@ -172,18 +172,18 @@ public class ZhadanFly : MonoBehaviour
                         {
                             GameObject Effect_daodan_beiji = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_daodan_beiji"), gameObject.transform.position, Quaternion.identity) as GameObject;
                             Destroy(Effect_daodan_beiji, 2f);
+                        }
 
-                            if (GameGlobal.OtherPlayerList[ActorID].GetComponent<GameState_PVPAI>() != null)
+                        if (GameGlobal.OtherPlayerList[ActorID].GetComponent<GameState_PVPAI>() != null)
+                        {
+                            if (target.GetComponent<Item_1>() != null)
                             {
-                                if (target.GetComponent<Item_1>() != null)
-                                {
-                                    target.GetComponent<Item_1>().Shred();
-                                    DestroyImmediate(target.GetComponent<Item_1>());
-                                }
-                                else
-                                {
-                                    target.AddComponent<Item_5>();
-                                }
+                                target.GetComponent<Item_1>().Shred();
+                                DestroyImmediate(target.GetComponent<Item_1>());
+                            }
+                            else
+                            {
+                                target.AddComponent<Item_5>();
                             }
                         }
                     }
@@ -272,9 +272,6 @@ public class ZhadanFly : MonoBehaviour
                             {
                                 target.GetComponent<Item_1>().Shred();
                                 DestroyImmediate(target.GetComponent<Item_1>());
-                                // Returning skips the message and the destroy, so the projectile
-                                // stays in range and is checked again next frame.
-                                return;
                             }
                             else
                             {
@@ -291,7 +288,6 @@ public class ZhadanFly : MonoBehaviour
                             {
                                 target.GetComponent<Item_1>().Shred();
                                 DestroyImmediate(target.GetComponent<Item_1>());
-                                return;
                             }
                             else
                             {

@@ -364,7 +364,7 @@ public class BattleJobTests : IDisposable
     [Fact]
     public void ItemStageStartsAndReplaysFromTheSkillScreen()
     {
-        PlayerData p = SignIn("a");
+        PlayerData p = SignIn("a", 40005);
         lock (State.Lock) p.NewPlayerTeachID = Hero.playerData.NewPlayerTeachID = 200; // past the tutorial
         GameGlobal.OpenInterface("UI_LevelMap");
         GameGlobal.BattleDefID = 10101;
@@ -372,6 +372,10 @@ public class BattleJobTests : IDisposable
         Click(Object.FindObjectOfType<UI_Skill>().PlayButton_1);
         Until(() => Application.loadedLevelName == "Battle_PVP_1" && GameGlobal.curPlayerObj != null);
         Assert.Equal("PVE", GameGlobal.SceneName);
+        // The missile, aimed at another player, has no use in a stage: nothing is paid for it.
+        Hero.playerData.SkillBag.SkillPoint = 2;
+        Slot(0).GetComponent<UI_ItemUse>().UseItem();
+        Assert.Equal(2, Hero.playerData.SkillBag.SkillPoint);
         ActorBase hero = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
         foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball").Take(10))
             ball.transform.position = hero.transform.position;

@@ -217,8 +217,8 @@ public class CityJobTests : IDisposable
         Assert.True(ServerCopy().MachineDataList.ContainsKey(1002));
     }
 
-    // A ball skin (shop 20004) rented for 7 days lasts that long: on the next login its row shows
-    // the time left.
+    // A ball skin (shop 20004) rented with no period chosen is rented for the first, 7 days, and
+    // lasts that long: on the next login its row shows the time left.
     [Fact]
     public void ShopRentsABallSkinForSevenDays()
     {
@@ -228,7 +228,6 @@ public class CityJobTests : IDisposable
         UI_Shop shop = Find<UI_Shop>();
         shop.Btn_3(On());
         Row<UI_ShopItem>(shop.Grid, 0).Buy();
-        shop.BuyDay_1(On());
         shop.Buy();
         StepUntil(() => Toast() == "购买成功");
         Assert.Equal(70, ServerCopy().Money[1]);
