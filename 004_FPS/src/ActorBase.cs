@@ -247,7 +247,7 @@ public class ActorBase : MonoBehaviour
             }
             else if (ani.IsPlaying("Idle"))
             {
-                ani.CrossFade("Move");
+                ani.CrossFade("Idle");
             }
             
         }

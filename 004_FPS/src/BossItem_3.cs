@@ -74,9 +74,9 @@ public class BossItem_3 : MonoBehaviour
 					_item.GetComponent<ActorBase>().BodySize = BodySize;
 					_item.GetComponent<ActorBase>().UpdateSubList();
 					_item.GetComponent<ActorBase>().UpdateSpeed();
-					if(GetComponent<ActorBase>().curUI_PlayerItem != null)
+					if(_item.GetComponent<ActorBase>().curUI_PlayerItem != null)
 					{
-						GetComponent<ActorBase>().curUI_PlayerItem.UpdateInfo();
+						_item.GetComponent<ActorBase>().curUI_PlayerItem.UpdateInfo();
 					}
 
 					FPS.PK_FPS_Global_CMD _cmd = new FPS.PK_FPS_Global_CMD();

@@ -62,11 +62,13 @@ public class DragDropItem : UIDragDropItem
 			// type later decides in PVP whether the machine level goes with the skill.
 			int mengOId = GameGlobal.curPlayerObj.GetComponent<ActorBase> ().MachineDefID;
 			if(!MachineParser.MachineDefInfos.ContainsKey(mengOId)){
+				base.OnDragDropRelease (surface);
 				return;
 			} 
 			int skillId = MachineParser.MachineDefInfos[mengOId].InitSkillID[0];
 			if(!SkillParser.SkillDefInfos.ContainsKey(skillId)) 
 			{
+				base.OnDragDropRelease (surface);
 				return;
 			}
 			string SkillType = SkillParser.SkillDefInfos [skillId].SkillType;
@@ -227,6 +229,8 @@ public class DragDropItem : UIDragDropItem
 									// machine level as SkillLevel.
 									if (SkillType == skillDef.SkillType) {
 									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									        Destroy (bullet1);
+									        base.OnDragDropRelease (surface);
 									        return;
 									    }
 										bullet1.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[mengOId].Level;
@@ -253,6 +257,8 @@ public class DragDropItem : UIDragDropItem
 									GameObject bullet = Instantiate (go, pos, Quaternion.identity) as GameObject;
 									if (SkillType == skillDef.SkillType) {
 									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									        Destroy (bullet);
+									        base.OnDragDropRelease (surface);
 									        return;
 									    }
 										bullet.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[mengOId].Level;
@@ -274,6 +280,7 @@ public class DragDropItem : UIDragDropItem
 									// case. Otherwise the server gets no level field.
 									if (SkillType == skillDef.SkillType) {
 									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									        base.OnDragDropRelease (surface);
 									        return;
 									    }
 							        	cmd.data ["SkillLevel"] = MiteVia.Hero.playerData.MachineDataList[mengOId].Level.ToString ();

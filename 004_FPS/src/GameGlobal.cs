@@ -469,10 +469,9 @@ public static class GameGlobal
             for (int i = 0; i < MiteVia.Hero.playerData.InventoryBag.items.Count; i++)
             {
                 ItemData itemData = MiteVia.Hero.playerData.InventoryBag.items[i];
-                // When an item has no definition, the scan stops here. Items after it are never
-                // checked, so the saved choice may not be applied.
+                // An item with no definition is skipped; the items after it are still checked.
                 if (!ItemParser.ItemDefInfos.ContainsKey(itemData.DefId))
-                    return;
+                    continue;
                 ItemDef item = ItemParser.ItemDefInfos[itemData.DefId];
 
                 if (item.PrefabName != PlayerPrefs.GetString("UseAddBallId" + Hero.playerData._id))

@@ -39,7 +39,7 @@ public class StateMachineInfo : MonoBehaviour
     {
         Hp = Mathf.Max(0, Hp);
         
-        GameGlobal.UI_BattleObj.GetComponent<UI_Battle>().BossHp.text = "1000/" + Hp;
+        GameGlobal.UI_BattleObj.GetComponent<UI_Battle>().BossHp.text = Hp + "/1000";
         GameGlobal.UI_BattleObj.GetComponent<UI_Battle>().BossSlider.value = Hp / 1000;
     }
 

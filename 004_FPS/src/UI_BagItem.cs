@@ -86,13 +86,13 @@ public class UI_BagItem : MonoBehaviour
         Bg[0].SetActive(false);
         Bg[1].SetActive(false);
 
-        List<ItemData> data = Hero.playerData.InventoryBag.items;
-        if (BagItemIndex == -1 || BagItemIndex >= data.Count)
+        if (Hero.playerData.InventoryBag == null)
         {
             return;
         }
 
-        if (Hero.playerData.InventoryBag == null)
+        List<ItemData> data = Hero.playerData.InventoryBag.items;
+        if (BagItemIndex == -1 || BagItemIndex >= data.Count)
         {
             return;
         }
@@ -113,10 +113,14 @@ public class UI_BagItem : MonoBehaviour
         }
 
         // Marks the cell whose PrefabName matches the add-ball string stored by
-        // UI_Bag.UseAddBall(). The label is never cleared here.
+        // UI_Bag.UseAddBall(), and clears the mark of any other.
         if (itemData.PrefabName == GameGlobal.UseAddBallStr)
         {
             UseAddBall.text = "已装备";
+        }
+        else
+        {
+            UseAddBall.text = string.Empty;
         }
 
         GameGlobal.SetItemIcon(UI_BagDef, itemData.ImageName);

@@ -356,6 +356,7 @@ public class UI_FriendInfo : MonoBehaviour {
 
         if (LikeList != null)
         {
+            GameGlobal.FriendList_Like = GameGlobal.OtherPlayerData.FriendInfo.FriendList_Like;
             LikeList.UpdateLikeList();
             // Disabling and re-enabling UICamera makes it register again after the depth change.
             // The same steps are used on the new instance.
@@ -365,8 +366,7 @@ public class UI_FriendInfo : MonoBehaviour {
         }
         else
         {
-            // The like list source is only assigned when a new window is created. An existing
-            // window is refreshed with the source it already has.
+            // The like list source is this player's, for a new window as for an existing one.
             GameGlobal.FriendList_Like = GameGlobal.OtherPlayerData.FriendInfo.FriendList_Like;
 
             GameObject go = Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_LikeList")) as GameObject;

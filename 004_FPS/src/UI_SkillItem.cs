@@ -59,8 +59,10 @@ public class UI_SkillItem : MonoBehaviour {
             {
                 BuyButton.SetActive(false);
                 EquipSkillButton.SetActive(true);
-                // Every refresh of an owned skill adds another TweenColor to the icon.
-                Icon.AddComponent<TweenColor>().to = new Color(1,1,1);;
+                // The icon gets one TweenColor, reused on every later refresh of an owned skill.
+                if (Icon.GetComponent<TweenColor>() == null)
+                    Icon.AddComponent<TweenColor>();
+                Icon.GetComponent<TweenColor>().to = new Color(1,1,1);;
                 IsSuo.SetActive(false);
             }
         }

@@ -492,6 +492,10 @@ public static class WebSocketClient
                     return;
                 }
                 int SkillIndex = int.Parse(p.data["SkillIndex"]);
+                if (!GameGlobal.OtherPlayerList.ContainsKey(int.Parse(p.data["TargetActorID"])))
+                {
+                    return;
+                }
                 GameObject TeamSkillTarget = GameGlobal.OtherPlayerList[int.Parse(p.data["TargetActorID"])];
                 switch (SkillIndex)
                 {
@@ -1294,7 +1298,7 @@ public static class WebSocketClient
                 }
                 Vector3 RevivePos = new Vector3(float.Parse(p.data["PosX"]), float.Parse(p.data["PosY"]), float.Parse(p.data["PosZ"]));
                 ActorBase MasterTarget = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
-                if (IsMaster && GameGlobal.OtherPlayerList[curActorID].GetComponent<GameState_PVPAI>() != null)
+                if (IsMaster && GameGlobal.OtherPlayerList.ContainsKey(curActorID) && GameGlobal.OtherPlayerList[curActorID].GetComponent<GameState_PVPAI>() != null)
                 {
                     GameGlobal.OtherPlayerList[curActorID].SetActive(true);
                     GameGlobal.OtherPlayerList[curActorID].GetComponent<ActorBase>().NPC_HeadBar.SetActive(false);
@@ -1325,6 +1329,10 @@ public static class WebSocketClient
                         curLerp.IsTeleport = true;
                     }
                     curLerp.newPos = RevivePos;
+                }
+                if (!GameGlobal.OtherPlayerList.ContainsKey(curActorID))
+                {
+                    break;
                 }
                 if (GameGlobal.OtherPlayerList[curActorID].GetComponent<Item_12>() == null)
                 {

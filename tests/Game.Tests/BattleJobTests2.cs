@@ -488,7 +488,7 @@ public class BattleJobTests2 : IDisposable
         Until(() => GameGlobal.PVEBoss != null && GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 30000);
         Assert.Equal("MiteVia_OnLinePVE", GameGlobal.SceneName);
         Assert.True(WebSocketClient.IsMaster);
-        Assert.Equal("1000/30000", GameGlobal.UI_BattleObj.BossHp.text);
+        Assert.Equal("30000/1000", GameGlobal.UI_BattleObj.BossHp.text);
         Room room = ServerRoom(Global.RoomID);
         SceneObjectData boss;
         lock (State.Lock) boss = room.Objects.Values.Single(o => o.data["PrefabName"] == "AI_PVE_Boss_1");
@@ -532,7 +532,7 @@ public class BattleJobTests2 : IDisposable
         hero.transform.position = minion.transform.position;
         int minionId = minion.GetComponent<ActorBase>().ActorID;
         Until(() => GameGlobal.PVEBoss.GetComponent<StateMachineInfo>().Hp == 0 && !minion.activeSelf);
-        Assert.Equal("1000/0", GameGlobal.UI_BattleObj.BossHp.text);
+        Assert.Equal("0/1000", GameGlobal.UI_BattleObj.BossHp.text);
         lock (State.Lock) Assert.False(room.Objects.ContainsKey(minionId));
         hero.transform.position = new Vector3(38, 0, 38);
         for (int i = 0; i < 60 && GameObject.FindObjectOfType<BossItem_1>() == null; i++) EngineHost.Step(1);
