@@ -492,11 +492,11 @@ public static class WebSocketClient
                     return;
                 }
                 int SkillIndex = int.Parse(p.data["SkillIndex"]);
-                if (!GameGlobal.OtherPlayerList.ContainsKey(int.Parse(p.data["TargetActorID"])))
+                GameObject TeamSkillTarget;
+                if (!GameGlobal.OtherPlayerList.TryGetValue(int.Parse(p.data["TargetActorID"]), out TeamSkillTarget))
                 {
                     return;
                 }
-                GameObject TeamSkillTarget = GameGlobal.OtherPlayerList[int.Parse(p.data["TargetActorID"])];
                 switch (SkillIndex)
                 {
                     case 1:

@@ -468,10 +468,10 @@ public class BattleJobTests2 : IDisposable
     // Job 9: the world boss button shows the code's message at 12:24 of the device clock and at
     // 12:06 opens the skill screen whose start button enters the boss room: the master spawns
     // the boss, its minion wave at 25 s and its five hazards at 60 s; at 900 HP its first skill
-    // makes a near player small; eating a minion takes the boss's last hit point; the round's end shows the win with the
-    // boss's item reward, which the server's copy holds. Job 13 on the way: holding J records
-    // through the microphone and sends it to the room's other player; a received VideoChat plays
-    // on the "Microphone" source.
+    // makes a near player small; eating a minion takes the boss's last hit point; the round's
+    // end shows the win with the boss's item reward, which the server's copy holds. Job 13 on the
+    // way: holding J records through the microphone and sends it to the room's other player; a
+    // received VideoChat plays on the "Microphone" source.
     [Fact]
     public void WorldBossFromTheButtonToItsRewardsWithVoice()
     {
