@@ -40,7 +40,7 @@ namespace FPS
             {
                 type = reader.ReadInt16();
                 Common.IMapPacket packet = Create(type);
-                ((Common.IUserPacket_FPS)packet).Read(reader);
+                packet.Read(reader);
                 return packet;
             }
             catch (System.IO.EndOfStreamException e)
@@ -85,7 +85,7 @@ namespace FPS
         static void Regist(Common.IMapPacket packet)
         {
             // A later registration of the same type overrides an earlier one.
-            templates[(int)packet.type] = packet;
+            templates[packet.type] = packet;
         }
         public static void RegPacket()
         {

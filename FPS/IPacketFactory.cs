@@ -76,7 +76,7 @@ namespace FPS
             IMapPacket packet = Read(reader);
             // The body must consume exactly len bytes; any leftover or overrun means reader and
             // writer disagree on the field layout.
-            if (!(reader.BaseStream.Position == startPos + len))
+            if (reader.BaseStream.Position != startPos + len)
                 throw new PacketExecption("Meta包解析错误！");
 
             return packet;
@@ -128,7 +128,7 @@ namespace FPS
             IMapPacket packet = Read(reader);
             // Unlike a short buffer, a wrong body length here is a hard error, because the packet
             // was complete but parsed inconsistently.
-            if (!(reader.BaseStream.Position == startPos + len))
+            if (reader.BaseStream.Position != startPos + len)
                 throw new PacketExecption("包解析错误！ " + packet.GetType() + " reader.BaseStream.Position = " + reader.BaseStream.Position + " startPos = " + startPos + " size = " + len);
 
             return packet;
@@ -180,7 +180,7 @@ namespace FPS
         public override void Regist(IMapPacket packet)
         {
             // Registering the same type again replaces the earlier template.
-            templates[(int)packet.type] = packet;
+            templates[packet.type] = packet;
         }
 
         /// <summary>
@@ -201,9 +201,9 @@ namespace FPS
         private void EWrite(BinaryWriter writer,IMapPacket packet)
         {
             int startPos = (int)writer.BaseStream.Position;
-            ((IUserPacket_FPS)packet).Write(writer);
+            packet.Write(writer);
             int ePos = (int)writer.BaseStream.Position;
-            int len = (int)(ePos - startPos);
+            int len = ePos - startPos;
             writer.BaseStream.Position = startPos;
             // Four spare bytes leave room for Hash to pad the data out to a multiple of four.
             byte[] buffer = new byte[len + 4];
@@ -265,13 +265,13 @@ namespace FPS
             if (writeEncrypt)
                 EWrite(writer, packet);
             else
-                ((IUserPacket_FPS)packet).Write(writer);
+                packet.Write(writer);
 
             //回位 写入长度
             int endPos = (int)writer.BaseStream.Position;
             // The length includes the four length bytes, the two type bytes and any checksum,
             // which matches what SlimNext and Next expect.
-            int len = (int)(endPos - startPos);
+            int len = endPos - startPos;
             writer.BaseStream.Position = startPos;
             writer.Write(len);
             
@@ -288,9 +288,9 @@ namespace FPS
         private void ERead(BinaryReader reader, IMapPacket packet)
         {
             int startPos = (int)reader.BaseStream.Position;
-            ((IUserPacket_FPS)packet).Read(reader);
+            packet.Read(reader);
             int ePos = (int)reader.BaseStream.Position;
-            int len = (int)(ePos - startPos);
+            int len = ePos - startPos;
             reader.BaseStream.Position = startPos;
             byte[] buffer = new byte[len + 4];
             reader.BaseStream.Read(buffer, 0, len);
@@ -298,8 +298,8 @@ namespace FPS
             uint hash = Hash(buffer, len);
             reader.BaseStream.Position = ePos;
 
-            uint hash1 = reader.ReadUInt32();
-            if (hash != hash1 )
+            uint sentHash = reader.ReadUInt32();
+            if (hash != sentHash)
                 throw new PacketExecption("包解析错误！");
         }
         /// <summary>
@@ -320,7 +320,7 @@ namespace FPS
                 if(readEncrypt)
                     ERead(reader,packet);
                 else
-                    ((IUserPacket_FPS)packet).Read(reader);
+                    packet.Read(reader);
                 return packet;
             }
             catch (System.IO.EndOfStreamException e)

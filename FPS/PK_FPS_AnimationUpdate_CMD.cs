@@ -27,8 +27,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_AnimationUpdate_CMD();
-            return packet;
+            return new PK_FPS_AnimationUpdate_CMD();
         }
 
         public override void Read(System.IO.BinaryReader reader)

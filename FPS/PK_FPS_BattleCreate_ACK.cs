@@ -22,8 +22,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleCreate_ACK();
-            return packet;
+            return new PK_FPS_BattleCreate_ACK();
         }
 
         /// <summary>

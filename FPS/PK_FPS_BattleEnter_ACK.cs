@@ -25,8 +25,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleEnter_ACK();
-            return packet;
+            return new PK_FPS_BattleEnter_ACK();
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleEnter_SYN();
-            return packet;
+            return new PK_FPS_BattleEnter_SYN();
         }
 
         /// <summary>

@@ -22,8 +22,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleGetList_ACK();
-            return packet;
+            return new PK_FPS_BattleGetList_ACK();
         }
 
         public override void Read(System.IO.BinaryReader reader)

@@ -19,8 +19,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleGetList_SYN();
-            return packet;
+            return new PK_FPS_BattleGetList_SYN();
         }
 
         /// <summary>

@@ -23,8 +23,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_BattleLeave_CMD();
-            return packet;
+            return new PK_FPS_BattleLeave_CMD();
         }
 
         /// <summary>

@@ -27,8 +27,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_Damage_BRD();
-            return packet;
+            return new PK_FPS_Damage_BRD();
         }
 
         /// <summary>

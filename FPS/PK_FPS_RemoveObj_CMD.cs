@@ -27,8 +27,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_RemoveObj_CMD();
-            return packet;
+            return new PK_FPS_RemoveObj_CMD();
         }
 
         /// <summary>
@@ -46,8 +45,7 @@ namespace FPS
             int ActorID_Count = reader.ReadInt32();
             for (int i = 0; i < ActorID_Count; ++i)
             {
-                int targetActorID = reader.ReadInt32();
-                ActorID_List.Add(targetActorID);
+                ActorID_List.Add(reader.ReadInt32());
             }
 
             int count = reader.ReadInt32();

@@ -20,8 +20,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_RoomFinish_CMD();
-            return packet;
+            return new PK_FPS_RoomFinish_CMD();
         }
 
         /// <summary>

@@ -21,8 +21,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_UpdateDateInfo_CMD();
-            return packet;
+            return new PK_FPS_UpdateDateInfo_CMD();
         }
 
         /// <summary>

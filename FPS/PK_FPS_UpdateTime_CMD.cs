@@ -19,8 +19,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_UpdateTime_CMD();
-            return packet;
+            return new PK_FPS_UpdateTime_CMD();
         }
 
         /// <summary>

@@ -107,8 +107,7 @@ namespace FPS
 
         public override IMapPacket CreateInstance()
         {
-            IMapPacket packet = new PK_FPS_Move_BRD();
-            return packet;
+            return new PK_FPS_Move_BRD();
         }
 
         public override void Read(System.IO.BinaryReader reader)

@@ -75,7 +75,7 @@ namespace FPS
         }
 
         //判断在Blocking模式的时候，连接是否正常
-        bool IsSocketConnected_1()
+        bool IsSocketConnectedBlocking()
         {
             //This is how you can determine whether a socket is still connected.
             bool blockingState = socket.Blocking;
@@ -85,13 +85,13 @@ namespace FPS
                 socket.Blocking = false;
                 // A zero-byte non-blocking send probes the link without sending data. The finally
                 // block restores the caller's blocking mode.
-                socket.Send(tmp, 0, 0);
+                socket.Send(tmp, 0, SocketFlags.None);
                 return true;
             }
             catch (SocketException e)
             {
                 // 产生 10035 == WSAEWOULDBLOCK 错误，说明被阻止了，但是还是连接的
-                if (e.NativeErrorCode.Equals(10035))
+                if (e.NativeErrorCode.Equals((int)SocketError.WouldBlock))
                 {
                     return true;
                 }
@@ -107,7 +107,7 @@ namespace FPS
         }
 
         //判断在No Blocking模式的时候，连接是否正常
-        bool IsSocketConnected_2()
+        bool IsSocketConnectedNonBlocking()
         {
             if (socket == null)
             {
@@ -124,11 +124,11 @@ namespace FPS
 			if (HaveBreak ()) {
                 return;
 			}
-            if ((socket == null))
+            if (socket == null)
             {
                 return;
             }
-            if (!(socket.Connected))
+            if (!socket.Connected)
             {
                 return;
             }
@@ -170,9 +170,9 @@ namespace FPS
             // later calls return false.
             if (Connected)
             {
-                if (!(socket.Connected))
+                if (!socket.Connected)
                 {
-                    if (!IsSocketConnected_2())
+                    if (!IsSocketConnectedNonBlocking())
                     {
                         Connected = false;
                         if (OnDisconnect != null)
@@ -199,11 +199,11 @@ namespace FPS
 
         public override void Send(IMapPacket packet)
         {
-            if ((socket == null))
+            if (socket == null)
             {
                 return;
             }
-            if (!(socket.Connected))
+            if (!socket.Connected)
             {
                 return;
             }
@@ -212,7 +212,7 @@ namespace FPS
                 return;
             }
 
-            if ((SendStream == null))
+            if (SendStream == null)
             {
                 return;
             }
@@ -226,12 +226,12 @@ namespace FPS
                 {
                     // A non-blocking send may accept only part of the data, so index advances by
                     // the bytes taken until finalSize is reached.
-                    index += socket.Send(SendBuffer, index, finalSize - index, 0);
+                    index += socket.Send(SendBuffer, index, finalSize - index, SocketFlags.None);
 
                 }
                 catch (SocketException ex)
                 {
-                    if (ex.ErrorCode == 10035) // 尝试继续发送
+                    if (ex.ErrorCode == (int)SocketError.WouldBlock) // 尝试继续发送
                     {
 
                     }
@@ -256,7 +256,7 @@ namespace FPS
                 if (socket == null) return;
                 try
                 {
-                    socket.Send(SendBuffer, 0, 0);
+                    socket.Send(SendBuffer, 0, SocketFlags.None);
                 }
                 catch (SocketException)
                 {
@@ -270,15 +270,15 @@ namespace FPS
             int received = 0;
             // Reads into the space after Cursor. Cursor plus received is the data available to
             // parse, e.g. 100 + 400 gives 500.
-            if ((received = socket.Receive(RecvBuffer, Cursor, BufferSize - Cursor, 0)) > 0)
+            if ((received = socket.Receive(RecvBuffer, Cursor, BufferSize - Cursor, SocketFlags.None)) > 0)
             {
-                IMapPacket package = null;
+                IMapPacket packet = null;
                 int finalSize = Cursor + received;
-                while ((package = factory.Next(Reader, finalSize, ref Cursor)) != null)
+                while ((packet = factory.Next(Reader, finalSize, ref Cursor)) != null)
                 {
                     if (OnRecv != null)
                     {
-                        OnRecv(this, package);
+                        OnRecv(this, packet);
                     }
                 }
             }

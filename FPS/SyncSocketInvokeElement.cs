@@ -108,7 +108,7 @@ namespace FPS
             SocketTimeOutMS = GlobalFunc.SocketTimeOutMS;
         }
 
-        byte[] Buffer = new byte[1024 * 10];
+        byte[] Buffer = new byte[GlobalFunc.ReceiveBufferSize];
 
         protected DynamicBufferManager m_recvBuffer;
         protected DynamicBufferManager m_sendBuffer;
