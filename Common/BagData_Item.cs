@@ -60,16 +60,16 @@ namespace Common
         }
 
         /// <summary>
-        /// Despite the parameter name, this compares against _id.
+        /// Matches on _id, not on config type; null slots are skipped.
         /// </summary>
-        public bool IsHaveByID(int ItemDefID)
+        public bool IsHaveByID(int ItemID)
         {
             foreach (T_ItemDataBase Item in items)
             {
                 if (Item == null)
                     continue;
 
-                if (ItemDefID == Item._id)
+                if (ItemID == Item._id)
                     return true;
             }
             return false;
@@ -106,17 +106,16 @@ namespace Common
         /// </summary>
         public void AddItem(int ItemDefID, int ItemNum, int MaxStack)
         {
-            int CurMaxTimeNum = MaxStack;
             int OtherItemNum = ItemNum;
 
             foreach (T_ItemDataBase curItem in items)
             {
-                if (curItem.ItemDefID == ItemDefID && curItem.CurStack < CurMaxTimeNum)
+                if (curItem.ItemDefID == ItemDefID && curItem.CurStack < MaxStack)
                 {
-                    int SubNum = CurMaxTimeNum - curItem.CurStack;
+                    int SubNum = MaxStack - curItem.CurStack;
                     if (OtherItemNum > SubNum)
                     {
-                        curItem.CurStack = CurMaxTimeNum;
+                        curItem.CurStack = MaxStack;
                         OtherItemNum -= SubNum;
                     }
                     else
@@ -132,13 +131,13 @@ namespace Common
 
             while (OtherItemNum > 0)
             {
-                if (OtherItemNum >= CurMaxTimeNum)
+                if (OtherItemNum >= MaxStack)
                 {
-                    OtherItemNum -= CurMaxTimeNum;
+                    OtherItemNum -= MaxStack;
                     T_ItemDataBase newItem = new T_ItemDataBase();
                     newItem._id = 0;
                     newItem.ItemDefID = ItemDefID;
-                    newItem.CurStack = CurMaxTimeNum;
+                    newItem.CurStack = MaxStack;
                     items.Add(newItem);
                 }
                 else
@@ -313,8 +312,7 @@ namespace Common
             if (iItemPos >= items.Count)
                 return default(T_ItemDataBase);
 
-            T_ItemDataBase iteminfo = new T_ItemDataBase();
-            iteminfo = items[iItemPos];
+            T_ItemDataBase iteminfo = items[iItemPos];
             items.RemoveAt(iItemPos);
             return iteminfo;
         }
@@ -387,14 +385,14 @@ namespace Common
             return false;
         }
 
-        public bool IsHaveByID(int ItemDefID)
+        public bool IsHaveByID(int ItemID)
         {
             foreach (T_ItemDataBase Item in items)
             {
                 if (Item == null)
                     continue;
 
-                if (ItemDefID == Item._id)
+                if (ItemID == Item._id)
                     return true;
             }
             return false;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 using UnityEngine;
 
@@ -9,7 +8,6 @@ namespace Common
     /// <summary>
     /// 背包 数据
     /// </summary>
-    [StructLayout(LayoutKind.Auto)]
     [System.Serializable]
     public class BagData_Skill : IData
     {
@@ -25,7 +23,6 @@ namespace Common
         {
             int SkillDefIdBase;
             int level;
-            int SkillDefIdCal;
             foreach (SkillData item in items)
             {
                 // DefId keeps the level in its last two digits: an owned 10203 gives base 10200
@@ -34,8 +31,7 @@ namespace Common
                 level = item.DefId % 100;
                 for (int i = level; i > 0; i--)
                 {
-                    SkillDefIdCal = SkillDefIdBase + i;
-                    if (SkillDefId == SkillDefIdCal)
+                    if (SkillDefId == SkillDefIdBase + i)
                     {
                         return true;
                     }

@@ -29,37 +29,35 @@ namespace Common
             MapDef info = new MapDef();
             // The key comes from the config file name with its first 5 and last 4 characters
             // trimmed.
-            string szFileName = szFileName = this.szFileName.Substring(5, this.szFileName.Length - 9);
-
-            string v = base.ReadString();
+            string szMapName = szFileName.Substring(5, szFileName.Length - 9);
 
             // Values come in groups of x, y and z; an incomplete trailing group is dropped.
-            string[] value = v.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] values = base.ReadString().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
-            MapPos temp = null;
+            MapPos pos = null;
 
             int index = 0;
-            foreach (string curValue in value)
+            foreach (string curValue in values)
             {
                 switch (index)
                 {
                     case 0:
                         {
-                            temp = new MapPos();
-                            temp.PosX = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
+                            pos = new MapPos();
+                            pos.PosX = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
                             index++;
                             break;
                         }
                     case 1:
                         {
-                            temp.PosY = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
+                            pos.PosY = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
                             index++;
                             break;
                         }
                     case 2:
                         {
-                            temp.PosZ = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
-                            info.PosLIst.Add(temp);
+                            pos.PosZ = float.Parse(curValue, System.Globalization.CultureInfo.InvariantCulture);
+                            info.PosLIst.Add(pos);
                             index = 0;
                             break;
                         }
@@ -67,10 +65,10 @@ namespace Common
             }
 
             // Only the first line of each map file is kept, until a reset clears them.
-            if (Infos.ContainsKey(szFileName))
+            if (Infos.ContainsKey(szMapName))
                 return;
 
-            Infos[szFileName] = info;
+            Infos[szMapName] = info;
         }
 
         public override void OnReset()
