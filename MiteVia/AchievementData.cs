@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common;
 #if UNITY
 using UnityEngine;
 #else
@@ -70,31 +69,31 @@ namespace MiteVia
 		}
 	}
 
-	public void SetAchievementNum(string name,string AddNum)
+	public void SetAchievementNum(string name,string NewNum)
 	{
 		if (!AchievementNum.ContainsKey(name))
 		{
-			AchievementNum[name] = AddNum;
+			AchievementNum[name] = NewNum;
 		}
 		else
 		{
 			int num = int.Parse(AchievementNum[name]);
-			if (int.Parse(AddNum) > num)
+			if (int.Parse(NewNum) > num)
 			{
-				AchievementNum[name] = AddNum;
+				AchievementNum[name] = NewNum;
 			}
 		}
 
 		if (!AchievementNum_EveryDay.ContainsKey(name))
 		{
-			AchievementNum_EveryDay[name] = AddNum;
+			AchievementNum_EveryDay[name] = NewNum;
 		}
 		else
 		{
 			int num = int.Parse(AchievementNum_EveryDay[name]);
-			if (int.Parse(AddNum) > num)
+			if (int.Parse(NewNum) > num)
 			{
-				AchievementNum_EveryDay[name] = AddNum;
+				AchievementNum_EveryDay[name] = NewNum;
 			}
 		}
 	}

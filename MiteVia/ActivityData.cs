@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common;
 #if UNITY
 using UnityEngine;
 #else

@@ -19,8 +19,8 @@ namespace MiteVia
             battleDef.BattleName = ReadString();
             battleDef.Desc = ReadString();
             battleDef.CreatePrefabName = ReadString();
-            int type = ReadNumber();
-            if (type == 1) battleDef.IsItem = true; else battleDef.IsItem = false;
+            int isItem = ReadNumber();
+            if (isItem == 1) battleDef.IsItem = true; else battleDef.IsItem = false;
             battleDef.LimitEatItemNum = ReadNumber();
             battleDef.LimitEatPlayerNum = ReadNumber();
             battleDef.LimitEatBallsNum = ReadNumber();

@@ -59,14 +59,14 @@ namespace MiteVia
                 // the definition.
                 if (!ItemParser.ItemDefInfos.ContainsKey(iteminfo.DefId))
                     return false;
-                ItemDef itemDef1 = ItemParser.ItemDefInfos[iteminfo.DefId];
-                if (!itemDef1.CanEquip())
+                ItemDef itemDef = ItemParser.ItemDefInfos[iteminfo.DefId];
+                if (!itemDef.CanEquip())
                     return false;
-                // The target slot is always itemDef1.equipPos, never a slot the caller picks.
-                if (machineData.EquipBag.items[(int)itemDef1.equipPos] == null)
+                // The target slot is always itemDef.equipPos, never a slot the caller picks.
+                if (machineData.EquipBag.items[(int)itemDef.equipPos] == null)
                 {
-                    machineData.EquipBag.items[(int)itemDef1.equipPos] = new ItemData();
-                    machineData.EquipBag.items[(int)itemDef1.equipPos].Copy(playerData.InventoryBag.items[ItemIndex]);
+                    machineData.EquipBag.items[(int)itemDef.equipPos] = new ItemData();
+                    machineData.EquipBag.items[(int)itemDef.equipPos].Copy(playerData.InventoryBag.items[ItemIndex]);
                     // An empty slot takes the item, so the inventory shrinks by one and later
                     // indexes shift down.
                     playerData.InventoryBag.items.RemoveAt(ItemIndex);
@@ -76,9 +76,9 @@ namespace MiteVia
                     // Swap through a copy: the slot's item goes back into the same inventory
                     // index, so the inventory length is unchanged.
                     ItemData ExchangeItem = new ItemData();
-                    ExchangeItem.Copy(machineData.EquipBag.items[(int)itemDef1.equipPos]);
+                    ExchangeItem.Copy(machineData.EquipBag.items[(int)itemDef.equipPos]);
 
-                    machineData.EquipBag.items[(int)itemDef1.equipPos].Copy(playerData.InventoryBag.items[ItemIndex]);
+                    machineData.EquipBag.items[(int)itemDef.equipPos].Copy(playerData.InventoryBag.items[ItemIndex]);
                     playerData.InventoryBag.items[ItemIndex].Copy(ExchangeItem);
 
                 }
@@ -155,7 +155,7 @@ namespace MiteVia
             {
                 return true;
             }
-            if (IsDelete == true)
+            if (IsDelete)
             {
                 QuickSkillBag[QuickSkillIndex] = -1;
                 return true;

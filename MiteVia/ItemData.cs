@@ -299,8 +299,7 @@ namespace MiteVia
 		{
 			if( iItemPos >= items.Count )
 				return null;
-			ItemData imData = new ItemData();
-			imData = items [iItemPos];
+			ItemData imData = items [iItemPos];
 			items.RemoveAt ( iItemPos );
 			return imData;
 		}

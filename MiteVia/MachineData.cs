@@ -20,7 +20,7 @@ namespace MiteVia
         //等级
         public int Level = 1;
         //装备背包
-        public BagDataConst_Item EquipBag = new BagDataConst_Item(8);
+        public BagDataConst_Item EquipBag = new BagDataConst_Item((int)EquipPos.EquipPosMax);
         //技能包
         public BagData_Skill SkillBag = new BagData_Skill();
 
@@ -42,12 +42,10 @@ namespace MiteVia
 
         public int GetLevelUpMoney()
         {
-            int money = 0;
             if(!MachineParser.MachineDefInfos.ContainsKey(MachineDefID))
                 return 0;
             MachineDef machinedef = MachineParser.MachineDefInfos[MachineDefID];
-            money = (int)(Level * (Level - 0.9f)* 25 * machinedef.LevelUpRate);
-            return money;
+            return (int)(Level * (Level - 0.9f)* 25 * machinedef.LevelUpRate);
         }
     }
 }

@@ -50,8 +50,7 @@ namespace MiteVia
             int CostMoney = ReadNumber();
             if(!Infos.ContainsKey(DefID))
             {
-                Dictionary<int, int> costlist = new Dictionary<int, int>();
-                Infos[DefID] = costlist;
+                Infos[DefID] = new Dictionary<int, int>();
             }
             // A repeated pair of ID and level overwrites the earlier cost, unlike the other
             // parsers.
