@@ -331,10 +331,10 @@ public class GameCtrl : MonoBehaviour
         Global.Config.ServerIp = Global.Config.Download_IP;
         if (PlayerPrefs.HasKey("serverIndex"))
         {
-            int InDex = PlayerPrefs.GetInt("serverIndex");
-            if (InDex != -1 && InDex < ServerListParser.ServerListDefInfos.Count)
+            int serverIndex = PlayerPrefs.GetInt("serverIndex");
+            if (serverIndex != -1 && serverIndex < ServerListParser.ServerListDefInfos.Count)
             {
-                ServerListDef SLD = ServerListParser.ServerListDefInfos[InDex];
+                ServerListDef SLD = ServerListParser.ServerListDefInfos[serverIndex];
                 Global.Config.ServerIp = SLD.LinkIP;
             }
             else
@@ -343,7 +343,6 @@ public class GameCtrl : MonoBehaviour
             }
         }
 
-        string url = "http://" + Global.Config.ServerIp + ":10000/WebRecv/";
         StartCoroutine(GetText(CompressHelper.CompressString(sendString)));
     }
 
@@ -551,9 +550,9 @@ public class GameCtrl : MonoBehaviour
             return;
         }
         HeroCtrl[] HeroCtrlList = FindObjectsOfType<HeroCtrl>();
-        foreach (HeroCtrl Hero in HeroCtrlList)
+        foreach (HeroCtrl heroCtrl in HeroCtrlList)
         {
-            Hero.Split();
+            heroCtrl.Split();
         }
     }
 
@@ -561,18 +560,18 @@ public class GameCtrl : MonoBehaviour
     public void AddBall()
     {
         HeroCtrl[] HeroCtrlList = FindObjectsOfType<HeroCtrl>();
-        foreach (HeroCtrl Hero in HeroCtrlList)
+        foreach (HeroCtrl heroCtrl in HeroCtrlList)
         {
-            Hero.AddBall();
+            heroCtrl.AddBall();
         }
     }
 
     /// <summary>
     /// 开启麦克风收集数据
     /// </summary>
-    public string OnRecording(bool flag, int Time)
+    public string OnRecording(bool isStart, int maxSeconds)
     {
-        if (flag)
+        if (isStart)
         {
             //刚刚开始录音的时候，停止一切声音
             GameGlobal.ScenesAudioSound.mute = true;
@@ -603,7 +602,7 @@ public class GameCtrl : MonoBehaviour
 
             #endregion
         }
-        else if (!flag)
+        else
         {
             GameGlobal.ScenesAudioSound.mute = !GameGlobal.Music;
 
@@ -611,7 +610,7 @@ public class GameCtrl : MonoBehaviour
             {
                 Debug.LogError("no mic device");
 
-                return string.Empty; ;
+                return string.Empty;
             }
             int seconds = 0;
             if (clip == null)
@@ -635,9 +634,9 @@ public class GameCtrl : MonoBehaviour
                 else
                 {
                     seconds = pos / SamplingRate + 1;
-                    if (seconds > Time)
+                    if (seconds > maxSeconds)
                     {
-                        seconds = Time;
+                        seconds = maxSeconds;
                     }
                 }
             }
@@ -693,17 +692,16 @@ public class GameCtrl : MonoBehaviour
         HeroActorBase.gameObject.SetActive(false);
         HeroActorBase.gameObject.GetComponent<ActorBase>().NPC_HeadBar.SetActive(false);
         yield return new WaitForSeconds(1.0f);
-        List<Common.MapPos> ssList = GameGlobal.GetCreatePos(1);
-        Common.MapPos curMapPos = ssList[0];
+        Common.MapPos curMapPos = GameGlobal.GetCreatePos(1)[0];
         Vector3 newPos = new Vector3(curMapPos.PosX, curMapPos.PosY, curMapPos.PosZ);
         GameGlobal.CanMove = false;
 
         if (GameObject.Find("UI_Revive") == null)
         {
-            GameObject ObjDtf = Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_Revive") as GameObject);
-            ObjDtf.name = ObjDtf.name.Substring(0, ObjDtf.name.Length - 7);
-            ObjDtf.GetComponent<UI_Revive>().ActorID = ActorID;
-            ObjDtf.GetComponent<UI_Revive>().TargetActorID = TargetActorID;
+            GameObject reviveUI = Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_Revive") as GameObject);
+            reviveUI.name = reviveUI.name.Substring(0, reviveUI.name.Length - 7);
+            reviveUI.GetComponent<UI_Revive>().ActorID = ActorID;
+            reviveUI.GetComponent<UI_Revive>().TargetActorID = TargetActorID;
             HeroActorBase.transform.position = newPos;
             HeroActorBase.gameObject.GetComponent<ActorBase>().NPC_HeadBar.SetActive(true);
         }

@@ -534,10 +534,10 @@ public static class GameGlobal
         if (go == null)
             return;
 
-        AudioSource abstractClip = go.GetComponent<AudioSource>();
+        AudioSource micSource = go.GetComponent<AudioSource>();
         // This creates a 1-sample, mono, 8 kHz placeholder clip. PlayRecordData plays voice only
         // once the source has a clip, and gives it one as long as the samples it plays.
-        abstractClip.clip = AudioClip.Create("a", 1, 1, 8000, false);
+        micSource.clip = AudioClip.Create("a", 1, 1, GameCtrl.SamplingRate, false);
     }
 
     /// <summary>
@@ -553,7 +553,7 @@ public static class GameGlobal
         if (mphoneAuido.clip == null)
             return;
         // The samples get a mono, 8 kHz clip of their own length, written from offset 0.
-        mphoneAuido.clip = AudioClip.Create("a", samples.Length, 1, 8000, false);
+        mphoneAuido.clip = AudioClip.Create("a", samples.Length, 1, GameCtrl.SamplingRate, false);
         mphoneAuido.clip.SetData(samples, 0);
         mphoneAuido.Play();
     }
@@ -626,27 +626,26 @@ public static class GameGlobal
 
         // If the battle names no valid skill, the skill condition counts as met. Otherwise that
         // skill must have been used at least LimitUseSkillNum times.
-        bool skillNum = false;
+        bool skillDone = false;
         if (SkillParser.SkillDefInfos.ContainsKey(battle.LimitUseSkillDefID))
         {
             if (UseSkillList.ContainsKey(battle.LimitUseSkillDefID))
             {
                 int num = UseSkillList[battle.LimitUseSkillDefID];
                 if (num >= battle.LimitUseSkillNum)
-                    skillNum = true;
+                    skillDone = true;
             }
         }
         else
         {
-            skillNum = true;
+            skillDone = true;
         }
 
         // Every counter must reach its limit. A limit of 0 is met at once, and the finish command
         // is sent again on each call until IsFinish is set.
         if (EatItemNum >= battle.LimitEatItemNum && EatPlayerNum >= battle.LimitEatPlayerNum
-            && EatBallsNum >= battle.LimitEatBallsNum && UseSplitNum >= battle.LimitUseSplitNum && skillNum)
+            && EatBallsNum >= battle.LimitEatBallsNum && UseSplitNum >= battle.LimitUseSplitNum && skillDone)
         {
-            ETCJoystick joystick = GameObject.FindObjectOfType<ETCJoystick>();
             PK_BattleFinish_MiteVia_CMD finBattle = new PK_BattleFinish_MiteVia_CMD();
             finBattle.BattleID = BattleDefID;
             Global.Send(finBattle, true);
@@ -831,7 +830,6 @@ public static class GameGlobal
             // layer count. The y value of the hit point becomes the spawn height.
             if (Physics.Raycast(StartPos, Vector3.down, out hit, 100, LayerMask.GetMask(new string[] { "Ground" })))
             {
-                MapPos mapPos = new MapPos();
                 GameObject.Instantiate(Obj, new Vector3(x, hit.point.y, z), Quaternion.identity);
                 index++;
             }
@@ -916,21 +914,21 @@ public static class GameGlobal
 		// With SendMessage notification, the pool messages pooled objects by name when they are
 		// taken out or returned, so scripts on the prefab can reset themselves.
 		fastpool.NotificationType = PoolItemNotificationType.SendMessage;
-		GameObject[] mus = new GameObject[num];
+		GameObject[] instances = new GameObject[num];
 
 		// Num instances are created first and then all returned to the pool. This warms the pool,
 		// so later FastInstantiate calls reuse objects instead of creating them during play.
 		for (int i=0;i<num; i++)
 		{
-            mus[i] = fastpool.FastInstantiate(pos.transform);
+            instances[i] = fastpool.FastInstantiate(pos.transform);
             // Each copy is renamed to the bare prefab name so it does not carry Unity's clone
             // suffix.
-            mus[i].name = name;
+            instances[i].name = name;
 
 		}
 			
         for (int i = 0; i < num; i++)
-            fastpool.FastDestroy(mus[i]);
+            fastpool.FastDestroy(instances[i]);
 	}
 
     public static Texture2D GetTexture2D(string strPhoto)
@@ -1002,8 +1000,6 @@ public static class GameGlobal
         // Mipmaps are off, and the result keeps the source's texture format. GetPixelBilinear
         // requires a readable source texture.
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, false);
-        float incX = (1.0f / (float)targetWidth);
-        float incY = (1.0f / (float)targetHeight);
 
         // Each target pixel samples the source bilinearly at the normalized coordinate (j/width,
         // i/height). Example: for a target 4 pixels wide, column 2 samples u = 0.5.
@@ -1011,7 +1007,7 @@ public static class GameGlobal
         {
             for (int j = 0; j < result.width; ++j)
             {
-                Color newColor = source.GetPixelBilinear((float)j / (float)result.width, (float)i / (float)result.height);
+                Color newColor = source.GetPixelBilinear((float)j / result.width, (float)i / result.height);
                 result.SetPixel(j, i, newColor);
             }
         }

@@ -56,14 +56,14 @@ public class Game_RecvState
     public static void GetOtherOnLineState_MiteVia_CMD(Common.IPacket Pack)
     {
         PK_GetOtherOnLineState_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_GetOtherOnLineState_MiteVia_CMD>(Pack.JsonStr);
-        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>() as UI_Friend;
+        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>();
         if (ui_friend != null)
         {
             // A status for a player with no row on screen is ignored, but the online total below
             // is still redrawn.
             if (ui_friend.ItemList.ContainsKey(packet.OtherUserID))
             {
-                if (packet.IsOnLine == true)
+                if (packet.IsOnLine)
                 {
                     ui_friend.ItemList[packet.OtherUserID].IsState.text = "在线";
                     // The count only goes up here, so each online friend's status is expected to
@@ -88,7 +88,7 @@ public class Game_RecvState
     public static void Friend_Del_MiteVia_CMD(Common.IPacket pack)
     {
         PK_Friend_Del_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Friend_Del_MiteVia_CMD>(pack.JsonStr);
-        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>() as UI_Friend;
+        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>();
         if (ui_friend != null)
         {
             // The open tab selects which of the hero's friend lists the screen shows. An unknown
@@ -124,7 +124,7 @@ public class Game_RecvState
     public static void GetOtherLastBattleSaveData_MiteVia_CMD(Common.IPacket pack)
     {
         PK_GetOtherLastBattleSaveData_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_GetOtherLastBattleSaveData_MiteVia_CMD >(pack.JsonStr);
-        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>() as UI_Friend;
+        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>();
         if (ui_friend != null)
         {
             if (ui_friend.ItemList.ContainsKey(packet.OtherUserID))
@@ -142,7 +142,7 @@ public class Game_RecvState
         //增加留言
         Hero.playerData.MessageList.Add(packet.messageData);
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         if (uiPlayerMain != null)
         {
             uiPlayerMain.UpdateMessage();
@@ -159,7 +159,7 @@ public class Game_RecvState
 
         Hero.playerData.MessageList.RemoveAt(packet.RemoveIndex);
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         if (uiPlayerMain != null)
         {
             uiPlayerMain.UpdateMessage();
@@ -170,12 +170,12 @@ public class Game_RecvState
         PK_Message_Like_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Message_Like_MiteVia_CMD>(pack.JsonStr);
 
         //是否存在
-        UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>() as UI_MessageSub;
+        UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>();
         if (uiMessageSub != null)
         {
-            if (uiMessageSub.IsHero == true)
+            if (uiMessageSub.IsHero)
             {
-                UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+                UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
                 if (uiPlayerMain !=null)
                 {
                     uiPlayerMain.UpdateMessage();
@@ -196,12 +196,12 @@ public class Game_RecvState
         PK_Message_AddSub_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Message_AddSub_MiteVia_CMD>(pack.JsonStr);
 
         //是否存在
-        UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>() as UI_MessageSub;
+        UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>();
         if (uiMessageSub != null)
         {
-            if (uiMessageSub.IsHero == true)
+            if (uiMessageSub.IsHero)
             {
-                UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+                UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
                 if (uiPlayerMain != null)
                 {
                     uiPlayerMain.UpdateMessage();
@@ -229,7 +229,7 @@ public class Game_RecvState
 
         GameGlobal.BuyCur("照片上传成功", 0.5f);
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         
         if (uiPlayerMain != null)
         {
@@ -254,7 +254,7 @@ public class Game_RecvState
         // list.
         Hero.playerData.PhotoList.RemoveAt(packet.PhotoIndex);
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         if (uiPlayerMain != null)
         {
             uiPlayerMain.UpdatePhoto();
@@ -274,7 +274,7 @@ public class Game_RecvState
 
         Hero.playerData.TalkStr = packet.TalkStr;
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         if (uiPlayerMain != null)
         {
             uiPlayerMain.UpdateUI();
@@ -292,18 +292,18 @@ public class Game_RecvState
             return;
         }
 
-        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+        UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
         if (uiPlayerMain != null)
         {
             uiPlayerMain.UpdateUI();
         }
         
-        UI_City uiCity = GameObject.FindObjectOfType<UI_City>() as UI_City;
+        UI_City uiCity = GameObject.FindObjectOfType<UI_City>();
         if (uiCity != null)
         {
             uiCity.UpdateHeadPhoto();
         }
-        UI_HeadPhoto uiHeadPhoto = GameObject.FindObjectOfType<UI_HeadPhoto>() as UI_HeadPhoto;
+        UI_HeadPhoto uiHeadPhoto = GameObject.FindObjectOfType<UI_HeadPhoto>();
         if (uiHeadPhoto != null)
         {
             uiHeadPhoto.UpdatePhoto();
@@ -318,13 +318,13 @@ public class Game_RecvState
         // The search result replaces the previous list whole; it is not merged.
         GameGlobal.FindFriendList = packet.ShowFriendList;
 
-        UI_FindFriend ui_FindFriend = GameObject.FindObjectOfType<UI_FindFriend>() as UI_FindFriend;
+        UI_FindFriend ui_FindFriend = GameObject.FindObjectOfType<UI_FindFriend>();
         if (ui_FindFriend != null)
             ui_FindFriend.UpdetaFriend();
     }
-    static void Ranking_Select_MiteVia_CMD(IPacket packet)
+    static void Ranking_Select_MiteVia_CMD(IPacket pack)
     {
-        PK_Ranking_Select_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_Ranking_Select_MiteVia_CMD>(packet.JsonStr);
+        PK_Ranking_Select_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Ranking_Select_MiteVia_CMD>(pack.JsonStr);
 
         //创建时间列表
         if (GameGlobal.RankingTimeList.Count != 9)
@@ -338,14 +338,14 @@ public class Game_RecvState
         }
         // An ID of -1 or one past the cache is ignored, so the current selection and the shown
         // list stay as they were.
-        if (packer.RankingSelectID == -1 || packer.RankingSelectID >= GameGlobal.RankingTimeList.Count)
+        if (packet.RankingSelectID == -1 || packet.RankingSelectID >= GameGlobal.RankingTimeList.Count)
             return;
 
         //记录数据
-        GameGlobal.RankingSelectID = packer.RankingSelectID;
+        GameGlobal.RankingSelectID = packet.RankingSelectID;
         // The cached slot and the current list refer to the same List object, so later changes
         // through either one show in both.
-        GameGlobal.RankingTimeList[GameGlobal.RankingSelectID] = packer.RankingDataList;
+        GameGlobal.RankingTimeList[GameGlobal.RankingSelectID] = packet.RankingDataList;
 
         //设置当前榜
         GameGlobal.CurrRankingList = GameGlobal.RankingTimeList[GameGlobal.RankingSelectID];
@@ -356,7 +356,7 @@ public class Game_RecvState
 
 
 
-        UI_Ranking uiRanking = GameObject.FindObjectOfType<UI_Ranking>() as UI_Ranking;
+        UI_Ranking uiRanking = GameObject.FindObjectOfType<UI_Ranking>();
         if (uiRanking != null)
         {
             uiRanking.UpdateItem();
@@ -365,19 +365,19 @@ public class Game_RecvState
     /// <summary>
     /// 特殊服务器返回
     /// </summary>
-    /// <param name="packet"></param>
-    static void Global_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void Global_CMD(Common.IPacket pack)
     {
-        PK_Global_CMD packer = JsonConvert.DeserializeObject<PK_Global_CMD>(packet.JsonStr);
+        PK_Global_CMD packet = JsonConvert.DeserializeObject<PK_Global_CMD>(pack.JsonStr);
         // Packets without an Event key are ignored. Only the ServerList event is handled; any
         // other event does nothing.
-        if (!packer.data.ContainsKey("Event"))
+        if (!packet.data.ContainsKey("Event"))
             return;
-        string EventStr = packer.data["Event"];
+        string EventStr = packet.data["Event"];
         switch (EventStr)
         {
             case "ServerList":
-                string ServerList_Str = packer.data["ServerList"];
+                string ServerList_Str = packet.data["ServerList"];
 
                 ServerListParser.ServerListDefInfos.Clear();
                 // The parsed list replaces the old list object, so code that kept a reference to
@@ -390,7 +390,7 @@ public class Game_RecvState
                 GameObject ServerListObj = GameObject.Find("ServerList");
                 if (ServerListObj != null)
                 {
-                    UI_ServerList ui_ServerList = GameObject.FindObjectOfType<UI_ServerList>() as UI_ServerList;
+                    UI_ServerList ui_ServerList = GameObject.FindObjectOfType<UI_ServerList>();
                     if (ui_ServerList != null)
                         ui_ServerList.UpdateUI();
                 }
@@ -403,21 +403,21 @@ public class Game_RecvState
                 break;
         }
     }
-    static void BattleFinish_MiteVia_CMD(Common.IPacket packet)
+    static void BattleFinish_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_BattleFinish_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_BattleFinish_MiteVia_CMD>(packet.JsonStr);
+        PK_BattleFinish_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_BattleFinish_MiteVia_CMD>(pack.JsonStr);
 
-        if (BattleParser.BattleDefInfos.ContainsKey(packer.BattleID) == false)
+        if (BattleParser.BattleDefInfos.ContainsKey(packet.BattleID) == false)
             return;
 
-        BattleDef bt = BattleParser.BattleDefInfos[packer.BattleID];
+        BattleDef bt = BattleParser.BattleDefInfos[packet.BattleID];
         // A battle unlocks the next one only on its first clear: it must still be attackable and
         // have no finish record yet. Replaying a cleared battle therefore changes nothing in the
         // unlock list.
-        if (Hero.playerData.battleData.CanAttackBattleIDList.Contains(packer.BattleID) && 
-            Hero.playerData.battleData.BattleFinishList.ContainsKey(packer.BattleID) == false)
+        if (Hero.playerData.battleData.CanAttackBattleIDList.Contains(packet.BattleID) && 
+            Hero.playerData.battleData.BattleFinishList.ContainsKey(packet.BattleID) == false)
         {
-            Hero.playerData.battleData.CanAttackBattleIDList.Remove(packer.BattleID);
+            Hero.playerData.battleData.CanAttackBattleIDList.Remove(packet.BattleID);
             // A NextBattleDefID of 0 marks the last battle in a chain. The Contains check keeps
             // the same ID from being added twice when the next battle is already unlocked.
             if (bt.NextBattleDefID != 0)
@@ -431,18 +431,18 @@ public class Game_RecvState
         }
 
         //记录数据
-        if (Hero.playerData.battleData.BattleFinishList.ContainsKey(packer.BattleID) == false)
+        if (Hero.playerData.battleData.BattleFinishList.ContainsKey(packet.BattleID) == false)
         {
-            Hero.playerData.battleData.BattleFinishList[packer.BattleID] = new BattleFinishData();
+            Hero.playerData.battleData.BattleFinishList[packet.BattleID] = new BattleFinishData();
         }
         // The server's finish data is merged slot by slot. A zero slot is skipped, so a result
         // already stored in that slot is kept. Example: stored {1,0,1}, received {0,1,0}, result
         // {1,1,1}. Slots beyond the received array's length are left untouched.
-        for (int i = 0; i < packer.battleFinishData.FinishData.Length; i++)
+        for (int i = 0; i < packet.battleFinishData.FinishData.Length; i++)
         {
-            if (packer.battleFinishData.FinishData[i] == 0)
+            if (packet.battleFinishData.FinishData[i] == 0)
                 continue;
-            Hero.playerData.battleData.BattleFinishList[packer.BattleID].FinishData[i] = packer.battleFinishData.FinishData[i];
+            Hero.playerData.battleData.BattleFinishList[packet.BattleID].FinishData[i] = packet.battleFinishData.FinishData[i];
         }
         if(GameGlobal.SceneName=="PVE")
         GameGlobal.OpenInterface("UI_BattleFinsh");
@@ -450,12 +450,12 @@ public class Game_RecvState
     /// <summary>
     /// 得到其他玩家信息
     /// </summary>
-    /// <param name="packet"></param>
-    static void GetOtherPlayerInfo_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void GetOtherPlayerInfo_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_GetOtherPlayerInfo_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_GetOtherPlayerInfo_MiteVia_CMD>(packet.JsonStr);
+        PK_GetOtherPlayerInfo_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_GetOtherPlayerInfo_MiteVia_CMD>(pack.JsonStr);
 
-        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>() as UI_Friend;
+        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>();
         if (ui_friend != null)
         {
             switch (ui_friend.FriendInfo)
@@ -480,22 +480,22 @@ public class Game_RecvState
 
         // IsShow false refreshes message data that is already on screen, and IsShow true opens or
         // refreshes the other player's info page.
-        if(packer.IsShow ==false)
+        if(packet.IsShow ==false)
         {
             // When the data is the hero's own, it replaces the whole local player record. This
             // drops any local change that the packet does not carry.
-            if (Hero.playerData._id == packer.OtherPlayerData._id)
+            if (Hero.playerData._id == packet.OtherPlayerData._id)
             {
-                Hero.playerData = packer.OtherPlayerData;
-                UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>() as UI_MessageSub;
+                Hero.playerData = packet.OtherPlayerData;
+                UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>();
                 if (uiMessageSub != null)
                 {
                     uiMessageSub.UpdateSub();
                     uiMessageSub.UpdateUI();
-                    UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
+                    UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
                     if (uiPlayerMain != null)
                     {
-                        GameGlobal.OtherPlayerData = packer.OtherPlayerData;
+                        GameGlobal.OtherPlayerData = packet.OtherPlayerData;
                         uiPlayerMain.UpdaterAllMessage();
                     }
                 }
@@ -508,24 +508,24 @@ public class Game_RecvState
                 // replaced in place; otherwise a new entry is appended.
                 for (int i = 0; i < GameGlobal.MessageDateList.Count; i++)
                 {
-                    if (GameGlobal.MessageDateList[i]._id == packer.OtherPlayerData._id)
+                    if (GameGlobal.MessageDateList[i]._id == packet.OtherPlayerData._id)
                     {
-                        GameGlobal.MessageDateList[i] = packer.OtherPlayerData;
+                        GameGlobal.MessageDateList[i] = packet.OtherPlayerData;
                         IsInList = true;
                         break;
                     }
                 }
                 if (IsInList == false)
                 {
-                    GameGlobal.MessageDateList.Add(packer.OtherPlayerData);
+                    GameGlobal.MessageDateList.Add(packet.OtherPlayerData);
                 }
                 Debug.Log(GameGlobal.MessageDateList.Count);
-                UI_PlayerMain uiPlayerMain1 = GameObject.FindObjectOfType<UI_PlayerMain>() as UI_PlayerMain;
-                if (uiPlayerMain1 != null)
+                UI_PlayerMain uiPlayerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
+                if (uiPlayerMain != null)
                 {
-                    uiPlayerMain1.UpdaterAllMessage();
+                    uiPlayerMain.UpdaterAllMessage();
 
-                    UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>() as UI_MessageSub;
+                    UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>();
                     if (uiMessageSub != null)
                     {
                         uiMessageSub.UpdateSub();
@@ -536,7 +536,7 @@ public class Game_RecvState
         }
         else
         {
-            UI_LikeList  uiLikeList = GameObject.FindObjectOfType<UI_LikeList>() as UI_LikeList;
+            UI_LikeList  uiLikeList = GameObject.FindObjectOfType<UI_LikeList>();
             if (uiLikeList != null)
             {
                 // Depth 14 draws the like-list camera on top. Turning the UICamera off and on
@@ -546,21 +546,21 @@ public class Game_RecvState
                 uiLikeList.Camera.GetComponent<UICamera>().enabled = true;
             }
 
-            UI_FriendInfo uiFriendInfo = GameObject.FindObjectOfType<UI_FriendInfo>() as UI_FriendInfo;
+            UI_FriendInfo uiFriendInfo = GameObject.FindObjectOfType<UI_FriendInfo>();
             // When the info page is not open, the data is stored before OpenInterface so the page
             // can read it as it opens.
             if (uiFriendInfo == null)
             {
-                GameGlobal.OtherPlayerData = packer.OtherPlayerData;
+                GameGlobal.OtherPlayerData = packet.OtherPlayerData;
                 GameGlobal.OpenInterface("UI_FriendInfo");
             }
             else
             {
-                GameGlobal.OtherPlayerData = packer.OtherPlayerData;
+                GameGlobal.OtherPlayerData = packet.OtherPlayerData;
 
                 uiFriendInfo.UpdateMessage();
                 uiFriendInfo.OtherFriendInfo();
-                UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>() as UI_MessageSub;
+                UI_MessageSub uiMessageSub = GameObject.FindObjectOfType<UI_MessageSub>();
                 if (uiMessageSub != null)
                 {
                     uiMessageSub.UpdateSub();
@@ -573,21 +573,21 @@ public class Game_RecvState
     /// <summary>
     /// 返回好友列表
     /// </summary>
-    /// <param name="packet"></param>
-    static void Friend_Select_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void Friend_Select_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_Friend_Select_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_Friend_Select_MiteVia_CMD>(packet.JsonStr);
+        PK_Friend_Select_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Friend_Select_MiteVia_CMD>(pack.JsonStr);
 
-        Hero.playerData.FriendInfo = packer.info;
+        Hero.playerData.FriendInfo = packet.info;
 
-        UI_FriendInfo ui_friendInfo = GameObject.FindObjectOfType<UI_FriendInfo>() as UI_FriendInfo;
+        UI_FriendInfo ui_friendInfo = GameObject.FindObjectOfType<UI_FriendInfo>();
         if (ui_friendInfo != null)
         {
             // While a friend's info page is open, that player's data is requested again so the
             // page reflects the new friend lists.
             Global.Send(new PK_GetOtherPlayerInfo_MiteVia_CMD() { OtherUserID = GameGlobal.OtherPlayerData._id, IsShow = true }, true);
         }
-        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>() as UI_Friend;
+        UI_Friend ui_friend = GameObject.FindObjectOfType<UI_Friend>();
         if (ui_friend != null)
         {
             switch (ui_friend.FriendInfo)
@@ -613,33 +613,33 @@ public class Game_RecvState
     /// <summary>
     /// 机甲升级
     /// </summary>
-    /// <param name="packet"></param>
-    static void MachineLevelUp_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void MachineLevelUp_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_MachineLevelUp_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_MachineLevelUp_MiteVia_CMD>(packet.JsonStr);
+        PK_MachineLevelUp_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_MachineLevelUp_MiteVia_CMD>(pack.JsonStr);
         // Whether the upgrade happens is decided locally by GlobalFunc.MachineLevelUp, using the
         // player's money and machine list. The screens are refreshed only when it returns true.
-        if (GlobalFunc.MachineLevelUp(packer.MachineDefID, Hero.playerData.Money, Hero.playerData.MachineDataList) == true)
+        if (GlobalFunc.MachineLevelUp(packet.MachineDefID, Hero.playerData.Money, Hero.playerData.MachineDataList))
         {
 
-            UI_LvUp ui_LvUp = GameObject.FindObjectOfType<UI_LvUp>() as UI_LvUp;
+            UI_LvUp ui_LvUp = GameObject.FindObjectOfType<UI_LvUp>();
             if (ui_LvUp != null)
             {
                 ui_LvUp.UpLv();
                 GameGlobal.BuyCur("升级成功", 0.75f);
             }
 
-            UI_City ui_city = GameObject.FindObjectOfType<UI_City>() as UI_City;
+            UI_City ui_city = GameObject.FindObjectOfType<UI_City>();
             if (ui_city != null)
             {
                 ui_city.UpdateMoney();
             }
-            UI_Machine ui_machine = GameObject.FindObjectOfType<UI_Machine>() as UI_Machine;
+            UI_Machine ui_machine = GameObject.FindObjectOfType<UI_Machine>();
             if (ui_machine != null)
             {
                 ui_machine.UpdateMoney();
             }
-            UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>() as UI_PlayerShow;
+            UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>();
             if (ui_playerShow != null)
             {
                 ui_playerShow.UpdateLvUp();
@@ -656,21 +656,21 @@ public class Game_RecvState
     /// <summary>
     /// 编辑快捷技能的相关操作
     /// </summary>
-    /// <param name="packet"></param>
-    static void EditQuickSkill_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void EditQuickSkill_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_EditQuickSkill_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_EditQuickSkill_MiteVia_CMD>(packet.JsonStr);
+        PK_EditQuickSkill_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_EditQuickSkill_MiteVia_CMD>(pack.JsonStr);
         // The loadout edit is carried out by GlobalFunc.EditQuickSkill, and the screens are
         // redrawn only when it reports success.
-        if (GlobalFunc.EditQuickSkill(Hero.playerData.SkillBag, Hero.playerData.QuickSkillBag, packer.SkillIndex, packer.QuickSkillIndex,packer.IsDelete) == true)
+        if (GlobalFunc.EditQuickSkill(Hero.playerData.SkillBag, Hero.playerData.QuickSkillBag, packet.SkillIndex, packet.QuickSkillIndex,packet.IsDelete))
         {
             //更新编辑技能的ui信息
-            UI_Skill ui_skill = GameObject.FindObjectOfType<UI_Skill>() as UI_Skill;
+            UI_Skill ui_skill = GameObject.FindObjectOfType<UI_Skill>();
             if (ui_skill != null)
             {
                 ui_skill.UIEquipSkill();
             }
-            UI_PropsItem ui_propsItem = GameObject.FindObjectOfType<UI_PropsItem>() as UI_PropsItem;
+            UI_PropsItem ui_propsItem = GameObject.FindObjectOfType<UI_PropsItem>();
             if (ui_propsItem != null)
             {
                 ui_propsItem.UpdateSkill();
@@ -680,29 +680,29 @@ public class Game_RecvState
     /// <summary>
     /// 客户端发来编辑机甲的相关
     /// </summary>
-    /// <param name="packet"></param>
-    static void EditMachine_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void EditMachine_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_EditMachine_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_EditMachine_MiteVia_CMD>(packet.JsonStr);
+        PK_EditMachine_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_EditMachine_MiteVia_CMD>(pack.JsonStr);
 
-        Hero.playerData.UseMachineDefID = packer.EditMachineDefID;
+        Hero.playerData.UseMachineDefID = packet.EditMachineDefID;
     }
 
     /// <summary>
     /// 获得物品相关
     /// </summary>
-    /// <param name="packet"></param>
-    public static void ItemGive_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void ItemGive_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_ItemGive_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_ItemGive_MiteVia_CMD>(packet.JsonStr);
+        PK_ItemGive_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_ItemGive_MiteVia_CMD>(pack.JsonStr);
 
-        for (int i = 0; i < packer.ItemList.Count; i++)
+        for (int i = 0; i < packet.ItemList.Count; i++)
         {
-            ItemData itemData = packer.ItemList[i];
+            ItemData itemData = packet.ItemList[i];
             Hero.playerData.InventoryBag.AddItem(itemData.DefId, itemData.CurStack);
         }
 
-        UI_Bag uiBag = GameObject.FindObjectOfType<UI_Bag>() as UI_Bag;
+        UI_Bag uiBag = GameObject.FindObjectOfType<UI_Bag>();
         if (uiBag != null)
         {
             uiBag.UIBag();
@@ -711,19 +711,19 @@ public class Game_RecvState
     /// <summary>
     /// 获得机甲
     /// </summary>
-    /// <param name="packet"></param>
-    public static void GivePlayer_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void GivePlayer_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_GivePlayer_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_GivePlayer_MiteVia_CMD>(packet.JsonStr);
+        PK_GivePlayer_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_GivePlayer_MiteVia_CMD>(pack.JsonStr);
 
-        Hero.playerData.MachineDataList[packer.newMachineData.MachineDefID] = packer.newMachineData;
+        Hero.playerData.MachineDataList[packet.newMachineData.MachineDefID] = packet.newMachineData;
 
-        UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>() as UI_PlayerShow;
+        UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>();
         if (ui_playerShow != null)
         {
             ui_playerShow.PlayerCreate();
         }
-        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>() as UI_Shop;
+        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>();
         if (ui_shop != null)
         {
             ui_shop.UpdateShop();
@@ -732,25 +732,23 @@ public class Game_RecvState
     /// <summary>
     /// 失去物品相关
     /// </summary>
-    /// <param name="packet"></param>
-    public static void ItemLose_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void ItemLose_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_ItemLose_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_ItemLose_MiteVia_CMD>(packet.JsonStr);
+        PK_ItemLose_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_ItemLose_MiteVia_CMD>(pack.JsonStr);
 
-        for (int i = 0; i < packer.ItemList.Count; i++)
+        for (int i = 0; i < packet.ItemList.Count; i++)
         {
-            ItemArrayDef itemArray = packer.ItemList[i];
+            ItemArrayDef itemArray = packet.ItemList[i];
             // Item IDs missing from the item table are skipped, so a table that lacks an ID cannot
             // stop the rest of the list.
             if (ItemParser.ItemDefInfos.ContainsKey(itemArray.ItemID) == false)
                 continue;
 
-            ItemDef itemDef = ItemParser.ItemDefInfos[itemArray.ItemID];
-
             Hero.playerData.InventoryBag.DelItemByCode(itemArray.ItemID, itemArray.ItemNum);
         }
 
-        UI_Bag uiBag = GameObject.FindObjectOfType<UI_Bag>() as UI_Bag;
+        UI_Bag uiBag = GameObject.FindObjectOfType<UI_Bag>();
         if (uiBag != null)
         {
             uiBag.UIBag();
@@ -759,27 +757,27 @@ public class Game_RecvState
     /// <summary>
     /// 金钱更新
     /// </summary>
-    /// <param name="packet"></param>
-    public static void MoneyChange_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void MoneyChange_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_MoneyChange_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_MoneyChange_MiteVia_CMD>(packet.JsonStr);
+        PK_MoneyChange_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_MoneyChange_MiteVia_CMD>(pack.JsonStr);
 
         // ChangeMoney holds deltas, not totals, and is read at the same indexes as Money. Example:
         // Money {100,5} with ChangeMoney {-30,2} becomes {70,7}. The loop runs over the length of
         // Money, so ChangeMoney needs at least that many entries.
         for (int i = 0; i < Hero.playerData.Money.Length; i++)
         {
-            Hero.playerData.Money[i] += packer.ChangeMoney[i];
+            Hero.playerData.Money[i] += packet.ChangeMoney[i];
         }
-        UI_Machine uiMachine = GameObject.FindObjectOfType<UI_Machine>() as UI_Machine;
+        UI_Machine uiMachine = GameObject.FindObjectOfType<UI_Machine>();
         if (uiMachine != null)
         {
             uiMachine.UpdateMoney();
         }
-        UI_City ui_city = GameObject.FindObjectOfType<UI_City>() as UI_City;
+        UI_City ui_city = GameObject.FindObjectOfType<UI_City>();
         if (ui_city != null)
         { ui_city.UpdateMoney(); }
-        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>() as UI_Shop;
+        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>();
         if (ui_shop != null)
         { ui_shop.RefreshMoney(); }
     }
@@ -787,41 +785,41 @@ public class Game_RecvState
     /// <summary>
     /// 错误相关
     /// </summary>
-    /// <param name="packet"></param>
-    public static void Error_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void Error_CMD(Common.IPacket pack)
     {
-        Common.PK_Error_CMD packer = JsonConvert.DeserializeObject<Common.PK_Error_CMD>(packet.JsonStr);
+        Common.PK_Error_CMD packet = JsonConvert.DeserializeObject<Common.PK_Error_CMD>(pack.JsonStr);
 
-        Debug.LogError(packer.ErrorStr);
+        Debug.LogError(packet.ErrorStr);
     }
     /// <summary>
     /// 错误相关
     /// </summary>
-    /// <param name="packet"></param>
-    public static void Error_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void Error_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_Error_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_Error_MiteVia_CMD>(packet.JsonStr);
+        PK_Error_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_Error_MiteVia_CMD>(pack.JsonStr);
 
-        Debug.LogError(packer.ErrorStr);
+        Debug.LogError(packet.ErrorStr);
     }
 
     /// <summary>
     /// 购买信息 返回
     /// </summary>
-    /// <param name="packet"></param>
-    public static void Buy_MiteVia_ACK(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void Buy_MiteVia_ACK(Common.IPacket pack)
     {
-        PK_Buy_MiteVia_ACK packer = JsonConvert.DeserializeObject<PK_Buy_MiteVia_ACK>(packet.JsonStr);
+        PK_Buy_MiteVia_ACK packet = JsonConvert.DeserializeObject<PK_Buy_MiteVia_ACK>(pack.JsonStr);
 
         // The shop and row are checked against the local shop tables. An unknown shop or an
         // out-of-range row returns before any tip or sound plays.
-        if (ShopParser.ShopDefInfos.ContainsKey(packer.ShopIndex) == false)
+        if (ShopParser.ShopDefInfos.ContainsKey(packet.ShopIndex) == false)
             return;
-        List<ShopDef_MiteVia> shopDefList = ShopParser.ShopDefInfos[packer.ShopIndex];
-        if (packer.BuyItemIndex == -1 || packer.BuyItemIndex >= shopDefList.Count)
+        List<ShopDef_MiteVia> shopDefList = ShopParser.ShopDefInfos[packet.ShopIndex];
+        if (packet.BuyItemIndex == -1 || packet.BuyItemIndex >= shopDefList.Count)
             return;
 
-        ShopDef_MiteVia shopDef = shopDefList[packer.BuyItemIndex];
+        ShopDef_MiteVia shopDef = shopDefList[packet.BuyItemIndex];
         switch (shopDef.ItemType)
         {
             case (int)EM_SellItemsType.Skill:
@@ -831,10 +829,10 @@ public class Game_RecvState
                         return;
                     // A skill the hero already owns is not added again, and the method returns
                     // early, so no success tip or sound plays.
-                    if (Hero.playerData.SkillBag.IsHave(SkillDefID) == true)
+                    if (Hero.playerData.SkillBag.IsHave(SkillDefID))
                         return;
                     Hero.playerData.SkillBag.AddSkill(SkillDefID);
-                    UI_Skill ui_Skill = GameObject.FindObjectOfType<UI_Skill>() as UI_Skill;
+                    UI_Skill ui_Skill = GameObject.FindObjectOfType<UI_Skill>();
                     if (ui_Skill != null)
                     {
                         ui_Skill.UIEquipSkill();
@@ -846,26 +844,26 @@ public class Game_RecvState
                 break;
         }
 
-        UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>() as UI_PlayerShow;
+        UI_PlayerShow ui_playerShow = GameObject.FindObjectOfType<UI_PlayerShow>();
         if (ui_playerShow != null)
         {
             ui_playerShow.PlayerCreate();
         }
-        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>() as UI_Shop;
+        UI_Shop ui_shop = GameObject.FindObjectOfType<UI_Shop>();
         if (ui_shop != null)
         {
             ui_shop.UpdateShop();
         }
         GameGlobal.BuyCur("购买成功", 0.75f);
 
-        UI_PropsItem uiPropsItem = GameObject.FindObjectOfType<UI_PropsItem>() as UI_PropsItem;
+        UI_PropsItem uiPropsItem = GameObject.FindObjectOfType<UI_PropsItem>();
         if (uiPropsItem != null)
         {
             uiPropsItem.UpdateMap();
         }
 
         // The purchase sound plays only when sound is switched on in the settings.
-        if (GameGlobal.Sound == true)
+        if (GameGlobal.Sound)
         {
             AudioClip Sound = Resources.Load("Prefab/Sound/购买成功") as AudioClip;
             GameGlobal.PlayClipAtPoint(Sound, 1f);
@@ -875,10 +873,10 @@ public class Game_RecvState
     /// <summary>
     /// 签到返回客户端
     /// </summary>
-    /// <param name="packet"></param>
-    public static void SignWrite_MiteVia_CMD(Common.IPacket packet)
+    /// <param name="pack"></param>
+    public static void SignWrite_MiteVia_CMD(Common.IPacket pack)
     {
-        PK_SignWrite_MiteVia_CMD packer = JsonConvert.DeserializeObject<PK_SignWrite_MiteVia_CMD>(packet.JsonStr);
+        PK_SignWrite_MiteVia_CMD packet = JsonConvert.DeserializeObject<PK_SignWrite_MiteVia_CMD>(pack.JsonStr);
       
         // Sign-ins run in cycles of 28 days. When the count reaches 28, the cycle is cleared
         // before the new day is recorded, not after, so the newly marked day is never wiped by the
@@ -891,9 +889,9 @@ public class Game_RecvState
         // The server's day index selects the slot to mark; the reset above runs first, so a
         // sign-in that arrives with 28 or more days already marked starts a fresh cycle, and this
         // day becomes its only marked day.
-        Hero.playerData.signData.SignList[packer.DayIndex] = 1;
+        Hero.playerData.signData.SignList[packet.DayIndex] = 1;
      
-        UI_Sign uiSign = GameObject.FindObjectOfType<UI_Sign>() as UI_Sign;
+        UI_Sign uiSign = GameObject.FindObjectOfType<UI_Sign>();
         if (uiSign != null)
         {
             uiSign.DestroyUI();
@@ -902,26 +900,26 @@ public class Game_RecvState
     /// <summary>
     /// 注册返回角色成功
     /// </summary>
-    /// <param name="packet"></param>
-    static void Reg_MiteVia_ACK(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void Reg_MiteVia_ACK(Common.IPacket pack)
     {
-        PK_Reg_MiteVia_ACK packer = JsonConvert.DeserializeObject<PK_Reg_MiteVia_ACK>(packet.JsonStr);
-        Debug.Log(packer.message);
+        PK_Reg_MiteVia_ACK packet = JsonConvert.DeserializeObject<PK_Reg_MiteVia_ACK>(pack.JsonStr);
+        Debug.Log(packet.message);
         // Registration counts as successful only when the message equals this exact success text.
         // Any other text is treated as an error and shown in ErrorTip when that label exists.
-        if (packer.message != "创建角色成功")
+        if (packet.message != "创建角色成功")
         {
-            Debug.LogError(packer.message);
+            Debug.LogError(packet.message);
             GameObject tips = GameObject.Find("ErrorTip");
             if (tips != null)
-                tips.GetComponent<UILabel>().text = packer.message;
+                tips.GetComponent<UILabel>().text = packet.message;
             return;
         }
 
         //设置成功返回注册信息
-        Hero.playerData = packer.playerData;
+        Hero.playerData = packet.playerData;
 
-        UI_Login ui_login = GameObject.FindObjectOfType<UI_Login>() as UI_Login;
+        UI_Login ui_login = GameObject.FindObjectOfType<UI_Login>();
         ui_login.IsMaster();
 
         // A newly registered player goes straight into the first PVE battle, 10101.
@@ -935,36 +933,36 @@ public class Game_RecvState
     /// <summary>
     /// 登陆返回用QiuQiu的角色数据登陆
     /// </summary>
-    /// <param name="packet"></param>
-    static void Login_MiteVia_ACK(Common.IPacket packet)
+    /// <param name="pack"></param>
+    static void Login_MiteVia_ACK(Common.IPacket pack)
     {
-        PK_Login_MiteVia_ACK packer = JsonConvert.DeserializeObject<PK_Login_MiteVia_ACK>(packet.JsonStr);
-        Debug.Log(packer.message);
+        PK_Login_MiteVia_ACK packet = JsonConvert.DeserializeObject<PK_Login_MiteVia_ACK>(pack.JsonStr);
+        Debug.Log(packet.message);
         // A player ID of 0 or below means the login failed, and the server's message is shown
         // instead.
-        if (packer.playerData._id <= 0)
+        if (packet.playerData._id <= 0)
         {
-            Debug.LogError(packer.message);
+            Debug.LogError(packet.message);
             GameObject tips = GameObject.Find("ErrorTip");
             if (tips != null)
-                tips.GetComponent<UILabel>().text =packer.message;
+                tips.GetComponent<UILabel>().text =packet.message;
             return;
         }
 
         // IsLogin is set before the data is copied, so a repeated login reply is ignored and
         // cannot load a scene a second time.
-        if (Global.IsLogin == true)
+        if (Global.IsLogin)
             return;
 
         //设置客户端角色数据
         Global.IsLogin = true;
-        Hero.playerData = packer.playerData;
+        Hero.playerData = packet.playerData;
 
         // A UseMachineDefID of 0 means no machine has been chosen, so the player is sent to
         // registration instead of into the game.
         if (Hero.playerData.UseMachineDefID == 0)
         {
-            UI_Login ui_login = GameObject.FindObjectOfType<UI_Login>() as UI_Login;
+            UI_Login ui_login = GameObject.FindObjectOfType<UI_Login>();
             ui_login.IsRegister();
         }
 

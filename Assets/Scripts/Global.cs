@@ -30,10 +30,6 @@ public static class Global
 
     public static void Send(Common.IPacket packet, bool IsCreateUI = true)
     {
-        if (IsCreateUI)
-        {
-
-        }
         if (packet is Common.IUserPacket)
         {
             Common.IUserPacket p = (Common.IUserPacket)packet;
@@ -110,8 +106,7 @@ public static class Global
         for (int i = 0; i < length && i < input.Length; i++)
         {
             int value = (int)(input[i] * short.MaxValue);
-            short val = (short)Mathf.Clamp(value, short.MinValue, short.MaxValue);
-            output[i] = val;
+            output[i] = (short)Mathf.Clamp(value, short.MinValue, short.MaxValue);
         }
         return output;
     }
@@ -122,8 +117,7 @@ public static class Global
         float[] output = new float[length];
         for (int i = 0; i < length && i < input.Length; i++)
         {
-            short s = input[i];
-            output[i] = s / (float)(short.MaxValue);
+            output[i] = input[i] / (float)short.MaxValue;
         }
         return output;
     }

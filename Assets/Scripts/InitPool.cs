@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class InitPool : MonoBehaviour {
 
-    public InitPool()
-    {
-    }
-
 	// Use this for initialization
 	void Start () 
     {

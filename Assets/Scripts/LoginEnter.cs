@@ -5,10 +5,6 @@ using MiteVia;
 public class LoginEnter : MonoBehaviour
 {
 
-    public LoginEnter()
-    {
-
-    }
     /// <summary>
     /// Both labels are looked up by name and must exist. If either is empty, nothing is sent.
     /// </summary>
@@ -24,10 +20,10 @@ public class LoginEnter : MonoBehaviour
         // Stored so SavePassword can prefill the username on the next start.
         PlayerPrefs.SetString("username", Username);
 
-        PK_Login_MiteVia_SYN tempSyn = new PK_Login_MiteVia_SYN();
-        tempSyn.username = Username;
+        PK_Login_MiteVia_SYN loginSyn = new PK_Login_MiteVia_SYN();
+        loginSyn.username = Username;
 
-        Global.Send(tempSyn, true);
+        Global.Send(loginSyn, true);
 
         // Removing the button means a second click cannot send another login.
         Destroy(gameObject);

@@ -27,10 +27,10 @@ public class OpenInterface : MonoBehaviour {
             }
             obj.SetActive(false);
         }
-        foreach (string tagName in DestoryInterfaces)
+        foreach (string uiName in DestoryInterfaces)
         {
             // GameObject.Find matches by name and only sees active objects.
-            GameObject curObj = GameObject.Find(tagName);
+            GameObject curObj = GameObject.Find(uiName);
             if(curObj == null)
             {
                 continue;
@@ -48,9 +48,8 @@ public class OpenInterface : MonoBehaviour {
 
     void LoadUI(string curUI_Name)
     {
-        GameObject t_obj = GameObject.Find(curUI_Name);
         // A screen with this name already exists, so no second copy is made.
-        if(t_obj != null)
+        if(GameObject.Find(curUI_Name) != null)
         {
             return;
         }

@@ -149,10 +149,6 @@ public class RegistCheck : MonoBehaviour
                 GameObject.Find("PasswordTip2").GetComponent<UILabel>().text = "与密码不符合";
             }
         }
-
-        username = GameGlobal.InputUsernameTxt;
-        password1 = GameGlobal.Input_Password1;
-        password2 = GameGlobal.Input_Password2;
     }
 
     #endregion

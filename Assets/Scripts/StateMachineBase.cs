@@ -12,11 +12,6 @@ public class FsmEvent
     public AiState m_eEvt;
     public AiState m_eToState;
     public delegate bool GuardFunc();
-
-    public FsmEvent()
-    {
-
-    }
 }
 
 public abstract class StateMachineBase : MonoBehaviour
@@ -43,7 +38,6 @@ public abstract class StateMachineBase : MonoBehaviour
     public abstract void OnInit();
     public abstract void OnUpdateState();
     private Animation myAnimation;
-    protected StateMachineBase() { }
     protected void PlayAction(string name, float speed = 0 ) 
     {
         if (myAnimation == null)

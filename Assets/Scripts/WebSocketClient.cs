@@ -134,7 +134,7 @@ public static class WebSocketClient
     internal class StateObject
     {
         public const int BufferSize = 4096;
-        public byte[] buffer = new byte[4096];
+        public byte[] buffer = new byte[BufferSize];
         public StringBuilder messageBuffer = new StringBuilder();
         public TcpClient client;
         public int totalBytesRead;
@@ -150,7 +150,7 @@ public static class WebSocketClient
         {
             try
             {
-                IAsyncResult ar = stream.BeginRead(so.buffer, 0, StateObject.BufferSize, new AsyncCallback(TCPReadCallBack), so);//服务器会将信息保存在这个so中
+                stream.BeginRead(so.buffer, 0, StateObject.BufferSize, new AsyncCallback(TCPReadCallBack), so);//服务器会将信息保存在这个so中
             }
             catch (Exception e)
             {
@@ -170,10 +170,9 @@ public static class WebSocketClient
         }
         int bytesread;
         NetworkStream stream = so.client.GetStream();
-        string messages = null;
         bytesread = stream.EndRead(ar);
         so.totalBytesRead += bytesread;
-        Debug.Log((bytesread).ToString());
+        Debug.Log(bytesread.ToString());
         if (bytesread > 0)
         {
             recvMem.Position = 0;
@@ -201,15 +200,15 @@ public static class WebSocketClient
     private static void SocketSend(IMapPacket packet)
     {
         int packPosition = (int)writer.BaseStream.Position;
-        writer.Write((int)0);
-        writer.Write((Int16)packet.type);
+        writer.Write(0);
+        writer.Write(packet.type);
         packet.Write(writer);
-        int curPosition = (int)(writer.BaseStream.Position - packPosition);
+        int packLen = (int)(writer.BaseStream.Position - packPosition);
         writer.BaseStream.Position = packPosition;
-        writer.Write(curPosition);
-        writer.BaseStream.Position = packPosition + curPosition;
+        writer.Write(packLen);
+        writer.BaseStream.Position = packPosition + packLen;
 
-        workStream.Write(mem.GetBuffer(), packPosition, curPosition);
+        workStream.Write(mem.GetBuffer(), packPosition, packLen);
     }
     private static void SendOther(IMapPacket packet)
     {
@@ -283,13 +282,11 @@ public static class WebSocketClient
     {
         if (packet is IUserPacket)
         {
-            IUserPacket up = packet as IUserPacket;
-            up.userID = Hero.playerData._id;
+            packet.userID = Hero.playerData._id;
         }
         if (packet is IMapPacket)
         {
-            IMapPacket up = packet as IMapPacket;
-            up.MapID = Global.RoomID;
+            packet.MapID = Global.RoomID;
         }
         Link.Send(packet);
     }
@@ -297,13 +294,11 @@ public static class WebSocketClient
     {
         if (packet is IUserPacket)
         {
-            IUserPacket up = packet as IUserPacket;
-            up.userID = Hero.playerData._id;
+            packet.userID = Hero.playerData._id;
         }
         if (packet is IMapPacket)
         {
-            IMapPacket up = packet as IMapPacket;
-            up.MapID = Global.RoomID;
+            packet.MapID = Global.RoomID;
         }
         packet.SendOther = 1;
         Link.Send(packet);
@@ -395,8 +390,7 @@ public static class WebSocketClient
                     return;
                 }
                 GameGlobal.RoomDataList = new List<RoomData>();
-                List<RoomData> RoomDataList = JsonConvert.DeserializeObject<List<RoomData>>(p.data["RoomList"]);
-                GameGlobal.RoomDataList = RoomDataList;
+                GameGlobal.RoomDataList = JsonConvert.DeserializeObject<List<RoomData>>(p.data["RoomList"]);
                 UI_Room roomNBT = GameObject.FindObjectOfType<UI_Room>();
                 if (roomNBT != null)
                 {
@@ -426,8 +420,7 @@ public static class WebSocketClient
                 {
                     return;
                 }
-                string CityFriendList = p.data["CityFriendList"];
-                GameGlobal.CityFriendList = JsonConvert.DeserializeObject<List<MiteVia.SearchFriendData_SameCity>>(CityFriendList);
+                GameGlobal.CityFriendList = JsonConvert.DeserializeObject<List<MiteVia.SearchFriendData_SameCity>>(p.data["CityFriendList"]);
                 UI_FindFriend FindFriendNBT = GameObject.FindObjectOfType<UI_FindFriend>();
                 if (FindFriendNBT != null) { FindFriendNBT.UpdateCity(); }
 
@@ -551,9 +544,9 @@ public static class WebSocketClient
                 {
                     return;
                 }
-                string messageType1 = p.data["Type"];
+                string messageType = p.data["Type"];
                 int messageTypeUserID1 = int.Parse(p.data["UserID"]);
-                switch (messageType1)
+                switch (messageType)
                 {
                     //世界类型
                     case "World":
@@ -798,7 +791,7 @@ public static class WebSocketClient
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_1.SetActive(false);
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_1.SetActive(true);
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill1 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill1);
                         break;
@@ -806,7 +799,7 @@ public static class WebSocketClient
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(false);
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(true);
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill2 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill2);
                         break;
@@ -814,7 +807,7 @@ public static class WebSocketClient
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(false);
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(true);
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill3 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill3);
                         break;
@@ -822,19 +815,19 @@ public static class WebSocketClient
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(false);
                         GameGlobal.PVEBoss.GetComponent<GameState_Boss>().SkillEffect_2.SetActive(true);
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill4 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill4);
                         break;
                     case 4:
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill5 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill5);
                         break;
                     case 5:
                         GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.CrossFade("Skill01");
-                        GameGlobal.PVEBoss.GetComponent<ActorBase>().GetComponent<ActorBase>().ani.PlayQueued("Idle");
+                        GameGlobal.PVEBoss.GetComponent<ActorBase>().ani.PlayQueued("Idle");
                         GameObject Effect_Skill6 = GameObject.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
                         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, Effect_Skill6);
                         UnityEngine.GameObject dangerComingGo = UnityEngine.Resources.Load(GameGlobal.GameEffectPath + "Effect_guaiwulaixi_01") as UnityEngine.GameObject;
@@ -1002,7 +995,7 @@ public static class WebSocketClient
                             int teamListCount = teamList.Value.Count;
                             while (teamListCount < 5)
                             {
-                                int teampMachine1 = 1008;
+                                int AIMachineDefID = 1008;
                                 MapPos mapPos = GameGlobal.GetCreatePos(1)[0];
 
                                 SceneObjectData curObj = new SceneObjectData();
@@ -1029,10 +1022,10 @@ public static class WebSocketClient
                                 curBase.SkillBag = curBagData_Skill;
                                 curBase.QuickSkillBag = curQuickSkillBag;
                                 MachineData curMachineData = new MachineData();
-                                curMachineData.name = MachineParser.MachineDefInfos[teampMachine1].Name;
-                                curMachineData._id = teampMachine1;
+                                curMachineData.name = MachineParser.MachineDefInfos[AIMachineDefID].Name;
+                                curMachineData._id = AIMachineDefID;
                                 curMachineData.Level = 1;
-                                curMachineData.MachineDefID = teampMachine1;
+                                curMachineData.MachineDefID = AIMachineDefID;
                                 curBase.UseMachineData.Copy(curMachineData);
                                 curObj.data["PlayerInfo"] = JsonConvert.SerializeObject(curBase);
 
@@ -1503,8 +1496,8 @@ public static class WebSocketClient
                         {
                             GameObject.Destroy(UseItemTarget.GetComponent<Item_8>());
                         }
-                        Item_8 Item_8 = UseItemTarget.AddComponent<Item_8>();
-                        Item_8.SkillLevel = SkillLevel;
+                        Item_8 curItem_8 = UseItemTarget.AddComponent<Item_8>();
+                        curItem_8.SkillLevel = SkillLevel;
                         break;
                     case "51":
                         if (UseItemTarget.GetComponent<Item_2>() != null)
@@ -1584,7 +1577,6 @@ public static class WebSocketClient
                 }
                 if (curActorID == GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID)
                 {
-                    ActorBase MasterTarget1 = UseItemTarget.GetComponent<ActorBase>();
                     if (Hero.playerData.SkillBag.SkillPoint <= 0)
                     {
                         return;
@@ -1689,7 +1681,7 @@ public static class WebSocketClient
         {
             return;
         }
-        ActorBase curTagetActorBase = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
+        ActorBase heroActorBase = GameGlobal.curPlayerObj.GetComponent<ActorBase>();
         GameObject destoryTarget = GameGlobal.OtherPlayerList[p.TargetActorID];
         if (GameGlobal.OtherPlayerList[p.TargetActorID].GetComponent<Item_12>() == null)
         {
@@ -1705,8 +1697,7 @@ public static class WebSocketClient
             destoryTarget.GetComponent<ActorBase>().NPC_HeadBar.SetActive(false);
             if (IsMaster)
             {
-                List<MapPos> posList = GameGlobal.GetCreatePos(1);
-                MapPos mapPos = posList[0];
+                MapPos mapPos = GameGlobal.GetCreatePos(1)[0];
                 UnityEngine.Vector3 pos = new UnityEngine.Vector3(mapPos.PosX, mapPos.PosY, mapPos.PosZ);
                 destoryTarget.GetComponent<GameState_PVPAI>().CanMove = false;
                 UI_Revive curMasterUI_Revive = UnityEngine.Camera.main.gameObject.AddComponent<UI_Revive>();
@@ -1720,12 +1711,12 @@ public static class WebSocketClient
                 }
             }
         }
-        else if (curTagetActorBase.ActorID == p.TargetActorID)
+        else if (heroActorBase.ActorID == p.TargetActorID)
         {
             GameCtrl gameCtrl = UnityEngine.GameObject.FindObjectOfType<GameCtrl>();
             if (gameCtrl != null)
             {
-                gameCtrl.Relive(curTagetActorBase, p.ActorID, p.TargetActorID);
+                gameCtrl.Relive(heroActorBase, p.ActorID, p.TargetActorID);
             }
         }
         else
@@ -1906,12 +1897,12 @@ public static class WebSocketClient
 
                     GameGlobal.TeamList[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team].Add(GameGlobal.curPlayerObj);
                     GameGlobal.curPlayerObj.GetComponent<ActorBase>().MachineDefID = GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team];
-                    MachineData curData31 = new MachineData();
-                    curData31.Level = 1;
-                    curData31.name = MachineParser.MachineDefInfos[GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team]].Name;
-                    curData31._id = GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team];
-                    curData31.MachineDefID = GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team];
-                    GameGlobal.curPlayerObj.GetComponent<ActorBase>().UseMachineData.Copy(curData31);
+                    MachineData curMachineData = new MachineData();
+                    curMachineData.Level = 1;
+                    curMachineData.name = MachineParser.MachineDefInfos[GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team]].Name;
+                    curMachineData._id = GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team];
+                    curMachineData.MachineDefID = GameGlobal.TeamMachine[GameGlobal.curPlayerObj.GetComponent<ActorBase>().Team];
+                    GameGlobal.curPlayerObj.GetComponent<ActorBase>().UseMachineData.Copy(curMachineData);
                     GameGlobal.curPlayerObj.GetComponent<ActorBase>().ChangeModel();
                   
                 }
@@ -2042,9 +2033,7 @@ public static class WebSocketClient
 
                     FPS.PK_FPS_CreateObj_CMD pc = new FPS.PK_FPS_CreateObj_CMD();
                     List<SceneObjectData> otherObjList = new List<SceneObjectData>();
-                    UnityEngine.Vector3 mapPos;
-                    mapPos = new UnityEngine.Vector3();
-                    mapPos = UnityEngine.GameObject.Find("Boss_Pos").transform.position;
+                    UnityEngine.Vector3 mapPos = UnityEngine.GameObject.Find("Boss_Pos").transform.position;
                     SceneObjectData curObj = new SceneObjectData();
                     curObj.data["PrefabName"] = "AI_PVE_Boss_1";
                     curObj.data["Pos_X"] = mapPos.x.ToString();
@@ -2257,7 +2246,7 @@ public static class WebSocketClient
             {
                 continue;
             }
-            GameObject obj = null; ;
+            GameObject obj = null;
             ActorBase Act_Base = null;
             if (v.data.ContainsKey("BaseActorID"))
             {
@@ -2266,7 +2255,7 @@ public static class WebSocketClient
                 if (BaseActorInstanceID == GameGlobal.curPlayerObj.GetComponent<ActorBase>().ActorID)
                 {
                     obj = UnityEngine.GameObject.Instantiate(Resources.Load("HeroSub"), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                    obj.name = (Hero.playerData._id.ToString() + "_Hero_" + v.data["ActorID"]).ToString();
+                    obj.name = Hero.playerData._id.ToString() + "_Hero_" + v.data["ActorID"];
                     obj.GetComponent<SubMove>().IsMove = true;
                     obj.GetComponent<SubMove>().Pos = new UnityEngine.Vector3(float.Parse(v.data["NewPos_X"]), float.Parse(v.data["NewPos_Y"]), float.Parse(v.data["NewPos_Z"]));
 
@@ -2274,7 +2263,7 @@ public static class WebSocketClient
                 else
                 {
                     obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                    obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                    obj.name = "Obj_" + v.data["ActorID"];
                 }
                 Act_Base = obj.GetComponent<ActorBase>();
                 Act_Base.BaseActorID = int.Parse(v.data["BaseActorID"]);
@@ -2333,7 +2322,7 @@ public static class WebSocketClient
                     case "Skill_Hudun":
 
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(GameGlobal.GameSkillPath + v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         if (GameGlobal.Map_PVP_1 != null)
                         {
@@ -2342,9 +2331,8 @@ public static class WebSocketClient
                         break;
                     case "Skill_Speed":
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(GameGlobal.GameSkillPath + v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
-                        Battle_PVP_1 curBattle_PVP_1 = GameObject.FindObjectOfType<Battle_PVP_1>();
                         if (GameGlobal.Map_PVP_1 != null)
                         {
                             GameGlobal.Map_PVP_1.Item[1] = obj;
@@ -2353,7 +2341,7 @@ public static class WebSocketClient
                         break;
                     case "Map_TriggerBall":
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         if (GameGlobal.Map_PVP_2 != null)
                         {
@@ -2362,7 +2350,7 @@ public static class WebSocketClient
                         break;
                     case "Skill_NoReduction":
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         if (GameGlobal.Map_PVP_3 != null)
                         {
@@ -2371,7 +2359,7 @@ public static class WebSocketClient
                         break;
                     case "Map_Item":
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         if (GameGlobal.Map_PVP_2 != null)
                         {
@@ -2380,7 +2368,7 @@ public static class WebSocketClient
                         break;
                     case "Skill_ImmuneSkill":
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         if (GameGlobal.Map_PVP_3 != null)
                         {
@@ -2390,21 +2378,21 @@ public static class WebSocketClient
                     case "Effect_boss_yunshitianjiang":
                         UnityEngine.Vector3 pos7 = new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"]));
                         obj = GameGlobal.PoolList[v.data["PrefabName"]].FastInstantiate(pos7, UnityEngine.Quaternion.identity, GameGlobal.ItemPool.transform);
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         obj.GetComponent<BossItem_1>().Recovery();
                         Act_Base = obj.GetComponent<ActorBase>();
                         break;
                     case "Effect_boss_jingtaohailang":
                         UnityEngine.Vector3 pos5 = new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"]));
                         obj = GameGlobal.PoolList[v.data["PrefabName"]].FastInstantiate(pos5, UnityEngine.Quaternion.identity, GameGlobal.ItemPool.transform);
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         obj.GetComponent<BossItem_2>().Recovery();
                         Act_Base = obj.GetComponent<ActorBase>();
                         break;
                     case "Skill_Dici":
                         UnityEngine.Vector3 pos6 = new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"]));
                         obj = GameGlobal.PoolList[v.data["PrefabName"]].FastInstantiate(pos6, UnityEngine.Quaternion.identity, GameGlobal.ItemPool.transform);
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         obj.GetComponent<BossItem_3>().Recovery();
                         Act_Base = obj.GetComponent<ActorBase>();
                         break;
@@ -2424,7 +2412,7 @@ public static class WebSocketClient
 
                     default:
                         obj = UnityEngine.GameObject.Instantiate(Resources.Load(v.data["PrefabName"]), new UnityEngine.Vector3(float.Parse(v.data["Pos_X"]), float.Parse(v.data["Pos_Y"]), float.Parse(v.data["Pos_Z"])), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-                        obj.name = ("Obj_" + v.data["ActorID"]).ToString();
+                        obj.name = "Obj_" + v.data["ActorID"];
                         Act_Base = obj.GetComponent<ActorBase>();
                         break;
                 }
@@ -2472,18 +2460,18 @@ public static class WebSocketClient
                         GameGlobal.UI_BattleObj.GetComponent<UI_Battle>().TeamList.Add(Act_Base.Team, UI_PlayerItemGo.GetComponent<UI_PlayerItem>());
                         GameGlobal.UI_BattleObj.GetComponent<UI_Battle>().UpdateTeamNumList(Act_Base.Team);
 
-                        Act_Base.GetComponent<ActorBase>().curUI_PlayerItem = UI_PlayerItemGo.GetComponent<UI_PlayerItem>();
+                        Act_Base.curUI_PlayerItem = UI_PlayerItemGo.GetComponent<UI_PlayerItem>();
                     }
 
 
                     GameGlobal.TeamList[Act_Base.Team].Add(Act_Base.gameObject);
                     Act_Base.MachineDefID = GameGlobal.TeamMachine[Act_Base.Team];
-                    MachineData curData31 = new MachineData();
-                    curData31.Level = 1;
-                    curData31.name = MachineParser.MachineDefInfos[GameGlobal.TeamMachine[Act_Base.Team]].Name;
-                    curData31._id = GameGlobal.TeamMachine[Act_Base.Team];
-                    curData31.MachineDefID = GameGlobal.TeamMachine[Act_Base.Team];
-                    Act_Base.UseMachineData.Copy(curData31);
+                    MachineData curMachineData = new MachineData();
+                    curMachineData.Level = 1;
+                    curMachineData.name = MachineParser.MachineDefInfos[GameGlobal.TeamMachine[Act_Base.Team]].Name;
+                    curMachineData._id = GameGlobal.TeamMachine[Act_Base.Team];
+                    curMachineData.MachineDefID = GameGlobal.TeamMachine[Act_Base.Team];
+                    Act_Base.UseMachineData.Copy(curMachineData);
                     Act_Base.ChangeModel();
                     
                 }
@@ -2515,16 +2503,14 @@ public static class WebSocketClient
             {
                 continue;
             }
-            UnityEngine.GameObject tmp = GameGlobal.OtherPlayerList[md.ActorID];
-            Lerp l = tmp.GetComponent<Lerp>();
+            Lerp l = GameGlobal.OtherPlayerList[md.ActorID].GetComponent<Lerp>();
             if (l == null)
             {
                 continue;
             }
             UnityEngine.Vector3 pos = new UnityEngine.Vector3(md.Pos_X, md.Pos_Y, md.Pos_Z);
             UnityEngine.Quaternion q = new UnityEngine.Quaternion(md.Rot_X, md.Rot_Y, md.Rot_Z, md.Rot_W);
-            float tmp1 = UnityEngine.Vector3.Distance(pos, l.newPos);
-            l.IsTeleport = tmp1 > 2;
+            l.IsTeleport = UnityEngine.Vector3.Distance(pos, l.newPos) > 2;
             l.IsMove = md.IsMove;
             l.transform.rotation = q;
             l.newPos = pos;
