@@ -94,16 +94,16 @@ public class ActorBase : MonoBehaviour
 	    }
         for (int i = 0; i < UseMachineData.EquipBag.items.Length; i++)
         {
-            ItemData data = UseMachineData.EquipBag.items[i];
-            if (data==null)
+            ItemData itemData = UseMachineData.EquipBag.items[i];
+            if (itemData==null)
             {
                 continue;
             }
-            if (!ItemParser.ItemDefInfos.ContainsKey(data.DefId))
+            if (!ItemParser.ItemDefInfos.ContainsKey(itemData.DefId))
         	{
         		continue;
         	}
-            ItemDef def = ItemParser.ItemDefInfos[data.DefId];
+            ItemDef def = ItemParser.ItemDefInfos[itemData.DefId];
             string Bind_Path = string.Empty;
             switch (def.equipPos)
             {
@@ -123,11 +123,11 @@ public class ActorBase : MonoBehaviour
                     Bind_Path = "RightSlot";
                     break;
             }
-            GameObject zhaungbei = Helper.FindChild(gameObject, Bind_Path);
-            if (zhaungbei != null)
+            GameObject slot = Helper.FindChild(gameObject, Bind_Path);
+            if (slot != null)
             {
                 GameObject Item = (GameObject)Instantiate(Resources.Load(def.PrefabName));
-                Helper.Bind(zhaungbei.transform, Item, false);
+                Helper.Bind(slot.transform, Item, false);
                 ItemList.Add(Item);
                 Item.SetActive(true);
             }
@@ -188,9 +188,9 @@ public class ActorBase : MonoBehaviour
         if (PlayerName != string.Empty && MachineDefID != 0 && BaseActorID == 0 &&
             curUI_PlayerItem == null && GameGlobal.SceneName!= "MiteVia_OnLinePVP_Team")
         {
-            GameObject test = (GameObject)Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_PlayerItem")) as GameObject;
-            Helper.Bind(GameGlobal.UI_BattleObj.PlayerGrid.transform, test, false);
-            curUI_PlayerItem = test.GetComponent<UI_PlayerItem>();
+            GameObject playerItemObj = (GameObject)Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_PlayerItem"));
+            Helper.Bind(GameGlobal.UI_BattleObj.PlayerGrid.transform, playerItemObj, false);
+            curUI_PlayerItem = playerItemObj.GetComponent<UI_PlayerItem>();
             curUI_PlayerItem.curActorBase = this;
             curUI_PlayerItem.UpdateInfo();
         }
@@ -223,9 +223,9 @@ public class ActorBase : MonoBehaviour
     }
     void TestChangeModel()
     {
-        int t = GetChangeLevel();
+        int changeLevel = GetChangeLevel();
         
-        if (t == curChangeLevel)
+        if (changeLevel == curChangeLevel)
         {
             return;
         }
@@ -233,7 +233,7 @@ public class ActorBase : MonoBehaviour
         Common.Helper.DestroyChildren(BindObj);
         BodyObj = null;
         ChangeModel();
-        curChangeLevel = t;
+        curChangeLevel = changeLevel;
 
         if (ani!=null)
         {
@@ -261,8 +261,8 @@ public class ActorBase : MonoBehaviour
             return;
         }
 
-        MachineDef obj = MachineParser.MachineDefInfos[MachineDefID];
-        GameObject Core = Instantiate(Resources.Load(obj.PrefabName), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        MachineDef def = MachineParser.MachineDefInfos[MachineDefID];
+        GameObject Core = Instantiate(Resources.Load(def.PrefabName), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         Helper.Bind(BindObj.transform, Core, false);
         BodyObj = Core;
         BodyObj.transform.localPosition = new Vector3(0, 0.02f, 0);
@@ -271,8 +271,7 @@ public class ActorBase : MonoBehaviour
 
     public int GetChangeLevel()
     {
-        int result = 1;
-        return result;
+        return 1;
     }
 
     public void UpdateSubList()
@@ -378,7 +377,7 @@ public class ActorBase : MonoBehaviour
 
         if (BodySize <= 100)
         {
-            speedProportion += (BodySize) / 5;
+            speedProportion += BodySize / 5;
         }
         else if (BodySize <= 500)
         {
@@ -398,12 +397,11 @@ public class ActorBase : MonoBehaviour
 
     public float GetSpeed()
     {
-        float newSpeed = 0;
         float speedProportion = 0;
 
         if (BodySize <= 100)
         {
-            speedProportion += (BodySize) / 5;
+            speedProportion += BodySize / 5;
         }
         else if (BodySize <= 500)
         {
@@ -418,8 +416,7 @@ public class ActorBase : MonoBehaviour
 
         speedProportion /= 100;
         float speed = 5 - 5 * speedProportion;
-        newSpeed = Mathf.Max(speed, 2.5f);
-        return newSpeed;
+        return Mathf.Max(speed, 2.5f);
     }
 
     public int GetTimeMinusSize()
@@ -430,8 +427,7 @@ public class ActorBase : MonoBehaviour
             return 0;
         }
         int InterValue = 1 + (BodySize - 200) / 100;
-        int timeMinus = (int)(BodySize * Mathf.Min(0.1f,0.005f* InterValue));
-        return timeMinus; 
+        return (int)(BodySize * Mathf.Min(0.1f,0.005f* InterValue));
     }
     private void OnFastInstantiate()
     {

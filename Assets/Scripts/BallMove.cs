@@ -81,11 +81,9 @@ public class BallMove : MonoBehaviour
         // unless the scene changed mid-life.
         if (!PVEIsMove)
         {
-            float dis2 = 0;
             // At 60 fps, 7*deltaTime covers about 12% of the remaining distance per frame, so the
             // ball eases in rather than snapping.
             this.transform.position = Vector3.Lerp(this.transform.position, Pos, 7 * Time.deltaTime);
-            dis2 = Vector3.Distance(this.transform.position, Pos);
         }
     }
     /// <summary>

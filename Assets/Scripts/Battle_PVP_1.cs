@@ -122,7 +122,7 @@ public class Battle_PVP_1 : MonoBehaviour
     {
         PK_FPS_CreateObj_CMD cmd = new PK_FPS_CreateObj_CMD();
         List<SceneObjectData> list = new List<SceneObjectData>();
-        Vector3 vec = Vector3.zero;
+        Vector3 groundPoint = Vector3.zero;
         List<Vector3> NoSameVec = new List<Vector3>();
         // Needs LeftTop_Pos, RightBottom_Pos and Top_Pos in the scene; a missing one throws here.
         GameObject LeftTop = GameObject.Find("LeftTop_Pos");
@@ -134,19 +134,19 @@ public class Battle_PVP_1 : MonoBehaviour
         {
             float x = Random.Range(LeftTop.transform.position.x, RightBottom.transform.position.x);
             float z = Random.Range(LeftTop.transform.position.z, RightBottom.transform.position.z);
-            Vector3 vec2 = new Vector3(x, Top.transform.position.y, z);
+            Vector3 rayOrigin = new Vector3(x, Top.transform.position.y, z);
             for (int i = 0; i < NoSameVec.Count; i++)
             {
 
                 // A spot within 4 units of an earlier point is rerolled.
-                if (Vector3.Distance(vec2, NoSameVec[i]) < 4)
+                if (Vector3.Distance(rayOrigin, NoSameVec[i]) < 4)
                 {
                     while (true)
                     {
                         x = Random.Range(LeftTop.transform.position.x, RightBottom.transform.position.x);
                         z = Random.Range(LeftTop.transform.position.z, RightBottom.transform.position.z);
-                        vec2 = new Vector3(x, Top.transform.position.y, z);
-                        if (Vector3.Distance(vec2, NoSameVec[i]) > 4)
+                        rayOrigin = new Vector3(x, Top.transform.position.y, z);
+                        if (Vector3.Distance(rayOrigin, NoSameVec[i]) > 4)
                         {
                             break;
                         }
@@ -158,12 +158,12 @@ public class Battle_PVP_1 : MonoBehaviour
             RaycastHit hit = new RaycastHit();
             // The ray starts at Top_Pos height and drops at most 100 units; misses are discarded
             // and the loop tries again.
-            if (Physics.Raycast(vec2, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
+            if (Physics.Raycast(rayOrigin, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
             {
-                vec.y = hit.point.y;
-                vec.x = x;
-                vec.z = z;
-                NoSameVec.Add(vec);
+                groundPoint.y = hit.point.y;
+                groundPoint.x = x;
+                groundPoint.z = z;
+                NoSameVec.Add(groundPoint);
             }
             if (NoSameVec.Count == 10)
             {
@@ -176,7 +176,6 @@ public class Battle_PVP_1 : MonoBehaviour
             objdata.data["PrefabName"] = "Effect_boss_yunshitianjiang";
             objdata.data["Pos_X"] = NoSameVec[i].x.ToString();
             objdata.data["Pos_Y"] = NoSameVec[i].y.ToString();
-            objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["BodySize"] = 3000.ToString();
             list.Add(objdata);

@@ -66,7 +66,7 @@ public class Battle_PVP_3 : MonoBehaviour
             }
             if (UpdateSkillTime > UpdateSkillTimeMax)
             {
-                Skill_Meteorite();
+                Skill_Dici();
                 UpdateSkillTime = 0;
             }
         }
@@ -112,12 +112,12 @@ public class Battle_PVP_3 : MonoBehaviour
     /// <summary>
     /// 刷新地刺
     /// </summary>
-    void Skill_Meteorite()
+    void Skill_Dici()
     {
-        // Despite the name, this spawns Skill_Dici, two per wave.
+        // Spawns Skill_Dici, two per wave.
         PK_FPS_CreateObj_CMD cmd = new PK_FPS_CreateObj_CMD();
         List<SceneObjectData> list = new List<SceneObjectData>();
-        Vector3 vec = Vector3.zero;
+        Vector3 groundPoint = Vector3.zero;
         List<Vector3> NoSameVec = new List<Vector3>();
         GameObject LeftTop = GameObject.Find("LeftTop_Pos");
         GameObject RightBottom = GameObject.Find("RightBottom_Pos");
@@ -128,19 +128,19 @@ public class Battle_PVP_3 : MonoBehaviour
         {
             float x = Random.Range(LeftTop.transform.position.x, RightBottom.transform.position.x);
             float z = Random.Range(LeftTop.transform.position.z, RightBottom.transform.position.z);
-            Vector3 vec2 = new Vector3(x, Top.transform.position.y, z);
+            Vector3 rayOrigin = new Vector3(x, Top.transform.position.y, z);
             for (int i = 0; i < NoSameVec.Count; i++)
             {
 
                 // A spot within 4 units of an earlier point is rerolled.
-                if (Vector3.Distance(vec2, NoSameVec[i]) < 4)
+                if (Vector3.Distance(rayOrigin, NoSameVec[i]) < 4)
                 {
                     while (true)
                     {
                         x = Random.Range(LeftTop.transform.position.x, RightBottom.transform.position.x);
                         z = Random.Range(LeftTop.transform.position.z, RightBottom.transform.position.z);
-                        vec2 = new Vector3(x, Top.transform.position.y, z);
-                        if (Vector3.Distance(vec2, NoSameVec[i]) > 4)
+                        rayOrigin = new Vector3(x, Top.transform.position.y, z);
+                        if (Vector3.Distance(rayOrigin, NoSameVec[i]) > 4)
                         {
                             break;
                         }
@@ -150,12 +150,12 @@ public class Battle_PVP_3 : MonoBehaviour
                 }
             }
             RaycastHit hit = new RaycastHit();
-            if (Physics.Raycast(vec2, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
+            if (Physics.Raycast(rayOrigin, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
             {
-                vec.y = hit.point.y;
-                vec.x = x;
-                vec.z = z;
-                NoSameVec.Add(vec);
+                groundPoint.y = hit.point.y;
+                groundPoint.x = x;
+                groundPoint.z = z;
+                NoSameVec.Add(groundPoint);
             }
             // With only 2 points the 4-unit spacing check compares against a single earlier point.
             if (NoSameVec.Count == 2)
@@ -169,7 +169,6 @@ public class Battle_PVP_3 : MonoBehaviour
             objdata.data["PrefabName"] = "Skill_Dici";
             objdata.data["Pos_X"] = NoSameVec[i].x.ToString();
             objdata.data["Pos_Y"] = NoSameVec[i].y.ToString();
-            objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["Pos_Z"] = NoSameVec[i].z.ToString();
             objdata.data["BodySize"] = 3000.ToString();
             list.Add(objdata);

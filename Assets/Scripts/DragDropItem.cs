@@ -48,7 +48,7 @@ public class DragDropItem : UIDragDropItem
 			// A quick-bar slot holds a grid id into the skill bag, not a skill definition id.
 			int _gridId = MiteVia.Hero.playerData.QuickSkillBag [Index];
 			
-			SkillData skillData = (MiteVia.Hero.playerData.SkillBag as MiteVia.BagData_Skill).items [_gridId];
+			SkillData skillData = MiteVia.Hero.playerData.SkillBag.items [_gridId];
 			
 			//判断是否有该类技能
 			int skillDefId = skillData.DefId;
@@ -60,23 +60,23 @@ public class DragDropItem : UIDragDropItem
 
 			// The current player's machine and its first initial skill are looked up. That skill's
 			// type later decides in PVP whether the machine level goes with the skill.
-			int mengOId = GameGlobal.curPlayerObj.GetComponent<ActorBase> ().MachineDefID;
-			if(!MachineParser.MachineDefInfos.ContainsKey(mengOId)){
+			int machineDefId = GameGlobal.curPlayerObj.GetComponent<ActorBase> ().MachineDefID;
+			if(!MachineParser.MachineDefInfos.ContainsKey(machineDefId)){
 				base.OnDragDropRelease (surface);
 				return;
 			} 
-			int skillId = MachineParser.MachineDefInfos[mengOId].InitSkillID[0];
+			int skillId = MachineParser.MachineDefInfos[machineDefId].InitSkillID[0];
 			if(!SkillParser.SkillDefInfos.ContainsKey(skillId)) 
 			{
 				base.OnDragDropRelease (surface);
 				return;
 			}
-			string SkillType = SkillParser.SkillDefInfos [skillId].SkillType;
+			string machineSkillType = SkillParser.SkillDefInfos [skillId].SkillType;
 			SkillDef skillDef = SkillParser.SkillDefInfos[skillDefId];
 			// This only shows a short message, destroyed after 0.5 s, and does not return. Use is
 			// then blocked by the point check in the target loop.
 			if(MiteVia.Hero.playerData.SkillBag.SkillPoint < skillDef.CostPoint){
-				GameObject _go2 = (GameObject)Instantiate(Resources.Load("Prefab/UI/UI_BuySucceed")) as GameObject;
+				GameObject _go2 = (GameObject)Instantiate(Resources.Load("Prefab/UI/UI_BuySucceed"));
 				_go2.GetComponent<UI_BuySucceed>().CurLabel.text = "技能点不够，无法使用";
 				Destroy(_go2,0.5f);
 			}
@@ -107,7 +107,7 @@ public class DragDropItem : UIDragDropItem
 									Vector3 offset1 = GameGlobal.curPlayerObj.transform.rotation * Vector3.up * 2;
 									//相对位置	
 									Vector3 pos1 = GameGlobal.curPlayerObj.transform.position + offset1;
-									GameObject go1 = (GameObject)(GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
+									GameObject go1 = (GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
 									
 									GameObject bullet1 = Instantiate (go1, pos1, Quaternion.identity) as GameObject;
 									bullet1.GetComponent<ZhadanFly> ().TargetActorID = model.ActorID;
@@ -163,7 +163,7 @@ public class DragDropItem : UIDragDropItem
 									Vector3 offset1 = GameGlobal.curPlayerObj.transform.rotation * Vector3.up * 2;
 									//相对位置	
 									Vector3 pos1 = GameGlobal.curPlayerObj.transform.position + offset1;
-									GameObject go1 = (GameObject)(GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
+									GameObject go1 = (GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
 									
 									GameObject bullet1 = Instantiate (go1, pos1, Quaternion.identity) as GameObject;
 									bullet1.GetComponent<ZhadanFly> ().ActorID = model.ActorID;
@@ -221,19 +221,19 @@ public class DragDropItem : UIDragDropItem
 									Vector3 offset1 = GameGlobal.curPlayerObj.transform.rotation * Vector3.up * 2;
 									//相对位置	
 									Vector3 pos1 = GameGlobal.curPlayerObj.transform.position + offset1;
-									GameObject go1 = (GameObject)(GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
+									GameObject go1 = (GameObject)Resources.Load ("Prefab/Effect/Effect_skill_zhadan");
 									
 									GameObject bullet1 = Instantiate (go1, pos1, Quaternion.identity) as GameObject;
 									// Only when the dragged skill has the same type as the
 									// machine's initial skill does the projectile carry the
 									// machine level as SkillLevel.
-									if (SkillType == skillDef.SkillType) {
-									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									if (machineSkillType == skillDef.SkillType) {
+									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(machineDefId)){
 									        Destroy (bullet1);
 									        base.OnDragDropRelease (surface);
 									        return;
 									    }
-										bullet1.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[mengOId].Level;
+										bullet1.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[machineDefId].Level;
 									}
 									bullet1.GetComponent<ZhadanFly> ().ActorID = model.ActorID;
 									bullet1.GetComponent<ZhadanFly> ().Index = Index;
@@ -255,13 +255,13 @@ public class DragDropItem : UIDragDropItem
 									GameObject go = (GameObject)Resources.Load ("Prefab/Effect/Effect_shuiqiutuowei");
 						
 									GameObject bullet = Instantiate (go, pos, Quaternion.identity) as GameObject;
-									if (SkillType == skillDef.SkillType) {
-									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									if (machineSkillType == skillDef.SkillType) {
+									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(machineDefId)){
 									        Destroy (bullet);
 									        base.OnDragDropRelease (surface);
 									        return;
 									    }
-										bullet.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[mengOId].Level;
+										bullet.GetComponent<ZhadanFly> ().SkillLevel = MiteVia.Hero.playerData.MachineDataList[machineDefId].Level;
 									}
 									bullet.GetComponent<ZhadanFly> ().ActorID = model.ActorID;
 									bullet.GetComponent<ZhadanFly> ().Index = Index;
@@ -278,12 +278,12 @@ public class DragDropItem : UIDragDropItem
 									PK_FPS_Global_CMD cmd = new PK_FPS_Global_CMD ();
 									// SkillLevel is added to the command only in the same matching
 									// case. Otherwise the server gets no level field.
-									if (SkillType == skillDef.SkillType) {
-									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(mengOId)){
+									if (machineSkillType == skillDef.SkillType) {
+									    if (!MiteVia.Hero.playerData.MachineDataList.ContainsKey(machineDefId)){
 									        base.OnDragDropRelease (surface);
 									        return;
 									    }
-							        	cmd.data ["SkillLevel"] = MiteVia.Hero.playerData.MachineDataList[mengOId].Level.ToString ();
+							        	cmd.data ["SkillLevel"] = MiteVia.Hero.playerData.MachineDataList[machineDefId].Level.ToString ();
 									}
 						
 									cmd.data ["Event"] = "UseItem";

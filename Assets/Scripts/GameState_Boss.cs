@@ -137,18 +137,18 @@ public class GameState_Boss : StateMachineBase {
         GetPosTime -= Time.deltaTime;
         if (GetPosTime <= 0)
         {
-            GameObject Top_Pos = GameObject.Find("Boss_Pos");
-            GameObject Top_Pos1 = GameObject.Find("Top_Pos");
+            GameObject Boss_Pos = GameObject.Find("Boss_Pos");
+            GameObject Top_Pos = GameObject.Find("Top_Pos");
             Vector3 CurPos = Vector3.zero;
-            print(Top_Pos.transform.position);
+            print(Boss_Pos.transform.position);
             // Retries until a downward ray from Top_Pos height hits the Ground layer. Random.Range
             // with int arguments returns an int from -10 to 9, so with Boss_Pos at x = 5 the new x
             // is a whole number from -5 to 14.
             while (true)
             {
-                float x = UnityEngine.Random.Range(-10, 10) + Top_Pos.transform.position.x;
-                float z = UnityEngine.Random.Range(-10, 10) + Top_Pos.transform.position.z;
-                Vector3 pos = new Vector3(x, Top_Pos1.transform.position.y, z);
+                float x = UnityEngine.Random.Range(-10, 10) + Boss_Pos.transform.position.x;
+                float z = UnityEngine.Random.Range(-10, 10) + Boss_Pos.transform.position.z;
+                Vector3 pos = new Vector3(x, Top_Pos.transform.position.y, z);
                 RaycastHit hit = new RaycastHit();
                 if (Physics.Raycast(pos, -Vector3.up, out hit, 100, LayerMask.GetMask("Ground")))
                 {
@@ -310,8 +310,8 @@ public class GameState_Boss : StateMachineBase {
             // The list goes out as JSON, compressed, and the byte array is then serialized again
             // with Json.NET, which writes a byte[] as a base64 string. Receivers have to undo
             // these steps in reverse order.
-            string list = JsonConvert.SerializeObject(datas);
-            byte[] buffer = CompressHelper.CompressString(list);
+            string json = JsonConvert.SerializeObject(datas);
+            byte[] buffer = CompressHelper.CompressString(json);
             pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
             WebSocketClient.Send(pk);
         }
@@ -363,7 +363,7 @@ public class GameState_Boss : StateMachineBase {
         GameObject CurEffect = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_Player09_skill")) as GameObject;
         Helper.Bind(GameGlobal.PVEBoss.GetComponent<ActorBase>().EffectPos.transform, CurEffect);
         GameObject Effect = Resources.Load(GameGlobal.GameEffectPath + "Effect_guaiwulaixi_01") as GameObject;
-        GameObject Effect2 = GameObject.Instantiate(Effect);
+        GameObject.Instantiate(Effect);
         PK_FPS_Global_CMD Cmd = new PK_FPS_Global_CMD();
         Cmd.data["Event"] = "BossSkill";
         Cmd.data["Index"] = 4.ToString();
@@ -388,25 +388,25 @@ public class GameState_Boss : StateMachineBase {
         }
         if (saveEffect != null)
         {
-            GameObject ok = Instantiate(Resources.Load(effect)) as GameObject;
-            ok.transform.parent = saveEffect.transform;
-            ok.transform.localPosition = Vector3.zero;
+            GameObject warningEffect = Instantiate(Resources.Load(effect)) as GameObject;
+            warningEffect.transform.parent = saveEffect.transform;
+            warningEffect.transform.localPosition = Vector3.zero;
         }
     }
 
     /// <summary>
-    /// Returns the smallest distance key. An empty dictionary makes listA[0] throw
+    /// Returns the smallest distance key. An empty dictionary makes sorted[0] throw
     /// ArgumentOutOfRangeException.
     /// </summary>
-    private float SortDistance(Dictionary<float, Collider> temp)
+    private float SortDistance(Dictionary<float, Collider> distances)
     {
-        List<KeyValuePair<float, Collider>> listA = new List<KeyValuePair<float, Collider>>(temp);
-        listA.Sort((KeyValuePair<float, Collider> s1, KeyValuePair<float, Collider> s2) =>
+        List<KeyValuePair<float, Collider>> sorted = new List<KeyValuePair<float, Collider>>(distances);
+        sorted.Sort((KeyValuePair<float, Collider> s1, KeyValuePair<float, Collider> s2) =>
         {
             return s1.Key.CompareTo(s2.Key);
         });
 
-        return listA[0].Key;
+        return sorted[0].Key;
     }
     /// <summary>
     /// Always true, so the guard for the Patrol state always passes.
@@ -537,10 +537,10 @@ public class GameState_Boss : StateMachineBase {
                 WebSocketClient.Send(Cmd);
             }
         }
-        PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
-        Cmd2.data["Event"] = "BossSkill";
-        Cmd2.data["Index"] = 1.ToString();
-        WebSocketClient.SendByte(Cmd2);
+        PK_FPS_Global_CMD SkillCmd = new PK_FPS_Global_CMD();
+        SkillCmd.data["Event"] = "BossSkill";
+        SkillCmd.data["Index"] = 1.ToString();
+        WebSocketClient.SendByte(SkillCmd);
     }
 
 
@@ -574,10 +574,10 @@ public class GameState_Boss : StateMachineBase {
                 WebSocketClient.Send(Cmd);
             }
         }
-        PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
-        Cmd2.data["Event"] = "BossSkill";
-        Cmd2.data["Index"] = 0.ToString();
-        WebSocketClient.SendByte(Cmd2);
+        PK_FPS_Global_CMD SkillCmd = new PK_FPS_Global_CMD();
+        SkillCmd.data["Event"] = "BossSkill";
+        SkillCmd.data["Index"] = 0.ToString();
+        WebSocketClient.SendByte(SkillCmd);
 
     }
 
@@ -604,7 +604,7 @@ public class GameState_Boss : StateMachineBase {
         List<SceneObjectData> datas = new List<SceneObjectData>();
         GameObject Top_Pos = GameObject.Find("Top_Pos");
         Vector3 CurPos = Vector3.zero;
-        List<Vector3> List = new List<Vector3>();
+        List<Vector3> PosList = new List<Vector3>();
         while (true)
         {
             float x = UnityEngine.Random.Range(-12, 12) + this.transform.position.x;
@@ -612,16 +612,16 @@ public class GameState_Boss : StateMachineBase {
             Vector3 pos = new Vector3(x, Top_Pos.transform.position.y, z);
             // A candidate closer than 4 units to a spot already chosen is rolled again, and checked
             // against every spot once more, so that hazards spread out.
-            for (int i = 0; i < List.Count; i++)
+            for (int i = 0; i < PosList.Count; i++)
             {
-                if (Vector3.Distance(pos, List[i]) < 4)
+                if (Vector3.Distance(pos, PosList[i]) < 4)
                 {
                     while (true)
                     {
                         x = UnityEngine.Random.Range(-12, 12) + this.transform.position.x;
                         z = UnityEngine.Random.Range(-12, 12) + this.transform.position.z;
                         pos = new Vector3(x, Top_Pos.transform.position.y, z);
-                        if (Vector3.Distance(pos, List[i]) > 4)
+                        if (Vector3.Distance(pos, PosList[i]) > 4)
                         {
                             break;
                         }
@@ -638,33 +638,33 @@ public class GameState_Boss : StateMachineBase {
                 CurPos.y = hit.point.y;
                 CurPos.x = x;
                 CurPos.z = z;
-                List.Add(CurPos);
+                PosList.Add(CurPos);
             }
-            if (List.Count == 5)
+            if (PosList.Count == 5)
             {
                 break;
             }
         }
         // The packet goes out once, after the loop, holding the five entries.
-        for (int i = 0; i < List.Count; i++)
+        for (int i = 0; i < PosList.Count; i++)
         {
             SceneObjectData data = new SceneObjectData();
             data.data["PrefabName"] = "Effect_boss_yunshitianjiang";
-            data.data["Pos_X"] = List[i].x.ToString();
-            data.data["Pos_Y"] = List[i].y.ToString();
-            data.data["Pos_Z"] = List[i].z.ToString();
+            data.data["Pos_X"] = PosList[i].x.ToString();
+            data.data["Pos_Y"] = PosList[i].y.ToString();
+            data.data["Pos_Z"] = PosList[i].z.ToString();
             datas.Add(data);
         }
-        string list = JsonConvert.SerializeObject(datas);
-        byte[] buffer = CompressHelper.CompressString(list);
+        string json = JsonConvert.SerializeObject(datas);
+        byte[] buffer = CompressHelper.CompressString(json);
         pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
         WebSocketClient.Send(pk);
-        PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
-        Cmd2.data["Event"] = "BossSkill";
+        PK_FPS_Global_CMD SkillCmd = new PK_FPS_Global_CMD();
+        SkillCmd.data["Event"] = "BossSkill";
         // BossSkill Index values in this class: 0 after BossSkill_Effect_1, 1 after
         // BossSkill_Effect_2, 2 after Boss_Item_1, 3 after Boss_Item_2, 4 from CurNeedHelp.
-        Cmd2.data["Index"] = 2.ToString();
-        WebSocketClient.SendByte(Cmd2);
+        SkillCmd.data["Index"] = 2.ToString();
+        WebSocketClient.SendByte(SkillCmd);
     }
 
     public void Boss_Item_2()
@@ -689,23 +689,23 @@ public class GameState_Boss : StateMachineBase {
         PK_FPS_CreateObj_CMD pk = new PK_FPS_CreateObj_CMD();
         List<SceneObjectData> datas = new List<SceneObjectData>();
         Vector3 CurPos = Vector3.zero;
-        List<Vector3> List = new List<Vector3>();
+        List<Vector3> PosList = new List<Vector3>();
         GameObject Top_Pos = GameObject.Find("Top_Pos");
         while (true)
         {
             float x = UnityEngine.Random.Range(-12, 12) + this.transform.position.x;
             float z = UnityEngine.Random.Range(-12, 12) + this.transform.position.z;
             Vector3 pos = new Vector3(x, Top_Pos.transform.position.y, z);
-            for (int i = 0; i < List.Count; i++)
+            for (int i = 0; i < PosList.Count; i++)
             {
-                if (Vector3.Distance(pos, List[i]) < 4)
+                if (Vector3.Distance(pos, PosList[i]) < 4)
                 {
                     while (true)
                     {
                         x = UnityEngine.Random.Range(-12, 12) + this.transform.position.x;
                         z = UnityEngine.Random.Range(-12, 12) + this.transform.position.z;
                         pos = new Vector3(x, Top_Pos.transform.position.y, z);
-                        if (Vector3.Distance(pos, List[i]) > 4)
+                        if (Vector3.Distance(pos, PosList[i]) > 4)
                         {
                             break;
                         }
@@ -720,30 +720,30 @@ public class GameState_Boss : StateMachineBase {
                 CurPos.y = hit.point.y;
                 CurPos.x = x;
                 CurPos.z = z;
-                List.Add(CurPos);
+                PosList.Add(CurPos);
             }
-            if (List.Count == 5)
+            if (PosList.Count == 5)
             {
                 break;
             }
         }
-        for (int i = 0; i < List.Count; i++)
+        for (int i = 0; i < PosList.Count; i++)
         {
             SceneObjectData data = new SceneObjectData();
             data.data["PrefabName"] = "Effect_boss_jingtaohailang";
-            data.data["Pos_X"] = List[i].x.ToString();
-            data.data["Pos_Y"] = List[i].y.ToString();
-            data.data["Pos_Z"] = List[i].z.ToString();
+            data.data["Pos_X"] = PosList[i].x.ToString();
+            data.data["Pos_Y"] = PosList[i].y.ToString();
+            data.data["Pos_Z"] = PosList[i].z.ToString();
             datas.Add(data);
         }
-        string list = JsonConvert.SerializeObject(datas);
-        byte[] buffer = CompressHelper.CompressString(list);
+        string json = JsonConvert.SerializeObject(datas);
+        byte[] buffer = CompressHelper.CompressString(json);
         pk.ObjectListStr = JsonConvert.SerializeObject(buffer);
         WebSocketClient.Send(pk);
 
-        PK_FPS_Global_CMD Cmd2 = new PK_FPS_Global_CMD();
-        Cmd2.data["Event"] = "BossSkill";
-        Cmd2.data["Index"] = 3.ToString();
-        WebSocketClient.SendByte(Cmd2);
+        PK_FPS_Global_CMD SkillCmd = new PK_FPS_Global_CMD();
+        SkillCmd.data["Event"] = "BossSkill";
+        SkillCmd.data["Index"] = 3.ToString();
+        WebSocketClient.SendByte(SkillCmd);
     }
 }

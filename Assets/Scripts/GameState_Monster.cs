@@ -132,7 +132,6 @@ public class GameState_Monster : StateMachineBase {
         // info.BodySize current.
         if (!CanMove)
             return;
-        Vector3 dir = transform.position + transform.rotation * Vector3.up * 50;
         // Pitch is cleared every frame so the creature stays upright after LookAt or Slerp calls
         // tilt it.
         transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, transform.eulerAngles.z);
@@ -180,14 +179,14 @@ public class GameState_Monster : StateMachineBase {
 
                     Vector3 v3 = (transform.rotation * Vector3.forward) * 2;
 
-                    Vector3 dv3 = v3 + transform.position;
+                    Vector3 aheadPos = v3 + transform.position;
                     RaycastHit hit;
                     hit = new RaycastHit();
                     // Probes for ground 2 units ahead by casting down from 50 units above that
                     // point, up to 100 units; with no ground there it turns instead of walking
                     // off.
-                    Vector3 dir2 = dv3 + transform.rotation * Vector3.up * 50;
-                    if (Physics.Raycast(dir2, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
+                    Vector3 rayStart = aheadPos + transform.rotation * Vector3.up * 50;
+                    if (Physics.Raycast(rayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
                     {
                         gameObject.GetComponent<ActorBase>().ani.CrossFade("Move");
 
@@ -287,21 +286,21 @@ public class GameState_Monster : StateMachineBase {
 
     public void MonsterSkillWarning(string effect) {
         if (saveEffect != null) {
-            GameObject unit = Instantiate(Resources.Load(effect)) as GameObject;
-            unit.transform.parent = saveEffect.transform;
-            unit.transform.localPosition = Vector3.zero;
+            GameObject warningEffect = Instantiate(Resources.Load(effect)) as GameObject;
+            warningEffect.transform.parent = saveEffect.transform;
+            warningEffect.transform.localPosition = Vector3.zero;
         }
     }
 
     /// <summary>
-    /// Returns the smallest key. The dictionary must not be empty, or indexing list_2[0] throws.
+    /// Returns the smallest key. The dictionary must not be empty, or indexing sorted[0] throws.
     /// </summary>
-    private float SortDistance(Dictionary<float, Collider> temp) {
-        List<KeyValuePair<float, Collider>> list_2 = new List<KeyValuePair<float, Collider>>(temp);
-        list_2.Sort((s1, s2) => {
+    private float SortDistance(Dictionary<float, Collider> distances) {
+        List<KeyValuePair<float, Collider>> sorted = new List<KeyValuePair<float, Collider>>(distances);
+        sorted.Sort((s1, s2) => {
             return s1.Key.CompareTo(s2.Key);
         });
-        return list_2[0].Key;
+        return sorted[0].Key;
     }
 
     private bool PatrolGuard() {
@@ -329,7 +328,7 @@ public class GameState_Monster : StateMachineBase {
         if (!WebSocketClient.IsMaster) {
             return false;
         }
-        int p = -1;
+        int index = -1;
         // Without a target, scan a 15-unit radius for players; with one, only recheck the size
         // rule against it.
         if (info.targetPlayer == null)
@@ -351,16 +350,16 @@ public class GameState_Monster : StateMachineBase {
                             if (GetComponent<ActorBase>().BodySize <
                                    (list[i].GetComponent<ActorBase>().BodySize * 0.8f))
                             {
-                                p = i;
+                                index = i;
                             }
                         }
 
                     }
                 }
-                if (p != -1)
+                if (index != -1)
                 {
                     // Flee direction points from the threat to us, normalised.
-                    info.targetPlayer = list[p].gameObject;
+                    info.targetPlayer = list[index].gameObject;
                     Direction = gameObject.transform.position - info.targetPlayer.transform.position;
                     Direction.Normalize();
                     IsFlee = true;
@@ -403,8 +402,8 @@ public class GameState_Monster : StateMachineBase {
         {
             return false;
         }
-        int TempBodySize = 0;
-        int p = -1;
+        int MaxBodySize = 0;
+        int index = -1;
         if (info.targetPlayer == null)
         {
             Collider[] list = Physics.OverlapSphere(transform.position, 15);
@@ -417,21 +416,21 @@ public class GameState_Monster : StateMachineBase {
                         // Chase picks the largest qualifying player in range: its size times 1.2
                         // must be below ours, so own size 13 chases size 10 (12 < 13) but not size
                         // 11 (13.2).
-                        if (list[i].GetComponent<ActorBase>() != null && list[i].GetComponent<ActorBase>().BodySize * 1.2f < GetComponent<ActorBase>().BodySize && TempBodySize < list[i].GetComponent<ActorBase>().BodySize)
+                        if (list[i].GetComponent<ActorBase>() != null && list[i].GetComponent<ActorBase>().BodySize * 1.2f < GetComponent<ActorBase>().BodySize && MaxBodySize < list[i].GetComponent<ActorBase>().BodySize)
                         {
-                            TempBodySize = list[i].GetComponent<ActorBase>().BodySize;
-                            p = i;
+                            MaxBodySize = list[i].GetComponent<ActorBase>().BodySize;
+                            index = i;
                         }
                     }
                 }
             }
-            if (p == -1)
+            if (index == -1)
             {
                 return false;
             }
             else
             {
-                info.targetPlayer = list[p].gameObject;
+                info.targetPlayer = list[index].gameObject;
                 // Faces the new target at once when it is picked.
                 gameObject.transform.LookAt(info.targetPlayer.transform);
                 IsChase = true;

@@ -243,8 +243,7 @@ public class GameState_PVPAI : StateMachineBase
 
         // Snaps the yaw to a whole degree and clears pitch and roll, so earlier LookAt calls
         // cannot tilt the body.
-        Vector3 tempV3 = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
-        transform.eulerAngles = tempV3;
+        transform.eulerAngles = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
 
         switch (m_eState)
         {
@@ -312,8 +311,8 @@ public class GameState_PVPAI : StateMachineBase
                         // Probes just past the body's front edge, at half the visual scale plus
                         // 0.5, by casting down from 50 units above. Ground hit means the body may
                         // step forward.
-                        Vector3 asd = transform.rotation * Vector3.forward * (curActorBase.BindObj.transform.localScale.x / 2f + 0.5f);
-                        Vector3 nextPosition = transform.position + asd;
+                        Vector3 forwardOffset = transform.rotation * Vector3.forward * (curActorBase.BindObj.transform.localScale.x / 2f + 0.5f);
+                        Vector3 nextPosition = transform.position + forwardOffset;
                         RaycastHit hit = new RaycastHit();
                         Vector3 newPos = nextPosition + (transform.rotation * Vector3.up * 50);
 
@@ -339,19 +338,19 @@ public class GameState_PVPAI : StateMachineBase
                 {
                     // The pellet was deactivated (eaten by someone or removed), so it is dropped
                     // and the search runs again next frame.
-                    if (NGUITools.GetActive(info.Body) == false)
+                    if (!NGUITools.GetActive(info.Body))
                     {
                         info.Body = null;
                         break;
                     }
 
-                    double BallRoad = Vector3.Distance(info.Body.transform.position, transform.position);
+                    double BallDistance = Vector3.Distance(info.Body.transform.position, transform.position);
 
-                    Vector3 MinSize = curActorBase.BindObj.transform.localScale;
+                    Vector3 BodyScale = curActorBase.BindObj.transform.localScale;
                     // The pellet counts as reached once it is within half the body scale minus
                     // 0.2. The scale is rounded to three decimals through a string first. Example:
                     // scale 2.0 gives a reach of 0.8.
-                    if (BallRoad < float.Parse(MinSize.x.ToString("0.000")) / 2f - 0.2)
+                    if (BallDistance < float.Parse(BodyScale.x.ToString("0.000")) / 2f - 0.2)
                     {
                         info.EatBodyList.Add(info.Body);
                         info.Body = null;
@@ -370,8 +369,7 @@ public class GameState_PVPAI : StateMachineBase
                     else
                     {
                         transform.LookAt(info.Body.transform.position);
-                        Vector3 tempV32 = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
-                        transform.eulerAngles = tempV32;
+                        transform.eulerAngles = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
                         Vector3 forward = GetComponent<CharacterController>().transform.TransformDirection(Vector3.forward) * info.MoveSpeed;
                         GetComponent<CharacterController>().Move(forward * Time.deltaTime);
                     }
@@ -393,7 +391,7 @@ public class GameState_PVPAI : StateMachineBase
                 if (info.targetPlayer != null)
                 {
 
-                    if (NGUITools.GetActive(info.targetPlayer) == false)
+                    if (!NGUITools.GetActive(info.targetPlayer))
                     {
                         IsFlee = false;
                         info.targetPlayer = null;
@@ -414,11 +412,6 @@ public class GameState_PVPAI : StateMachineBase
 
                     float dis = Vector3.Distance(transform.position, info.targetPlayer.transform.position);
 
-                    //射线起始点
-                    Vector3 dir = transform.rotation * Vector3.forward * 2;
-                    Vector3 was = transform.position + dir;
-                    Vector3 newPos = was + (transform.rotation * Vector3.up * 50);
-
                     // Faces directly away from the threat on the horizontal plane and moves
                     // forward. Unlike Patrol, it does not check for ground ahead.
                     Direction = gameObject.transform.position - info.targetPlayer.transform.position;
@@ -427,8 +420,7 @@ public class GameState_PVPAI : StateMachineBase
                     Direction = new Vector3(Direction.x, 0, Direction.z);
                     transform.localRotation = Quaternion.FromToRotation(Vector3.forward, Direction);
 
-                    Vector3 tempV32 = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
-                    transform.eulerAngles = tempV32;
+                    transform.eulerAngles = new Vector3(0, Mathf.FloorToInt(transform.eulerAngles.y), 0f);
 
                     Vector3 forward = GetComponent<CharacterController>().transform.TransformDirection(Vector3.forward) * info.MoveSpeed;
                     GetComponent<CharacterController>().Move(forward * Time.deltaTime);
@@ -466,7 +458,7 @@ public class GameState_PVPAI : StateMachineBase
                     {
                         // NGUITools.GetActive on a null target returns false here, so a missing
                         // target also ends the chase.
-                        if (NGUITools.GetActive(info.targetPlayer) == false)
+                        if (!NGUITools.GetActive(info.targetPlayer))
                         {
                             IsChase = false;
                             info.targetPlayer = null;
@@ -494,11 +486,6 @@ public class GameState_PVPAI : StateMachineBase
                             CanEatPlayerTime -= Time.deltaTime;
 
                             float dis = Vector3.Distance(transform.position, info.targetPlayer.transform.position);
-
-                            //射线起始点
-                            Vector3 dir = transform.rotation * Vector3.forward * 2;
-                            Vector3 was = transform.position + dir;
-                            Vector3 newPos = was + (transform.rotation * Vector3.up * 50);
 
                             gameObject.transform.LookAt(info.targetPlayer.transform.position);
 
@@ -606,19 +593,19 @@ public class GameState_PVPAI : StateMachineBase
                         info.Body = null;
                         break;
                     case "Out_Item_3":
-                        FPS.PK_FPS_RemoveObj_CMD cmd_1 = new FPS.PK_FPS_RemoveObj_CMD();
+                        FPS.PK_FPS_RemoveObj_CMD removeCmd = new FPS.PK_FPS_RemoveObj_CMD();
 
                         // Item_1 on this body is reported with the hit, which lets the server
                         // treat the hit differently.
                         if (GetComponent<Item_1>() != null)
                         {
-                            cmd_1.data["Item_1"] = "1";
+                            removeCmd.data["Item_1"] = "1";
                         }
 
-                        cmd_1.ActorID = curActorBase.ActorID;
-                        cmd_1.TargetActorID = ab.ActorID;
+                        removeCmd.ActorID = curActorBase.ActorID;
+                        removeCmd.TargetActorID = ab.ActorID;
 
-                        WebSocketClient.Send(cmd_1);
+                        WebSocketClient.Send(removeCmd);
                         break;
                     case "Item":
                         WebSocketClient.Send(new FPS.PK_FPS_RemoveObj_CMD() { ActorID = curActorBase.ActorID, TargetActorID = ab.ActorID });
@@ -725,10 +712,10 @@ public class GameState_PVPAI : StateMachineBase
                             // Along with the eat, an AddAttackFriend event is sent for the eaten
                             // actor.
                             WebSocketClient.Send(new FPS.PK_FPS_EatOtherPlayer_CMD() { ActorID = curActorBase.ActorID, TargetActorID = ab.ActorID });
-                            FPS.PK_FPS_Global_CMD cmd_2 = new FPS.PK_FPS_Global_CMD();
-                            cmd_2.data["Event"] = "AddAttackFriend";
-                            cmd_2.data["TargetActorID"] = ab.ActorID.ToString();
-                            WebSocketClient.Send(cmd_2);
+                            FPS.PK_FPS_Global_CMD attackFriendCmd = new FPS.PK_FPS_Global_CMD();
+                            attackFriendCmd.data["Event"] = "AddAttackFriend";
+                            attackFriendCmd.data["TargetActorID"] = ab.ActorID.ToString();
+                            WebSocketClient.Send(attackFriendCmd);
                         }
                         break;
                     case "Ball":
@@ -750,17 +737,17 @@ public class GameState_PVPAI : StateMachineBase
                             GameGlobal.PlayClipAtPoint(clip, 1);
                         }
 
-                        FPS.PK_FPS_RemoveObj_CMD cmd_1 = new FPS.PK_FPS_RemoveObj_CMD();
+                        FPS.PK_FPS_RemoveObj_CMD removeCmd = new FPS.PK_FPS_RemoveObj_CMD();
 
                         if (GetComponent<Item_1>() != null)
                         {
-                            cmd_1.data["Item_1"] = "1";
+                            removeCmd.data["Item_1"] = "1";
                         }
 
-                        cmd_1.ActorID = curActorBase.ActorID;
-                        cmd_1.TargetActorID = ab.ActorID;
+                        removeCmd.ActorID = curActorBase.ActorID;
+                        removeCmd.TargetActorID = ab.ActorID;
 
-                        WebSocketClient.Send(cmd_1);
+                        WebSocketClient.Send(removeCmd);
 
                         break;
                     case "Item":
@@ -823,17 +810,17 @@ public class GameState_PVPAI : StateMachineBase
                         info.Body = null;
                         break;
                     case "Out_Item_3":
-                        FPS.PK_FPS_RemoveObj_CMD cmd_1 = new FPS.PK_FPS_RemoveObj_CMD();
+                        FPS.PK_FPS_RemoveObj_CMD removeCmd = new FPS.PK_FPS_RemoveObj_CMD();
 
                         if (GetComponent<Item_1>() != null)
                         {
-                            cmd_1.data["Item_1"] = "1";
+                            removeCmd.data["Item_1"] = "1";
                         }
 
-                        cmd_1.ActorID = curActorBase.ActorID;
-                        cmd_1.TargetActorID = ab.ActorID;
+                        removeCmd.ActorID = curActorBase.ActorID;
+                        removeCmd.TargetActorID = ab.ActorID;
 
-                        WebSocketClient.Send(cmd_1);
+                        WebSocketClient.Send(removeCmd);
                         break;
                     case "Item":
                         WebSocketClient.Send(new FPS.PK_FPS_RemoveObj_CMD() { ActorID = curActorBase.ActorID, TargetActorID = ab.ActorID });
@@ -960,20 +947,20 @@ public class GameState_PVPAI : StateMachineBase
     }
 
     /// <summary>
-    /// Returns the smallest distance key. An empty dictionary throws, because lst[0] does not
+    /// Returns the smallest distance key. An empty dictionary throws, because sorted[0] does not
     /// exist.
     /// </summary>
-    float SortDistance(Dictionary<float, Collider> temp)
+    float SortDistance(Dictionary<float, Collider> distances)
     {
-        List<KeyValuePair<float, Collider>> lst =
-            new List<KeyValuePair<float, Collider>>(temp);
-        lst.Sort(delegate(KeyValuePair<float, Collider> s1, KeyValuePair<float, Collider> s2)
+        List<KeyValuePair<float, Collider>> sorted =
+            new List<KeyValuePair<float, Collider>>(distances);
+        sorted.Sort(delegate(KeyValuePair<float, Collider> s1, KeyValuePair<float, Collider> s2)
         {
             return s1.Key.CompareTo(s2.Key);
         }
         );
 
-        return lst[0].Key;
+        return sorted[0].Key;
     }
 
     #region 状态切换守护函数
@@ -1111,7 +1098,7 @@ public class GameState_PVPAI : StateMachineBase
         {
             GuardTime = 0.15f;
 
-            int num = 0;
+            int MaxBodySize = 0;
             int Index = -1;
 
             if (info.targetPlayer == null)
@@ -1139,10 +1126,10 @@ public class GameState_PVPAI : StateMachineBase
 
                                 // The player last given up on is skipped. Each better candidate
                                 // also resets the 30-second chase budget.
-                                if (cols[i].GetComponent<ActorBase>().BodySize > num && info.EattargetPlayer != cols[i].gameObject)
+                                if (cols[i].GetComponent<ActorBase>().BodySize > MaxBodySize && info.EattargetPlayer != cols[i].gameObject)
                                 {
                                     CanEatPlayerTime = 30;
-                                    num = cols[i].GetComponent<ActorBase>().BodySize;
+                                    MaxBodySize = cols[i].GetComponent<ActorBase>().BodySize;
                                     Index = i;
                                 }
 
@@ -1246,10 +1233,10 @@ public class GameState_PVPAI : StateMachineBase
 
                             //射线起始点
                             Vector3 dir = GameGlobal.curPlayerObj.transform.rotation * Vector3.up * 2;
-                            Vector3 was = transform.position + dir;
+                            Vector3 spawnPos = transform.position + dir;
 
                             GameObject Prefab = (GameObject)Resources.Load("Prefab/Effect/Effect_skill_zhadan");
-                            GameObject Effect = (GameObject)Instantiate(Prefab, was, Quaternion.identity);
+                            GameObject Effect = (GameObject)Instantiate(Prefab, spawnPos, Quaternion.identity);
 
                             Effect.GetComponent<ZhadanFly>().TargetActorID = ab.ActorID;
                             Effect.GetComponent<ZhadanFly>().Index = 1;
@@ -1318,10 +1305,10 @@ public class GameState_PVPAI : StateMachineBase
 
                             //射线起始点
                             Vector3 dir = transform.rotation * Vector3.up * 2;
-                            Vector3 was = transform.position + dir;
+                            Vector3 spawnPos = transform.position + dir;
 
                             GameObject Prefab = (GameObject)Resources.Load("Prefab/Effect/Effect_shuiqiutuowei");
-                            GameObject Effect = (GameObject)Instantiate(Prefab, was, Quaternion.identity);
+                            GameObject Effect = (GameObject)Instantiate(Prefab, spawnPos, Quaternion.identity);
                             Effect.GetComponent<ZhadanFly>().TargetActorID = ab.ActorID;
                             Effect.GetComponent<ZhadanFly>().Index = 1;
                             Effect.GetComponent<ZhadanFly>().target = info.targetPlayer;
@@ -1366,9 +1353,9 @@ public class GameState_PVPAI : StateMachineBase
                         {
                             //射线起始点
                             Vector3 dir = transform.rotation * Vector3.back * 2;
-                            Vector3 was = transform.position + dir;
-                            float HPosY = was.y;
-                            Vector3 newPos = was + (transform.rotation * Vector3.up * 50);
+                            Vector3 spawnPos = transform.position + dir;
+                            float HPosY = spawnPos.y;
+                            Vector3 newPos = spawnPos + (transform.rotation * Vector3.up * 50);
                             RaycastHit hit = new RaycastHit();
 
                             if (Physics.Raycast(newPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
@@ -1378,9 +1365,9 @@ public class GameState_PVPAI : StateMachineBase
                             else
                             {
                                 dir = transform.rotation * Vector3.forward * 2;
-                                was = transform.position + dir;
-                                HPosY = was.y;
-                                newPos = was + (transform.rotation * Vector3.up * 50);
+                                spawnPos = transform.position + dir;
+                                HPosY = spawnPos.y;
+                                newPos = spawnPos + (transform.rotation * Vector3.up * 50);
                                 if (Physics.Raycast(newPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground")))
                                 {
                                     HPosY = hit.point.y;
@@ -1392,9 +1379,9 @@ public class GameState_PVPAI : StateMachineBase
                             UseItemCMD.data["ActorID"] = GetComponent<ActorBase>().ActorID.ToString();
                             UseItemCMD.data["TargetActorID"] = GetComponent<ActorBase>().ActorID.ToString();
                             UseItemCMD.data["ItemIndex"] = 0.ToString();
-                            UseItemCMD.data["Pos_X"] = was.x.ToString();
+                            UseItemCMD.data["Pos_X"] = spawnPos.x.ToString();
                             UseItemCMD.data["Pos_Y"] = HPosY.ToString();
-                            UseItemCMD.data["Pos_Z"] = was.z.ToString();
+                            UseItemCMD.data["Pos_Z"] = spawnPos.z.ToString();
                             WebSocketClient.Send(UseItemCMD);
 
                             info.ItemNum -= 1;

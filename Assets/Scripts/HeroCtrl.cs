@@ -48,16 +48,15 @@ public class HeroCtrl : MonoBehaviour {
 	{
 		switch (GameGlobal.SceneName) {
 		case "MiteVia_OnLinePVP_Team":
-			ActorBase curActorBase3 = gameObject.GetComponent<ActorBase>();
 			break;
 		default:
-			ActorBase curActorBase2 = gameObject.GetComponent<ActorBase>();
-			curActorBase2.MachineDefID = Hero.playerData.UseMachineDefID;
-			curActorBase2.ChangeModel();
+			ActorBase curActorBase = gameObject.GetComponent<ActorBase>();
+			curActorBase.MachineDefID = Hero.playerData.UseMachineDefID;
+			curActorBase.ChangeModel();
 			// UseMachineDefID is used as an index into MachineDataList, so it must lie within that
 			// list's range.
-			curActorBase2.UseMachineData = Hero.playerData.MachineDataList [Hero.playerData.UseMachineDefID];
-			curActorBase2.UpdateEquipItem();
+			curActorBase.UseMachineData = Hero.playerData.MachineDataList [Hero.playerData.UseMachineDefID];
+			curActorBase.UpdateEquipItem();
 			break;
 		}
 
@@ -82,7 +81,7 @@ public class HeroCtrl : MonoBehaviour {
 		if (gameObject.GetComponent<Item_12>()==null) {
 			gameObject.AddComponent<Item_12>();
 		}
-		MonoBehaviour.Destroy(gameObject.GetComponent<Item_12>(), (float)3);
+		MonoBehaviour.Destroy(gameObject.GetComponent<Item_12>(), 3f);
 	}
 	//保存体积 防止外挂
 	public void SaveBodySize()
@@ -105,11 +104,11 @@ public class HeroCtrl : MonoBehaviour {
 		int bs1= BodySizeList[BodySizeList.Count-1];
 		int bs2= BodySizeList[BodySizeList.Count-2];
 		if (bs1 - bs2 <= 10) {
-			int m = gameObject.GetComponent<ActorBase>().GetTimeMinusSize();
+			int minusSize = gameObject.GetComponent<ActorBase>().GetTimeMinusSize();
 			// A zero amount sends nothing, which avoids a pointless network update.
-			if (m != 0) {
-				BodySizeList [BodySizeList.Count - 1] -= m; 
-				gameObject.GetComponent<ActorBase>().BodySize-=m;
+			if (minusSize != 0) {
+				BodySizeList [BodySizeList.Count - 1] -= minusSize; 
+				gameObject.GetComponent<ActorBase>().BodySize-=minusSize;
 				gameObject.GetComponent<ActorBase>().UpdateSubList();
 				gameObject.GetComponent<ActorBase>().UpdateSpeed();
 				if(gameObject.GetComponent<ActorBase>().curUI_PlayerItem!=null)
@@ -255,13 +254,13 @@ public class HeroCtrl : MonoBehaviour {
 				}
 				gameObject.AddComponent<Item_2>();
 				
-				PK_FPS_Global_CMD cmd1 = new PK_FPS_Global_CMD();
-				cmd1.data["Event"] = "TeamSkill";
-				cmd1.data["SkillIndex"] = "2";
-				cmd1.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				PK_FPS_Global_CMD speedCmd = new PK_FPS_Global_CMD();
+				speedCmd.data["Event"] = "TeamSkill";
+				speedCmd.data["SkillIndex"] = "2";
+				speedCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
 				// The skill notice goes out through SendByte, while the pickup removal goes
 				// through Send.
-				WebSocketClient.SendByte(cmd1);
+				WebSocketClient.SendByte(speedCmd);
 				
 				//通知删除
 				WebSocketClient.Send(
@@ -276,11 +275,11 @@ public class HeroCtrl : MonoBehaviour {
 				}
 				gameObject.AddComponent<Item_1>();
 				
-				PK_FPS_Global_CMD cmd2 = new PK_FPS_Global_CMD();
-				cmd2.data["Event"] = "TeamSkill";
-				cmd2.data["SkillIndex"] = "1";
-				cmd2.data["TargetActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.SendByte(cmd2);
+				PK_FPS_Global_CMD hudunCmd = new PK_FPS_Global_CMD();
+				hudunCmd.data["Event"] = "TeamSkill";
+				hudunCmd.data["SkillIndex"] = "1";
+				hudunCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.SendByte(hudunCmd);
 				
 				//通知删除
 				WebSocketClient.Send(
@@ -299,12 +298,12 @@ public class HeroCtrl : MonoBehaviour {
 				if(gameObject.GetComponent<ActorBase>().curUI_PlayerItem!=null)
 					gameObject.GetComponent<ActorBase>().curUI_PlayerItem.UpdateInfo ();
 				//同步给其他玩家
-				PK_FPS_Global_CMD cmd3 = new PK_FPS_Global_CMD();
-				cmd3.data["Event"] = "UpdateDateInfo";
-				cmd3.data["Relive"]="1";
-				cmd3.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
-				cmd3.data["BodySize"] = nsize.ToString();
-				WebSocketClient.Send(cmd3);
+				PK_FPS_Global_CMD sizeCmd = new PK_FPS_Global_CMD();
+				sizeCmd.data["Event"] = "UpdateDateInfo";
+				sizeCmd.data["Relive"]="1";
+				sizeCmd.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
+				sizeCmd.data["BodySize"] = nsize.ToString();
+				WebSocketClient.Send(sizeCmd);
 				WebSocketClient.Send (
 					new PK_FPS_RemoveObj_CMD {
 						TargetActorID = otherActorBase.ActorID
@@ -313,12 +312,12 @@ public class HeroCtrl : MonoBehaviour {
 				break;
 				//Map_Item
 			case "Map_Item":
-				PK_FPS_Global_CMD cmd4 = new PK_FPS_Global_CMD();
-				cmd4.data["Event"] = "ClearSkillNum";
+				PK_FPS_Global_CMD clearSkillCmd = new PK_FPS_Global_CMD();
+				clearSkillCmd.data["Event"] = "ClearSkillNum";
 				// Sends a fixed SkillPoint value of 5 along with the event.
-				cmd4.data["SkillPoint"] =(5).ToString();
-				cmd4.data["ActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.Send(cmd4);
+				clearSkillCmd.data["SkillPoint"] =5.ToString();
+				clearSkillCmd.data["ActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.Send(clearSkillCmd);
 				//通知删除
 				WebSocketClient.Send(
 					new PK_FPS_RemoveObj_CMD{
@@ -338,11 +337,11 @@ public class HeroCtrl : MonoBehaviour {
 				break;
 			case "Skill_ImmuneSkill":
 				gameObject.AddComponent<Item_ImmuneSkill>();
-				PK_FPS_Global_CMD cmd5 = new PK_FPS_Global_CMD();
-				cmd5.data["Event"] = "NewUseSkill";
-				cmd5.data["SkillName"] = "Skill_ImmuneSkill";
-				cmd5.data["TargetActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.SendByte(cmd5);
+				PK_FPS_Global_CMD immuneCmd = new PK_FPS_Global_CMD();
+				immuneCmd.data["Event"] = "NewUseSkill";
+				immuneCmd.data["SkillName"] = "Skill_ImmuneSkill";
+				immuneCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.SendByte(immuneCmd);
 				WebSocketClient.Send(new PK_FPS_RemoveObj_CMD {TargetActorID = otherActorBase.ActorID});
 				break;
 			}
@@ -465,11 +464,11 @@ public class HeroCtrl : MonoBehaviour {
 				}
 				gameObject.AddComponent<Item_2>();
 				
-				PK_FPS_Global_CMD cmd1 = new PK_FPS_Global_CMD();
-				cmd1.data["Event"] = "TeamSkill";
-				cmd1.data["SkillIndex"] = "2";
-				cmd1.data["TargetActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.SendByte(cmd1);
+				PK_FPS_Global_CMD speedCmd = new PK_FPS_Global_CMD();
+				speedCmd.data["Event"] = "TeamSkill";
+				speedCmd.data["SkillIndex"] = "2";
+				speedCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.SendByte(speedCmd);
 				
 				//通知删除
 				WebSocketClient.Send(
@@ -484,11 +483,11 @@ public class HeroCtrl : MonoBehaviour {
 				}
 				gameObject.AddComponent<Item_1>();
 				
-				PK_FPS_Global_CMD cmd2 = new PK_FPS_Global_CMD();
-				cmd2.data["Event"] = "TeamSkill";
-				cmd2.data["SkillIndex"] = "1";
-				cmd2.data["TargetActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.SendByte(cmd2);
+				PK_FPS_Global_CMD hudunCmd = new PK_FPS_Global_CMD();
+				hudunCmd.data["Event"] = "TeamSkill";
+				hudunCmd.data["SkillIndex"] = "1";
+				hudunCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.SendByte(hudunCmd);
 				
 				//通知删除
 				WebSocketClient.Send(
@@ -507,12 +506,12 @@ public class HeroCtrl : MonoBehaviour {
 				if(gameObject.GetComponent<ActorBase>().curUI_PlayerItem!=null)
 					gameObject.GetComponent<ActorBase>().curUI_PlayerItem.UpdateInfo ();
 				//同步给其他玩家
-				PK_FPS_Global_CMD cmd3 = new PK_FPS_Global_CMD();
-				cmd3.data["Event"] = "UpdateDateInfo";
-				cmd3.data["Relive"]="1";
-				cmd3.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
-				cmd3.data["BodySize"] = nsize.ToString();
-				WebSocketClient.Send(cmd3);
+				PK_FPS_Global_CMD sizeCmd = new PK_FPS_Global_CMD();
+				sizeCmd.data["Event"] = "UpdateDateInfo";
+				sizeCmd.data["Relive"]="1";
+				sizeCmd.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
+				sizeCmd.data["BodySize"] = nsize.ToString();
+				WebSocketClient.Send(sizeCmd);
 				WebSocketClient.Send (
 					new PK_FPS_RemoveObj_CMD {
 						TargetActorID = otherActorBase.ActorID
@@ -521,11 +520,11 @@ public class HeroCtrl : MonoBehaviour {
 				break;
 				//Map_Item
 			case "Map_Item":
-				PK_FPS_Global_CMD cmd4 = new PK_FPS_Global_CMD();
-				cmd4.data["Event"] = "ClearSkillNum";
-				cmd4.data["SkillPoint"] =(5).ToString();
-				cmd4.data["ActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.Send(cmd4);
+				PK_FPS_Global_CMD clearSkillCmd = new PK_FPS_Global_CMD();
+				clearSkillCmd.data["Event"] = "ClearSkillNum";
+				clearSkillCmd.data["SkillPoint"] =5.ToString();
+				clearSkillCmd.data["ActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.Send(clearSkillCmd);
 				//通知删除
 				WebSocketClient.Send(
 					new PK_FPS_RemoveObj_CMD{
@@ -544,11 +543,11 @@ public class HeroCtrl : MonoBehaviour {
 				break;
 			case "Skill_ImmuneSkill":
 				gameObject.AddComponent<Item_ImmuneSkill>();
-				PK_FPS_Global_CMD cmd5 = new PK_FPS_Global_CMD();
-				cmd5.data["Event"] = "NewUseSkill";
-				cmd5.data["SkillName"] = "Skill_ImmuneSkill";
-				cmd5.data["TargetActorID"] = curActorBase.ActorID.ToString();
-				WebSocketClient.SendByte(cmd5);
+				PK_FPS_Global_CMD immuneCmd = new PK_FPS_Global_CMD();
+				immuneCmd.data["Event"] = "NewUseSkill";
+				immuneCmd.data["SkillName"] = "Skill_ImmuneSkill";
+				immuneCmd.data["TargetActorID"] = curActorBase.ActorID.ToString();
+				WebSocketClient.SendByte(immuneCmd);
 				WebSocketClient.Send(new PK_FPS_RemoveObj_CMD {TargetActorID = otherActorBase.ActorID});
 				break;
 			}		
@@ -573,11 +572,11 @@ public class HeroCtrl : MonoBehaviour {
 						int nsize=(int)(gameObject.GetComponent<ActorBase>().BodySize*0.5f);
 						
 						//同步给其他玩家
-						PK_FPS_Global_CMD cmd11 = new PK_FPS_Global_CMD();
-						cmd11.data["Event"] = "UpdateDateInfo";
-						cmd11.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
-						cmd11.data["BodySize"] = nsize.ToString();
-						WebSocketClient.Send(cmd11);
+						PK_FPS_Global_CMD sizeCmd = new PK_FPS_Global_CMD();
+						sizeCmd.data["Event"] = "UpdateDateInfo";
+						sizeCmd.data["ActorID"] = gameObject.GetComponent<ActorBase>().ActorID.ToString();
+						sizeCmd.data["BodySize"] = nsize.ToString();
+						WebSocketClient.Send(sizeCmd);
 						
 						gameObject.GetComponent<ActorBase>().BodySize=nsize;
 						gameObject.GetComponent<ActorBase>().UpdateSubList();
@@ -728,8 +727,8 @@ public class HeroCtrl : MonoBehaviour {
 				TriggerEnterPVE (curActorBase, otherActorBase);
 				break;
 			case "Out_Item_3":
-				GameObject tep = MonoBehaviour.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_dileibaozha"), other.transform.position, Quaternion.identity) as GameObject;
-				GameObject.Destroy(tep, 2);
+				GameObject explosion = MonoBehaviour.Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_dileibaozha"), other.transform.position, Quaternion.identity) as GameObject;
+				GameObject.Destroy(explosion, 2);
 				TriggerEnterPVE (curActorBase, otherActorBase);
 				break;
 			case "Player"	:
@@ -760,9 +759,9 @@ public class HeroCtrl : MonoBehaviour {
 	float GetChangeLevel()
 	{
 		int nsize = GetComponent<ActorBase>().BodySize;
-		int _radila = nsize / 20;
-		float qu = _radila / 2;
-		if (_radila == 8&&nsize>100) {
+		int sizeSteps = nsize / 20;
+		float qu = sizeSteps / 2;
+		if (sizeSteps == 8&&nsize>100) {
 			qu+=((nsize-100)/100);
 		}
 		float nL = 1 + (qu) / 10 * 2;
@@ -780,36 +779,36 @@ public class HeroCtrl : MonoBehaviour {
 		}
 		// dis sets where the new body spawns; the landing point is a fixed 4 units ahead.
 		dis = GetChangeLevel()+1;
-		Vector3 v3 = transform.rotation * Vector3.forward * dis+transform.position;
-		Vector3 OldPos = transform.position+transform.rotation * Vector3.forward * (4f);
-		float OldPos_y = v3.y;
-		Vector3 OldPos_NewStart=transform.rotation * Vector3.forward * dis+transform.position+transform.rotation * Vector3.up*50;
-		float NewPos_y = OldPos.y;
-		Vector3 NewPos = transform.rotation * Vector3.forward * (4f)+transform.position+transform.rotation * Vector3.up*50;
+		Vector3 SpawnPos = transform.rotation * Vector3.forward * dis+transform.position;
+		Vector3 LandPos = transform.position+transform.rotation * Vector3.forward * 4f;
+		float SpawnPos_y = SpawnPos.y;
+		Vector3 SpawnRayStart=transform.rotation * Vector3.forward * dis+transform.position+transform.rotation * Vector3.up*50;
+		float LandPos_y = LandPos.y;
+		Vector3 LandRayStart = transform.rotation * Vector3.forward * 4f+transform.position+transform.rotation * Vector3.up*50;
 		RaycastHit hit,hit2;
 		hit = new RaycastHit();
 		hit2= new RaycastHit();
 		//RaycastHit左右上下不能超过一定范围  防止分身到了地面之下
-		if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
-		    &&Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
-			NewPos_y=hit.point.y;
-			OldPos_y=hit2.point.y;
+		if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
+		    &&Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+			LandPos_y=hit.point.y;
+			SpawnPos_y=hit2.point.y;
 		}
 		else
 		{
 			// If either forward ray misses ground, the split goes backwards instead, and each
 			// point keeps its own height if its ray also misses.
-			v3 = transform.rotation * Vector3.back * dis+transform.position;
-			OldPos = transform.position+transform.rotation * Vector3.back * (4.5f);
-			NewPos_y = OldPos.y;
-			OldPos_y = v3.y;
-			NewPos = OldPos+transform.rotation * Vector3.up*50;
-			if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
-				NewPos_y=hit.point.y;
+			SpawnPos = transform.rotation * Vector3.back * dis+transform.position;
+			LandPos = transform.position+transform.rotation * Vector3.back * 4.5f;
+			LandPos_y = LandPos.y;
+			SpawnPos_y = SpawnPos.y;
+			LandRayStart = LandPos+transform.rotation * Vector3.up*50;
+			if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
+				LandPos_y=hit.point.y;
 			}
-			OldPos_NewStart = v3+transform.rotation * Vector3.up*50;
-			if (Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
-				OldPos_y=hit2.point.y;
+			SpawnRayStart = SpawnPos+transform.rotation * Vector3.up*50;
+			if (Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+				SpawnPos_y=hit2.point.y;
 			}
 		}
 		switch (GameGlobal.SceneName) {
@@ -824,12 +823,12 @@ public class HeroCtrl : MonoBehaviour {
 				cmd.data["BaseActorID"] = m_curActorBase.BaseActorID.ToString();
 			}
 			cmd.data["ActorID"] = m_curActorBase.ActorID.ToString();
-			cmd.data["Pos_X"] = v3.x.ToString();
-			cmd.data["Pos_Y"] = OldPos_y.ToString();
-			cmd.data["Pos_Z"] = v3.z.ToString();
-			cmd.data["NewPos_X"] = OldPos.x.ToString();
-			cmd.data["NewPos_Y"] = NewPos_y.ToString();
-			cmd.data["NewPos_Z"] = OldPos.z.ToString();
+			cmd.data["Pos_X"] = SpawnPos.x.ToString();
+			cmd.data["Pos_Y"] = SpawnPos_y.ToString();
+			cmd.data["Pos_Z"] = SpawnPos.z.ToString();
+			cmd.data["NewPos_X"] = LandPos.x.ToString();
+			cmd.data["NewPos_Y"] = LandPos_y.ToString();
+			cmd.data["NewPos_Z"] = LandPos.z.ToString();
 			WebSocketClient.Send(cmd);
 			break;
 		case "MiteVia_OnLinePVE":
@@ -841,12 +840,12 @@ public class HeroCtrl : MonoBehaviour {
 				cmd1.data["BaseActorID"] = m_curActorBase.BaseActorID.ToString();
 			}
 			cmd1.data["ActorID"] = m_curActorBase.ActorID.ToString();
-			cmd1.data["Pos_X"] = v3.x.ToString();
-			cmd1.data["Pos_Y"] = OldPos_y.ToString();
-			cmd1.data["Pos_Z"] = v3.z.ToString();
-			cmd1.data["NewPos_X"] = OldPos.x.ToString();
-			cmd1.data["NewPos_Y"] = NewPos_y.ToString();
-			cmd1.data["NewPos_Z"] = OldPos.z.ToString();
+			cmd1.data["Pos_X"] = SpawnPos.x.ToString();
+			cmd1.data["Pos_Y"] = SpawnPos_y.ToString();
+			cmd1.data["Pos_Z"] = SpawnPos.z.ToString();
+			cmd1.data["NewPos_X"] = LandPos.x.ToString();
+			cmd1.data["NewPos_Y"] = LandPos_y.ToString();
+			cmd1.data["NewPos_Z"] = LandPos.z.ToString();
 			WebSocketClient.Send(cmd1);
 			break;
 		case "PVE":
@@ -858,7 +857,7 @@ public class HeroCtrl : MonoBehaviour {
 			gameObject.GetComponent<ActorBase>().BodySize = (m_curActorBase.BodySize / 2);
 			gameObject.GetComponent<ActorBase>().UpdateSubList();
 			gameObject.GetComponent<ActorBase>().UpdateSpeed();
-			GameObject go = Instantiate(Resources.Load("HeroSub"), new Vector3(v3.x, OldPos_y, v3.z), Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(Resources.Load("HeroSub"), new Vector3(SpawnPos.x, SpawnPos_y, SpawnPos.z), Quaternion.identity) as GameObject;
 			go.GetComponent<ActorBase>().BodySize = BodySize2;
 			go.GetComponent<ActorBase>().PlayerName = gameObject.GetComponent<ActorBase>().PlayerName;
 			go.GetComponent<ActorBase>().InitHeadBar(false);
@@ -870,7 +869,7 @@ public class HeroCtrl : MonoBehaviour {
 			GameGlobal.CheckEnd();
 			
 			// SubMove carries the new piece from its spawn point to the landing point.
-			go.GetComponent<SubMove>().Pos = new Vector3(OldPos.x, NewPos_y, OldPos.z);
+			go.GetComponent<SubMove>().Pos = new Vector3(LandPos.x, LandPos_y, LandPos.z);
 			go.GetComponent<SubMove>().IsMove = true;
 			break;
 		}
@@ -885,37 +884,37 @@ public class HeroCtrl : MonoBehaviour {
 			return;
 		}
 		dis = GetChangeLevel()+1;
-		Vector3 v3 = transform.rotation * Vector3.forward * dis+transform.position;
-		Vector3 OldPos = transform.position+transform.rotation * Vector3.forward * (dis+1.5f);
-		float OldPos_y = v3.y;
-		Vector3 OldPos_NewStart=transform.rotation * Vector3.forward * dis+transform.position+transform.rotation * Vector3.up*50;
-		float NewPos_y = OldPos.y;
-		Vector3 NewPos = transform.rotation * Vector3.forward * (dis+1.5f)+transform.position+transform.rotation * Vector3.up*50;
+		Vector3 SpawnPos = transform.rotation * Vector3.forward * dis+transform.position;
+		Vector3 LandPos = transform.position+transform.rotation * Vector3.forward * (dis+1.5f);
+		float SpawnPos_y = SpawnPos.y;
+		Vector3 SpawnRayStart=transform.rotation * Vector3.forward * dis+transform.position+transform.rotation * Vector3.up*50;
+		float LandPos_y = LandPos.y;
+		Vector3 LandRayStart = transform.rotation * Vector3.forward * (dis+1.5f)+transform.position+transform.rotation * Vector3.up*50;
 		RaycastHit hit,hit2;
 		hit = new RaycastHit();
 		hit2= new RaycastHit();
 		//RaycastHit左右上下不能超过一定范围  防止分身到了地面之下
-		if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
-		    &&Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+		if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
+		    &&Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
 			// Spawn and landing heights sit 0.5 above the ground hit point.
-			NewPos_y=hit.point.y+0.5f;
-			OldPos_y=hit2.point.y+0.5f;
+			LandPos_y=hit.point.y+0.5f;
+			SpawnPos_y=hit2.point.y+0.5f;
 		}
 		else
 		{
 			//当后面没有地面或者其他物体的时候就识别前面看看 前面能分身
-			v3 = transform.rotation * Vector3.back * dis+transform.position;
-			OldPos = transform.position+transform.rotation * Vector3.back * (dis+2);
-			OldPos_y = v3.y;
-			OldPos_NewStart = transform.rotation * Vector3.back * dis+transform.position+transform.rotation * Vector3.up*50;
+			SpawnPos = transform.rotation * Vector3.back * dis+transform.position;
+			LandPos = transform.position+transform.rotation * Vector3.back * (dis+2);
+			SpawnPos_y = SpawnPos.y;
+			SpawnRayStart = transform.rotation * Vector3.back * dis+transform.position+transform.rotation * Vector3.up*50;
 			
-			NewPos_y = OldPos.y;
-			NewPos = transform.rotation * Vector3.back * (dis+2)+transform.position+transform.rotation * Vector3.up*50;
-			if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
-				NewPos_y=hit.point.y+0.5f;
+			LandPos_y = LandPos.y;
+			LandRayStart = transform.rotation * Vector3.back * (dis+2)+transform.position+transform.rotation * Vector3.up*50;
+			if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
+				LandPos_y=hit.point.y+0.5f;
 			}
-			if (Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
-				OldPos_y=hit2.point.y+0.5f;
+			if (Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+				SpawnPos_y=hit2.point.y+0.5f;
 			}
 		}
 		switch (GameGlobal.SceneName) {
@@ -923,12 +922,12 @@ public class HeroCtrl : MonoBehaviour {
 			PK_FPS_Global_CMD cmd = new PK_FPS_Global_CMD();
 			cmd.data["Event"] = "AddBall";
 			cmd.data["ActorID"] = m_curActorBase.ActorID.ToString();
-			cmd.data["Pos_X"] = v3.x.ToString();
-			cmd.data["Pos_Y"] = OldPos_y.ToString();
-			cmd.data["Pos_Z"] = v3.z.ToString();
-			cmd.data["NewPos_X"] = OldPos.x.ToString();
-			cmd.data["NewPos_Y"] = NewPos_y.ToString();
-			cmd.data["NewPos_Z"] = OldPos.z.ToString();
+			cmd.data["Pos_X"] = SpawnPos.x.ToString();
+			cmd.data["Pos_Y"] = SpawnPos_y.ToString();
+			cmd.data["Pos_Z"] = SpawnPos.z.ToString();
+			cmd.data["NewPos_X"] = LandPos.x.ToString();
+			cmd.data["NewPos_Y"] = LandPos_y.ToString();
+			cmd.data["NewPos_Z"] = LandPos.z.ToString();
 			cmd.data["BallType"] = GameGlobal.UseAddBallStr;
 			WebSocketClient.Send(cmd);
 			break;
@@ -936,65 +935,65 @@ public class HeroCtrl : MonoBehaviour {
 			PK_FPS_Global_CMD cmd1 = new PK_FPS_Global_CMD();
 			cmd1.data["Event"] = "AddBall";
 			cmd1.data["ActorID"] = m_curActorBase.ActorID.ToString();
-			cmd1.data["Pos_X"] = v3.x.ToString();
-			cmd1.data["Pos_Y"] = OldPos_y.ToString();
-			cmd1.data["Pos_Z"] = v3.z.ToString();
-			cmd1.data["NewPos_X"] = OldPos.x.ToString();
-			cmd1.data["NewPos_Y"] = NewPos_y.ToString();
-			cmd1.data["NewPos_Z"] = OldPos.z.ToString();
+			cmd1.data["Pos_X"] = SpawnPos.x.ToString();
+			cmd1.data["Pos_Y"] = SpawnPos_y.ToString();
+			cmd1.data["Pos_Z"] = SpawnPos.z.ToString();
+			cmd1.data["NewPos_X"] = LandPos.x.ToString();
+			cmd1.data["NewPos_Y"] = LandPos_y.ToString();
+			cmd1.data["NewPos_Z"] = LandPos.z.ToString();
 			cmd1.data["BallType"] = GameGlobal.UseAddBallStr;
 			WebSocketClient.Send(cmd1);
 			break;
 		case "MiteVia_OnLinePVE":
 			PK_FPS_Global_CMD cmd2 = new PK_FPS_Global_CMD();
 			//触发分身
-			float nd=Vector3.Distance(GameGlobal.PVEBoss.transform.position,gameObject.transform.position);
-			if(nd<9)
+			float bossDistance=Vector3.Distance(GameGlobal.PVEBoss.transform.position,gameObject.transform.position);
+			if(bossDistance<9)
 			{
-				Vector3 exV3;
-				exV3=GameGlobal.PVEBoss.transform.position-gameObject.transform.position;
-				exV3.Normalize();
+				Vector3 toBoss;
+				toBoss=GameGlobal.PVEBoss.transform.position-gameObject.transform.position;
+				toBoss.Normalize();
 				
 				dis = GetChangeLevel()+1;
-				v3=exV3*dis;
-				v3=v3+transform.position;
+				SpawnPos=toBoss*dis;
+				SpawnPos=SpawnPos+transform.position;
 
-				OldPos_y = v3.y;
-				OldPos_NewStart=v3+transform.rotation * Vector3.up*50;
+				SpawnPos_y = SpawnPos.y;
+				SpawnRayStart=SpawnPos+transform.rotation * Vector3.up*50;
 				hit = new RaycastHit();
-				// This first ray reuses NewPos as computed before the boss aim, and only the spawn
-				// point is re-aimed.
-				if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
-					&&Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
-					NewPos_y=hit.point.y+0.5f;
-					OldPos_y=hit2.point.y+0.5f;
+				// This first ray reuses LandRayStart as computed before the boss aim, and only the
+				// spawn point is re-aimed.
+				if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))
+					&&Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+					LandPos_y=hit.point.y+0.5f;
+					SpawnPos_y=hit2.point.y+0.5f;
 				}
 				else
 				{
 					//当后面没有地面或者其他物体的时候就识别前面看看 前面能分身
-					v3 = transform.rotation * Vector3.back * dis+transform.position;
-					OldPos = transform.position+transform.rotation * Vector3.back * (dis+2);
-					OldPos_y = v3.y;
-					OldPos_NewStart = transform.rotation * Vector3.back * dis+transform.position+transform.rotation * Vector3.up*50;
+					SpawnPos = transform.rotation * Vector3.back * dis+transform.position;
+					LandPos = transform.position+transform.rotation * Vector3.back * (dis+2);
+					SpawnPos_y = SpawnPos.y;
+					SpawnRayStart = transform.rotation * Vector3.back * dis+transform.position+transform.rotation * Vector3.up*50;
 					
-					NewPos_y = OldPos.y;
-					NewPos = transform.rotation * Vector3.back * (dis+2)+transform.position+transform.rotation * Vector3.up*50;
-					if (Physics.Raycast(NewPos, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
-						NewPos_y=hit.point.y+0.5f;
+					LandPos_y = LandPos.y;
+					LandRayStart = transform.rotation * Vector3.back * (dis+2)+transform.position+transform.rotation * Vector3.up*50;
+					if (Physics.Raycast(LandRayStart, Vector3.down, out hit, 100, LayerMask.GetMask("Ground"))) {
+						LandPos_y=hit.point.y+0.5f;
 					}
-					if (Physics.Raycast(OldPos_NewStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
-						OldPos_y=hit2.point.y+0.5f;
+					if (Physics.Raycast(SpawnRayStart, Vector3.down, out hit2, 100, LayerMask.GetMask("Ground"))) {
+						SpawnPos_y=hit2.point.y+0.5f;
 					}
 				}
 			}
 			cmd2.data["Event"] = "AddBall";
 			cmd2.data["ActorID"] = m_curActorBase.ActorID.ToString();
-			cmd2.data["Pos_X"] = v3.x.ToString();
-			cmd2.data["Pos_Y"] = OldPos_y.ToString();
-			cmd2.data["Pos_Z"] = v3.z.ToString();
-			cmd2.data["NewPos_X"] = OldPos.x.ToString();
-			cmd2.data["NewPos_Y"] = NewPos_y.ToString();
-			cmd2.data["NewPos_Z"] = OldPos.z.ToString();
+			cmd2.data["Pos_X"] = SpawnPos.x.ToString();
+			cmd2.data["Pos_Y"] = SpawnPos_y.ToString();
+			cmd2.data["Pos_Z"] = SpawnPos.z.ToString();
+			cmd2.data["NewPos_X"] = LandPos.x.ToString();
+			cmd2.data["NewPos_Y"] = LandPos_y.ToString();
+			cmd2.data["NewPos_Z"] = LandPos.z.ToString();
 			cmd2.data["BallType"] = GameGlobal.UseAddBallStr;
 			WebSocketClient.Send(cmd2);
 			break;
@@ -1007,8 +1006,8 @@ public class HeroCtrl : MonoBehaviour {
 			gameObject.GetComponent<ActorBase>().BodySize -= 10;
 			gameObject.GetComponent<ActorBase>().UpdateSubList();
 			gameObject.GetComponent<ActorBase>().UpdateSpeed();
-			GameObject go = Instantiate(Resources.Load("AddBall"), new Vector3(v3.x, OldPos_y, v3.z), Quaternion.identity) as GameObject;
-			go.GetComponent<BallMove>().Pos = new Vector3(OldPos.x, NewPos_y, OldPos.z);
+			GameObject go = Instantiate(Resources.Load("AddBall"), new Vector3(SpawnPos.x, SpawnPos_y, SpawnPos.z), Quaternion.identity) as GameObject;
+			go.GetComponent<BallMove>().Pos = new Vector3(LandPos.x, LandPos_y, LandPos.z);
 			go.GetComponent<BallMove>().IsMove = true;
 			break;
 		}
@@ -1073,8 +1072,7 @@ public class HeroCtrl : MonoBehaviour {
 		}
 
 		Move ();
-		Quaternion r =transform.rotation;
-		Vector3 v =r.eulerAngles;
+		Vector3 v = transform.rotation.eulerAngles;
 		// Rotation is compared at one decimal, so changes smaller than 0.05 degrees count as no
 		// turn.
 		if (v.y.ToString("#0.0") == OldRotY.ToString("#0.0")) {

@@ -45,11 +45,11 @@ public class Item_1 : Item_Base
     /// </summary>
     public void Shred()
     {
-        // A local effect that shadows the field; it removes itself after 3 seconds, so it outlives
+        // The break effect removes itself after 3 seconds, so it outlives
         // the shield component.
-        GameObject EffectObj = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_hudun_posui")) as GameObject;
-        Destroy(EffectObj, 3);
-        Common.Helper.Bind(GetComponent<ActorBase>().EffectPos.transform, EffectObj, false);
+        GameObject shredEffectObj = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_hudun_posui")) as GameObject;
+        Destroy(shredEffectObj, 3);
+        Common.Helper.Bind(GetComponent<ActorBase>().EffectPos.transform, shredEffectObj, false);
 
         // Sound plays only for the local player's own object.
         if (tag == "Player" && GameGlobal.Sound)

@@ -30,7 +30,6 @@ public class Item_15 : Item_Base
             if (cd.Length == 0)
                 return;
 
-            ActorBase AB = GetComponent<ActorBase>();
             foreach (Collider col in cd)
             {
                 switch (col.tag)
@@ -63,10 +62,10 @@ public class Item_15 : Item_Base
 
                         // Broadcast even when only the shield broke, so other clients run the same
                         // Item_7 event for that actor.
-                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
-                        data.data["Event"] = "Item_7";
-                        data.data["TargetActorID"] = col.GetComponent<ActorBase>().ActorID.ToString();
-                        WebSocketClient.SendByte(data);
+                        FPS.PK_FPS_Global_CMD playerCmd = new FPS.PK_FPS_Global_CMD();
+                        playerCmd.data["Event"] = "Item_7";
+                        playerCmd.data["TargetActorID"] = col.GetComponent<ActorBase>().ActorID.ToString();
+                        WebSocketClient.SendByte(playerCmd);
                         break;
                     // Same handling as Player; the tag only separates the local player from remote
                     // ones.
@@ -92,10 +91,10 @@ public class Item_15 : Item_Base
                         else
                             col.gameObject.AddComponent<Item_7>();
 
-                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
-                        data1.data["Event"] = "Item_7";
-                        data1.data["TargetActorID"] = col.GetComponent<ActorBase>().ActorID.ToString();
-                        WebSocketClient.SendByte(data1);
+                        FPS.PK_FPS_Global_CMD otherPlayerCmd = new FPS.PK_FPS_Global_CMD();
+                        otherPlayerCmd.data["Event"] = "Item_7";
+                        otherPlayerCmd.data["TargetActorID"] = col.GetComponent<ActorBase>().ActorID.ToString();
+                        WebSocketClient.SendByte(otherPlayerCmd);
                         break;
                 }
             }

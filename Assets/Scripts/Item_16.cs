@@ -61,10 +61,10 @@ public class Item_16 : Item_Base
                             col.gameObject.AddComponent<Item_4>();
 
                         // The event is sent whether the shield broke or Item_4 was added.
-                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
-                        data.data["Event"] = "Item_4";
-                        data.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data);
+                        FPS.PK_FPS_Global_CMD playerCmd = new FPS.PK_FPS_Global_CMD();
+                        playerCmd.data["Event"] = "Item_4";
+                        playerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(playerCmd);
                         break;
                     case "OtherPlayer":
                         if (col.GetComponent<Item_16>() != null)
@@ -88,10 +88,10 @@ public class Item_16 : Item_Base
                         else
                             col.gameObject.AddComponent<Item_4>();
 
-                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
-                        data1.data["Event"] = "Item_4";
-                        data1.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data1);
+                        FPS.PK_FPS_Global_CMD otherPlayerCmd = new FPS.PK_FPS_Global_CMD();
+                        otherPlayerCmd.data["Event"] = "Item_4";
+                        otherPlayerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(otherPlayerCmd);
                         break;
                 }
             }

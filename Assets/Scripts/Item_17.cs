@@ -53,10 +53,10 @@ public class Item_17 : Item_Base
 
                         // The event name is "Skill_FuKong", not the component name, for receivers
                         // to match.
-                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
-                        data.data["Event"] = "Skill_FuKong";
-                        data.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data);
+                        FPS.PK_FPS_Global_CMD playerCmd = new FPS.PK_FPS_Global_CMD();
+                        playerCmd.data["Event"] = "Skill_FuKong";
+                        playerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(playerCmd);
                         break;
                     case "OtherPlayer":
                         // A player with an existing effect, or the owner, is skipped.
@@ -81,10 +81,10 @@ public class Item_17 : Item_Base
                         else
                             col.gameObject.AddComponent<Item_FuKong>();
 
-                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
-                        data1.data["Event"] = "Skill_FuKong";
-                        data1.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data1);
+                        FPS.PK_FPS_Global_CMD otherPlayerCmd = new FPS.PK_FPS_Global_CMD();
+                        otherPlayerCmd.data["Event"] = "Skill_FuKong";
+                        otherPlayerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(otherPlayerCmd);
                         break;
                 }
             }

@@ -58,10 +58,10 @@ public class Item_19 : Item_Base
                             col.gameObject.AddComponent<Item_6>();
 
                         // The event goes out even if only the shield broke.
-                        FPS.PK_FPS_Global_CMD data = new FPS.PK_FPS_Global_CMD();
-                        data.data["Event"] = "Item_6";
-                        data.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data);
+                        FPS.PK_FPS_Global_CMD playerCmd = new FPS.PK_FPS_Global_CMD();
+                        playerCmd.data["Event"] = "Item_6";
+                        playerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(playerCmd);
                         break;
                     case "OtherPlayer":
                         if (col.GetComponent<Item_19>() != null)
@@ -85,10 +85,10 @@ public class Item_19 : Item_Base
                         else
                             col.gameObject.AddComponent<Item_6>();
 
-                        FPS.PK_FPS_Global_CMD data1 = new FPS.PK_FPS_Global_CMD();
-                        data1.data["Event"] = "Item_6";
-                        data1.data["TargetActorID"] = AB.ActorID.ToString();
-                        WebSocketClient.SendByte(data1);
+                        FPS.PK_FPS_Global_CMD otherPlayerCmd = new FPS.PK_FPS_Global_CMD();
+                        otherPlayerCmd.data["Event"] = "Item_6";
+                        otherPlayerCmd.data["TargetActorID"] = AB.ActorID.ToString();
+                        WebSocketClient.SendByte(otherPlayerCmd);
                         break;
                 }
             }

@@ -11,7 +11,7 @@ public class Item_5 : Item_Base
     private GameObject EffectObj;
     [HideInInspector]
     public float SkillLevel;
-    private float SkilTime;
+    private float SkillTime;
 
     // Use this for initialization
     void Start()
@@ -19,8 +19,8 @@ public class Item_5 : Item_Base
         EffectObj = Instantiate(Resources.Load(GameGlobal.GameEffectPath + "Effect_daodan_beiji")) as GameObject;
         Helper.Bind(GetComponent<ActorBase>().EffectPos.transform, EffectObj, false);
         // Level is not used here. The duration is always the base time plus one SkillTimeAdd.
-        SkilTime = SkillParser.SkillDefInfos[40005].SkillTime + SkillParser.SkillDefInfos[50005].SkillTimeAdd;
-        Destroy(this, SkilTime);
+        SkillTime = SkillParser.SkillDefInfos[40005].SkillTime + SkillParser.SkillDefInfos[50005].SkillTimeAdd;
+        Destroy(this, SkillTime);
         if (tag == "OtherPlayer")
         {
             // For remote actors, Lerp's animation updates are paused so the Boom clip is not

@@ -11,14 +11,14 @@ public class Item_6 : Item_Base
     public GameObject EffectObj;
     [HideInInspector]
     public float SkillLevel;
-    private float SkilTime;
+    private float SkillTime;
 
     // Use this for initialization
     void Start()
     {
         // Duration grows linearly with level. For example, 4 s plus 1 s times level 3 gives 7 s.
-        SkilTime = SkillParser.SkillDefInfos[40006].SkillTime + SkillParser.SkillDefInfos[50006].SkillTimeAdd * SkillLevel;
-        Destroy(this, SkilTime);
+        SkillTime = SkillParser.SkillDefInfos[40006].SkillTime + SkillParser.SkillDefInfos[50006].SkillTimeAdd * SkillLevel;
+        Destroy(this, SkillTime);
 
         // Non-local actors only get the timed component with no effect, yet the timer still runs
         // and destroys it.

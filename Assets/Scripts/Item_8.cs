@@ -17,7 +17,7 @@ public class Item_8 : Item_Base {
     private bool IsUse;
     private List<int> ID_List = new List<int>();
     /// <summary>
-    /// This value is never read in the code shown here.
+    /// Never read.
     /// </summary>
     private float time = 0.2f;
 

@@ -32,8 +32,6 @@ public class Lerp : MonoBehaviour
             transform.position = newPos;
             // The snap happens once. Later frames interpolate again.
             IsTeleport = false;
-        }else
-        {
         }
         // Covers MoveSpeed*deltaTime of the remaining gap each frame, e.g. 10*0.016 = 16% at 60
         // fps. Lerp clamps t, so a value above 1 snaps.

@@ -45,22 +45,19 @@ public class RotationObj : MonoBehaviour
 
     void OnEnable()
     {
-        FingerGestures.OnDragBegin += FingerGestures_OnDragBegain;
+        FingerGestures.OnDragBegin += FingerGestures_OnDragBegin;
         FingerGestures.OnDragMove += FingerGestures_OnDragMove;
     }
 
     void OnDisable()
     {
-        FingerGestures.OnDragBegin -= FingerGestures_OnDragBegain;
+        FingerGestures.OnDragBegin -= FingerGestures_OnDragBegin;
         FingerGestures.OnDragMove -= FingerGestures_OnDragMove;
     }
 
 
-    void FingerGestures_OnDragBegain(Vector2 fingerPos, Vector2 delta)
+    void FingerGestures_OnDragBegin(Vector2 fingerPos, Vector2 delta)
     {
-        if (IsInCard)
-        {
-        }
     }
 
     void FingerGestures_OnDragMove(Vector2 fingerPos, Vector2 delta)

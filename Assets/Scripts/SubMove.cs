@@ -20,7 +20,7 @@ public class SubMove: UnityEngine.MonoBehaviour
     void Update()
     {
         //禁用这个脚本
-        if (IsMove == false)
+        if (!IsMove)
         {
             return;
         }
@@ -34,7 +34,7 @@ public class SubMove: UnityEngine.MonoBehaviour
         }
 
         //移动
-        transform.position = Vector3.Lerp(transform.position, Pos, (float)(7f * Time.deltaTime));
+        transform.position = Vector3.Lerp(transform.position, Pos, 7f * Time.deltaTime);
 
         // Lerp closes a fraction of the remaining gap each frame and never lands exactly, so
         // arrival uses the 0.02 threshold below.

@@ -47,7 +47,7 @@ public class ZhadanFly : MonoBehaviour
 
                 // With fSpeed 10 at 60 fps, about a sixth of the remaining gap is covered per
                 // frame. It approaches without reaching, so arrival is taken at 0.5.
-                transform.position = Vector3.Lerp(transform.position, tempTarget, (float)(fSpeed * Time.deltaTime));
+                transform.position = Vector3.Lerp(transform.position, tempTarget, fSpeed * Time.deltaTime);
                 gameObject.transform.LookAt(target.transform);
 
                 float tempDistance = Vector3.Distance(transform.position, tempTarget);
@@ -151,7 +151,7 @@ public class ZhadanFly : MonoBehaviour
 
             Vector3 tempTarget2 = new Vector3(target.transform.position.x, target.transform.position.y + 0.5f, target.transform.position.z);
 
-            transform.position = Vector3.Lerp(transform.position, tempTarget2, (float)(fSpeed * Time.deltaTime));
+            transform.position = Vector3.Lerp(transform.position, tempTarget2, fSpeed * Time.deltaTime);
             gameObject.transform.LookAt(target.transform);
 
             float tempDistance2 = Vector3.Distance(transform.position, tempTarget2);
@@ -251,7 +251,7 @@ public class ZhadanFly : MonoBehaviour
 
                 Vector3 tempTarget3 = new Vector3(target.transform.position.x, target.transform.position.y + 0.5f, target.transform.position.z);
 
-                transform.position = Vector3.Lerp(transform.position, tempTarget3, (float)(fSpeed * Time.deltaTime));
+                transform.position = Vector3.Lerp(transform.position, tempTarget3, fSpeed * Time.deltaTime);
                 gameObject.transform.LookAt(target.transform);
 
                 float tempDistance3 = Vector3.Distance(transform.position, tempTarget3);
