@@ -8,7 +8,7 @@ public class UIParticleScaler : MonoBehaviour
     /// Last scale already applied. Starting at 1 treats the authored particle values as being for
     /// scale 1.
     /// </summary>
-    float UIparticlescale = 1f;
+    float appliedScale = 1f;
 
 	// Use this for initialization
 	void Start ()
@@ -30,15 +30,15 @@ public class UIParticleScaler : MonoBehaviour
 
         // Zero and negative scales are ignored, so the stored scale never becomes zero and the
         // ratio below never divides by it.
-        if (UIparticlescale != UIParticleScale && UIParticleScale > 0f)
+        if (appliedScale != UIParticleScale && UIParticleScale > 0f)
         {
             // Each pass scales the current values by a ratio, so changes undo cleanly: 1 to 0.5
             // uses 0.5, and 0.5 back to 1 uses 2.
-            var scaleFactor = UIParticleScale / UIparticlescale;
+            var scaleFactor = UIParticleScale / appliedScale;
             ScaleLegacySystems(scaleFactor);
             ScaleShurikenSystems(scaleFactor);
             ScaleTrailRenderers(scaleFactor);
-            UIparticlescale = UIParticleScale;          
+            appliedScale = UIParticleScale;          
         }
     }
 
@@ -63,18 +63,12 @@ public class UIParticleScaler : MonoBehaviour
 
     public float GetFloat(float NowFloat,float Scale)
     {
-        float tempFloat = 0;
-
-        tempFloat = NowFloat * Scale;
-
-        return tempFloat;
+        return NowFloat * Scale;
     }
 
-    public Vector3 GetVector3(Vector3 NowFloat, float Scale)
+    public Vector3 GetVector3(Vector3 NowVector, float Scale)
     {
-        Vector3 tempVector3 = new Vector3(NowFloat.x * Scale, NowFloat.y * Scale, NowFloat.z * Scale);
-
-        return tempVector3;
+        return new Vector3(NowVector.x * Scale, NowVector.y * Scale, NowVector.z * Scale);
     }
 
     private void ScaleLegacySystems(float scaleFactor)

@@ -36,9 +36,9 @@ public class UI_AddMessage : MonoBehaviour {
 		// The grid is rebuilt from the list each time, so a repeated index shows as a repeated
 		// thumbnail.
 		NGUITools.DestroyChildren(Grid.transform);
-		foreach( int a in PhotoStr){ 
+		foreach( int photoIndex in PhotoStr){ 
 			GameObject Photo = NGUITools.AddChild(Grid,Item);
-			Photo.GetComponent<UITexture> ().mainTexture = GameGlobal.GetTexture2D(MiteVia.Hero.playerData.PhotoList [a].PhotoStr);
+			Photo.GetComponent<UITexture> ().mainTexture = GameGlobal.GetTexture2D(MiteVia.Hero.playerData.PhotoList [photoIndex].PhotoStr);
 		}
 		if (Grid != null) {
 			Grid.GetComponent<UIGrid> ().repositionNow = true;
@@ -63,9 +63,9 @@ public class UI_AddMessage : MonoBehaviour {
 		cmd.messageData.MessageStr = Text.value;
 		//计算大小
 		float size = 0;
-		foreach( int a in PhotoStr){
-			size+=Encoding.Default.GetByteCount(MiteVia.Hero.playerData.PhotoList[a].PhotoStr);
-			cmd.messageData.PhotoDataList.Add(MiteVia.Hero.playerData.PhotoList[a].PhotoStr);
+		foreach( int photoIndex in PhotoStr){
+			size+=Encoding.Default.GetByteCount(MiteVia.Hero.playerData.PhotoList[photoIndex].PhotoStr);
+			cmd.messageData.PhotoDataList.Add(MiteVia.Hero.playerData.PhotoList[photoIndex].PhotoStr);
 		}
 		size = size + Encoding.Default.GetByteCount(Text.value);
 		//是否所有人可见

@@ -92,7 +92,7 @@ public class UI_Bag : MonoBehaviour
             return;
         }
 
-        for (int i = Hero.playerData.InventoryBag.items.Count,j = 0; j < i; j++)
+        for (int count = Hero.playerData.InventoryBag.items.Count,j = 0; j < count; j++)
         {
             List<ItemData> data = Hero.playerData.InventoryBag.items; 
             if (Hero.playerData.InventoryBag == null)
@@ -106,8 +106,6 @@ public class UI_Bag : MonoBehaviour
             {
                 return;
             }
-
-            ItemDef itemData = ItemParser.ItemDefInfos[data[j].DefId];
 
             GameObject obj = Instantiate(Bag) as GameObject;
             Helper.Bind(Grid.transform, obj, false);
@@ -143,7 +141,7 @@ public class UI_Bag : MonoBehaviour
             return;
         }
 
-        for (int i = Hero.playerData.InventoryBag.items.Count, j = 0; j < i; j++)
+        for (int count = Hero.playerData.InventoryBag.items.Count, j = 0; j < count; j++)
         {
             List<ItemData> data = Hero.playerData.InventoryBag.items;
             if (Hero.playerData.InventoryBag == null)
@@ -156,8 +154,6 @@ public class UI_Bag : MonoBehaviour
                 return;
             }
 
-            ItemDef itemData = ItemParser.ItemDefInfos[data[j].DefId];
-             
             GameObject obj = Instantiate(Bag) as GameObject;
             Helper.Bind(Grid.transform, obj, false);
             obj.GetComponent<UI_BagItem>().BagItemIndex = j;
@@ -530,7 +526,6 @@ public class UI_Bag : MonoBehaviour
 
         if (GlobalFunc.EquipItem(Hero.playerData, UI_PlayerShow.NowMachineID, -1, EquipPos.Right))
         {
-            ItemData data = Hero.playerData.MachineDataList[UI_PlayerShow.NowMachineID].EquipBag.items[4];
             Reset();
             UpdatePlayer();
 
@@ -555,7 +550,7 @@ public class UI_Bag : MonoBehaviour
             UI_PlayerShow ui = FindObjectOfType<UI_PlayerShow>();
             foreach (KeyValuePair<int,UI_CityPlayer> pair  in BagShow.PlayerList)
             {
-                Helper.Bind(ui.RolePos.transform, pair.Value.BagPlyaer, false);
+                Helper.Bind(ui.RolePos.transform, pair.Value.BagPlayer, false);
             }
             Destroy(gameObject);
             UI_PlayerShow.IsCanMove = true; 
@@ -640,7 +635,7 @@ public class UI_Bag : MonoBehaviour
         UI_PlayerShow ui02 = FindObjectOfType<UI_PlayerShow>();
         foreach (KeyValuePair<int, UI_CityPlayer> pair in BagShow.PlayerList)
         {
-            Helper.Bind(ui02.RolePos.transform, pair.Value.BagPlyaer, false);
+            Helper.Bind(ui02.RolePos.transform, pair.Value.BagPlayer, false);
         }
         Destroy(gameObject);
         UI_PlayerShow.IsCanMove = true; 

@@ -55,7 +55,7 @@ public class UI_BagShow : MonoBehaviour {
 		//  创建背包展示的背包卡机器
 		foreach( var item in PlayerShwo.Player )
 		{
-			Common.Helper.Bind( BinPos , item.Value.BagPlyaer , false );
+			Common.Helper.Bind( BinPos , item.Value.BagPlayer , false );
 		}
 
 		foreach( var item in PlayerList )
@@ -65,17 +65,17 @@ public class UI_BagShow : MonoBehaviour {
 			// hold at least six entries or this throws.
 			if( item.Key >= 6 )
 			{
-				item.Value.BagPlyaer.transform.position    = Pos[Pos.Length-1].transform.position;
-				item.Value.BagPlyaer.transform.eulerAngles = Pos[Pos.Length-1].transform.eulerAngles;
+				item.Value.BagPlayer.transform.position    = Pos[Pos.Length-1].transform.position;
+				item.Value.BagPlayer.transform.eulerAngles = Pos[Pos.Length-1].transform.eulerAngles;
 			}else
 			if( item.Key <= 0 )
 			{
-				item.Value.BagPlyaer.transform.position    = Pos[0].transform.position;
-				item.Value.BagPlyaer.transform.eulerAngles = Pos[0].transform.eulerAngles;
+				item.Value.BagPlayer.transform.position    = Pos[0].transform.position;
+				item.Value.BagPlayer.transform.eulerAngles = Pos[0].transform.eulerAngles;
 			}else
 			{
-				item.Value.BagPlyaer.transform.position    = Pos[item.Key].transform.position;
-				item.Value.BagPlyaer.transform.eulerAngles = Pos[item.Key].transform.eulerAngles;
+				item.Value.BagPlayer.transform.position    = Pos[item.Key].transform.position;
+				item.Value.BagPlayer.transform.eulerAngles = Pos[item.Key].transform.eulerAngles;
 			}
 		}
 
@@ -91,67 +91,67 @@ public class UI_BagShow : MonoBehaviour {
 	/// </summary>
 	public void MovePos( bool IsLeft )
 	{
-		// Num is the last valid slot index. Keys at or past it all pile onto that slot, and keys
+		// LastIndex is the last valid slot index. Keys at or past it all pile onto that slot, and keys
 		// at or below zero pile onto slot 0.
-		int Num = Pos.Length - 1;
+		int LastIndex = Pos.Length - 1;
 		foreach( var item in PlayerList )
 		{
 			// The tweens are added once on first use and then reused on every swipe, so each model
 			// gets only one pair.
-			if( item.Value.BagPlyaer.GetComponent<TweenPosition>() == null )
+			if( item.Value.BagPlayer.GetComponent<TweenPosition>() == null )
 			{
-				item.Value.BagPlyaer.AddComponent<TweenPosition>();
-				item.Value.BagPlyaer.AddComponent<TweenRotation>();
+				item.Value.BagPlayer.AddComponent<TweenPosition>();
+				item.Value.BagPlayer.AddComponent<TweenRotation>();
 			}
 
-			if( item.Key >= Num )
+			if( item.Key >= LastIndex )
 			{
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().from = item.Value.BagPlyaer.transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().to   = Pos[Num].transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().worldSpace = true;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().duration   = 1f;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().ResetToBeginning();
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().Play();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().from = item.Value.BagPlayer.transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().to   = Pos[LastIndex].transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().worldSpace = true;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().duration   = 1f;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().ResetToBeginning();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().Play();
 
-				item.Value.BagPlyaer.GetComponent<TweenRotation>().from = item.Value.BagPlyaer.transform.eulerAngles;
-				item.Value.BagPlyaer.GetComponent<TweenRotation>().to   = Pos[Num].transform.eulerAngles;
-				item.Value.BagPlyaer.GetComponent<TweenRotation>().ResetToBeginning();
-				item.Value.BagPlyaer.GetComponent<TweenRotation>().Play();
+				item.Value.BagPlayer.GetComponent<TweenRotation>().from = item.Value.BagPlayer.transform.eulerAngles;
+				item.Value.BagPlayer.GetComponent<TweenRotation>().to   = Pos[LastIndex].transform.eulerAngles;
+				item.Value.BagPlayer.GetComponent<TweenRotation>().ResetToBeginning();
+				item.Value.BagPlayer.GetComponent<TweenRotation>().Play();
 			}else
 			if( item.Key <= 0 )
 			{
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().from = item.Value.BagPlyaer.transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().to   = Pos[0].transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().worldSpace = true;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().duration = 1f;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().ResetToBeginning();
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().Play();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().from = item.Value.BagPlayer.transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().to   = Pos[0].transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().worldSpace = true;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().duration = 1f;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().ResetToBeginning();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().Play();
 
 				// Rotation is only tweened when the model is not already at zero angles. A model
 				// that is already facing straight keeps its current orientation.
-				if( item.Value.BagPlyaer.transform.eulerAngles != new Vector3(0,0,0) ) 
+				if( item.Value.BagPlayer.transform.eulerAngles != new Vector3(0,0,0) ) 
 				{
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().from = item.Value.BagPlyaer.transform.eulerAngles;
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().to   = Pos[0].transform.eulerAngles;
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().ResetToBeginning();
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().Play();
+					item.Value.BagPlayer.GetComponent<TweenRotation>().from = item.Value.BagPlayer.transform.eulerAngles;
+					item.Value.BagPlayer.GetComponent<TweenRotation>().to   = Pos[0].transform.eulerAngles;
+					item.Value.BagPlayer.GetComponent<TweenRotation>().ResetToBeginning();
+					item.Value.BagPlayer.GetComponent<TweenRotation>().Play();
 				}
 			}else
 			{
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().from = item.Value.BagPlyaer.transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().to   = Pos[item.Key].transform.position;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().worldSpace = true;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().from = item.Value.BagPlayer.transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().to   = Pos[item.Key].transform.position;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().worldSpace = true;
 				// Middle slots move in 0.8 seconds, while the edge slots take 1 second.
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().duration   = 0.8f;
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().ResetToBeginning();
-				item.Value.BagPlyaer.GetComponent<TweenPosition>().Play();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().duration   = 0.8f;
+				item.Value.BagPlayer.GetComponent<TweenPosition>().ResetToBeginning();
+				item.Value.BagPlayer.GetComponent<TweenPosition>().Play();
 
-				if( item.Value.BagPlyaer.transform.eulerAngles != new Vector3(0,0,0) ) 
+				if( item.Value.BagPlayer.transform.eulerAngles != new Vector3(0,0,0) ) 
 				{
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().from = item.Value.BagPlyaer.transform.eulerAngles;
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().to   = Pos[item.Key].transform.eulerAngles;
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().ResetToBeginning();
-					item.Value.BagPlyaer.GetComponent<TweenRotation>().Play();
+					item.Value.BagPlayer.GetComponent<TweenRotation>().from = item.Value.BagPlayer.transform.eulerAngles;
+					item.Value.BagPlayer.GetComponent<TweenRotation>().to   = Pos[item.Key].transform.eulerAngles;
+					item.Value.BagPlayer.GetComponent<TweenRotation>().ResetToBeginning();
+					item.Value.BagPlayer.GetComponent<TweenRotation>().Play();
 				}
 			}
 		}
@@ -180,7 +180,7 @@ public class UI_BagShow : MonoBehaviour {
 
 		// IsDrag lets one drag gesture advance only a single slot. It is cleared again when the
 		// finger lifts in FingerGestures_OnDragEnd.
-		if( IsDrag == false )
+		if( !IsDrag )
 		{
 			// Swiping left (negative x) calls NewPos(true). A delta of exactly zero changes
 			// nothing but still uses up the drag.
@@ -203,7 +203,7 @@ public class UI_BagShow : MonoBehaviour {
 
 	void Update()
 	{
-		if( IsDepth == true )
+		if( IsDepth )
 		{
 			DepthTiem += Time.deltaTime;
 
@@ -216,7 +216,7 @@ public class UI_BagShow : MonoBehaviour {
 			}
 		}
 
-		if( IsClick == false )
+		if( !IsClick )
 			return;
 
 		// While IsClick is held, the model keeps spinning every frame.
@@ -227,15 +227,15 @@ public class UI_BagShow : MonoBehaviour {
 	/// </summary>
 	public void Rotation( bool IsLeft )
 	{
-		if( IsLeft == true )
+		if( IsLeft )
 		{
 			// Key 3 is treated as the front-facing machine. The spin is frame-rate independent, at
 			// Speed degrees per second around the Y axis; with Speed at 120, one full turn takes 3
 			// seconds.
-			PlayerList[3].BagPlyaer.transform.eulerAngles += Vector3.up * Time.deltaTime * Speed;
+			PlayerList[3].BagPlayer.transform.eulerAngles += Vector3.up * Time.deltaTime * Speed;
 		}else
 		{
-			PlayerList[3].BagPlyaer.transform.eulerAngles -= Vector3.up * Time.deltaTime * Speed;
+			PlayerList[3].BagPlayer.transform.eulerAngles -= Vector3.up * Time.deltaTime * Speed;
 		}
 	}
 	/// <summary>

@@ -51,7 +51,7 @@ public class UI_Battle : MonoBehaviour {
 
         // The dictionary is rebuilt on each call, so it only ever holds the team passed in.
         TeamNumList = new Dictionary<int, int>();
-		int BodySize = 0;
+		int TeamBodySize = 0;
 		for( int i = 0 ; i < GameGlobal.TeamList[TeamId].Count ; i++ )
 		{
 			// Null members and members without an ActorBase are skipped. A team with none of
@@ -64,9 +64,9 @@ public class UI_Battle : MonoBehaviour {
 			if( Actor == null )
 				continue;
 
-			BodySize += Actor.BodySize;
+			TeamBodySize += Actor.BodySize;
 		}
-		TeamNumList[TeamId] = BodySize;
+		TeamNumList[TeamId] = TeamBodySize;
 
 
 		// The totals are still computed when there is no UI row for this team; only the display is
@@ -78,7 +78,7 @@ public class UI_Battle : MonoBehaviour {
 			return;
 
 		TeamList[TeamId].TeamName       = TeamId +"队";
-		TeamList[TeamId].TeamBodySize   = BodySize;
+		TeamList[TeamId].TeamBodySize   = TeamBodySize;
 		TeamList[TeamId].UpdateTeamInfo();
 	}
 	void Start()
@@ -163,7 +163,7 @@ public class UI_Battle : MonoBehaviour {
 			{
 				Term[i].text = string.Empty;
 			}
-			int Num = 0;
+			int DoneNum = 0;
 			int index = 0;
 
 			//  剧情引导
@@ -176,11 +176,11 @@ public class UI_Battle : MonoBehaviour {
 			if( index < Term.Count && battleDef.LimitEatItemNum != 0 )
 			{
 				//  吞噬道具任务文本
-				Term[index].text = ( index + 1 ) + "吞噬" + (int)battleDef.LimitEatItemNum + "个道具";
+				Term[index].text = ( index + 1 ) + "吞噬" + battleDef.LimitEatItemNum + "个道具";
 				TermNum[index].text = GameGlobal.EatItemNum + " / " + battleDef.LimitEatItemNum;
 				// A task counts as done once the progress reaches or goes past its limit. For
 				// example, 12 items eaten against a limit of 10 counts.
-				Num = ((int)battleDef.LimitEatItemNum <= GameGlobal.EatItemNum ) ? Num + 1 : Num + 0;
+				DoneNum = (battleDef.LimitEatItemNum <= GameGlobal.EatItemNum ) ? DoneNum + 1 : DoneNum + 0;
 
 				//  运行变色提示脚本
 				if( Term[index].gameObject.GetComponent<ChangeLabel>() != null )
@@ -194,9 +194,9 @@ public class UI_Battle : MonoBehaviour {
 			if( index < Term.Count && battleDef.LimitEatPlayerNum != 0 )
 			{
 				//  吞噬玩家任务文本
-				Term[index].text   = ( index + 1 ) + "吞噬" + (int)battleDef.LimitEatPlayerNum + "名玩家";
+				Term[index].text   = ( index + 1 ) + "吞噬" + battleDef.LimitEatPlayerNum + "名玩家";
 				TermNum[index].text = GameGlobal.EatPlayerNum + " / " + battleDef.LimitEatPlayerNum;
-				Num = ((int)battleDef.LimitEatPlayerNum <= GameGlobal.EatPlayerNum ) ? Num + 1 : Num + 0;
+				DoneNum = (battleDef.LimitEatPlayerNum <= GameGlobal.EatPlayerNum ) ? DoneNum + 1 : DoneNum + 0;
 				//  运行变色提示脚本
 				if( Term[index].gameObject.GetComponent<ChangeLabel>() != null )
 				{
@@ -209,9 +209,9 @@ public class UI_Battle : MonoBehaviour {
 			if( index < Term.Count && battleDef.LimitEatBallsNum != 0 )
 			{
 				// 吞噬能量任务文本
-				Term[index].text   = ( index + 1 ) + "吞噬" + (int)battleDef.LimitEatBallsNum + "个能量";
+				Term[index].text   = ( index + 1 ) + "吞噬" + battleDef.LimitEatBallsNum + "个能量";
 				TermNum[index].text = GameGlobal.EatBallsNum + " / " + battleDef.LimitEatBallsNum;
-				Num = ((int)battleDef.LimitEatBallsNum <= GameGlobal.EatBallsNum ) ? Num + 1 : Num + 0;
+				DoneNum = (battleDef.LimitEatBallsNum <= GameGlobal.EatBallsNum ) ? DoneNum + 1 : DoneNum + 0;
 				//  运行变色提示脚本
 				if( Term[index].gameObject.GetComponent<ChangeLabel>() != null )
 				{
@@ -224,9 +224,9 @@ public class UI_Battle : MonoBehaviour {
 			if( index < Term.Count && battleDef.LimitUseSplitNum != 0 )
 			{
 				// 使用分身任务文本
-				Term[index].text   = ( index + 1 ) + "使用" + (int)battleDef.LimitUseSplitNum + "次分身";
+				Term[index].text   = ( index + 1 ) + "使用" + battleDef.LimitUseSplitNum + "次分身";
 				TermNum[index].text = GameGlobal.UseSplitNum + " / " + battleDef.LimitUseSplitNum;
-				Num = ((int)battleDef.LimitUseSplitNum <= GameGlobal.UseSplitNum ) ? Num + 1 : Num + 0;
+				DoneNum = (battleDef.LimitUseSplitNum <= GameGlobal.UseSplitNum ) ? DoneNum + 1 : DoneNum + 0;
 				//  运行变色提示脚本
 				if( Term[index].gameObject.GetComponent<ChangeLabel>() != null )
 				{
@@ -260,14 +260,14 @@ public class UI_Battle : MonoBehaviour {
 					int UseNum = GameGlobal.UseSkillList[ battleDef.LimitUseSkillDefID ];
 					TermNum[index].text =  UseNum  + " / " + battleDef.LimitUseSkillNum;
 					// The skill task counts once the use count reaches the limit, as the others do.
-					Num += UseNum >= battleDef.LimitUseSkillNum ? 1 : 0;
+					DoneNum += UseNum >= battleDef.LimitUseSkillNum ? 1 : 0;
 				}
 					
 				index++;
 			}
 
 			// The total is always shown out of 3, no matter how many tasks the stage defines.
-			AccomplishLabel.text = Num + " / 3";
+			AccomplishLabel.text = DoneNum + " / 3";
 			break;
 		}	
     }

@@ -26,10 +26,10 @@ public class UI_BattleFinsh : MonoBehaviour
         GameGlobal.IsFinish = true;
         // Requests the local player's own info from the server without showing it (IsShow is
         // false), presumably to refresh data after the battle.
-        var me = new MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD();
-        me.OtherUserID = MiteVia.Hero.playerData._id;
-        me.IsShow = false;
-        Global.Send(me, true);
+        var cmd = new MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD();
+        cmd.OtherUserID = MiteVia.Hero.playerData._id;
+        cmd.IsShow = false;
+        Global.Send(cmd, true);
         PVEEatNum.text = GameGlobal.EatBallsNum + "";
         // Only PVE fills the rows here; other modes reach AddItem from elsewhere.
         if (GameGlobal.SceneName == "PVE")

@@ -41,7 +41,7 @@ public class UI_City : MonoBehaviour
     }
     public void YesItem()
     {
-        var item = ((GameObject)Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_GameEnum", typeof(GameObject))));
+        var item = (GameObject)Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_GameEnum", typeof(GameObject)));
         item.name = item.name.Substring(0, item.name.Length - 7);
     }
     public void NoItem()
@@ -74,19 +74,19 @@ public class UI_City : MonoBehaviour
     }
     public void UpdateHeadPhoto()
     {
-        string name = Hero.playerData.HeadPhoto;
-        if (name != string.Empty)
+        string photoStr = Hero.playerData.HeadPhoto;
+        if (photoStr != string.Empty)
         {
             // A "###" prefix marks an item icon name, passed on without the prefix; anything else
             // is loaded as a texture. Names shorter than three characters would make Substring
             // throw.
-            if (name.Substring(0, 3) == "###")
+            if (photoStr.Substring(0, 3) == "###")
             {
-                GameGlobal.SetItemIcon(HeadPhoto, name.Remove(0, 3));
+                GameGlobal.SetItemIcon(HeadPhoto, photoStr.Remove(0, 3));
             }
             else
             {
-                HeadPhoto.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(name);
+                HeadPhoto.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(photoStr);
             }
         }
     }

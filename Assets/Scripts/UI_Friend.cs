@@ -126,12 +126,12 @@ public class UI_Friend : MonoBehaviour {
         {
             if (!ItemList.ContainsKey(id))
             {
-                GameObject obj1 = NGUITools.AddChild(UIFriendGrid,UIFriendItem);
-                obj1.GetComponent<UI_FriendItem>().UserID = id;
-                obj1.GetComponent<UI_FriendItem>().FriendInfo = FriendInfo;
-                obj1.GetComponent<UI_FriendItem>().UIFriendItem();
+                GameObject itemObj = NGUITools.AddChild(UIFriendGrid,UIFriendItem);
+                itemObj.GetComponent<UI_FriendItem>().UserID = id;
+                itemObj.GetComponent<UI_FriendItem>().FriendInfo = FriendInfo;
+                itemObj.GetComponent<UI_FriendItem>().UIFriendItem();
 
-                ItemList.Add(id, obj1.GetComponent<UI_FriendItem>());
+                ItemList.Add(id, itemObj.GetComponent<UI_FriendItem>());
             }
 
             PK_GetOtherOnLineState_MiteVia_CMD onlinecmd = new PK_GetOtherOnLineState_MiteVia_CMD();
@@ -158,12 +158,12 @@ public class UI_Friend : MonoBehaviour {
 
 		foreach(int id in FriendList.Keys)
 		{
-			GameObject obj1 = NGUITools.AddChild(UIFriendGrid,UIFriendItem);
-			obj1.GetComponent<UI_FriendItem>().UserID = id;
-			obj1.GetComponent<UI_FriendItem>().FriendInfo = FriendInfo;
-			obj1.GetComponent<UI_FriendItem>().UIFriendItem();
+			GameObject itemObj = NGUITools.AddChild(UIFriendGrid,UIFriendItem);
+			itemObj.GetComponent<UI_FriendItem>().UserID = id;
+			itemObj.GetComponent<UI_FriendItem>().FriendInfo = FriendInfo;
+			itemObj.GetComponent<UI_FriendItem>().UIFriendItem();
 
-            ItemList.Add(id, obj1.GetComponent<UI_FriendItem>());
+            ItemList.Add(id, itemObj.GetComponent<UI_FriendItem>());
 
             PK_GetOtherOnLineState_MiteVia_CMD onlinecmd = new PK_GetOtherOnLineState_MiteVia_CMD();
             onlinecmd.OtherUserID = id;

@@ -93,10 +93,10 @@ public class UI_FriendInfo : MonoBehaviour {
             Destroy(Rank.gameObject);
         }
 
-        UI_PlayerMain Row = FindObjectOfType(typeof(UI_PlayerMain)) as UI_PlayerMain;
-        if (Row != null)
+        UI_PlayerMain PlayerMain = FindObjectOfType(typeof(UI_PlayerMain)) as UI_PlayerMain;
+        if (PlayerMain != null)
         {
-            Destroy(Row.gameObject);
+            Destroy(PlayerMain.gameObject);
         }
 
         foreach (UI_Message mess in Message)
@@ -435,15 +435,14 @@ public class UI_FriendInfo : MonoBehaviour {
         string str = CompressHelper.DecompressString(bBuffer);
         float[] buffer = JsonConvert.DeserializeObject<float[]>(str);
 
-        AudioClip audioclip = AudioClip.Create("a", buffer.Length, 1, 8000, false);
+        AudioClip audioclip = AudioClip.Create("a", buffer.Length, 1, GameCtrl.SamplingRate, false);
         audioclip.SetData(buffer, 0);
 
-        AudioSource t_Source = GameGlobal.PlayClipAtPoint(audioclip,1);
+        GameGlobal.PlayClipAtPoint(audioclip,1);
         GameGlobal.ScenesAudioSound.mute = true;
         // Scene audio is muted for the clip's length, with time scale floored at 0.01 for the
         // Invoke delay. BreakSound then undoes the mute.
-        Invoke("BreakSound", audioclip.length * (Time.timeScale >= 0.01f ? (Time.timeScale) : 0.01f));
-        return;
+        Invoke("BreakSound", audioclip.length * (Time.timeScale >= 0.01f ? Time.timeScale : 0.01f));
     }
 
     public void BreakSound()

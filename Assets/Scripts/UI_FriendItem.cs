@@ -23,8 +23,6 @@ public class UI_FriendItem : MonoBehaviour {
 
     public UILabel IsState;
 
-    private static System.Collections.Generic.Dictionary<string, int> lv;
-
     public void UpdateLastBattleSave()
     {
         // Uses local time, so SaveTime must be in local time as well for the ages to be right.

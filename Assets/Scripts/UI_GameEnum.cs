@@ -56,17 +56,17 @@ public class UI_GameEnum : MonoBehaviour
             // Unity appends "(Clone)", seven characters, to instantiated objects; stripping it
             // lets the wait room be found by its plain name "UI_PropsItem".
             obj.name = obj.name.Substring(0, obj.name.Length - 7);
-            FPS.PK_FPS_BattleCreate_SYN num1 = new FPS.PK_FPS_BattleCreate_SYN();
-			num1.roomData.roomType = GameGlobal.roomtype;
-			num1.roomData.RoomCreateType = "MiteVia_WaitRoom";
+            FPS.PK_FPS_BattleCreate_SYN cmd = new FPS.PK_FPS_BattleCreate_SYN();
+			cmd.roomData.roomType = GameGlobal.roomtype;
+			cmd.roomData.RoomCreateType = "MiteVia_WaitRoom";
 			
 			MiteVia.PlayerData_Send playerdata = new MiteVia.PlayerData_Send();
 			playerdata._id = MiteVia.Hero.playerData._id;
 			// Throws if UseMachineDefID is not a key or index of MachineDataList.
 			playerdata.UseMachineData.Copy(MiteVia.Hero.playerData.MachineDataList[MiteVia.Hero.playerData.UseMachineDefID]);
-			num1.roomData.PlayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(playerdata);
+			cmd.roomData.PlayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(playerdata);
 			
-            WebSocketClient.Send(num1);
+            WebSocketClient.Send(cmd);
 			break;
 		case Common.RoomType.竞技擂台场:		
             GameObject obj1 = (GameObject)GameObject.Instantiate(Resources.Load(GameGlobal.GameUIPath + "UI_Room", typeof(GameObject)));

@@ -45,12 +45,12 @@ public class UI_HeadPhoto : MonoBehaviour {
     public void BrowseImage()
     {
         // Returns quietly when no PhotoManager exists in the scene.
-        PhotoManager cr = FindObjectOfType<PhotoManager>();
-        if (cr == null)
+        PhotoManager photoManager = FindObjectOfType<PhotoManager>();
+        if (photoManager == null)
         {
             return;
         }
-        cr.BrowseImage();
+        photoManager.BrowseImage();
     }
 
 	

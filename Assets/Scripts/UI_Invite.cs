@@ -56,18 +56,18 @@ public class UI_Invite : MonoBehaviour
         NGUITools.DestroyChildren(Grid.transform);
         ItemList = new Dictionary<int, UI_InviteItem>();
 		InviteList = new Dictionary<int, UI_InviteItem>();
-        foreach (int index in MiteVia.Hero.playerData.FriendInfo.FriendList_Good.Keys)
+        foreach (int userId in MiteVia.Hero.playerData.FriendInfo.FriendList_Good.Keys)
         {
             // Items are made with new rather than instantiated, so they are not part of the grid.
             UI_InviteItem item = new UI_InviteItem();
-            item.UserID = index;
+            item.UserID = userId;
             item.Invite = this;
-            ItemList.Add(index, item);
+            ItemList.Add(userId, item);
 
 
             FPS.PK_FPS_Global_CMD cmd = new FPS.PK_FPS_Global_CMD();
             cmd.data["Event"] = "CheckOnline";
-            cmd.data["TargetUserID"] = index.ToString();
+            cmd.data["TargetUserID"] = userId.ToString();
             // One online check is sent per friend; the list shows only what later replies supply.
             WebSocketClient.Send(cmd);
         }
@@ -154,11 +154,7 @@ public class UI_Invite : MonoBehaviour
     }
     public void InviteBtn()
     {
-        if (InviteList.Count <= 0)
-        {
-			
-        }
-        else
+        if (InviteList.Count > 0)
         {
             GameGlobal.BuyCur("发送邀请成功", 0.5f);
             foreach (KeyValuePair<int, UI_InviteItem> pair in InviteList)
@@ -204,18 +200,18 @@ public class UI_Invite : MonoBehaviour
         NGUITools.DestroyChildren(Grid.transform);
         ItemList = new Dictionary<int, UI_InviteItem>();
 		InviteList = new Dictionary<int, UI_InviteItem>();
-	    foreach(int num in InviteListdef)
+	    foreach(int userId in InviteListdef)
 		{
 			  UI_InviteItem item = new UI_InviteItem();
-            item.UserID = num;
+            item.UserID = userId;
           
             item.Invite = this;
-            ItemList.Add(num, item);
+            ItemList.Add(userId, item);
 
 
             FPS.PK_FPS_Global_CMD cmd = new FPS.PK_FPS_Global_CMD();
             cmd.data["Event"] = "CheckOnline";
-            cmd.data["TargetUserID"] = num.ToString();
+            cmd.data["TargetUserID"] = userId.ToString();
             WebSocketClient.Send(cmd);
 		}
     }

@@ -34,16 +34,16 @@ public class UI_InviteRoom : MonoBehaviour
 
     public void Yes()
     {
-        FPS.PK_FPS_BattleEnter_SYN num1 = new FPS.PK_FPS_BattleEnter_SYN();
-        num1.EnterMapID = RoomId;
+        FPS.PK_FPS_BattleEnter_SYN cmd = new FPS.PK_FPS_BattleEnter_SYN();
+        cmd.EnterMapID = RoomId;
         // JoinRoomID is recorded before sending so replies about this room can be matched.
         WebSocketClient.JoinRoomID = RoomId;
-        ((Common.IUserPacket)num1).userID = MiteVia.Hero.playerData._id;
+        cmd.userID = MiteVia.Hero.playerData._id;
         MiteVia.PlayerData_Send playerdata = new MiteVia.PlayerData_Send();
         playerdata._id = MiteVia.Hero.playerData._id;
         playerdata.UseMachineData.Copy(MiteVia.Hero.playerData.MachineDataList[MiteVia.Hero.playerData.UseMachineDefID]);
-        num1.roomData.PlayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(playerdata);
-        WebSocketClient.Send(num1);
+        cmd.roomData.PlayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(playerdata);
+        WebSocketClient.Send(cmd);
 
         // When a wait room is already open the invitation stays open after accepting.
         GameObject Waitingroom = GameObject.Find("UI_PropsItem");

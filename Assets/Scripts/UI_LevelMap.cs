@@ -19,8 +19,6 @@ public class UI_LevelMap : MonoBehaviour
         // guaranteed to be sorted by ID.
         foreach (int i in MiteVia.BattleParser.BattleDefInfos.Keys)
         {
-            MiteVia.BattleDef NewSkillDef = MiteVia.BattleParser.BattleDefInfos[i];
-
             GameObject Obj = NGUITools.AddChild(Grid, ItemObj);
             Obj.name = "UI_LevelMapItem_" + Index;
             Obj.GetComponent<UI_LevelMapItem>().BattleDefID = i;
@@ -131,7 +129,6 @@ public class UI_LevelMap : MonoBehaviour
         // Clears the selected stage so that GoPVE and UpdateInfo do nothing until a new stage is
         // picked.
         GameGlobal.BattleDefID = 0;
-        Destroy(gameObject);
         Destroy(gameObject);
         UI_PlayerShow.IsCanMove = true;
     }

@@ -27,18 +27,18 @@ public class UI_LikeListItem : MonoBehaviour
         }
 
         MiteVia.FriendData data = GameGlobal.FriendList_Like[Key];
-        string url = data.HeadPhoto;
-        if (url != String.Empty)
+        string photoStr = data.HeadPhoto;
+        if (photoStr != String.Empty)
         {
-            // A "###" prefix marks an icon name in the item atlas rather than a texture URL. A
-            // non-empty url shorter than 3 characters would throw in Substring.
-            if (url.Substring(0, 3) == "###")
+            // A "###" prefix marks an icon name in the item atlas rather than compressed image
+            // data. A non-empty photoStr shorter than 3 characters would throw in Substring.
+            if (photoStr.Substring(0, 3) == "###")
             {
-                GameGlobal.SetItemIcon(HeadPhoto, url.Remove(0, 3));
+                GameGlobal.SetItemIcon(HeadPhoto, photoStr.Remove(0, 3));
             }
             else
             {
-                HeadPhoto.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(url);
+                HeadPhoto.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(photoStr);
             }
         }
 

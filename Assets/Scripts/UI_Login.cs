@@ -67,8 +67,7 @@ public class UI_Login : MonoBehaviour
         // until a server has been stored.
         if (PlayerPrefs.GetString("serverName") != String.Empty)
         {
-            string serverNameID = PlayerPrefs.GetString("serverName");
-            serverName.text = serverNameID;
+            serverName.text = PlayerPrefs.GetString("serverName");
         }
         // Preference "1" is the active language. It is applied now and also listed as a button.
         // Preference "2" is only listed. On first run both are empty and the grid is left without

@@ -46,8 +46,7 @@ public class UI_Message :MonoBehaviour {
     /// </summary>
     public void Tween()
     {
-        TweenPosition tween = null;
-        tween = this.GetComponent<TweenPosition>();
+        TweenPosition tween = this.GetComponent<TweenPosition>();
         if (tween == null)
         {
            tween = this.gameObject.AddComponent<TweenPosition>();
@@ -252,14 +251,14 @@ public class UI_Message :MonoBehaviour {
         {
             case "全部":
             case "世界":
-                PK_FPS_Global_CMD cmd5 = new PK_FPS_Global_CMD();
-                cmd5.data["Event"] = ClientNoticeType.ServerTalk.ToString();
-                cmd5.data["UserID"] = Hero.playerData._id.ToString();
-                cmd5.data["MessageStr"] = StrText.GetComponent<UILabel>().text;
-                cmd5.data["Name"] = Hero.playerData.PlayerName.ToString();
-                cmd5.data["Type"] = RoomType.World.ToString();
+                PK_FPS_Global_CMD worldCmd = new PK_FPS_Global_CMD();
+                worldCmd.data["Event"] = ClientNoticeType.ServerTalk.ToString();
+                worldCmd.data["UserID"] = Hero.playerData._id.ToString();
+                worldCmd.data["MessageStr"] = StrText.GetComponent<UILabel>().text;
+                worldCmd.data["Name"] = Hero.playerData.PlayerName.ToString();
+                worldCmd.data["Type"] = RoomType.World.ToString();
 
-                WebSocketClient.Send(cmd5);
+                WebSocketClient.Send(worldCmd);
                 break;
             case "私聊":
                 string StrMessage = StrText.GetComponent<UILabel>().text;
@@ -279,14 +278,14 @@ public class UI_Message :MonoBehaviour {
                     GameGlobal.BuyCur("聊天内容为空，不能发送", 0.5f);
                     return;
                 }
-                PK_FPS_Global_CMD cmd6 = new PK_FPS_Global_CMD();
-                cmd6.data["Event"] = ClientNoticeType.ServerTalk.ToString();
-                cmd6.data["UserID"] = Hero.playerData._id.ToString();
-                cmd6.data["MessageStr"] = StrMessage;
-                cmd6.data["Name"] = Hero.playerData.PlayerName.ToString();
-                cmd6.data["Type"] = RoomType.Personal.ToString();
-                cmd6.data["TriggerUserID"] = GameGlobal.MessageUserID.ToString();
-                WebSocketClient.Send(cmd6);
+                PK_FPS_Global_CMD personalCmd = new PK_FPS_Global_CMD();
+                personalCmd.data["Event"] = ClientNoticeType.ServerTalk.ToString();
+                personalCmd.data["UserID"] = Hero.playerData._id.ToString();
+                personalCmd.data["MessageStr"] = StrMessage;
+                personalCmd.data["Name"] = Hero.playerData.PlayerName.ToString();
+                personalCmd.data["Type"] = RoomType.Personal.ToString();
+                personalCmd.data["TriggerUserID"] = GameGlobal.MessageUserID.ToString();
+                WebSocketClient.Send(personalCmd);
 
                 // The local echo of a private message goes into every chat panel in the scene,
                 // using the city prefab or the normal prefab as each panel requires. The server is
@@ -333,13 +332,13 @@ public class UI_Message :MonoBehaviour {
                 }
                 else
                 {
-                    PK_FPS_Global_CMD cmd7 = new PK_FPS_Global_CMD();
-                    cmd7.data["Event"] = ClientNoticeType.CityMessage.ToString();
-                    cmd7.data["UserID"] = Hero.playerData._id.ToString() ;
-                    cmd7.data["MessageStr"] = StrText.GetComponent<UILabel>().text;
-                    cmd7.data["Name"] = Hero.playerData.PlayerName.ToString();
+                    PK_FPS_Global_CMD teamCmd = new PK_FPS_Global_CMD();
+                    teamCmd.data["Event"] = ClientNoticeType.CityMessage.ToString();
+                    teamCmd.data["UserID"] = Hero.playerData._id.ToString() ;
+                    teamCmd.data["MessageStr"] = StrText.GetComponent<UILabel>().text;
+                    teamCmd.data["Name"] = Hero.playerData.PlayerName.ToString();
 
-                    WebSocketClient.SendByte(cmd7);
+                    WebSocketClient.SendByte(teamCmd);
 
                     UI_Message[] UI_MessageList2 = FindObjectsOfType<UI_Message>();
                     foreach (UI_Message Item in UI_MessageList2)

@@ -135,9 +135,7 @@ public class UI_MessageItem : MonoBehaviour {
                 switch (i)
                 {
                     case 0:
-                        UILabel MessageStr1 = UI_MessageSub1.GetComponent<UI_MessageSubItem>().MessageStr;
-                        string newStr = Message.MessageSubList[i].Name + " : " + Message.MessageSubList[i].TalkStr;
-                        MessageStr1.text = newStr ;
+                        UI_MessageSub1.GetComponent<UI_MessageSubItem>().MessageStr.text = Message.MessageSubList[i].Name + " : " + Message.MessageSubList[i].TalkStr;
                         UI_MessageSub1.GetComponent<UI_MessageSubItem>().UserID = Message.MessageSubList[i].UserID;
                         break;
                     case 1:
@@ -162,11 +160,11 @@ public class UI_MessageItem : MonoBehaviour {
         {
             Message = GameGlobal.OtherPlayerData.MessageList[Index];
         }
-        GameObject Temp = Resources.Load(GameGlobal.GameUIPath + "UI_MessageLikeHeadPhoto") as GameObject;
+        GameObject itemPrefab = Resources.Load(GameGlobal.GameUIPath + "UI_MessageLikeHeadPhoto") as GameObject;
         NGUITools.DestroyChildren(LikeGrid.transform);
         foreach (KeyValuePair<int , FriendData>  Obj in Message.LikeList)
         {
-            GameObject newItem = NGUITools.AddChild(LikeGrid, Temp);
+            GameObject newItem = NGUITools.AddChild(LikeGrid, itemPrefab);
             string strHeadPhoto = Obj.Value.HeadPhoto;
             if (strHeadPhoto != string.Empty)
             {
@@ -221,7 +219,7 @@ public class UI_MessageItem : MonoBehaviour {
     }
     public void UpdatePhotoGrid()
     {
-        GameObject Temp = Resources.Load(GameGlobal.GameUIPath + "UI_AddMessageItem") as GameObject;
+        GameObject itemPrefab = Resources.Load(GameGlobal.GameUIPath + "UI_AddMessageItem") as GameObject;
         // The grid is cleared first so that rebinding to another post does not keep the old
         // photos.
         NGUITools.DestroyChildren(PhotoGrid.transform);
@@ -229,7 +227,7 @@ public class UI_MessageItem : MonoBehaviour {
         {
             foreach (string PhotoStr in GameGlobal.MessageDateList[PlayerDataListIndex].MessageList[Index].PhotoDataList)
             {
-                GameObject newItem = NGUITools.AddChild(PhotoGrid, Temp);
+                GameObject newItem = NGUITools.AddChild(PhotoGrid, itemPrefab);
                 newItem.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(PhotoStr);
             }
         }
@@ -237,7 +235,7 @@ public class UI_MessageItem : MonoBehaviour {
         {
             foreach (string PhotoStr in GameGlobal.OtherPlayerData.MessageList[Index].PhotoDataList)
             {
-                GameObject newItem = NGUITools.AddChild(PhotoGrid, Temp);
+                GameObject newItem = NGUITools.AddChild(PhotoGrid, itemPrefab);
                 newItem.GetComponent<UITexture>().mainTexture = GameGlobal.GetTexture2D(PhotoStr);
             }
         }

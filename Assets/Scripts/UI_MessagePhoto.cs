@@ -15,10 +15,10 @@ public class UI_MessagePhoto : MonoBehaviour {
     {
         // Replacing the shared list also drops indexes that belonged to photo items now destroyed.
         UI_AddMessage.PhotoStr = new List<int>();
-        GameObject Temp = Resources.Load(GameGlobal.GameUIPath + "UI_MessageAddPhotoItem") as GameObject;
+        GameObject itemPrefab = Resources.Load(GameGlobal.GameUIPath + "UI_MessageAddPhotoItem") as GameObject;
         for (int i = 0; i < Hero.playerData.PhotoList.Count;i++ )
         {
-            GameObject newItem = NGUITools.AddChild(Grid, Temp);
+            GameObject newItem = NGUITools.AddChild(Grid, itemPrefab);
             newItem.GetComponent<UI_MessageAddPhotoItem>().StrPhoto = Hero.playerData.PhotoList[i].PhotoStr;
             newItem.GetComponent<UI_MessageAddPhotoItem>().Index = i;
             newItem.GetComponent<UI_MessageAddPhotoItem>().UpdateItem();

@@ -99,11 +99,11 @@ public class UI_MessageSub : MonoBehaviour {
         {
             Message = GameGlobal.OtherPlayerData.MessageList[Index];
         }
-        GameObject Temp = Resources.Load(GameGlobal.GameUIPath + "UI_MessageSubItem") as GameObject;
+        GameObject itemPrefab = Resources.Load(GameGlobal.GameUIPath + "UI_MessageSubItem") as GameObject;
         NGUITools.DestroyChildren(Grid.transform);
         for (int i = 0; i < Message.MessageSubList.Count; i++)
         {
-            GameObject newItem = NGUITools.AddChild(Grid, Temp);
+            GameObject newItem = NGUITools.AddChild(Grid, itemPrefab);
             newItem.GetComponent<UI_MessageSubItem>().MessageStr.text = Message.MessageSubList[i].Name + " : " + Message.MessageSubList[i].TalkStr;
             newItem.GetComponent<UI_MessageSubItem>().UserID = Message.MessageSubList[i].UserID;
         }

@@ -31,7 +31,7 @@ public class UI_PhotoItem : MonoBehaviour {
         // No bounds check: Index must be valid for PhotoList.
         PhotoData curPhotodata = Hero.playerData.PhotoList[Index];
         //UI就是使用来自于头像数据
-        string StrSprite = curPhotodata.PhotoStr; ;
+        string StrSprite = curPhotodata.PhotoStr;
         if (StrSprite != string.Empty)
         {
             // A "###" prefix is stripped before loading the texture; a non-empty string shorter
@@ -68,7 +68,7 @@ public class UI_PhotoItem : MonoBehaviour {
         }
 
         PhotoData curPhotodata = GameGlobal.OtherPlayerData.PhotoList[OtherIndex];
-        string StrSprite = curPhotodata.PhotoStr; ;
+        string StrSprite = curPhotodata.PhotoStr;
         if (StrSprite != string.Empty)
         {
             if (StrSprite.Substring(0, 3) == "###")
@@ -100,10 +100,10 @@ public class UI_PhotoItem : MonoBehaviour {
         // The choice is stored in a static field first, so it still holds when no UI_PlayerMain is
         // open.
         UI_PlayerMain.NowPhotoIndex = Index;
-        UI_PlayerMain UP = GameObject.FindObjectOfType<UI_PlayerMain>();
-        if (UP != null)
+        UI_PlayerMain playerMain = GameObject.FindObjectOfType<UI_PlayerMain>();
+        if (playerMain != null)
         {
-            UP.UpdateNowPhoto();
+            playerMain.UpdateNowPhoto();
         }
     }
     public void OtherToggle()
@@ -113,10 +113,10 @@ public class UI_PhotoItem : MonoBehaviour {
             return;
         }
         UI_FriendInfo.NowPhotoIndex = OtherIndex;
-        UI_FriendInfo Fu = GameObject.FindObjectOfType<UI_FriendInfo>();
-        if (Fu != null)
+        UI_FriendInfo friendInfo = GameObject.FindObjectOfType<UI_FriendInfo>();
+        if (friendInfo != null)
         {
-            Fu.UpdateNowPhoto();
+            friendInfo.UpdateNowPhoto();
         }
     }
 }

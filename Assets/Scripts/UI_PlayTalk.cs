@@ -39,10 +39,10 @@ public class UI_PlayTalk : MonoBehaviour {
             // of real time.
             if ((int)(TimeFl) + 1 >= 11)
             {
-                GameCtrl ME = GameObject.FindObjectOfType<GameCtrl>();
-                if (ME != null)
+                GameCtrl gameCtrl = GameObject.FindObjectOfType<GameCtrl>();
+                if (gameCtrl != null)
                 {
-                    TalkStr = ME.OnRecording(false, 10);
+                    TalkStr = gameCtrl.OnRecording(false, 10);
                     button = true;
                     EndLabel.text = "点击开始";
                     // An empty result means nothing usable was recorded, so no clip is kept.
@@ -81,20 +81,20 @@ public class UI_PlayTalk : MonoBehaviour {
         {
             //开始录制
             Recording = Talk.SetTalk;
-            GameCtrl ME = GameObject.FindObjectOfType<GameCtrl>();
-            if (ME != null)
+            GameCtrl gameCtrl = GameObject.FindObjectOfType<GameCtrl>();
+            if (gameCtrl != null)
             {
-                ME.OnRecording(true, 10);
+                gameCtrl.OnRecording(true, 10);
                 EndLabel.text = "点击结束";
                 button = false;
             }
         }
         else
         {
-            GameCtrl ME = GameObject.FindObjectOfType<GameCtrl>();
-            if (ME != null)
+            GameCtrl gameCtrl = GameObject.FindObjectOfType<GameCtrl>();
+            if (gameCtrl != null)
             {
-                TalkStr = ME.OnRecording(false, 10);
+                TalkStr = gameCtrl.OnRecording(false, 10);
                 print(TalkStr);
                 EndLabel.text = "点击开始";
                 button = true;
@@ -118,13 +118,13 @@ public class UI_PlayTalk : MonoBehaviour {
         Recording = Talk.Talk;
 
         // TalkStr is JSON bytes that decompress into a JSON array of float samples.
-        byte[] str = Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(TalkStr);
+        byte[] bytes = Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(TalkStr);
         //把byte[]解压缩
-        string stra = Common.CompressHelper.DecompressString(str);
+        string json = Common.CompressHelper.DecompressString(bytes);
 
-        float[] floatdata = Newtonsoft.Json.JsonConvert.DeserializeObject<float[]>(stra);
+        float[] floatdata = Newtonsoft.Json.JsonConvert.DeserializeObject<float[]>(json);
         // Mono clip at 8000 Hz; 16000 samples play for 2 seconds.
-        Clip = AudioClip.Create("a", floatdata.Length, 1, 8000, false);
+        Clip = AudioClip.Create("a", floatdata.Length, 1, GameCtrl.SamplingRate, false);
         Clip.SetData(floatdata, 0);
 
         aud = GameGlobal.PlayClipAtPoint(Clip, 1.0f);

@@ -194,7 +194,7 @@ public class UI_PlayerMain : MonoBehaviour
 
         // The clip is built only to read its length, which is the sample count divided by 8000.
         // Example: 24000 samples gives 3 seconds, and the cast to int truncates 3.9 to 3.
-        AudioClip _clip = AudioClip.Create("a", array.Length, 1, 8000, false);
+        AudioClip _clip = AudioClip.Create("a", array.Length, 1, GameCtrl.SamplingRate, false);
         Audlabel.text = ((int)_clip.length).ToString();            
     }
 
@@ -346,7 +346,7 @@ public class UI_PlayerMain : MonoBehaviour
         string str = CompressHelper.DecompressString(bytes);
         float[] array = JsonConvert.DeserializeObject<float[]>(str);
 
-        AudioClip clip = AudioClip.Create("a", array.Length, 1, 8000, false);
+        AudioClip clip = AudioClip.Create("a", array.Length, 1, GameCtrl.SamplingRate, false);
         clip.SetData(array, 0);
 
         AudioSource track = GameGlobal.PlayClipAtPoint(clip, 1);
@@ -485,10 +485,10 @@ public class UI_PlayerMain : MonoBehaviour
 
         foreach (MiteVia.FriendData item in MiteVia.Hero.playerData.FriendInfo.FriendList_Good.Values)
         {
-            MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD cmd3 = new MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD();
-            cmd3.OtherUserID = item.UserID;
-            cmd3.IsShow = false;
-            Global.Send(cmd3, true);
+            MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD friendCmd = new MiteVia.PK_GetOtherPlayerInfo_MiteVia_CMD();
+            friendCmd.OtherUserID = item.UserID;
+            friendCmd.IsShow = false;
+            Global.Send(friendCmd, true);
         }
 
         UpdaterAllMessage();
@@ -556,5 +556,5 @@ public class UI_CityPlayer
     public int Id;
     public GameObject CityPlayer;
     public int ShopIndex;
-    public GameObject BagPlyaer;
+    public GameObject BagPlayer;
 }

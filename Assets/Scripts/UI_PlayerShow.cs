@@ -94,34 +94,34 @@ public class UI_PlayerShow : MonoBehaviour {
             {
                 // With the bag view open, its copy is parented under the bag and placed on the
                 // bag's centre slot.
-                Destroy(Player[3].BagPlyaer);
+                Destroy(Player[3].BagPlayer);
                 GameObject item = Instantiate(Resources.Load(MachineParser.MachineDefInfos[Player[3].Id].PrefabName) as GameObject);
                 Helper.Bind(bagShow.BinPos, item, false);
-                Player[3].BagPlyaer = item;
-                Player[3].BagPlyaer.transform.position = bagShow.Pos[3].transform.position;
-                Player[3].BagPlyaer.transform.rotation = bagShow.Pos[3].transform.rotation;
-                if (Player[3].BagPlyaer.GetComponent<ActorBase>() == null)
+                Player[3].BagPlayer = item;
+                Player[3].BagPlayer.transform.position = bagShow.Pos[3].transform.position;
+                Player[3].BagPlayer.transform.rotation = bagShow.Pos[3].transform.rotation;
+                if (Player[3].BagPlayer.GetComponent<ActorBase>() == null)
                 {
-                    Player[3].BagPlyaer.AddComponent<ActorBase>();
+                    Player[3].BagPlayer.AddComponent<ActorBase>();
                 }
                 if (Hero.playerData.MachineDataList.ContainsKey(Player[3].Id))
                 {
-                    Player[3].BagPlyaer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[Player[3].Id];
-                    Player[3].BagPlyaer.GetComponent<ActorBase>().UpdateEquipItem();
+                    Player[3].BagPlayer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[Player[3].Id];
+                    Player[3].BagPlayer.GetComponent<ActorBase>().UpdateEquipItem();
                 }
             }
             else
             {
                 // Without the bag view, the bag copy is created but left unparented and unplaced.
-                Destroy(Player[3].BagPlyaer);
+                Destroy(Player[3].BagPlayer);
                 GameObject item = Instantiate(Resources.Load(MachineParser.MachineDefInfos[Player[3].Id].PrefabName) as GameObject);
-                Player[3].BagPlyaer = item;
-                if (Player[3].BagPlyaer.GetComponent<ActorBase>() == null)
+                Player[3].BagPlayer = item;
+                if (Player[3].BagPlayer.GetComponent<ActorBase>() == null)
                 {
-                    Player[3].BagPlyaer.AddComponent<ActorBase>();
+                    Player[3].BagPlayer.AddComponent<ActorBase>();
                 }
-                Player[3].BagPlyaer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[Player[3].Id];
-                Player[3].BagPlyaer.GetComponent<ActorBase>().UpdateEquipItem();
+                Player[3].BagPlayer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[Player[3].Id];
+                Player[3].BagPlayer.GetComponent<ActorBase>().UpdateEquipItem();
             }
 
         }
@@ -138,7 +138,7 @@ public class UI_PlayerShow : MonoBehaviour {
             // ActorBase is added to both copies together, based on the row model only.
             if (item.Value.CityPlayer.GetComponent<ActorBase>() == null)
             {
-                item.Value.BagPlyaer.AddComponent<ActorBase>();
+                item.Value.BagPlayer.AddComponent<ActorBase>();
                 item.Value.CityPlayer.AddComponent<ActorBase>();
             }
             // Unowned machines keep their ActorBase but get no data.
@@ -148,8 +148,8 @@ public class UI_PlayerShow : MonoBehaviour {
             }
             item.Value.CityPlayer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[item.Value.Id];
             item.Value.CityPlayer.GetComponent<ActorBase>().UpdateEquipItem();
-            item.Value.BagPlyaer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[item.Value.Id];
-            item.Value.BagPlyaer.GetComponent<ActorBase>().UpdateEquipItem();
+            item.Value.BagPlayer.GetComponent<ActorBase>().UseMachineData = Hero.playerData.MachineDataList[item.Value.Id];
+            item.Value.BagPlayer.GetComponent<ActorBase>().UpdateEquipItem();
 
         }
     }
@@ -174,7 +174,7 @@ public class UI_PlayerShow : MonoBehaviour {
         Helper.Bind(RolePos.transform, BagItem, false);
         valuePlayer.CityPlayer = item;
         valuePlayer.Id = NowMachineID;
-        valuePlayer.BagPlyaer = BagItem;
+        valuePlayer.BagPlayer = BagItem;
 
         Player.Add(index, valuePlayer);
         index++;
@@ -204,7 +204,7 @@ public class UI_PlayerShow : MonoBehaviour {
                 Helper.Bind(RolePos.transform, item2, false);
                 value.CityPlayer = item1;
                 value.Id = ListItem[i].DefId;
-                value.BagPlyaer = item2;
+                value.BagPlayer = item2;
                 value.ShopIndex = i;
                 Player.Add(index, value);
                 index++;

@@ -57,15 +57,15 @@ public class UI_Room : MonoBehaviour
             GameGlobal.BuyCur("密码错误", 0.5f);
             return;
         }
-        PK_FPS_BattleEnter_SYN num1 = new PK_FPS_BattleEnter_SYN();
-        num1.EnterMapID = room.RoomID;
+        PK_FPS_BattleEnter_SYN cmd = new PK_FPS_BattleEnter_SYN();
+        cmd.EnterMapID = room.RoomID;
         WebSocketClient.JoinRoomID = room.RoomID;
-        ((IUserPacket)num1).userID = Hero.playerData._id;
+        cmd.userID = Hero.playerData._id;
         PlayerData_Send playerdata = new PlayerData_Send();
         playerdata._id = Hero.playerData._id;
         playerdata.UseMachineData.Copy(Hero.playerData.MachineDataList[Hero.playerData.UseMachineDefID]);
-        num1.roomData.PlayerInfoStr = JsonConvert.SerializeObject(playerdata);
-        WebSocketClient.Send(num1);
+        cmd.roomData.PlayerInfoStr = JsonConvert.SerializeObject(playerdata);
+        WebSocketClient.Send(cmd);
         GameGlobal.roomtype = room.roomType;
         Close();
     }

@@ -79,16 +79,16 @@ public class UI_Settings : MonoBehaviour
     /// <summary>
     /// Stores the flag under the given key as 1 or 0.
     /// </summary>
-    public void SetBool(bool IsOn, string IsMusic)
+    public void SetBool(bool IsOn, string Key)
     {
 
         if (IsOn)
         {
-            PlayerPrefs.SetInt(IsMusic, 1);
+            PlayerPrefs.SetInt(Key, 1);
         }
         if (!IsOn)
         {
-            PlayerPrefs.SetInt(IsMusic, 0);
+            PlayerPrefs.SetInt(Key, 0);
         }
 
     }
@@ -107,20 +107,19 @@ public class UI_Settings : MonoBehaviour
     /// <summary>
     /// A missing key counts as on, so music and sound default to enabled on first run.
     /// </summary>
-    public static bool GetBool(string IsMusic)
+    public static bool GetBool(string Key)
     {
-        bool result = false;
-        if (PlayerPrefs.HasKey(IsMusic))
+        if (PlayerPrefs.HasKey(Key))
         {
-            if (PlayerPrefs.GetInt(IsMusic) == 0)
+            if (PlayerPrefs.GetInt(Key) == 0)
             {
-                return result = false;
+                return false;
             }
-            return result = true;
+            return true;
         }
         else
         {
-            return result = true;
+            return true;
         }
     }
 

@@ -25,8 +25,7 @@ public class UI_Sign : MonoBehaviour {
     {
         // The button is hidden before sending, which prevents a second sign request.
         SignBtn.SetActive(false);
-        PK_SignWrite_MiteVia_CMD cmd = new PK_SignWrite_MiteVia_CMD();
-        Global.Send(cmd, true);
+        Global.Send(new PK_SignWrite_MiteVia_CMD(), true);
     }
 
     /// <summary>
@@ -77,8 +76,7 @@ public class UI_Sign : MonoBehaviour {
         // index is the cycle number. An exact multiple of 7 still belongs to the cycle it closes:
         // 14 gives cycle 1, not 2.
         int index = signnum / 7;
-        int otherindex = signnum % 7;
-        if (otherindex == 0)
+        if (signnum % 7 == 0)
         {
             index--;
         }
@@ -106,8 +104,7 @@ public class UI_Sign : MonoBehaviour {
                 if (!ItemParser.ItemDefInfos.ContainsKey(sign.RewardsNum))
                     continue;
                 ItemDef item = ItemParser.ItemDefInfos[sign.RewardsNum];
-                string str = item.ImageName;
-                GameGlobal.SetItemIcon(DayItem[i], str);
+                GameGlobal.SetItemIcon(DayItem[i], item.ImageName);
             }
         }
     }
@@ -140,8 +137,7 @@ public class UI_Sign : MonoBehaviour {
             if (!ItemParser.ItemDefInfos.ContainsKey(sign.RewardsNum))
                 return;
             ItemDef item = ItemParser.ItemDefInfos[sign.RewardsNum];
-            string str = item.ImageName;
-            GameGlobal.SetItemIcon(ItemGive.Item, str);
+            GameGlobal.SetItemIcon(ItemGive.Item, item.ImageName);
             ItemGive.Name.text = item.itemName;
         }
     }

@@ -33,8 +33,8 @@ public class UI_Skill : MonoBehaviour {
         {
             map.IsCanMove = false;
         }
-        UI_PropsItem pte1 = FindObjectOfType<UI_PropsItem>();
-        if(pte1==null)
+        UI_PropsItem propsItem = FindObjectOfType<UI_PropsItem>();
+        if(propsItem==null)
         {
             PlayButton_1.SetActive(true);
             PlayButton_2.SetActive(false);
@@ -47,8 +47,8 @@ public class UI_Skill : MonoBehaviour {
         // Closing is enabled only when a UI_BattleFinsh object exists. In that case its
         // DestoryInterfaces list is emptied.
         Cloase.GetComponent<UIButton>().enabled = false;
-        GameObject SEletUI = GameObject.Find("UI_BattleFinsh");
-        if (SEletUI != null)
+        GameObject battleFinish = GameObject.Find("UI_BattleFinsh");
+        if (battleFinish != null)
         {
             Cloase.GetComponent<OpenInterface>().DestoryInterfaces = new List<string>();
             Cloase.GetComponent<UIButton>().enabled = true;
@@ -79,9 +79,9 @@ public class UI_Skill : MonoBehaviour {
         NGUITools.DestroyChildren(SkillGrid.transform);
         if (SkillParser.SkillDefInfos == null)
             return;
-        foreach (int ix in SkillParser.SkillDefInfos.Keys)
+        foreach (int skillDefID in SkillParser.SkillDefInfos.Keys)
         {
-            if (ix >= 50000)
+            if (skillDefID >= 50000)
             {
                 continue;
             }
@@ -90,24 +90,24 @@ public class UI_Skill : MonoBehaviour {
                 List<ShopDef_MiteVia> shopItemList = ShopParser.ShopDefInfos[20001];
                 for (int i = 0; i < shopItemList.Count; i++)
                 {
-                    if (shopItemList[i].DefId == ix)
+                    if (shopItemList[i].DefId == skillDefID)
                     {
                         if (GameGlobal.roomtype == RoomType.Brig)
                         {
                             GameObject go = NGUITools.AddChild(SkillGrid, SkillItem);
-                            go.name = ix.ToString();
-                            go.GetComponent<UI_SkillItem>().SkillDefID = ix;
+                            go.name = skillDefID.ToString();
+                            go.GetComponent<UI_SkillItem>().SkillDefID = skillDefID;
                             go.GetComponent<UI_SkillItem>().SkillItem();
                             // ShopItemIndex is set after SkillItem(), which does not read it.
                             go.GetComponent<UI_SkillItem>().ShopItemIndex = i;
                         }
                         else
                         {
-                            if(ix<=40100)
+                            if(skillDefID<=40100)
                             {
                                 GameObject go = NGUITools.AddChild(SkillGrid, SkillItem);
-                                go.name = ix.ToString();
-                                go.GetComponent<UI_SkillItem>().SkillDefID = ix;
+                                go.name = skillDefID.ToString();
+                                go.GetComponent<UI_SkillItem>().SkillDefID = skillDefID;
                                 go.GetComponent<UI_SkillItem>().SkillItem();
                                 go.GetComponent<UI_SkillItem>().ShopItemIndex = i;
                             }
@@ -160,8 +160,7 @@ public class UI_Skill : MonoBehaviour {
 
         }
 
-        UI_SkillItem[] skillitem= FindObjectsOfType<UI_SkillItem>();
-        foreach (UI_SkillItem item in skillitem)
+        foreach (UI_SkillItem item in FindObjectsOfType<UI_SkillItem>())
         {
             item.UpdateItem();
         }

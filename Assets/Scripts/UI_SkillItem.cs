@@ -62,7 +62,7 @@ public class UI_SkillItem : MonoBehaviour {
                 // The icon gets one TweenColor, reused on every later refresh of an owned skill.
                 if (Icon.GetComponent<TweenColor>() == null)
                     Icon.AddComponent<TweenColor>();
-                Icon.GetComponent<TweenColor>().to = new Color(1,1,1);;
+                Icon.GetComponent<TweenColor>().to = new Color(1,1,1);
                 IsSuo.SetActive(false);
             }
         }
